@@ -1,0 +1,12 @@
+internal delegate void _JniMarshal_PPF_V(global::System.IntPtr jnienv, global::System.IntPtr klass, float p0);
+internal delegate void _JniMarshal_PPI_V(global::System.IntPtr jnienv, global::System.IntPtr klass, int p0);
+internal delegate global::System.IntPtr _JniMarshal_PPLLL_L(global::System.IntPtr jnienv, global::System.IntPtr klass, global::System.IntPtr p0, global::System.IntPtr p1, global::System.IntPtr p2);
+internal delegate global::System.IntPtr _JniMarshal_PPLL_L(global::System.IntPtr jnienv, global::System.IntPtr klass, global::System.IntPtr p0, global::System.IntPtr p1);
+internal delegate global::System.IntPtr _JniMarshal_PPL_L(global::System.IntPtr jnienv, global::System.IntPtr klass, global::System.IntPtr p0);
+internal delegate void _JniMarshal_PPL_V(global::System.IntPtr jnienv, global::System.IntPtr klass, global::System.IntPtr p0);
+internal delegate void _JniMarshal_PPZ_V(global::System.IntPtr jnienv, global::System.IntPtr klass, bool p0);
+internal delegate float _JniMarshal_PP_F(global::System.IntPtr jnienv, global::System.IntPtr klass);
+internal delegate int _JniMarshal_PP_I(global::System.IntPtr jnienv, global::System.IntPtr klass);
+internal delegate global::System.IntPtr _JniMarshal_PP_L(global::System.IntPtr jnienv, global::System.IntPtr klass);
+internal delegate void _JniMarshal_PP_V(global::System.IntPtr jnienv, global::System.IntPtr klass);
+internal delegate bool _JniMarshal_PP_Z(global::System.IntPtr jnienv, global::System.IntPtr klass);

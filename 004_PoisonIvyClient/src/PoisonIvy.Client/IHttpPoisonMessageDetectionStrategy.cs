@@ -1,0 +1,7 @@
+namespace PoisonIvy.Client
+{
+    public interface IHttpPoisonMessageDetectionStrategy
+    {
+        int[] PoisonStatusCodes { get; }
+    }
+}

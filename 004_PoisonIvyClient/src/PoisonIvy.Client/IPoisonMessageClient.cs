@@ -1,0 +1,11 @@
+using System;
+using System.Net.Http;
+
+namespace PoisonIvy.Client
+{
+    public interface IPoisonMessageClient : IDisposable
+    {
+        PoisonMessageService PoisonMessages { get; set; }
+        Uri BaseAddress { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+using PoisonIvy.Common;
+
+namespace PoisonIvy.Client
+{
+    public interface IPoisonMessageService
+    {
+        Task<HttpResponseMessage> SendAsync(HttpPoisonMessage message);
+    }
+}

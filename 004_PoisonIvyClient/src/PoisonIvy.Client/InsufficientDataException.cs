@@ -1,0 +1,11 @@
+using System;
+
+namespace PoisonIvy.Client
+{
+    public class InsufficientDataException : Exception
+    {
+        public InsufficientDataException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Smartphone.App.Android.Business.Controls.LayoutControls
+{
+    public interface ILayoutRefreshable
+    {
+        void Refresh();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Smartphone.App.Android.Business.Controls.PelsaroControls
+{
+    public enum LabelAlign
+    {
+        Center,
+        Right
+    }
+}

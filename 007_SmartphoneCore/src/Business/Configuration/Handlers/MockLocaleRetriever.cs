@@ -1,0 +1,13 @@
+namespace Smartphone.Core.Business.Configuration.Handlers
+{
+    public class MockStringLocaleRetriever : ILocaleRetriever
+    {
+        private string _localeId = "*";
+        public void SetLocale(string value)
+        {
+            _localeId = value;
+        }
+
+        public string LocaleId => _localeId;
+    }
+}

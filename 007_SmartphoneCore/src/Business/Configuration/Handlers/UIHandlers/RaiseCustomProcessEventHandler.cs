@@ -1,0 +1,25 @@
+using System.Threading.Tasks;
+using Smartphone.Core.Business.Configuration.Actions;
+using Smartphone.Core.Business.DynamicForms;
+
+namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
+{
+    public class RaiseCustomProcessEventHandler : DynamicFormActionHandler
+    {
+        public override Task<HandlerResult> Handle(DynamicFormAction action, EvaluationContext context)
+        {
+            if (!(context.CurrentProcess is IProcess process))
+            {
+                return Task.FromResult(new HandlerResult(HandlerResults.Halt));
+            }
+            process.RaiseProcessEvent(new ProcessEventArgs
+            {
+                EventType = EventType
+            });
+
+            return Task.FromResult(new HandlerResult(HandlerResults.Continue));
+        }
+
+        public ProcessEventType EventType { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Smartphone.Core.Business
+{
+    public enum CommsMessageType
+    {
+        Post,
+        Put,
+        Patch,
+        Delete
+    }
+}

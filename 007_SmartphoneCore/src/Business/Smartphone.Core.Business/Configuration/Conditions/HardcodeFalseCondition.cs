@@ -1,0 +1,12 @@
+using Smartphone.Core.Business.DynamicForms;
+
+namespace Smartphone.Core.Business.Configuration.Conditions
+{
+    public class HardcodeFalseCondition : ConditionBase
+    {
+        public override bool Evaluate(EvaluationContext context, object value)
+        {
+            return false;
+        }
+    }
+}

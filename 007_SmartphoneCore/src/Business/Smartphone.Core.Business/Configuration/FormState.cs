@@ -1,0 +1,11 @@
+namespace Smartphone.Core.Business.Configuration
+{
+    #region FormState
+
+    public enum FormState
+    {
+        Enabled,
+        Disabled
+    }
+    #endregion
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Smartphone.Core.Business.DynamicForms;
+
+namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers
+{
+    public class ExpandPropertyHandler : SharedActionHandler
+    {
+        public string PropertyName { get; set; }
+
+        protected override Task<bool> SharedHandlerImpl(EvaluationContext context)
+        {
+            var prop = context.GetProperty(PropertyName, ContextSource);
+            if (prop == null) return Task.FromResult<bool>(true);
+
+            JObject obj;
+            if (!(prop is JObject))
+            {
+                // Try to deserialize as a JSON object for names / strings
+                try
+                {
+                    obj = JObject.Parse(prop.ToString(), new JsonLoadSettings { LineInfoHandling = LineInfoHandling.Ignore });
+                }
+                catch (Exception)
+                {
+                    return Task.FromResult(false);
+                }
+            }
+            else
+            {
+                obj = prop as JObject;
+            }
+
+            foreach (var child in obj.Children())
+            {
+                var jp = child as JProperty;
+                if (jp != null)
+                {
+                    object value = null;
+                    var v = jp.Value;
+                    if (v.Type == JTokenType.Array)
+                    {
+                        value = v.Value<JArray>();
+                    }
+                    else if (v.Type == JTokenType.Object)
+                    {
+                        value = v.Value<JObject>();
+                    }
+                    else
+                    {
+                        value = v.Value<string>();
+                    }
+
+                    context.UpdateBag(UpdateSource, jp.Name, value);
+                }
+            }
+
+            return Task.FromResult<bool>(true);
+        }
+    }
+}

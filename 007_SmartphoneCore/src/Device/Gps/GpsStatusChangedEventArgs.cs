@@ -1,0 +1,17 @@
+using System;
+using Smartphone.Core.Device.Annunciators;
+
+namespace Smartphone.Core.Device.Gps
+{
+	public class GpsStatusChangedEventArgs : EventArgs
+	{
+        public GpsStatusChangedEventArgs() { }
+
+	    public GpsStatusChangedEventArgs(GpsStatus status)
+	    {
+	        Status = status;
+	    }
+
+        public GpsStatus Status { get; set; }
+	}
+}

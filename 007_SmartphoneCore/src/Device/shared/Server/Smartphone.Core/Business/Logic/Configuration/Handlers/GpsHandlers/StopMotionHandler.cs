@@ -1,0 +1,18 @@
+using System.Threading.Tasks;
+using Smartphone.Core.Business.DynamicForms;
+using Smartphone.Core.Device.Motion;
+using Smartphone.Core.Framework;
+
+namespace Smartphone.Core.Business.Configuration.Handlers.GpsHandlers
+{
+    public class StopMotionHandler : SharedActionHandler
+    {
+        protected override Task<bool> SharedHandlerImpl(EvaluationContext context)
+        {
+            var motionService = ServiceRegistry.RequestService<IMotionService>();
+            motionService?.Stop();
+
+            return Task.FromResult(true);
+        }
+    }
+}

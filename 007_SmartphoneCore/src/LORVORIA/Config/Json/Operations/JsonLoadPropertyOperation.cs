@@ -1,0 +1,27 @@
+namespace Smartphone.Core.Business.Configuration.Json.Operations
+{
+    using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
+    using Smartphone.Core.Business.DynamicForms;
+
+    using Newtonsoft.Json.Linq;
+
+    public class JsonLoadPropertyOperation : IJsonPropertyOperation
+    {
+        public string PropertyName
+        {
+            get;
+            set;
+        }
+
+        public string SubToken
+        {
+            get;
+            set;
+        }
+
+        public object GetProperty(JToken obj, EvaluationContext context)
+        {
+            return context.GetProperty(this.PropertyName, EvaluationContextSource.CurrentToken, false);
+        }
+    }
+}

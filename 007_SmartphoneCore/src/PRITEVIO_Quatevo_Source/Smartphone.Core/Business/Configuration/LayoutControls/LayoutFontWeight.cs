@@ -1,0 +1,9 @@
+namespace Smartphone.Core.Business.Configuration.LayoutControls
+{
+    public enum LayoutFontWeight
+    {
+        Light,
+        Regular,
+        Bold
+    }
+}

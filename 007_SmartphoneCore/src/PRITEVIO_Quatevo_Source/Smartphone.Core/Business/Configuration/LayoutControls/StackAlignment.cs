@@ -1,0 +1,11 @@
+namespace Smartphone.Core.Business.Configuration.LayoutControls
+{
+    public enum StackAlignment
+    {
+        Leading,
+        Trailing,
+        Top,
+        Fill,
+        Center
+    }
+}

@@ -1,0 +1,10 @@
+namespace Smartphone.Core.Business.Configuration.LayoutControls
+{
+    public enum StackDistribution
+    {
+        Default,
+        Fill,
+        FillEqually,
+        EqualSpacing
+    }
+}

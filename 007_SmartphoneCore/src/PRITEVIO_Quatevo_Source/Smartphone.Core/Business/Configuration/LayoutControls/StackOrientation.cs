@@ -1,0 +1,8 @@
+namespace Smartphone.Core.Business.Configuration.LayoutControls
+{
+    public enum StackOrientation
+    {
+        Horizontal, 
+        Vertical
+    }
+}

@@ -1,0 +1,9 @@
+namespace Smartphone.Core.Business.Configuration.Templating
+{
+    public enum CellTextAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+}

@@ -1,0 +1,8 @@
+namespace Smartphone.Core.Business.Configuration.Templating
+{
+    public enum CellType
+    {
+        Text,
+        Image
+    }
+}

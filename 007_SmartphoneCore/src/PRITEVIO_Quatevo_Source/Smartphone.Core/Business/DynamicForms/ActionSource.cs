@@ -1,0 +1,8 @@
+namespace Smartphone.Core.Business.DynamicForms
+{
+	public enum ActionSource
+	{
+		System, 
+		UserInterface
+	}
+}

@@ -1,0 +1,9 @@
+namespace Smartphone.Core.DAL
+{
+    public enum WatchChangeType
+    {
+        Add, 
+        Update,
+        Remove
+    }
+}

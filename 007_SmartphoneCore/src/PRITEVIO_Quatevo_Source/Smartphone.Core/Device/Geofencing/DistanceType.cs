@@ -1,0 +1,9 @@
+namespace Smartphone.Core.Device.Geofencing
+{
+    public enum DistanceType
+    {
+        Miles,
+        Kilometers,
+        Meters
+    }
+}

@@ -1,0 +1,4 @@
+namespace Smartphone.Core.Device.Gps
+{
+    public delegate void GpsStatusChangedEventHandler(GpsStatusChangedEventArgs args);
+}

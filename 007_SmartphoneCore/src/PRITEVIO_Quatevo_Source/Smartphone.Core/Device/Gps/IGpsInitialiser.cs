@@ -1,0 +1,7 @@
+namespace Smartphone.Core.Device.Gps
+{
+    public interface IGpsInitialiser
+    {
+        void Start();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Smartphone.Core.Device
+{
+    public interface IDeviceManagement
+    {
+        void DismissKeyboard();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Smartphone.Core.Device
+{
+    public enum PeripheralType
+    {
+        OnBoardScanner
+    }
+}

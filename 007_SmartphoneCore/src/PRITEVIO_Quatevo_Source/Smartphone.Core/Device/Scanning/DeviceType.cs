@@ -1,0 +1,9 @@
+namespace Smartphone.Core.Device.Scanning
+{
+    public enum DeviceType
+    {
+        Unknown,
+        Scanner,
+        Printer
+    }
+}

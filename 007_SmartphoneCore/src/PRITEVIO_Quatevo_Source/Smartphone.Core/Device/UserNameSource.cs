@@ -1,0 +1,10 @@
+namespace Smartphone.Core.Device
+{
+    public enum UserNameSource
+    {
+        Default,
+        IMEI,
+        DeviceId
+    }
+
+}

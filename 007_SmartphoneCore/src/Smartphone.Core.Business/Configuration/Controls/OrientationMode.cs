@@ -1,0 +1,10 @@
+namespace Smartphone.Core.Business.Configuration.Controls
+{
+    public enum OrientationMode
+    {
+        AgnosticOld,
+        Portrait,
+        Landscape,
+        Agnostic
+    }
+}

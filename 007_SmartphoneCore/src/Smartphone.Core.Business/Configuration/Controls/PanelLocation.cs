@@ -1,0 +1,9 @@
+namespace Smartphone.Core.Business.Configuration.Controls
+{
+    public enum PanelLocation
+    {
+        Top,
+        Bottom,
+        Middle
+    }
+}

@@ -1,0 +1,8 @@
+namespace Smartphone.Core.Business.Configuration.Handlers.PeripheralHandlers
+{
+    public enum QRPropertyType
+    {
+        ProvisioningUrl,
+        MCSProvisioningUrl
+    }
+}

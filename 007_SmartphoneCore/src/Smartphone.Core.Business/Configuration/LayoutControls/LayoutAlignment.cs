@@ -1,0 +1,9 @@
+namespace Smartphone.Core.Business.Configuration.LayoutControls
+{
+    public enum LayoutAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+}

@@ -1,0 +1,12 @@
+namespace Smartphone.Core.Business.Configuration
+{
+    public enum MetadataSubType
+    {
+        Alpha,
+        Numeric,
+        AlphaNumeric,
+        Email,
+        NumericDecimal,
+        NumericWithAlpha
+    }
+}

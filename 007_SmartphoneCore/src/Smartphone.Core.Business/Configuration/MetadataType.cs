@@ -1,0 +1,14 @@
+namespace Smartphone.Core.Business.Configuration
+{
+    public enum MetadataType
+    {
+        String,
+        Boolean,
+        List,
+        Object,
+        Time,
+        Calculated,
+        DateTimeOffset,
+        UniversalTime
+    }
+}

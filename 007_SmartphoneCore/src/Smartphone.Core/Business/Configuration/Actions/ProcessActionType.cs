@@ -1,0 +1,11 @@
+namespace Smartphone.Core.Business.Configuration.Actions
+{
+    public enum ProcessActionType
+    {
+        ProcessStarted,
+        ProcessCompleted,
+        ProcessCanceled,
+        ProcessLoading,
+        ProcessCompleting
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Globalization;
+using Cloud.Core;
+using Smartphone.Core.Business.DynamicForms;
+
+namespace Smartphone.Core.Business.Configuration.Conditions
+{
+	public class CompareTimesCondition : ValueConditionBase
+	{
+		public bool IsLessThan { get; set; }
+
+		public override bool Evaluate(EvaluationContext context, object value)
+		{
+			if (value == null)
+				return false;
+
+			string val = value as string ?? value.ToString();
+
+			DateTime actualTime;
+			if (!DateTime.TryParse(val, CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out actualTime)
+				&& !DateTime.TryParse(val, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out actualTime))
+				return false;
+
+			string compVal = GetComparisonValue(context);
+
+			DateTime compTime;
+			if (!DateTime.TryParse(compVal, CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out compTime)
+				&& !DateTime.TryParse(compVal, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out compTime))
+				return false;
+
+			if (IsLessThan)
+				return (actualTime < compTime);
+			else
+				return (actualTime > compTime);
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using Smartphone.Core.Business.DynamicForms;
+using Smartphone.Core.Framework;
+
+namespace Smartphone.Core.Business.Configuration.Conditions
+{
+	public class HasScannerAndSupportsSoftTriggerCondition : ConditionBase
+	{
+		public override bool Evaluate(EvaluationContext context, object value)
+		{
+			var dynamic = ServiceRegistry.RequestService<IDynamicFormViewModelShared>();
+			return dynamic != null && dynamic.CurrentScanner != null && dynamic.CurrentScanner.SoftTriggerSupported;
+		}
+	}
+}

@@ -1,0 +1,14 @@
+namespace Smartphone.Core.Business.Configuration.Controls
+{
+    public enum SortFieldType
+    {
+        String,
+        Numeric,
+        Boolean,
+        DateTime,
+        Double,
+        DetectNumeric,
+        Long,
+        NaturalString
+    }
+}

@@ -1,0 +1,14 @@
+using Smartphone.Core.Interfaces;
+
+namespace Smartphone.Core.Business.Configuration
+{
+    public class GlobalTaskHelper : IGlobalTaskHelper
+    {
+        public GlobalTaskHelper()
+        {
+            this.PropertyBag = new PropertyBag();
+        }
+
+        public PropertyBag PropertyBag { get; private set; }
+    }
+}

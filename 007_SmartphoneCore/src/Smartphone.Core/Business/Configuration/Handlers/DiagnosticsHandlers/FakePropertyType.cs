@@ -1,0 +1,10 @@
+namespace Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers
+{
+    public enum FakePropertyType
+    {
+        Name,
+        Company,
+        Number,
+        Phone
+    }
+}

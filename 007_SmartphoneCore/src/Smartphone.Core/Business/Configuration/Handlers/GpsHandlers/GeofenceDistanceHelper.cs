@@ -1,0 +1,36 @@
+using System;
+using Newtonsoft.Json.Linq;
+using Smartphone.Core.Business.Configuration.Json;
+using Smartphone.Core.Business.DynamicForms;
+
+namespace Smartphone.Core.Business.Configuration.Handlers.GpsHandlers
+{
+	public static class GeofenceDistanceHelper
+	{
+		public static double GetDoubleValue(this IJsonPropertyOperation po, JToken obj, EvaluationContext context,
+			EvaluationContextSource? source)
+		{
+		    var val = po.GetProperty(obj, context);
+		    if (val != null)
+		    {
+		        if (val is JToken)
+		        {
+                    try
+                    {
+                        return ((JToken) val).Value<double>();
+                    }
+                    catch (Exception) { }
+		        }
+		        else if(val is string)
+                {
+                    try
+                    {
+                        return double.Parse((string) val);
+                    }
+                    catch (Exception) { }
+                }
+		    }
+            return 0;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace Smartphone.Core.Business.Configuration.Handlers
+{
+    public enum HandlerResults
+    {
+        None,
+        Continue,
+        Halt,
+        Branch,
+        ProcessComplete,
+        ProcessCanceled,
+        ExitApplication
+    }
+}

@@ -1,0 +1,18 @@
+using System.Threading.Tasks;
+using Smartphone.Core.Business.Configuration;
+using Smartphone.Core.Business.DynamicForms;
+using Smartphone.Core.Framework;
+
+namespace Smartphone.Core.Business.Configuration.Handlers.NavigationHandlers
+{
+    public class ProcessCompleteActionHandler : DynamicFormActionHandler
+    {
+        public string ReturnToProcess { get; set; }
+
+
+        public override Task<HandlerResult> Handle(Actions.DynamicFormAction action, EvaluationContext context)
+        {
+            return Task.FromResult<HandlerResult>(new HandlerResult(HandlerResults.ProcessComplete) { Data = this.ReturnToProcess });
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Smartphone.Core.Business.Configuration
+{
+    public interface IGlobalTaskHelper
+    {
+        PropertyBag PropertyBag { get; }
+    }
+}

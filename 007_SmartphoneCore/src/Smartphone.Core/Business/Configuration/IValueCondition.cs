@@ -1,0 +1,12 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Smartphone.Core.Business.Configuration.LayoutControls;
+
+namespace Smartphone.Core.Business.Configuration
+{
+    public interface IValueCondition
+    {
+        string PropertyBagComparisonValue { get; set; }
+        string ComparisonValue { get; set; }
+    }
+}

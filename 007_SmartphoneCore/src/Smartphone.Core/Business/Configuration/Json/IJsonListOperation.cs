@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Smartphone.Core.Business.Configuration.Handlers;
+using Smartphone.Core.Business.Configuration.LayoutControls;
+using Smartphone.Core.Business.DynamicForms;
+namespace Smartphone.Core.Business.Configuration.Json
+{
+    public interface IJsonListOperation : IProfileObject
+    {
+        IEnumerable<JToken> Operate(IEnumerable<JToken> data, JContainer initial, EvaluationContext context);
+    }
+}

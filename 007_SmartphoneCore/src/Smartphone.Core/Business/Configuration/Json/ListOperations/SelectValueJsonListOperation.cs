@@ -1,0 +1,17 @@
+using Newtonsoft.Json.Linq;
+using Smartphone.Core.Business.DynamicForms;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Smartphone.Core.Business.Configuration.Json.ListOperations
+{
+    public class SelectValueJsonListOperation : JsonListOperation
+    {
+        public string Token { get; set; }
+
+        public override IEnumerable<JToken> Operate(IEnumerable<JToken> data, JContainer initial, EvaluationContext context)
+        {
+            return data.Select(s => s.SelectToken(Token));
+        }
+    }
+}

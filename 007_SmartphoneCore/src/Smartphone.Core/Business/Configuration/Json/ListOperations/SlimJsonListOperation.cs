@@ -1,0 +1,30 @@
+using Newtonsoft.Json.Linq;
+using Smartphone.Core.Business.DynamicForms;
+using System.Collections.Generic;
+
+namespace Smartphone.Core.Business.Configuration.Json.ListOperations
+{
+    public class SlimJsonListOperation : JsonListOperation
+    {
+        public List<string> Properties { get; set; }
+
+        public override IEnumerable<JToken> Operate(IEnumerable<JToken> data, JContainer initial, EvaluationContext context)
+        {
+            var result = new JArray();
+
+            foreach (var d in data)
+            {
+                var item = new JObject();
+
+                foreach (var p in Properties)
+                {
+                    item[p] = d[p];
+                }
+
+                result.Add(item);
+            }
+
+            return result;
+        }
+    }
+}

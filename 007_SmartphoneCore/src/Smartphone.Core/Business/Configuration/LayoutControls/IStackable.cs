@@ -1,0 +1,7 @@
+namespace Smartphone.Core.Business.Configuration.LayoutControls
+{
+    public interface IStackable
+    {
+        string Name { get; set; }
+    }
+}

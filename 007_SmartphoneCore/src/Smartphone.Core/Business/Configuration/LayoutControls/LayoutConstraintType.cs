@@ -1,0 +1,8 @@
+namespace Smartphone.Core.Business.Configuration.LayoutControls
+{
+    public enum LayoutConstraintType
+    {
+        Percentage,
+        FixedWidth
+    }
+}

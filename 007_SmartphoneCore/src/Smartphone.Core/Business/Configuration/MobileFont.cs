@@ -1,0 +1,10 @@
+namespace Smartphone.Core.Business.Configuration
+{
+    public enum MobileFont
+    {
+        DINCond,
+        SourceSans,
+        FiraSans,
+        OpenSans
+    }
+}

@@ -1,0 +1,8 @@
+namespace Smartphone.Core.Business.Configuration
+{
+    public enum ProcessEventType
+    {
+        GpsPositionChange,
+        CloseMap
+    }
+}

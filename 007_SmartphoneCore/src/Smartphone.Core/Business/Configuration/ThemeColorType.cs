@@ -1,0 +1,38 @@
+namespace Smartphone.Core.Business.Configuration
+{
+    public enum ThemeColorType
+    {
+        Highlight,
+        TextColor,
+        ListSeparator,
+        MessageBoxSeparator,
+        Background,
+        DisabledButton,
+        SwitchYes,
+        SwitchNo,
+        ErrorIndicator,
+        Button,
+        HintText,
+        FormHeader,
+        Pressed,
+        MessageBoxText,
+        FormDisabledBackground,
+        NotificationToastHighlight,
+        NotificationToastBackground,
+        NotificationToastText,
+        Hyperlink,
+        FormHeaderBackground,
+        HeaderMenuButton,
+        HeaderMenuIcon,
+        TextUnderline,
+        TextFieldIcon,
+        MenuButtonText,
+        MenuDrawer,
+        SelectedMenuBackground,
+        SelectedMenuText,
+        MessageBoxHeader,
+        SwitchSelectedBackground,
+        SwitchSelectedText,
+        ListItemDrugDrop
+    }
+}

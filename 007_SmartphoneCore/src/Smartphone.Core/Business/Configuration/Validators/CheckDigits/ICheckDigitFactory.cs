@@ -1,0 +1,7 @@
+namespace Smartphone.Core.Business.Configuration.Validators.CheckDigits
+{
+    public interface ICheckDigitFactory
+    {
+        ICheckDigitAlgorithm GetAlgorithm(BarcodeMaskCheckDigitType type);
+    }
+}

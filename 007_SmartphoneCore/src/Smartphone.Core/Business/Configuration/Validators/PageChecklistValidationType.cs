@@ -1,0 +1,8 @@
+namespace Smartphone.Core.Business.Configuration.Validators
+{
+    public enum PageChecklistValidationType
+    {
+        AllFieldsRequired,
+        NoFailRequired
+    }
+}

@@ -1,0 +1,9 @@
+namespace Smartphone.Core.Business.DataObjects
+{
+    public enum ApplicationSource
+    {
+        FluidAgent,
+        LocalStorage,
+        MobileConfigurationService
+    }
+}

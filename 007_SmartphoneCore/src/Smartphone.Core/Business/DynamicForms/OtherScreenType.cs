@@ -1,0 +1,12 @@
+namespace Smartphone.Core.Business.DynamicForms
+{
+    public enum OtherScreenType
+    {
+        None,
+        Scanner,
+        Maps,
+        Camera,
+        CardScan,
+        Settings
+    }
+}

@@ -1,0 +1,9 @@
+using Newtonsoft.Json.Linq;
+
+namespace Smartphone.Core.Business.Models
+{
+    public interface IModel
+    {
+        void HandleReferenceData();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Smartphone.Core.DAL
+{
+    public enum GeofenceChangeType
+    {
+        Add,
+        Remove
+    }
+}

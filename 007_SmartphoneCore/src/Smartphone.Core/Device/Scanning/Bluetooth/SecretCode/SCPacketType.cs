@@ -1,0 +1,11 @@
+namespace Smartphone.Core.Device.Scanning.Bluetooth.SecretCode
+{
+    public enum SCPacketType
+    {
+        BarcodeScanOff,
+        BarcodeScanOn,
+        BarcodeRead,
+        BarcodeTrigger,
+        NotYetSupported
+    }
+}

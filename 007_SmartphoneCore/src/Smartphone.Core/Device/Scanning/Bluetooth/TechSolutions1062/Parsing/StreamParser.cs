@@ -1,0 +1,10 @@
+using System.IO;
+using Smartphone.Core.Device.Scanning.Bluetooth.Parsing;
+
+namespace Smartphone.Core.Device.Scanning.Bluetooth.TechSolutions1062.Parsing
+{
+    public interface IStreamParser
+    {
+        int Parse(MemoryStream ms);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Smartphone.Core.Device.Scanning
+{
+    public interface IConnectableScanner
+    {
+        event EventHandler OnEnabledChange;
+    }
+}

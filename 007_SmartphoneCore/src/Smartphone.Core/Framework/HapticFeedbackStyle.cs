@@ -1,0 +1,9 @@
+namespace Smartphone.Core.Framework
+{
+    public enum HapticFeedbackStyle
+    {
+        Light,
+        Medium,
+        Heavy
+    }
+}

@@ -1,0 +1,9 @@
+using System.Net.Http;
+
+namespace Smartphone.Core.Framework
+{
+    public interface IClientProvider
+    {
+        HttpClient GetClient();
+    }
+}

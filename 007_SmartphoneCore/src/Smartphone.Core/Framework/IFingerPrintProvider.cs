@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace Smartphone.Core.Framework
+{
+    public interface IFingerPrintProvider
+    {
+        void InitialiseFingerPrintScanner();
+        void UninitialiseFingerPrintScanner();
+        Task<string> Capture();
+    }
+}

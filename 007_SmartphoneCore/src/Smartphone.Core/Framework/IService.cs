@@ -1,0 +1,8 @@
+namespace Smartphone.Core.Framework
+{
+    public interface IService
+    {
+        void Start();
+        void Stop();
+    }
+}

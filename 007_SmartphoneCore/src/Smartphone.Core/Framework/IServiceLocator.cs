@@ -1,0 +1,7 @@
+namespace Smartphone.Core.Framework
+{
+    public interface IServiceLocator
+    {
+        T FindInstance<T>() where T : class;
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace Smartphone.Core.Framework
+{
+
+    public interface ISmsProvider
+    {
+        Task<bool> SendSms(string number, string text);
+    }
+}

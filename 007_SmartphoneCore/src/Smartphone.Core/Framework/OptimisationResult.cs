@@ -1,0 +1,21 @@
+namespace Smartphone.Core.Framework
+{
+    public enum OptimisationResult
+    {
+        Success,
+        FailedGeneralError,
+        FailedOptAlreadyRunning,
+        OptNotSetup,
+        Unknown
+    }
+
+    public enum OptimisationStopResult
+    {
+        Ok,
+        ErrorDeliveryMidnight,
+        ErrorMaxdistance,
+        ErrorTimeWindow,
+        ErrorWaitTime,
+        Unknown
+    }
+}

@@ -1,0 +1,9 @@
+namespace Smartphone.Core.Framework
+{
+    public enum PinFlag
+    {
+        Normal,
+        Highlight,
+        Error
+    }
+}

@@ -1,0 +1,39 @@
+namespace Smartphone.Core.Framework
+{
+    public enum SystemStringType
+    {
+        InvalidDataMessage,
+        ApplicationUpdatedMessage,
+        ApplicationRemovedMessage,
+        ApplicationSetChangedMessage,
+        CancelScansMessage,
+        SaveScansMessage,
+        NotificationDeleteMessage,
+        NotificationUpdateMessage,
+        NotificationAddMessage,
+        NetworkSyncEstablishedMessage,
+        NetworkSyncStoppedMessage,
+        MappingUnsupportedMessage,
+        CameraDisabledMessage,
+        SwitchAppLabel,
+        UpdateAppLabel,
+        NextLabel,
+        ProvisioningLabel,
+        AboutLabel,
+        ScanCountLabel,
+        OKLabel,
+        CancelLabel,
+        YesLabel,
+        NoLabel,
+        OptionsLabel,
+        BackLabel,
+        MapViewLabel,
+        LoadingDirectionsLabel,
+        DirectionsLabel,
+        DistanceEtaLabel,
+        SaveLabel,
+        BarcodesScannedLabel,
+        DatabaseErrorDetected,
+        DoneLabel
+    }
+}

@@ -1,0 +1,28 @@
+using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
+using Smartphone.Core.Business.DynamicForms;
+using Smartphone.Core.Framework;
+using Smartphone.Core.SAL;
+using System.Threading.Tasks;
+
+namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
+{
+    public class DeAuthenticationWebServiceHandler : SharedActionHandler
+    {
+        public string EnvironmentName { get; set; }
+        public BlobPropertySelector CustomDataSelector { get; set; }
+
+
+        protected override async Task<bool> SharedHandlerImpl(EvaluationContext context)
+        {
+            var platformServices = ServiceRegistry.RequireService<IServerApi>();
+
+            string customData = null;
+            if (CustomDataSelector != null)
+                customData = CustomDataSelector.GetProperty(context).ToString();
+
+            var success = platformServices.Logoff(EnvironmentName, customData);
+
+            return true;
+        }
+    }
+}

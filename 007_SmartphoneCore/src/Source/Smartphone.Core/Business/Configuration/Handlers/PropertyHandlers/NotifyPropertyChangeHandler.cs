@@ -1,0 +1,17 @@
+using System.Threading.Tasks;
+using Smartphone.Core.Business.DynamicForms;
+using Smartphone.Core.Framework.Templating;
+
+namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers
+{
+    public class NotifyPropertyChangeHandler : DynamicFormActionHandler
+    {
+        public string PropertyToNotify { get; set; }
+        
+        public override Task<HandlerResult> Handle(Actions.DynamicFormAction action, EvaluationContext context)
+        {
+            context.CurrentProcess.PropertyBag.NotifyPropertyChange(PropertyToNotify);
+            return Task.FromResult(new HandlerResult(HandlerResults.Continue));
+        }
+    }
+}

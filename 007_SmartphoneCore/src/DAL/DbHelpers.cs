@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Cloud.Core.Logging;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business;
 using Smartphone.Core.Business.Configuration;

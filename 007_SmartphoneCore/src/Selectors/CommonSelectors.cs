@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.Enumeration;
 
 namespace Smartphone.Core.Business.Configuration.Json.Selectors
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Handlers;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.Enumeration;
 
 namespace Smartphone.Core.Business.Configuration.Json
 {

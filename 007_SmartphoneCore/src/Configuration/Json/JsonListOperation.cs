@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Handlers;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.Enumeration;
 
 namespace Smartphone.Core.Business.Configuration.Json
 {

@@ -1,7 +1,5 @@
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.Extension;
-using Smartphone.Core.Business.Enumeration;
 
 namespace Smartphone.Core.Business.Configuration.Json
 {

@@ -3,7 +3,6 @@ using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.LayoutControls;
 using Smartphone.Core.Business.Configuration.Templating;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Device.Annunciators;
 using Smartphone.Core.Framework;
 
 namespace Smartphone.Core.Device.Gps

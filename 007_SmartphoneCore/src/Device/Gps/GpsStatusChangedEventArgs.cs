@@ -1,5 +1,4 @@
 using System;
-using Smartphone.Core.Device.Annunciators;
 
 namespace Smartphone.Core.Device.Gps
 {

@@ -3,7 +3,6 @@ using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Json;
 using Smartphone.Core.Business.DataObjects;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.WorkflowEntities;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
 using Smartphone.Core.SAL;

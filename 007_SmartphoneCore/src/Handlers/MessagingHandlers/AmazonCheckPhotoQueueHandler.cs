@@ -7,7 +7,6 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Framework.Logging;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Device;
-using Smartphone.Core.Framework.Logging.ExceptionServices;
 using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Amazon.S3;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Smartphone.Core.Business.Configuration.Util;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Device;
-using Smartphone.Core.Framework.Logging.ExceptionServices;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Newtonsoft.Json.Linq;
 

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using Logging;
 using Smartphone.Core;
 using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers;
@@ -16,7 +15,6 @@ using Smartphone.Core.Business.Configuration.Util;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
-using Smartphone.Core.Framework.Logging.ExceptionServices;
 using Smartphone.Core.Framework.RestClient;
 using Smartphone.Core.SAL;
 

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.SAL;
-using Smartphone.Core.Base.Extensions;
 using Newtonsoft.Json.Linq;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers

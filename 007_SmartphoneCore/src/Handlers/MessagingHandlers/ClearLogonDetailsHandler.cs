@@ -1,12 +1,9 @@
 using System.Threading.Tasks;
-using Smartphone.Core.Base.Extensions;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
-using Smartphone.Core.Business.Shared;
 using Smartphone.Core.Device;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
-using Smartphone.Core.Framework.Logging.ExceptionServices;
 using Smartphone.Core.DAL;
 using Smartphone.Core.SAL;
 using PoisonIvy.Client;

@@ -1,18 +1,15 @@
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Framework;
 using System.Threading.Tasks;
-using Logging;
 using Smartphone.Core.Device;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.SAL;
-using Smartphone.Core.Base.Helpers;
 using System.Collections.Generic;
 using System.Linq;
 using Smartphone.Core.Framework.RestClient;
 using System;
-using Smartphone.Core.Base.Extensions;
 using PoisonIvy.Client;
 using Smartphone.Core.Framework.Logging;
 

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
-using Logging;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.NavigationHandlers
 {

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.Device.Sound;
-using Logging;
 using Smartphone.Core.Business.Configuration.Handlers.ConditionalHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.UIHandlers;
 using Smartphone.Core.Business.Configuration.Controls;

@@ -9,7 +9,6 @@ using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework.RestClient;
 using Smartphone.Core.Settings;
-using Smartphone.Core.Types;
 
 namespace Smartphone.Core.SAL
 {

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.DynamicForms.Responses;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.SurveyHandlers
 {

@@ -1,5 +1,4 @@
 using Smartphone.Core.Business.Configuration.Handlers.ProvisioningHandlers;
-using Smartphone.Core.Business.Provisioning;
 using System.Collections.Generic;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.Handlers.NavigationHandlers;
@@ -9,10 +8,8 @@ using Smartphone.Core.Business.Configuration.Handlers.UIHandlers;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Handlers.GeneralHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers;
-using Smartphone.Core.Business.Types.Configuration;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.Business.Configuration.Handlers.DataAccess;
-using Smartphone.Core.Business.FunctionalModes.Models;
 using Smartphone.Core.Business.Configuration.Handlers.ConditionalHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.PeripheralHandlers;
 using System;

@@ -2,7 +2,6 @@ using Smartphone.Core.Framework;
 using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using System.Collections.Generic;
 using System.Linq;
-using Smartphone.Core.Framework.DateTimes;
 using Smartphone.Core.Framework.Logging;
 
 namespace Smartphone.Core.Business.Configuration.Handlers

@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Json;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Business.DynamicForms.Actions;
 
 namespace Smartphone.Core.Business.Configuration
 {

@@ -5,9 +5,7 @@ using Serilog;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Handlers;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers;
-using Smartphone.Core.Business.Configuration.Options;
 using Smartphone.Core.Framework.Logging;
-using Smartphone.Core.Framework.Serialization;
 
 namespace Smartphone.Core.Framework.Tracing
 {

@@ -14,7 +14,6 @@ using Smartphone.Core.Device.Scanning.Bluetooth;
 using Smartphone.Core.Device.Sound;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.ConfigurationProvider;
-using Smartphone.Core.Framework.DataWedge;
 using Smartphone.Core.Framework.Logging;
 using Smartphone.Core.SAL;
 using Smartphone.Core.Settings;

@@ -1,4 +1,3 @@
-using Smartphone.Core.Interfaces;
 
 namespace Smartphone.Core.Business.Configuration
 {

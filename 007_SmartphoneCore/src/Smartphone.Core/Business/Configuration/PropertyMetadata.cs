@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Smartphone.Core.Business.Helpers;
 
 namespace Smartphone.Core.Business.Configuration
 {

@@ -1,6 +1,5 @@
 using System;
 using Smartphone.Core.Business.Configuration;
-using Smartphone.Core.Business.Configuration.Properties;
 using Smartphone.Core.Business.Configuration.Validators;
 
 namespace Smartphone.Core.Business.DynamicForms

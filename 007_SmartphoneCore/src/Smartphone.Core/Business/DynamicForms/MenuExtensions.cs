@@ -4,9 +4,7 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Handlers;
-using Smartphone.Core.Business.Configuration.MasterDetail;
 using Smartphone.Core.DAL;
-using Smartphone.Core.Framework.DateTimes;
 
 namespace Smartphone.Core.Business.DynamicForms
 {

@@ -1,10 +1,8 @@
-using Smartphone.Core.Business.Configuration.Handlers.Context;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.Business.Configuration.Json;
 using Smartphone.Core.Business.Configuration.Json.Operations;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.Enumeration;
 using System.Collections.Generic;
 
 namespace Smartphone.Core.Business.Configuration.LayoutControls

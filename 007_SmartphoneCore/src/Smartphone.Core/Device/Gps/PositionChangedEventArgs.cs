@@ -1,6 +1,5 @@
 using Smartphone.Core.Business.DataObjects;
 using System;
-using Smartphone.Core.Device.Annunciators;
 
 namespace Smartphone.Core.Device.Gps
 {

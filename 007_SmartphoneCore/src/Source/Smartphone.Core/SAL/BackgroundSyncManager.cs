@@ -6,7 +6,6 @@ using Smartphone.Core.Business;
 using Smartphone.Core.DAL;
 using Serilog;
 using Smartphone.Core.Device;
-using Smartphone.Core.Destination;
 using Smartphone.Core.Framework;
 
 namespace Smartphone.Core.SAL

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Actions;
-using Smartphone.Core.Business.Configuration.Models;
 using Smartphone.Core.Business.DynamicForms;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.ConditionalHandlers

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Smartphone.Core.Business.Configuration.Handlers.PrintHandlers;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Cloud.Core.Logging;
 using Serilog;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.DynamicForms;

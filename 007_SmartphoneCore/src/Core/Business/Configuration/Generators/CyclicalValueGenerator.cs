@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Framework.Serialization;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Framework.Serialization;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,3 @@
-using Smartphone.Core.Business.BusinessSystems.QA;
 using Smartphone.Core.Business.Configuration.Validators;
 using Smartphone.Core.Framework.DbUtility;
 using System;

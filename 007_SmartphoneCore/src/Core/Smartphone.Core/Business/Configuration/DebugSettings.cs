@@ -1,4 +1,3 @@
-using Smartphone.Core.Business.ScanAdapters;
 
 namespace Smartphone.Core.Business.Configuration
 {

@@ -4,7 +4,6 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Handlers;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers;
-using Smartphone.Core.Business.Configuration.Options;
 
 namespace Smartphone.Core.Framework.Tracing
 {

@@ -5,7 +5,6 @@ using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Handlers;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers;
-using Smartphone.Core.Business.Configuration.Options;
 
 namespace Smartphone.Core.Framework.Tracing
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using PoisonIvy.Client.DataObjects;
 using Smartphone.Core.Business.Configuration.Handlers;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.Business.Configuration.Handlers.PeripheralHandlers;

@@ -2,7 +2,6 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Handlers.JsonHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Courier;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;

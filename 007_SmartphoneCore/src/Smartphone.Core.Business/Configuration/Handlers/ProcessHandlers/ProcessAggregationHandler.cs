@@ -1,9 +1,7 @@
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Courier;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
-using Smartphone.Core.Framework.Profiling;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,6 +1,5 @@
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Courier;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;

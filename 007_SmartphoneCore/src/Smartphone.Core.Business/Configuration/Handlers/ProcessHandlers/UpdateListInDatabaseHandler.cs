@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Util;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Courier;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;

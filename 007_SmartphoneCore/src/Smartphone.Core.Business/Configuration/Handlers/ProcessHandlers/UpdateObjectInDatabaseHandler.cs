@@ -3,7 +3,6 @@ using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Json;
 using Smartphone.Core.Business.Configuration.Util;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Courier;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;

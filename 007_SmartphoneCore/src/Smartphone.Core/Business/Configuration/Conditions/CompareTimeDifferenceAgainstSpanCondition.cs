@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Newtonsoft.Json.Linq;
-using Cloud.Core;
 using Smartphone.Core.Business.DynamicForms;
 
 namespace Smartphone.Core.Business.Configuration.Conditions

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Cloud.Core;
 using Newtonsoft.Json;
 using Smartphone.Core.Business.Configuration.ValueTransforms;
 using Smartphone.Core.Business.DynamicForms;

@@ -1,5 +1,4 @@
 using System;
-using Cloud.Core;
 using Newtonsoft.Json.Linq;
 
 namespace Smartphone.Core.Business.Configuration.Conditions

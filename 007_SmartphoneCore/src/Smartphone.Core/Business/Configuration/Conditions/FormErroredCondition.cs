@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Cloud.Core;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 

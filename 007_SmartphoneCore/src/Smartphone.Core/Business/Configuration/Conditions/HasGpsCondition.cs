@@ -1,4 +1,3 @@
-using Cloud.Core;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Device.Gps;
 using Smartphone.Core.Framework;

@@ -1,7 +1,5 @@
-using Cloud.Core;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Device.Identification;
 
 namespace Smartphone.Core.Business.Configuration.Conditions
 {

@@ -1,6 +1,4 @@
-using Cloud.Core;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.Configuration.Framework_Extensions;
 using Smartphone.Core.Business.Configuration.Handlers.DataAccess;
 using Smartphone.Core.Framework;
 using Smartphone.Core.DAL;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using Cloud.Core;
 using Smartphone.Core.Business.DynamicForms;
 
 namespace Smartphone.Core.Business.Configuration.Conditions

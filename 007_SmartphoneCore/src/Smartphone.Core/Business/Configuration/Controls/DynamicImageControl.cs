@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
-using Smartphone.Core.Helpers;
 
 namespace Smartphone.Core.Business.Configuration.Controls
 {

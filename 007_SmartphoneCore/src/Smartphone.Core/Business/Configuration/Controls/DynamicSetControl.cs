@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.Business.Configuration.Validators;
-using Smartphone.Core.Extensions;
 
 namespace Smartphone.Core.Business.Configuration.Controls
 {

@@ -1,5 +1,4 @@
 using System;
-using Cloud.Core;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 using Smartphone.Core.DAL;

@@ -7,9 +7,7 @@ using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.Validators;
 using Smartphone.Core.Device;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Framework.DynamicForms;
 using Smartphone.Core.Framework.Tracing;
-using Smartphone.Core.Services;
 
 namespace Smartphone.Core.Business.DynamicForms
 {

@@ -5,7 +5,6 @@ using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
 using Smartphone.Core.Framework.Profiler;
-using Smartphone.Core.Framework.Result;
 using System;
 using System.Collections.Generic;
 using System.Linq;

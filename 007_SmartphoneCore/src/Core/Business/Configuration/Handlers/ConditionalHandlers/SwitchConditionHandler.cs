@@ -1,6 +1,5 @@
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Global;
 using System.Collections.Generic;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.ConditionalHandlers

@@ -3,16 +3,9 @@ using System.Linq;
 using Newtonsoft.Json;
 using Serilog;
 using Smartphone.Core.Business.Configuration.Controls;
-using Smartphone.Core.Business.Configuration.Intents;
-using Smartphone.Core.Data.Interface;
-using Smartphone.Core.Data.Models;
 using Smartphone.Core.Device.Sound;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Framework.FeatureFlags;
 using Smartphone.Core.Framework.Profiler;
-using Smartphone.Core.Framework.Reporting.Events;
-using Smartphone.Core.Services.Interface;
-using Smartphone.SDKIntegration.ALK;
 
 namespace Smartphone.Core.Business.Configuration
 {

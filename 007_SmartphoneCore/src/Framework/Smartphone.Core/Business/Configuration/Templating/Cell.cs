@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Shared;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using Smartphone.Core.Device.Scanning.Bluetooth.ScannerTypes;
 using System;
 using System.IO;
 using System.Threading.Tasks;

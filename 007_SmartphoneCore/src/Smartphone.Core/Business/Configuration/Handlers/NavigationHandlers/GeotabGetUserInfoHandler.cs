@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Smartphone.Core.Business.Collections;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Device.Data;
-using Smartphone.Core.Device.Db;
 using Smartphone.Core.Device.Gps;
 using Smartphone.Core.Framework;
 

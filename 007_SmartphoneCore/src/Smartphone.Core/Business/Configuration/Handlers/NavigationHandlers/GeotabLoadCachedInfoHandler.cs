@@ -1,12 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using Smartphone.Core.Business.Collections;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Handlers.DataAccess;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Device.Data;
-using Smartphone.Core.Device.Db;
 using Smartphone.Core.Device.Gps;
 using Smartphone.Core.Framework;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.DAL;
-using Smartphone.Core.DAL.Configuration;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
 using Newtonsoft.Json;

@@ -6,7 +6,6 @@ using Smartphone.Core.Business.Configuration.Util;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Framework.Exceptions;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.ProcessHandlers
 {

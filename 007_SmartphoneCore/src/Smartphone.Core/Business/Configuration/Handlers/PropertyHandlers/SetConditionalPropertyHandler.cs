@@ -3,11 +3,9 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.Handlers;
 using Smartphone.Core.Business.Configuration.Actions;
-using Smartphone.Core.Business.Configuration.Exceptions;
 using Smartphone.Core.Business.Configuration.Util;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Framework.Exceptions;
 using JsonConvertExtensions = Smartphone.Core.Framework.JsonConvertExtensions;
 using Handlers = Smartphone.Core.Business.Configuration.Handlers;
 

@@ -2,7 +2,6 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Business.Configuration.Util;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Framework.Exceptions;
 using JsonConvertExtensions = Smartphone.Core.Framework.JsonConvertExtensions;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers

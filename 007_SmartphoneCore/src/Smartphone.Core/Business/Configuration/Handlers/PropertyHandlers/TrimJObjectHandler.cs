@@ -5,7 +5,6 @@ using Smartphone.Core.Business.Configuration.Handlers;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Business.Configuration.Util;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Framework.Exceptions;
 using JsonConvertExtensions = Smartphone.Core.Framework.JsonConvertExtensions;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers

@@ -1,11 +1,7 @@
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Actions;
-using Smartphone.Core.Business.Configuration.Authentication;
-using Smartphone.Core.Business.Configuration.Calculations;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.DAL;
-using Smartphone.Core.DAL.Entities.Users;
-using Smartphone.Core.Logger;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

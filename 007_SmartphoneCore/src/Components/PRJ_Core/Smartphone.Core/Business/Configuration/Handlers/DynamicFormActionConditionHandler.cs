@@ -1,10 +1,6 @@
 using Smartphone.Core.Business.Configuration.Actions;
-using Smartphone.Core.Business.Configuration.Authentication;
-using Smartphone.Core.Business.Configuration.Calculations;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.DAL;
-using Smartphone.Core.DAL.Entities.Users;
-using Smartphone.Core.Logger;
 using System.Threading.Tasks;
 
 namespace Smartphone.Core.Business.Configuration.Handlers

@@ -9,7 +9,6 @@ using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Device.Scanning;
 
 using Serilog;
-using Cloud.Core.Logging;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PeripheralHandlers
 {

@@ -10,7 +10,6 @@ using Smartphone.Core.Framework;
 using Smartphone.Core.Business.Configuration.Handlers.DataAccess;
 
 using Serilog;
-using Cloud.Core.Logging;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.NavigationHandlers
 {

@@ -11,7 +11,6 @@ using Smartphone.Core.Business.Configuration.Handlers.DataAccess;
 using System.Security.Cryptography;
 
 using Serilog;
-using Cloud.Core.Logging;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.NavigationHandlers
 {

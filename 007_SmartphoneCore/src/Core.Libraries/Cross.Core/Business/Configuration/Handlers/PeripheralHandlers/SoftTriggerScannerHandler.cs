@@ -2,9 +2,7 @@ using System.Threading.Tasks;
 
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Device.Displays;
 using Smartphone.Core.Device.Scanning;
-using Smartphone.Core.Framework.Rendering;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PeripheralHandlers
 {

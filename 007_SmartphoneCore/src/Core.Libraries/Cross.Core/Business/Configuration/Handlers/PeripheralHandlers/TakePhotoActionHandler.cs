@@ -3,16 +3,12 @@ using System.Threading.Tasks;
 
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Device.Displays;
 using Smartphone.Core.Device.Scanning;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Framework.Rendering;
 using Smartphone.Core.Device;
-using Smartphone.Core.Framework.OperatingSystem;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 
 using Serilog;
-using Cloud.Core.Logging;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PeripheralHandlers
 {

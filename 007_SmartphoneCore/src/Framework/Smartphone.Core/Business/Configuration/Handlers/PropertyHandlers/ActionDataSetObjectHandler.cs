@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.Framework;
 using Newtonsoft.Json.Linq;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.Framework;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers
 {

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.Framework;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers
 {

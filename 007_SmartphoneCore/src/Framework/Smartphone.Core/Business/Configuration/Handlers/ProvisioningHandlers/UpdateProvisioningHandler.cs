@@ -5,7 +5,6 @@ using System.Net.Http;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Business.DataObjects;
-using Smartphone.Core.Business.Framework;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.RestClient;

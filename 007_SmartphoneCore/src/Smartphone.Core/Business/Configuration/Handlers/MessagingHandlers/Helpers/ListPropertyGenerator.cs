@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Constants;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers
 {

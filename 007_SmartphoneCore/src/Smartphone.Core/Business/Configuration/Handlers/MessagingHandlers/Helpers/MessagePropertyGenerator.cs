@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Smartphone.Core.Business.Configuration.Handlers.CommandHandlers.Helpers;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 using Newtonsoft.Json.Linq;

@@ -7,8 +7,6 @@ using Smartphone.Core.Business.DataObjects;
 using Smartphone.Core.Business.Configuration.Handlers.JsonHandlers;
 using Smartphone.Core.SAL;
 using Smartphone.Core.Business.Configuration.Handlers.DataAccess;
-using Smartphone.Core.Log;
-using Smartphone.Core.Constants;
 using Smartphone.Core.Framework;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers

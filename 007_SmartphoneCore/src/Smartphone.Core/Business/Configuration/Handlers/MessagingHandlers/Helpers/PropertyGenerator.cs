@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using Smartphone.Core.Business.Configuration.CommandHandlers.Barcodes;
-using Smartphone.Core.Business.Configuration.Handlers.CommandHandlers.Helpers;
 using Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers;
 using Smartphone.Core.Business.Configuration.Validators.CheckDigits;
 using Smartphone.Core.Business.DynamicForms;

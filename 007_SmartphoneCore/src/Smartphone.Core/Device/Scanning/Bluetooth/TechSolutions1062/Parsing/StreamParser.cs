@@ -1,5 +1,4 @@
 using System.IO;
-using Smartphone.Core.Device.Scanning.Bluetooth.Parsing;
 
 namespace Smartphone.Core.Device.Scanning.Bluetooth.TechSolutions1062.Parsing
 {

@@ -1,6 +1,5 @@
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
-using Smartphone.Core.Business.Controls;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Device;
 using Smartphone.Core.Framework;

@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Smartphone.Core.Business.Devices;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
 {

@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Conditions;
 using Smartphone.Core.Business.Configuration.Controls;
-using Smartphone.Core.Business.Dispatch;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 using System.Collections.Generic;

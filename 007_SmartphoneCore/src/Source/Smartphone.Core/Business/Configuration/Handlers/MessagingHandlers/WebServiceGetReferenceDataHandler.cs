@@ -12,7 +12,6 @@ using Smartphone.Core.SAL;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.Business.Configuration.Util;
 using Smartphone.Core.Business.Configuration.Handlers.UIHandlers;
-using Smartphone.Core.Business.Migration;
 namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers {
     public class WebServiceGetReferenceDataHandler : DynamicFormActionHandler {
         int _count;

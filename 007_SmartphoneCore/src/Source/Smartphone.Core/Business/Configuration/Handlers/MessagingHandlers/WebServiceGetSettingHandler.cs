@@ -1,7 +1,6 @@
 using Smartphone.Core.Framework;
 using Smartphone.Core.SAL;
 using Smartphone.Core.DAL;
-using Smartphone.Core.Business.Migration;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Persistence;
 using Smartphone.Core.Business.DataObjects;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers

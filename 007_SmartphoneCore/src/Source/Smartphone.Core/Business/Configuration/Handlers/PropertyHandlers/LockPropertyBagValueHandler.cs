@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Framework.Templating;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers
 {

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Framework.Templating;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers
 {

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Framework.Templating;
 using Smartphone.Core.Business.Configuration.Validators;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers

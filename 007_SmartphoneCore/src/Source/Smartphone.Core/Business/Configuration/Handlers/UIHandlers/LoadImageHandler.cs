@@ -8,7 +8,6 @@ using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Device;
 using Smartphone.Core.Device.Helpers;
-using Smartphone.Core.Device.Pictures;
 using Smartphone.Core.Framework;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers

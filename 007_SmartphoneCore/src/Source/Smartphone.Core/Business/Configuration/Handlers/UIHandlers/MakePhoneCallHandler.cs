@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Exceptions;
 using Smartphone.Core.Framework;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers

@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.PropertyBag;
 using System.Threading.Tasks;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers

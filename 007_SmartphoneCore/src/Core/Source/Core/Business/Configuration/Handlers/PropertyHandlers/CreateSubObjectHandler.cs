@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using System;
 using Smartphone.Core.Business.Configuration.Json;
-using Smartphone.Core.Business.PropertyBag;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using System.IO;
 using Smartphone.Core.Framework;

@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.PropertyBag;
 using System.Linq;
 using System.Collections.Generic;
 

@@ -84,8 +84,6 @@ namespace Smartphone.Core.Business.Configuration
         }
 
         public string ConfigurationVersion { get; private set; }
-        public OrientationMode DesiredOrientation { get; set; }
-        public bool AllowRotate { get; set; }
         public string Theme { get; set; }
         public List<Tuple<ThemeColorType, string>> ThemeOverrides { get; set; }
         public MobileFont MobileFont { get; set; }
@@ -145,9 +143,6 @@ namespace Smartphone.Core.Business.Configuration
         public bool DisplayHintText { get; private set; }
         public bool SuppressAutoComplete { get; private set; }
         public bool EncryptFingerPrint { get; private set; }
-        public List<string> RTLLocales { get; set; }
-        public List<string> RTLLanguages { get; set; }
-        public bool OverrideDefaultLanguageLayout { get; set; }
       
         public void SetBrireRoTheme()
         {

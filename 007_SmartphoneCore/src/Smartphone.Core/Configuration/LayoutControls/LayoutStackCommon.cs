@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace Smartphone.Core.Business.Configuration.LayoutControls
 {
-    public interface IStackable
+    public partial interface IStackable
     {
     }
 

@@ -1,6 +1,6 @@
 namespace Smartphone.Core.Business.Configuration.LayoutControls
 {
-    public interface IStackable
+    public partial interface IStackable
     {
         string Name { get; set; }
     }

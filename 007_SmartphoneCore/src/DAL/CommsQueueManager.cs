@@ -9,6 +9,7 @@ using Smartphone.Core.SAL;
 using Smartphone.Core.Business;
 using Smartphone.Core.Framework.Logging;
 using Smartphone.Core.Business.Configuration.Handlers;
+using DiagnosticsHandlers = Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 
 namespace Smartphone.Core.DAL
 {

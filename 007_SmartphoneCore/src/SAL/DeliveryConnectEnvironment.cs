@@ -16,6 +16,7 @@ using Smartphone.Core.Device.PushNotifications;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
 using Smartphone.Core.Framework.RestClient;
+using RestClient = Smartphone.Core.Framework.RestClient;
 using Smartphone.Core.DAL;
 using System.Text;
 using System.Security.Cryptography;

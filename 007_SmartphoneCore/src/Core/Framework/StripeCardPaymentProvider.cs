@@ -38,11 +38,11 @@ namespace Smartphone.Core.Framework
                 {
                     var createResource = new TokenCreateOptions
                     {
-                        Card = new CreditCardOptions
+                        Card = new TokenCardOptions
                         {
                             Number = number,
-                            ExpMonth = expMonth,
-                            ExpYear = expYear,
+                            ExpMonth = expMonth.ToString(),
+                            ExpYear = expYear.ToString(),
                             Cvc = cvv
                         }
                     };

@@ -20,6 +20,7 @@ using System.Net.Http.Headers;
 using System.Net.Http;
 using Newtonsoft.Json;
 using ServiceRegistry = Smartphone.Core.Framework.ServiceRegistry;
+using DiagnosticsHandlers = Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 
 namespace Smartphone.Core.SAL
 {

@@ -9,6 +9,7 @@ using Smartphone.Core.DAL;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Handlers;
+using DiagnosticsHandlers = Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using Newtonsoft.Json.Linq;
 
 namespace Smartphone.Core.SAL

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Smartphone.Core.Framework.Logging;
 
-namespace Smartphone.Core.Business.Configuration.Handlers
+namespace Smartphone.Core.Business.Configuration.Controls
 {
     /// <summary>
     /// Handles descriptive locale helper functions.
@@ -57,7 +57,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers
         /// <summary>
         /// Returns the message appropriate for the passed locale.
         /// </summary>
-        public static DynamicControlMessage GetMessage(List<DynamicControlMessage> messages, string msgParameter = null)
+        public static DynamicControlMessage GetMessage(this List<DynamicControlMessage> messages, string msgParameter = null)
         {
             var match = messages.Count == 1
                 ? messages.First()

@@ -1,3 +1,5 @@
+using Smartphone.Core.Business.Configuration.Controls;
+
 namespace Smartphone.Core.Business.Configuration.Handlers
 {
     public class MockStringLocaleRetriever : ILocaleRetriever

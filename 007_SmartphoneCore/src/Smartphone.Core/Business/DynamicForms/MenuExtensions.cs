@@ -4,6 +4,7 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Handlers;
+using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.DAL;
 
 namespace Smartphone.Core.Business.DynamicForms

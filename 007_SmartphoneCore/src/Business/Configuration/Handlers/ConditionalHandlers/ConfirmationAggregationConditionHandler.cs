@@ -6,6 +6,7 @@ using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.UIHandlers;
 using Smartphone.Core.Device;
+using Sound = Smartphone.Core.Device.Sound;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 

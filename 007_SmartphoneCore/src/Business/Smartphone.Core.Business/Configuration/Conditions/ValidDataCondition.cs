@@ -7,7 +7,7 @@ namespace Smartphone.Core.Business.Configuration.Conditions
         public override bool Evaluate(EvaluationContext context, object value)
         {
 
-            PropertyMetadata propertyToArrange = this.Configuration.FindProperty(PropertyName);
+            PropertyMetadata propertyToArrange = Configuration.FindProperty(PropertyName);
 
             return (propertyToArrange != null && propertyToArrange.Validator != null && propertyToArrange.Validator.Evaluate(value));
         }

@@ -1,6 +1,7 @@
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Json;
 using Smartphone.Core.Business.DynamicForms;
+using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;

@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers;
 using Smartphone.Core.Framework;
+using Smartphone.Core.Framework.RestClient;
 using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.DAL;

@@ -256,7 +256,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ProcessHandlers
                                 ComparisonValue = name.ToString()
                             }
                         }
-                    }, new List<Configuration.Controls.DynamicListSort>(new[] { new Configuration.Controls.DynamicListSort("PageId", true, Configuration.Controls.SortFieldType.String) }));
+                    }, new List<Controls.DynamicListSort>(new[] { new Controls.DynamicListSort("PageId", true, Controls.SortFieldType.String) }));
                 }
             }
             else
@@ -277,7 +277,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ProcessHandlers
                             ComparisonValue = SurveyName
                         }
                     }
-                }, new List<Configuration.Controls.DynamicListSort>(new[] { new Configuration.Controls.DynamicListSort("PageId", true, Configuration.Controls.SortFieldType.Numeric) }));
+                }, new List<Controls.DynamicListSort>(new[] { new Controls.DynamicListSort("PageId", true, Controls.SortFieldType.Numeric) }));
             }
 
             if (questions == null || !questions.Any())

@@ -2,6 +2,7 @@
 
 using System;
 using Smartphone.Core.Business.Configuration.Handlers;
+using DiagnosticsHandlers = Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;

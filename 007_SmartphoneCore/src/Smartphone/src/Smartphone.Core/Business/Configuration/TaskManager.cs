@@ -14,7 +14,7 @@ using Smartphone.Core.SAL;
 
 namespace Smartphone.Core.Business.Configuration
 {
-    public class TaskManager : ICommsService
+    public class TaskManager : ICommsService, IService
     {
         private readonly object _lockObject = new object();
         private readonly Dictionary<IScheduledTask, CancellationTokenSource?> _scheduledTasks = new Dictionary<IScheduledTask, CancellationTokenSource?>();

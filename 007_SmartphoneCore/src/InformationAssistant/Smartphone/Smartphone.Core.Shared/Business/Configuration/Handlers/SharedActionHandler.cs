@@ -9,6 +9,7 @@ using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
 using Smartphone.Core.Framework.Profiler;
 using Smartphone.Core.Framework.Tracing;
+using Tracing = Smartphone.Core.Framework.Tracing;
 
 namespace Smartphone.Core.Business.Configuration.Handlers
 {

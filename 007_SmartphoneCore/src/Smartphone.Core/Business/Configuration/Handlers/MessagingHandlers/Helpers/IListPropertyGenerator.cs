@@ -4,7 +4,7 @@ using Smartphone.Core.Framework;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Helpers
 {
-    public interface IListPropertyGenerator : IObjectBuilder
+    public interface IListPropertyGenerator : IObjectBuilder, IPropertyGenerator
     {
         string SourceProperty { get; set; }
     }

@@ -66,7 +66,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Help
 
 		JToken IObjectBuilder.GetValue(EvaluationContext context)
         {
-            return context.GetValue(this) as JToken;
+            return context.GetValue((IPropertyGenerator)this) as JToken;
         }
     }
 }

@@ -7,6 +7,8 @@ namespace Smartphone.Core.Business.Configuration
         AlphaNumeric,
         Email,
         NumericDecimal,
-        NumericWithAlpha
+        NumericWithAlpha,
+        General,
+        Restricted
     }
 }

@@ -35,6 +35,7 @@ namespace Smartphone.Core.Framework
     {
         Default,
         Evsanix,
-        ZXing
+        ZXing,
+        BarcodeCSC
     }
 }

@@ -6,7 +6,8 @@ namespace Smartphone.Core.Framework
         FailedGeneralError,
         FailedOptAlreadyRunning,
         OptNotSetup,
-        Unknown
+        Unknown,
+        OK = Success
     }
 
     public enum OptimisationStopResult

@@ -29,6 +29,7 @@ namespace Smartphone.Core.Business.Configuration
         CurrentScanner,
         BuildNumber,
         GpsSupport,
-        MobileDataEnabled
+        MobileDataEnabled,
+        SerialNumber
     }
 }

@@ -5,6 +5,7 @@ namespace Smartphone.Core.Business.Configuration.Controls
         AgnosticOld,
         Portrait,
         Landscape,
-        Agnostic
+        Agnostic,
+        Both
     }
 }

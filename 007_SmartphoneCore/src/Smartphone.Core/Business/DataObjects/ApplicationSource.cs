@@ -4,6 +4,7 @@ namespace Smartphone.Core.Business.DataObjects
     {
         FluidAgent,
         LocalStorage,
-        MobileConfigurationService
+        MobileConfigurationService,
+        TestBed
     }
 }

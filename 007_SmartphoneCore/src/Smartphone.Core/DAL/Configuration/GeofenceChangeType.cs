@@ -3,6 +3,7 @@ namespace Smartphone.Core.DAL
     public enum GeofenceChangeType
     {
         Add,
-        Remove
+        Remove,
+        Insert = Add
     }
 }

@@ -25,7 +25,8 @@ namespace Smartphone.Core.Framework.Tracing
         Navigation = 0x20,
         EnabledChanged = 0x40,
         Bluetooth = 0x80,
-        HandlerExecution = 0x100
+        HandlerExecution = 0x100,
+        None = All
     }
 
     public interface ITracingProvider

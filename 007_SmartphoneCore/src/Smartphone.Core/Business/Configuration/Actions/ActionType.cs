@@ -59,6 +59,9 @@ namespace Smartphone.Core.Business.Configuration.Actions
         LabelTap,
         KeyboardUp,
         KeyboardDown,
-        RadioButtonSelect
+        RadioButtonSelect,
+        NavigateInit,
+        GeofenceInside = GeofenceEntered,
+        GeofenceOutside = GeofenceExited
     }
 }

@@ -6,6 +6,8 @@ namespace Smartphone.Core.Business.Configuration.Actions
         ProcessCompleted,
         ProcessCanceled,
         ProcessLoading,
-        ProcessCompleting
+        ProcessCompleting,
+        ProcessStart = ProcessStarted,
+        ProcessEntering = ProcessStarted
     }
 }

@@ -8,6 +8,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers
         Branch,
         ProcessComplete,
         ProcessCanceled,
-        ExitApplication
+        ExitApplication,
+        ExitReturn
     }
 }

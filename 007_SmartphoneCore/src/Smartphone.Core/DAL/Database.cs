@@ -681,7 +681,7 @@ namespace Smartphone.Core.DAL
             }
         }
 
-        public JArray GetAllJson(string entity, ICondition condition, List<DynamicListSort> sort = null, int maxRecords = 0, string currentRecordPropertyName = null, EvaluationContext context = null)
+        public JArray GetAllJson(string entity, ICondition condition = null, List<DynamicListSort> sort = null, int maxRecords = 0, string currentRecordPropertyName = null, EvaluationContext context = null)
         {
             lock (Locker)
             {

@@ -5,7 +5,7 @@ namespace Smartphone.Core.Framework
 {
     public interface INotificationService
     {
-        Task<NotificationResult> ShowMessage(DynamicControlMessage message, NotificationType button, VectorTitle vectorTitle = null, bool backButtonDisabled = false);
+        Task<NotificationResult> ShowMessage(DynamicControlMessage message, NotificationType button, VectorTitle vectorTitle = null, bool disableBackButton = false);
 
         Task<NotificationResult> ShowMessage(DynamicControlMessage message, string okButtonText, string cancelButtonText, VectorTitle vectorTitle = null, bool backButtonDisabled = false);
 

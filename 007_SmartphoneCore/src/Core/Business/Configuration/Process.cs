@@ -964,7 +964,7 @@ namespace Smartphone.Core.Business.Configuration
         /// disposes of the current one
         /// </summary>
         /// <param name="processId">The ID property of the replacement processId</param>
-        public async Task<IProcess> PushProcess(string processId, Newtonsoft.Json.Linq.JObject obj, IEnumerable<Tuple<string, object>> generatedProperties = null)
+        public async Task<IProcess> PushProcess(string processId, Newtonsoft.Json.Linq.JObject obj = null, IEnumerable<Tuple<string, object>> generatedProperties = null)
         {
             try
             {

@@ -64,7 +64,7 @@ namespace Smartphone.Core.Business.Configuration
 
         Task<IProcess> ReplaceProcess(string processId);
 
-        Task<IProcess> PushProcess(string processId, JObject obj, IEnumerable<Tuple<string, object>> generatedProperties = null);
+        Task<IProcess> PushProcess(string processId, JObject obj = null, IEnumerable<Tuple<string, object>> generatedProperties = null);
 
         Task<IProcess> PopProcess(ProcessActionType endType, string data = null);
 

@@ -47,7 +47,7 @@ namespace Smartphone.Core.Business.Configuration.Json
         public bool IsArraySelector { get; }
         public object[] PathParts { get; }
 
-        public object GetValue(JToken token, bool allowArray)
+        public object GetValue(JToken token, bool allowArray = false)
         {
             if (token == null) return null;
             if (IsArraySelector && allowArray)

@@ -161,7 +161,7 @@ namespace Smartphone.Core.DAL
         /// <param name="currentRecordPropertyName">Optional parameter used to evaluate the current record in multiple contexts</param>
         /// <param name="context">Model context the call was made in (used for FCD)</param>
         /// <returns>A JArray of the items, empty otherwise</returns>
-        JArray GetAllJson(string entityName, ICondition condition, List<DynamicListSort> sorts = null, int maxRecords = 0, string currentRecordPropertyName = null, EvaluationContext context = null);
+        JArray GetAllJson(string entityName, ICondition condition = null, List<DynamicListSort> sorts = null, int maxRecords = 0, string currentRecordPropertyName = null, EvaluationContext context = null);
 
         /// <summary>
         /// Get a trimmed down list of all items 

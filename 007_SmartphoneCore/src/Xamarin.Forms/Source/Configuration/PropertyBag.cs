@@ -669,7 +669,7 @@ namespace Smartphone.Core.Business.Configuration
 	
 	public class PropertyBagChangedEventArgs : EventArgs
     { 
-		public PropertyBagChangedEventArgs(string controlName, string name, object val)
+		public PropertyBagChangedEventArgs(string controlName, string name, object val = null)
         {
             ControlName = controlName;
             PropertyName = name;

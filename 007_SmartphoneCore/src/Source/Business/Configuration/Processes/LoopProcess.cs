@@ -627,7 +627,7 @@ namespace Smartphone.Core.Business.Configuration
             return null;
         }
 
-        public async Task<IProcess> PushProcess(string processId, JObject obj, IEnumerable<Tuple<string, object>> propertyGenerators = null)
+        public async Task<IProcess> PushProcess(string processId, JObject obj = null, IEnumerable<Tuple<string, object>> propertyGenerators = null)
         {
             if (_currentProcess != null)
             {

@@ -81,7 +81,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.JsonHandlers
         public List<IJsonListOperation> Operations { get; set; }
         public JsonAggregator Aggregator { get; set; }
 
-        public object ManipulateJson(EvaluationContext context, object start, string resultProperty, bool async = false, Guid? profilerRun = null, EvaluationContextSource? updateSource = null)
+        public object ManipulateJson(EvaluationContext context, object start, string resultProperty = null, bool async = false, Guid? profilerRun = null, EvaluationContextSource? updateSource = null)
         {
             IEnumerable<JToken> tokens = Enumerable.Empty<JToken>();
             JContainer rootContainer = null;

@@ -37,9 +37,9 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Help
 
 		public async Task<JObject> BuildMessage(
 			EvaluationContext               context,
-			EvaluationContextSource?        source,
-			string                        messageName,
-			string                        resultProperty)
+			EvaluationContextSource?        source = null,
+			string                        messageName = null,
+			string                        resultProperty = null)
 		{
 			var usedSource = context.GetSourceForItem(source, RetrievePropertiesFromCurrentItem);
 

@@ -8,14 +8,14 @@ namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
 {
 	public static class MessageHelpers
 	{
-		public static string ReplaceUrlTokens(this string url, List<Tuple<string, bool, IPropertyGenerator>> tokens, EvaluationContext context, bool overwrite = false, bool urlEscape = true)
+		public static string ReplaceUrlTokens(this string url, List<Tuple<string, bool, IPropertyGenerator>> tokens, EvaluationContext context, bool overwrite = false, bool useQueryEscaping = true)
 		{
 			foreach (var token in tokens)
 			{
 				object value = context.GetValue(token.Item3, source: token.Item2 ? EvaluationContextSource.RemoteStore : EvaluationContextSource.Default);
 				if (value != null)
 				{
-					url = url.Replace(token.Item1, urlEscape ? System.Uri.EscapeDataString(value.ToString()) : value.ToString());
+					url = url.Replace(token.Item1, useQueryEscaping ? System.Uri.EscapeDataString(value.ToString()) : value.ToString());
 				}
 				else if (overwrite)
 				{

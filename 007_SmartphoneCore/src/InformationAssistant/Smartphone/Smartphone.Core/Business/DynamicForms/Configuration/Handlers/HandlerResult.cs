@@ -25,5 +25,13 @@ namespace Smartphone.Core.Business.Configuration.Handlers
             Result = result;
         }
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="HandlerResult"/> class that
+        /// lets the handler chain continue.
+        /// </summary>
+        public HandlerResult() : this(HandlerResults.Continue)
+        {
+        }
+
     }
 }

@@ -240,10 +240,14 @@ namespace Smartphone.Core.Business.DynamicForms
         /// <returns></returns>
         public object GetItem(EvaluationContextSource? source)
         {
-            switch (source ?? _defaultSource)
+            switch (ResolveSource(source) ?? _defaultSource)
             {
                 case EvaluationContextSource.ActionData:
                     return ActionData;
+                case EvaluationContextSource.GroupFirstToken:
+                    return GroupFirstToken;
+                case EvaluationContextSource.Parameter:
+                    return ProcessParameter;
                 case EvaluationContextSource.Default:
                 case EvaluationContextSource.CurrentToken:
                     return CurrentItem;
@@ -260,14 +264,17 @@ namespace Smartphone.Core.Business.DynamicForms
         /// <param name="source">The source.</param>
         /// <param name="propertyName">Name of the property.</param>
         /// <param name="value">The value.</param>
-        public void UpdateBag(EvaluationContextSource? source, string propertyName, object value, bool suppressPropertyUpdateNotification = false, bool force = false)
+        /// <param name="updateNotify">true when the caller notifies the update itself: the value is stored without a change notification.</param>
+        /// <param name="refreshRootProperties">true to notify the change even when the value is unchanged, so that everything bound to the property refreshes (wins over <paramref name="updateNotify"/>).</param>
+        public void UpdateBag(EvaluationContextSource? source, string propertyName, object value, bool updateNotify = false, bool refreshRootProperties = false)
         {
+            source = ResolveSource(source);
             if (source == null)
             {
                 source = EvaluationContextSource.Default;
             }
 
-            var bagUpdateType = force ? PropertyBag.PropertyBagUpdateType.Force : suppressPropertyUpdateNotification ? PropertyBag.PropertyBagUpdateType.Suppress : PropertyBag.PropertyBagUpdateType.Default;
+            var bagUpdateType = refreshRootProperties ? PropertyBag.PropertyBagUpdateType.Force : updateNotify ? PropertyBag.PropertyBagUpdateType.Suppress : PropertyBag.PropertyBagUpdateType.Default;
 
             switch (source)
             {
@@ -309,6 +316,18 @@ namespace Smartphone.Core.Business.DynamicForms
                         JPropertySetter.Default.SetProperty(overrideItemToken, propertyName, value);
                     }
                     break;
+                case EvaluationContextSource.GroupFirstToken:
+                    if (GroupFirstToken is JObject groupFirstToken)
+                    {
+                        JPropertySetter.Default.SetProperty(groupFirstToken, propertyName, value);
+                    }
+                    break;
+                case EvaluationContextSource.Parameter:
+                    if (ProcessParameter is JObject parameterToken)
+                    {
+                        JPropertySetter.Default.SetProperty(parameterToken, propertyName, value);
+                    }
+                    break;
                 default:
                     break;
             }
@@ -321,6 +340,7 @@ namespace Smartphone.Core.Business.DynamicForms
         /// <param name="propertyName">Name of the property.</param>
         public void NotifyPropertyChange(EvaluationContextSource? source, string propertyName)
         {
+            source = ResolveSource(source);
             if (source == null)
             {
                 source = EvaluationContextSource.Default;
@@ -357,7 +377,7 @@ namespace Smartphone.Core.Business.DynamicForms
 
         private EvaluationContextSource GetDefaultSource(EvaluationContextSource? source)
         {
-            var defaultSource = source ?? _defaultSource;
+            var defaultSource = ResolveSource(source) ?? _defaultSource;
             if (defaultSource == EvaluationContextSource.Default && _depth > 0 && CurrentItem != null)
             {
                 defaultSource = EvaluationContextSource.CurrentToken;
@@ -371,10 +391,11 @@ namespace Smartphone.Core.Business.DynamicForms
         /// <param name="propertyName">Name of the property.</param>
         /// <param name="source">The source.</param>
         /// <param name="copy">The copy.</param>
+        /// <param name="ignoreListPosition">true to read the default source as it is, even while a list item is being evaluated.</param>
         /// <returns></returns>
-        public object GetProperty(string propertyName, EvaluationContextSource? source = null, bool copy = false)
+        public object GetProperty(string propertyName, EvaluationContextSource? source = null, bool copy = false, bool ignoreListPosition = false)
         {
-            source = GetDefaultSource(source);
+            source = ignoreListPosition ? ResolveSource(source) ?? _defaultSource : GetDefaultSource(source);
 
             switch (source)
             {
@@ -426,6 +447,16 @@ namespace Smartphone.Core.Business.DynamicForms
                     {
                         var overrideItem = OverrideItem;
                         return overrideItem == null ? null : new JObjectConditionValueSelector(overrideItem).GetProperty(propertyName, copy);
+                    }
+                case EvaluationContextSource.GroupFirstToken:
+                    {
+                        var groupFirstToken = GroupFirstToken;
+                        return groupFirstToken == null ? null : new JObjectConditionValueSelector(groupFirstToken).GetProperty(propertyName, copy);
+                    }
+                case EvaluationContextSource.Parameter:
+                    {
+                        var parameter = ProcessParameter;
+                        return parameter == null ? null : new JObjectConditionValueSelector(parameter).GetProperty(propertyName, copy);
                     }
                 default:
                     {
@@ -482,6 +513,16 @@ namespace Smartphone.Core.Business.DynamicForms
                     {
                         var overrideItem = OverrideItem;
                         return Task.FromResult(overrideItem != null ? new JObjectConditionValueSelector(overrideItem).GetProperty(propertyName) : null);
+                    }
+                case EvaluationContextSource.GroupFirstToken:
+                    {
+                        var groupFirstToken = GroupFirstToken;
+                        return Task.FromResult(groupFirstToken != null ? new JObjectConditionValueSelector(groupFirstToken).GetProperty(propertyName) : null);
+                    }
+                case EvaluationContextSource.Parameter:
+                    {
+                        var parameter = ProcessParameter;
+                        return Task.FromResult(parameter != null ? new JObjectConditionValueSelector(parameter).GetProperty(propertyName) : null);
                     }
                 default:
                     {
@@ -558,13 +599,24 @@ namespace Smartphone.Core.Business.DynamicForms
         /// Evaluates the specified condition.
         /// </summary>
         /// <param name="condition">The condition.</param>
-        /// <param name="currentItem">The current item.</param>
+        /// <param name="dataSource">The item to evaluate against.</param>
         /// <param name="source">The source.</param>
         /// <returns></returns>
-        public bool Evaluate(ICondition condition, JToken currentItem = null, EvaluationContextSource? source = null)
+        public bool Evaluate(ICondition condition, JToken dataSource = null, EvaluationContextSource? source = null)
         {
             if (condition == null) return false;
-            return WrapCall(condition.Evaluate, currentItem, source);
+            return WrapCall(condition.Evaluate, dataSource, source);
+        }
+
+        /// <summary>
+        /// Evaluates the specified condition against the specified source.
+        /// </summary>
+        /// <param name="condition">The condition.</param>
+        /// <param name="contextSource">The source.</param>
+        /// <returns></returns>
+        public bool Evaluate(ICondition condition, EvaluationContextSource contextSource)
+        {
+            return Evaluate(condition, null, contextSource);
         }
 
         /// <summary>
@@ -578,6 +630,17 @@ namespace Smartphone.Core.Business.DynamicForms
         {
             if (propertyGenerator == null) return null;
             return WrapCall(propertyGenerator.GetValue, currentItem, source);
+        }
+
+        /// <summary>
+        /// Gets the value from the specified property generator, reading from the specified source.
+        /// </summary>
+        /// <param name="generator">The property generator.</param>
+        /// <param name="contextSource">The source.</param>
+        /// <returns></returns>
+        public object GetValue(IPropertyGenerator generator, EvaluationContextSource contextSource)
+        {
+            return GetValue(generator, null, contextSource);
         }
         
         /// <summary>
@@ -596,14 +659,14 @@ namespace Smartphone.Core.Business.DynamicForms
         /// <summary>
         /// Gets the value from the the specified IValueGenerator.
         /// </summary>
-        /// <param name="valueGenerator">The value generator.</param>
+        /// <param name="generator">The value generator.</param>
         /// <param name="currentItem">The current item.</param>
         /// <param name="source">The source.</param>
         /// <returns></returns>
-        public object GetValue(IValueGenerator valueGenerator, JToken currentItem = null, EvaluationContextSource? source = null)
+        public object GetValue(IValueGenerator generator, JToken currentItem = null, EvaluationContextSource? source = null)
         {
-            if (valueGenerator == null) return null;
-            return WrapCall(valueGenerator.GetValue, currentItem, source);
+            if (generator == null) return null;
+            return WrapCall(generator.GetValue, currentItem, source);
         }
 
         private T WrapCall<T>(Func<EvaluationContext, T> func, JToken currentItem, EvaluationContextSource? source)
@@ -616,7 +679,7 @@ namespace Smartphone.Core.Business.DynamicForms
             ++_depth;
             try
             {
-                _defaultSource = source ?? (currentItem != null ? EvaluationContextSource.CurrentToken : _defaultSource);
+                _defaultSource = ResolveSource(source) ?? (currentItem != null ? EvaluationContextSource.CurrentToken : _defaultSource);
                 return func(this);
             }
             finally
@@ -695,11 +758,11 @@ namespace Smartphone.Core.Business.DynamicForms
         /// </summary>
         /// <param name="process">The process.</param>
         /// <param name="parentProcess">The parent process.</param>
-        /// <param name="actionData">The action data.</param>
+        /// <param name="data">The action data.</param>
         /// <returns></returns>
-        public static EvaluationContext Create(IProcessBase process, IProcess parentProcess = null, JToken actionData = null)
+        public static EvaluationContext Create(IProcessBase process, IProcess parentProcess = null, JToken data = null)
         {
-            return new EvaluationContext(process, parentProcess, actionData);
+            return new EvaluationContext(process, parentProcess, data);
         }
 
         /// <summary>
@@ -791,6 +854,55 @@ namespace Smartphone.Core.Business.DynamicForms
                     return _defaultSource;
                 default:
                     return EvaluationContextSource.PropertyBag;
+            }
+        }
+
+        /// <summary>
+        /// Gets the first token of the current group: the first item when the current item is a group (an array of items), otherwise the current item.
+        /// </summary>
+        private JToken GroupFirstToken => CurrentItem is JArray group ? group.First : CurrentItem;
+
+        /// <summary>
+        /// Gets the object the current process was started with.
+        /// </summary>
+        private JObject ProcessParameter => (CurrentProcess as IProcess)?.Object;
+
+        /// <summary>
+        /// Resolves a source that names another scope, or that picks one from the state of this context, to the scope that holds the data.
+        /// <see cref="EvaluationContextSource.GroupFirstToken"/> and <see cref="EvaluationContextSource.Parameter"/> hold their own data and stay as they are.
+        /// </summary>
+        /// <param name="source">The source.</param>
+        /// <returns></returns>
+        private EvaluationContextSource? ResolveSource(EvaluationContextSource? source)
+        {
+            switch (source)
+            {
+                // the bag of the process this context belongs to
+                case EvaluationContextSource.Bag:
+                case EvaluationContextSource.CurrentPropertyBag:
+                case EvaluationContextSource.CurrentProcess:
+                case EvaluationContextSource.FormPropertyValues:
+                case EvaluationContextSource.ProcessPropertyValues:
+                case EvaluationContextSource.Root:
+                    return EvaluationContextSource.PropertyBag;
+                // the item in hand (a record of a list, or one loaded from the server)
+                case EvaluationContextSource.Current:
+                case EvaluationContextSource.RemoteStore:
+                    return EvaluationContextSource.CurrentToken;
+                // the parent's bag when there is a parent process, else the own bag
+                case EvaluationContextSource.ProcessBagFromParent:
+                    return GetSourceForProcess(null, true);
+                // the item this context is evaluating (current token or action data), else the bag
+                case EvaluationContextSource.Item:
+                    return GetSourceForItem(null, false);
+                // the current item when there is one, else as Item
+                case EvaluationContextSource.SubItem:
+                    return GetSourceForItem(null, true);
+                // whatever this context reads from at the moment
+                case EvaluationContextSource.CurrentState:
+                    return _defaultSource;
+                default:
+                    return source;
             }
         }
     }

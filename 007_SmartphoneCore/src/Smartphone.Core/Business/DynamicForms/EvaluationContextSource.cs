@@ -9,6 +9,20 @@ namespace Smartphone.Core.Business.DynamicForms
         ParentPropertyBag,
         ActivePropertyBag,
         Local,
-        Override
+        Override,
+        Item,
+        SubItem,
+        CurrentState,
+        Bag,
+        ProcessBagFromParent,
+        CurrentPropertyBag,
+        Current,
+        Root,
+        CurrentProcess,
+        FormPropertyValues,
+        ProcessPropertyValues,
+        GroupFirstToken,
+        Parameter,
+        RemoteStore
     }
 }

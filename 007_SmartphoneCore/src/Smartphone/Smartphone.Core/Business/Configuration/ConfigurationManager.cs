@@ -4,15 +4,21 @@ using System.IO;
 using System.Linq;
 using Smartphone.Core.Business.ConfigGenerators;
 using Smartphone.Core.Business.Configuration.Actions;
+using Smartphone.Core.Business.Configuration.Conditions;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.Generators;
+using Smartphone.Core.Business.Configuration.Handlers;
+using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
+using Smartphone.Core.Business.Configuration.Handlers.NavigationHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.ProcessHandlers;
+using Smartphone.Core.Business.Configuration.Templating;
 using Smartphone.Core.Business.Configuration.Validators;
 using Smartphone.Core.Business.DataObjects;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
+using Smartphone.Core.Framework.Profiler;
 using Smartphone.Core.Framework.Tracing;
 
 namespace Smartphone.Core.Business.Configuration
@@ -301,5 +307,102 @@ namespace Smartphone.Core.Business.Configuration
 
             _configuration.Add(cf.ProcessConfig);
         }
+
+        #region Built-in debug pages
+
+        private const string DebugProcessListProperty = "Default_Debug_Process_List";
+        private const string DebugProfilerReportProperty = "Default_Debug_Profiler_Report";
+        private const string DebugProfilerButton = "Default_Debug_Profiler_Button";
+
+        /// <summary>
+        /// Adds the built-in debug page (opened from the debug menu) and the profiler report page (opened from the
+        /// profiler menu), unless the application brings its own processes of the same ids.
+        /// </summary>
+        private void GetDebugPageConfig()
+        {
+            if (GetProcessConfig(DebugProcessId) == null)
+            {
+                lock (syncObject)
+                {
+                    _configuration.Add(CreateDebugPageProcess(DebugProcessId, "Default_Debug_Page", "Debug", new List<IDynamicFormActionHandler>
+                    {
+                        new LoadDebugSettingsHandler { ActionInfo = new DynamicFormAction(ActionType.PageLoad) },
+                        new GetProcessListHandler { ActionInfo = new DynamicFormAction(ActionType.PageLoad), ResultProperty = DebugProcessListProperty },
+                        new PushProcessActionHandler { ActionInfo = new DynamicFormAction(ActionType.ButtonPress) { Identifier = DebugProfilerButton }, ProcessId = ProfilerProcessId }
+                    }, new List<DynamicControl>
+                    {
+                        CreateDebugList(DebugProcessListProperty, new Cell { ValueProperty = "Name", PercentageWidth = 60 }, new Cell { ValueProperty = "Timestamp", PercentageWidth = 40 }),
+                        new DynamicButtonControl
+                        {
+                            ControlName = DebugProfilerButton,
+                            Labels = new List<DynamicControlLabel> { new DynamicControlLabel { LCID = "*", LabelText = "Profiler" } },
+                            VisibilityCondition = new EqualityCondition { PropertyName = "DebugSettings_AllowProfiling", ComparisonValue = bool.TrueString }
+                        }
+                    }));
+                }
+                AddProperty(new PropertyMetadata { PropertyName = DebugProcessListProperty, PropertyType = MetadataType.List });
+            }
+
+            if (GetProcessConfig(ProfilerProcessId) == null)
+            {
+                lock (syncObject)
+                {
+                    _configuration.Add(CreateDebugPageProcess(ProfilerProcessId, "Default_Debug_Profiler_View_Page", "Profiler", new List<IDynamicFormActionHandler>
+                    {
+                        new GetProfilerReportHandler { ActionInfo = new DynamicFormAction(ActionType.PageLoad), ReportType = ProfilerReportType.AverageTimeHandlers, ResultProperty = DebugProfilerReportProperty }
+                    }, new List<DynamicControl>
+                    {
+                        CreateDebugList(DebugProfilerReportProperty, new Cell { ValueProperty = "Name", PercentageWidth = 50 }, new Cell { ValueProperty = "AverageTime", PercentageWidth = 30 }, new Cell { ValueProperty = "ExecutionCount", PercentageWidth = 20 })
+                    }));
+                }
+                AddProperty(new PropertyMetadata { PropertyName = DebugProfilerReportProperty, PropertyType = MetadataType.List });
+            }
+        }
+
+        private static DynamicProcessConfig CreateDebugPageProcess(string processId, string pageId, string title, List<IDynamicFormActionHandler> handlers, List<DynamicControl> controls)
+        {
+            return new DynamicProcessConfig
+            {
+                ProcessConfigId = processId,
+                LastModified = DateTimeOffset.MinValue,
+                Processes = new List<DynamicProcess>
+                {
+                    new DynamicProcess
+                    {
+                        ProcessId = processId,
+                        DestinationPageId = pageId
+                    }
+                },
+                Pages = new List<DynamicPage>
+                {
+                    new DynamicPage
+                    {
+                        PageId = pageId,
+                        Title = title,
+                        HideNext = true,
+                        Handlers = handlers,
+                        Controls = controls
+                    }
+                }
+            };
+        }
+
+        private static DynamicListControl CreateDebugList(string listProperty, params Cell[] cells)
+        {
+            return new DynamicListControl
+            {
+                ControlName = listProperty,
+                MetadataProperty = listProperty,
+                RowTemplates = new List<ListTemplate>
+                {
+                    new ListTemplate
+                    {
+                        Rows = new List<Row> { new Row { Cells = cells.ToList() } }
+                    }
+                }
+            };
+        }
+
+        #endregion
     }
 }

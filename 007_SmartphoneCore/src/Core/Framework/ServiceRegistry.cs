@@ -85,6 +85,17 @@ namespace Smartphone.Core.Framework
                 }
             }
 
+            public void RegisterInstanceIfEmpty(object instance)
+            {
+                lock (_lockObject)
+                {
+                    if (_instance == null && _creator == null)
+                    {
+                        RegisterInstance(instance);
+                    }
+                }
+            }
+
             public bool ClearInstance()
             {
                 lock (_lockObject)
@@ -214,6 +225,28 @@ namespace Smartphone.Core.Framework
                 (key, existing) =>
                 {
                     existing.RegisterInstance(o);   // set the instance on the existing registration
+                    return existing;
+                }
+            );
+        }
+
+        /// <summary>
+        /// Registers an instance for a type; unless <paramref name="replaceExisting"/> is set, a service already
+        /// registered for the type is kept.
+        /// </summary>
+        public static void RegisterService(Type t, object o, bool replaceExisting)
+        {
+            if (replaceExisting)
+            {
+                RegisterService(t, o);
+                return;
+            }
+
+            TypeRegistrations.AddOrUpdate(t,
+                key => new Registration(key, o),    // new registration
+                (key, existing) =>
+                {
+                    existing.RegisterInstanceIfEmpty(o);   // keep the service already registered
                     return existing;
                 }
             );

@@ -18,6 +18,12 @@ namespace Smartphone.Core.Device.Scanning.Bluetooth.RS507
         SessionStart = 228, // Initialize the communication with the peripheral  
         SessionEnd = 229, // Terminate communication with the peripheral
         EnableScan = 233,
-        DisableScan = 234
+        DisableScan = 234,
+
+        // Decoded barcode data: the first data byte is the barcode type, the rest the barcode
+        BarcodeData = DecodeData,
+
+        // A scanner event: the first data byte is the Rs507Event (trigger down starts a session, trigger up ends it)
+        ScannerReady = Event
     }
 }

@@ -28,12 +28,15 @@ namespace Smartphone.Core.Tests.Data
                 var jobs = new PersistenceInfo { EntityName = "Job", IdProperty = "Id" };
                 await db.SaveJson(jobs, new JObject { ["Id"] = "1", ["Status"] = "New" });
 
-                var read = db.GetAllJson("Job", null);
-                Assert.Equal("New", read[0].Value<string>("Status"));
-                read[0]["Status"] = "Changed by the caller";
+                Assert.Equal("New", db.GetAllJson("Job", null)[0].Value<string>("Status"));
 
                 // a change made under the database's feet is not seen while the entity is cached
                 db.Implementation.Update(jobs, "1", new JObject { ["Id"] = "1", ["Status"] = "Done" }.ToString(), new List<string> { "Json" }, new List<object>());
+                var cached = db.GetAllJson("Job", null);
+                Assert.Equal("New", cached[0].Value<string>("Status"));
+
+                // each caller gets its own copy of the cached items
+                cached[0]["Status"] = "Changed by the caller";
                 Assert.Equal("New", db.GetAllJson("Job", null)[0].Value<string>("Status"));
 
                 // saving through the database expires the cache

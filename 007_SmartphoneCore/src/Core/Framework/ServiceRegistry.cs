@@ -3,14 +3,12 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Cloud.Core.Logging;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.ProvisioningHandlers;
 using Smartphone.Core.Business.Configuration.Validators.CheckDigits;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Device;
-using Smartphone.Core.Device.Printing;
 using Smartphone.Core.Device.Scanning;
 using Smartphone.Core.Framework.Logging;
 using Smartphone.Core.Framework.Profiler;
@@ -81,6 +79,17 @@ namespace Smartphone.Core.Framework
                     if (_decorator != null)
                     {
                         _instance = _decorator(_instance);
+                    }
+                }
+            }
+
+            public void RegisterInstanceIfEmpty(object instance)
+            {
+                lock (_lockObject)
+                {
+                    if (_instance == null && _creator == null)
+                    {
+                        RegisterInstance(instance);
                     }
                 }
             }
@@ -214,6 +223,28 @@ namespace Smartphone.Core.Framework
                 (key, existing) =>
                 {
                     existing.RegisterInstance(o);   // set the instance on the existing registration
+                    return existing;
+                }
+            );
+        }
+
+        /// <summary>
+        /// Registers an instance for a type; unless <paramref name="replaceExisting"/> is set, a service already
+        /// registered for the type is kept.
+        /// </summary>
+        public static void RegisterService(Type t, object o, bool replaceExisting)
+        {
+            if (replaceExisting)
+            {
+                RegisterService(t, o);
+                return;
+            }
+
+            TypeRegistrations.AddOrUpdate(t,
+                key => new Registration(key, o),    // new registration
+                (key, existing) =>
+                {
+                    existing.RegisterInstanceIfEmpty(o);   // keep the service already registered
                     return existing;
                 }
             );

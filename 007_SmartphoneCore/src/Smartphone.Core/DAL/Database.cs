@@ -2,9 +2,7 @@ using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Contracts;
 using Smartphone.Core.Business.Configuration.Util;
-using Smartphone.Core.Business.Logic;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.DynamicForms.View;
 using Smartphone.Core.Business.Configuration.Json;
 using Smartphone.Core.Framework;
 using System;
@@ -12,8 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
-using Configuration.Services;
-using Smartphone.Core.DAL.DatabaseOperation;
 using SQLite;
 using SQLitePCL;
 using System.Linq.Expressions;
@@ -685,7 +681,7 @@ namespace Smartphone.Core.DAL
             }
         }
 
-        public JArray GetAllJson(string entity, ICondition condition, List<DynamicListSort> sort = null, int maxRecords = 0, string currentRecordPropertyName = null, EvaluationContext context = null)
+        public JArray GetAllJson(string entity, ICondition condition = null, List<DynamicListSort> sort = null, int maxRecords = 0, string currentRecordPropertyName = null, EvaluationContext context = null)
         {
             lock (Locker)
             {

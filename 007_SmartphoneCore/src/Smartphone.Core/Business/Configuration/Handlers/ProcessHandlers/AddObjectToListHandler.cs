@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.DAL;
-using Smartphone.Core.DAL.Configuration;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
 using Newtonsoft.Json;
@@ -257,7 +256,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ProcessHandlers
                                 ComparisonValue = name.ToString()
                             }
                         }
-                    }, new List<Configuration.Controls.DynamicListSort>(new[] { new Configuration.Controls.DynamicListSort("PageId", true, Configuration.Controls.SortFieldType.String) }));
+                    }, new List<Controls.DynamicListSort>(new[] { new Controls.DynamicListSort("PageId", true, Controls.SortFieldType.String) }));
                 }
             }
             else
@@ -278,7 +277,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ProcessHandlers
                             ComparisonValue = SurveyName
                         }
                     }
-                }, new List<Configuration.Controls.DynamicListSort>(new[] { new Configuration.Controls.DynamicListSort("PageId", true, Configuration.Controls.SortFieldType.Numeric) }));
+                }, new List<Controls.DynamicListSort>(new[] { new Controls.DynamicListSort("PageId", true, Controls.SortFieldType.Numeric) }));
             }
 
             if (questions == null || !questions.Any())

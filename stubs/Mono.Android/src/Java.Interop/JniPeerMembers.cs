@@ -144,6 +144,7 @@ namespace Java.Interop
 
         public int InvokeAbstractInt32Method(string encodedMember, IJavaPeerable self, JniArgs parameters) => (int)Call(encodedMember, self, parameters);
         public int InvokeVirtualInt32Method(string encodedMember, IJavaPeerable self, JniArgs parameters) => (int)Call(encodedMember, self, parameters);
+        public int InvokeNonvirtualInt32Method(string encodedMember, IJavaPeerable self, JniArgs parameters) => (int)Call(encodedMember, self, parameters);
 
         public long InvokeAbstractInt64Method(string encodedMember, IJavaPeerable self, JniArgs parameters) => (long)Call(encodedMember, self, parameters);
 

@@ -1,0 +1,39 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using Android.Runtime;
+using Java.Interop;
+
+namespace Com.Evsanix.DataCapture.Core.Internal.License {
+	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.license']/class[@name='LicenseInfo']"
+	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/license/LicenseInfo", DoNotGenerateAcw=true)]
+	public sealed class LicenseInfo : global::Java.Lang.Object {
+		internal static IntPtr class_ref {
+			get {
+				return _members.JniPeerType.PeerReference.Handle;
+			}
+		}
+
+		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/license/LicenseInfo", typeof (LicenseInfo));
+
+		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
+		[EditorBrowsable (EditorBrowsableState.Advanced)]
+		public override global::Java.Interop.JniPeerMembers JniPeerMembers {
+			get { return _members; }
+		}
+
+		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
+		[EditorBrowsable (EditorBrowsableState.Advanced)]
+		protected override IntPtr ThresholdClass {
+			get { return _members.JniPeerType.PeerReference.Handle; }
+		}
+
+		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
+		[EditorBrowsable (EditorBrowsableState.Advanced)]
+		protected override global::System.Type ThresholdType {
+			get { return _members.ManagedPeerType; }
+		}
+
+		internal LicenseInfo (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
+	}
+}

@@ -1,0 +1,13 @@
+internal delegate void _JniMarshal_PPIII_V(global::System.IntPtr jnienv, global::System.IntPtr klass, int p0, int p1, int p2);
+internal delegate void _JniMarshal_PPI_V(global::System.IntPtr jnienv, global::System.IntPtr klass, int p0);
+internal delegate void _JniMarshal_PPLF_V(global::System.IntPtr jnienv, global::System.IntPtr klass, global::System.IntPtr p0, float p1);
+internal delegate void _JniMarshal_PPLIII_V(global::System.IntPtr jnienv, global::System.IntPtr klass, global::System.IntPtr p0, int p1, int p2, int p3);
+internal delegate void _JniMarshal_PPLI_V(global::System.IntPtr jnienv, global::System.IntPtr klass, global::System.IntPtr p0, int p1);
+internal delegate void _JniMarshal_PPLL_V(global::System.IntPtr jnienv, global::System.IntPtr klass, global::System.IntPtr p0, global::System.IntPtr p1);
+internal delegate void _JniMarshal_PPLZ_V(global::System.IntPtr jnienv, global::System.IntPtr klass, global::System.IntPtr p0, bool p1);
+internal delegate void _JniMarshal_PPL_V(global::System.IntPtr jnienv, global::System.IntPtr klass, global::System.IntPtr p0);
+internal delegate void _JniMarshal_PPZ_V(global::System.IntPtr jnienv, global::System.IntPtr klass, bool p0);
+internal delegate int _JniMarshal_PP_I(global::System.IntPtr jnienv, global::System.IntPtr klass);
+internal delegate global::System.IntPtr _JniMarshal_PP_L(global::System.IntPtr jnienv, global::System.IntPtr klass);
+internal delegate void _JniMarshal_PP_V(global::System.IntPtr jnienv, global::System.IntPtr klass);
+internal delegate bool _JniMarshal_PP_Z(global::System.IntPtr jnienv, global::System.IntPtr klass);

@@ -6,7 +6,6 @@ using Evsanix.DataCapture.Barcode.Data;
 using Evsanix.DataCapture.Barcode.Capture;
 using Evsanix.DataCapture.Core.Additions;
 using Evsanix.DataCapture.Core.Additions.Internal;
-using Evsanix.DataCapture.Core.Area;
 using Evsanix.DataCapture.Core.Common.Geometry;
 using Evsanix.DataCapture.Core.Data;
 using Java.Util;

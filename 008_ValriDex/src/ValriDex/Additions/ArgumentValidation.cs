@@ -10,6 +10,13 @@ namespace Evsanix.DataCapture.Core.Additions
                 throw new ArgumentNullException(name);
             return value;
         }
+
+        public static string RequireNotNullOrWhiteSpace(string value, string name)
+        {
+            if (string.IsNullOrWhiteSpace(value))
+                throw new ArgumentException("The value must not be null, empty or white space.", name);
+            return value;
+        }
     }
 
     /// <summary>

@@ -53,10 +53,23 @@ namespace Java.Interop.StandIn
 
     public static class JavaVM
     {
+        /// <summary>A handle's Java object: held strongly, or weakly when it is a managed object (its peer keeps it alive).</summary>
         sealed class Entry
         {
-            public object Value;
+            object value;
+            WeakReference weak;
+
             public bool Local;
+
+            public object Value
+            {
+                get => weak != null ? weak.Target : value;
+                set
+                {
+                    weak = value is IJavaObject ? new WeakReference(value) : null;
+                    this.value = weak == null ? value : null;
+                }
+            }
         }
 
         sealed class IdentityOrValue : IEqualityComparer<object>
@@ -69,7 +82,7 @@ namespace Java.Interop.StandIn
         static readonly object gate = new object();
         static readonly Dictionary<IntPtr, Entry> handles = new Dictionary<IntPtr, Entry>();
         static readonly Dictionary<object, IntPtr> stableHandles = new Dictionary<object, IntPtr>(new IdentityOrValue());
-        static readonly Dictionary<IntPtr, IJavaObject> peers = new Dictionary<IntPtr, IJavaObject>();
+        static readonly Dictionary<IntPtr, WeakReference<IJavaObject>> peers = new Dictionary<IntPtr, WeakReference<IJavaObject>>();
         static readonly Dictionary<string, JavaClass> classes = new Dictionary<string, JavaClass>();
         static readonly Dictionary<string, Type> javaTypes = new Dictionary<string, Type>();
         static readonly Dictionary<string, List<Type>> boundTypes = new Dictionary<string, List<Type>>();
@@ -82,7 +95,7 @@ namespace Java.Interop.StandIn
         {
             var handle = new IntPtr(++lastHandle);
             handles[handle] = new Entry { Value = value, Local = local };
-            if (!local)
+            if (!local && !(value is IJavaObject))
                 stableHandles[value] = handle;
             return handle;
         }
@@ -93,7 +106,7 @@ namespace Java.Interop.StandIn
             lock (gate)
             {
                 var handle = Allocate(peer, false);
-                peers[handle] = peer;
+                peers[handle] = new WeakReference<IJavaObject>(peer);
                 return handle;
             }
         }
@@ -109,10 +122,9 @@ namespace Java.Interop.StandIn
                 {
                     entry.Value = peer;
                     entry.Local = false;
-                    stableHandles[peer] = handle;
                 }
-                if (!peers.ContainsKey(handle))
-                    peers[handle] = peer;
+                if (!peers.TryGetValue(handle, out var known) || !known.TryGetTarget(out _))
+                    peers[handle] = new WeakReference<IJavaObject>(peer);
             }
         }
 
@@ -121,13 +133,10 @@ namespace Java.Interop.StandIn
         {
             lock (gate)
             {
-                if (peers.TryGetValue(handle, out var known) && ReferenceEquals(known, peer))
+                if (peers.TryGetValue(handle, out var known) && known.TryGetTarget(out var target) && ReferenceEquals(target, peer))
                     peers.Remove(handle);
                 if (handles.TryGetValue(handle, out var entry) && ReferenceEquals(entry.Value, peer))
-                {
                     handles.Remove(handle);
-                    stableHandles.Remove(peer);
-                }
             }
         }
 
@@ -138,7 +147,7 @@ namespace Java.Interop.StandIn
                 return null;
             lock (gate)
             {
-                if (handles.TryGetValue(handle, out var entry))
+                if (handles.TryGetValue(handle, out var entry) && entry.Value != null)
                     return entry.Value;
             }
             throw new ArgumentException($"JNI handle 0x{handle.ToInt64():x} is not valid.", nameof(handle));
@@ -184,7 +193,7 @@ namespace Java.Interop.StandIn
                 return self;
             lock (gate)
             {
-                if (peers.TryGetValue(handle, out var peer) && type.IsInstanceOfType(peer))
+                if (peers.TryGetValue(handle, out var known) && known.TryGetTarget(out var peer) && type.IsInstanceOfType(peer))
                     return peer;
             }
             var peerType = PeerType(value, type);

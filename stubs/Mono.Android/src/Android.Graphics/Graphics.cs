@@ -1,10 +1,13 @@
-// Stand-in for the Android graphics classes (Mono.Android); members the app and the bindings call only.
+// Stand-in for the Android graphics classes (Mono.Android), drawing for real through SkiaSharp; members the app and the bindings call only.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using Android.Runtime;
 using SkiaSharp;
 
 namespace Android.Graphics
 {
+    /// <summary>Pixels in memory (an SKBitmap); Canvas draws into them, Compress writes them as PNG/JPEG/WebP.</summary>
     public sealed partial class Bitmap : Java.Lang.Object
     {
         internal Bitmap(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
@@ -23,21 +26,64 @@ namespace Android.Graphics
 
         public int Height => SKBitmap.Height;
 
+        public int ByteCount => SKBitmap.ByteCount;
+
+        public bool IsRecycled { get; private set; }
+
         public static Bitmap CreateBitmap(int width, int height, Config config)
         {
+            if (width <= 0 || height <= 0)
+            {
+                throw new ArgumentException("width and height must be > 0");
+            }
             var pixels = new SKBitmap(width, height, SKColorType.Rgba8888, SKAlphaType.Premul);
             pixels.Erase(SKColors.Transparent);
             return new Bitmap(pixels);
+        }
+
+        /// <summary>A part of <paramref name="source"/>, transformed by <paramref name="m"/> (or as it is).</summary>
+        public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter)
+        {
+            var bounds = new SKRect(0, 0, width, height);
+            var transform = m?.SKMatrix ?? SKMatrix.Identity;
+            var mapped = transform.MapRect(bounds);
+            var result = CreateBitmap(Math.Max(1, (int)Math.Round(mapped.Width)), Math.Max(1, (int)Math.Round(mapped.Height)), Config.Argb8888);
+            using (var canvas = new SKCanvas(result.SKBitmap))
+            using (var paint = new SKPaint { IsAntialias = filter })
+            {
+                canvas.Translate(-mapped.Left, -mapped.Top);
+                canvas.Concat(ref transform);
+                canvas.DrawBitmap(source.SKBitmap, new SKRect(x, y, x + width, y + height), bounds, paint);
+            }
+            return result;
+        }
+
+        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter)
+        {
+            var result = CreateBitmap(dstWidth, dstHeight, Config.Argb8888);
+            using (var canvas = new SKCanvas(result.SKBitmap))
+            using (var paint = new SKPaint { IsAntialias = filter })
+            {
+                canvas.DrawBitmap(src.SKBitmap, new SKRect(0, 0, dstWidth, dstHeight), paint);
+            }
+            return result;
         }
 
         public int GetPixel(int x, int y) => (int)(uint)SKBitmap.GetPixel(x, y);
 
         public void SetPixel(int x, int y, int color) => SKBitmap.SetPixel(x, y, new SKColor((uint)color));
 
+        public void EraseColor(int color) => SKBitmap.Erase(new SKColor((uint)color));
+
         public bool Compress(CompressFormat format, int quality, System.IO.Stream stream)
         {
             var encoding = format == CompressFormat.Png ? SKEncodedImageFormat.Png : format == CompressFormat.Webp ? SKEncodedImageFormat.Webp : SKEncodedImageFormat.Jpeg;
             return SKBitmap.Encode(stream, encoding, quality);
+        }
+
+        public void Recycle()
+        {
+            IsRecycled = true;
         }
 
         public sealed partial class Config : Java.Lang.Object
@@ -71,8 +117,121 @@ namespace Android.Graphics
         }
     }
 
+    /// <summary>Decodes images (PNG, JPEG, WebP, GIF, BMP) into bitmaps.</summary>
+    public partial class BitmapFactory : Java.Lang.Object
+    {
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length) => DecodeByteArray(data, offset, length, null);
+
+        public static Bitmap DecodeByteArray(byte[] data, int offset, int length, Options opts)
+        {
+            using (var stream = new MemoryStream(data, offset, length))
+            {
+                return DecodeStream(stream, null, opts);
+            }
+        }
+
+        public static Bitmap DecodeStream(Stream stream) => DecodeStream(stream, null, null);
+
+        public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
+        {
+            using (var codec = SKCodec.Create(stream is MemoryStream ? stream : Copy(stream)))
+            {
+                if (codec == null)
+                {
+                    return null;
+                }
+                int sample = Math.Max(1, opts?.InSampleSize ?? 1);
+                if (opts != null)
+                {
+                    opts.OutWidth = codec.Info.Width / sample;
+                    opts.OutHeight = codec.Info.Height / sample;
+                    if (opts.InJustDecodeBounds)
+                    {
+                        return null;
+                    }
+                }
+                var full = SKBitmap.Decode(codec);
+                if (full == null)
+                {
+                    return null;
+                }
+                if (full.ColorType != SKColorType.Rgba8888)
+                {
+                    var converted = full.Copy(SKColorType.Rgba8888);
+                    full.Dispose();
+                    full = converted;
+                }
+                if (sample == 1)
+                {
+                    return new Bitmap(full);
+                }
+                var scaled = full.Resize(new SKImageInfo(Math.Max(1, full.Width / sample), Math.Max(1, full.Height / sample), SKColorType.Rgba8888, SKAlphaType.Premul), new SKSamplingOptions(SKFilterMode.Linear));
+                full.Dispose();
+                return new Bitmap(scaled);
+            }
+        }
+
+        public static Bitmap DecodeFile(string pathName) => DecodeFile(pathName, null);
+
+        public static Bitmap DecodeFile(string pathName, Options opts)
+        {
+            if (!File.Exists(pathName))
+            {
+                return null;
+            }
+            using (var stream = File.OpenRead(pathName))
+            {
+                return DecodeStream(stream, null, opts);
+            }
+        }
+
+        /// <summary>The image of a drawable resource; a blank 48×48 placeholder where the art is an XML drawable or missing.</summary>
+        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id) => DecodeResource(res, id, null);
+
+        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id, Options opts)
+        {
+            var path = Android.Content.Res.Resources.Find(id)?.Path;
+            var bitmap = path != null && !path.EndsWith(".xml", StringComparison.OrdinalIgnoreCase) ? DecodeFile(path, opts) : null;
+            if (bitmap == null && opts?.InJustDecodeBounds != true)
+            {
+                bitmap = Bitmap.CreateBitmap(48, 48, Bitmap.Config.Argb8888);
+            }
+            return bitmap;
+        }
+
+        private static MemoryStream Copy(Stream stream)
+        {
+            var copy = new MemoryStream();
+            stream.CopyTo(copy);
+            copy.Position = 0;
+            return copy;
+        }
+
+        public partial class Options : Java.Lang.Object
+        {
+            public bool InJustDecodeBounds { get; set; }
+
+            public bool InMutable { get; set; }
+
+            public Bitmap.Config InPreferredConfig { get; set; }
+
+            public int InSampleSize { get; set; }
+
+            public bool InScaled { get; set; }
+
+            public int OutHeight { get; set; }
+
+            public int OutWidth { get; set; }
+        }
+    }
+
+    /// <summary>A surface to draw on: a bitmap's pixels or a PDF page, through an SKCanvas.</summary>
     public partial class Canvas : Java.Lang.Object
     {
+        private readonly Stack<int> _saves = new Stack<int>();
+
+        private SKCanvas _canvas;
+
         public Canvas()
         {
         }
@@ -80,23 +239,378 @@ namespace Android.Graphics
         public Canvas(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
+
+        public Canvas(Bitmap bitmap)
+        {
+            SetBitmap(bitmap);
+        }
+
+        internal Canvas(SKCanvas canvas, int width, int height)
+        {
+            _canvas = canvas;
+            Width = width;
+            Height = height;
+        }
+
+        public int Width { get; private set; }
+
+        public int Height { get; private set; }
+
+        public Matrix Matrix => new Matrix(_canvas?.TotalMatrix ?? SKMatrix.Identity);
+
+        internal SKCanvas SKCanvas => _canvas ?? throw new InvalidOperationException("The canvas has no bitmap to draw on");
+
+        public void SetBitmap(Bitmap bitmap)
+        {
+            _canvas?.Dispose();
+            _canvas = new SKCanvas(bitmap.SKBitmap);
+            Width = bitmap.Width;
+            Height = bitmap.Height;
+        }
+
+        public int Save() => SKCanvas.Save();
+
+        public void Restore() => SKCanvas.Restore();
+
+        public void Translate(float dx, float dy) => SKCanvas.Translate(dx, dy);
+
+        public void Scale(float sx, float sy) => SKCanvas.Scale(sx, sy);
+
+        public void Rotate(float degrees) => SKCanvas.RotateDegrees(degrees);
+
+        public bool ClipRect(Rect rect)
+        {
+            SKCanvas.ClipRect(rect.ToSKRect());
+            return true;
+        }
+
+        public void DrawColor(Color color) => SKCanvas.Clear(color.ToSKColor());
+
+        public void DrawColor(Color color, PorterDuff.Mode mode)
+        {
+            using (var paint = new SKPaint { Color = color.ToSKColor(), BlendMode = mode.ToSKBlendMode() })
+            {
+                SKCanvas.DrawPaint(paint);
+            }
+        }
+
+        public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint)
+        {
+            using (var skPaint = paint?.ToSKPaint() ?? new SKPaint())
+            {
+                SKCanvas.DrawBitmap(bitmap.SKBitmap, left, top, skPaint);
+            }
+        }
+
+        public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint)
+        {
+            using (var skPaint = paint?.ToSKPaint() ?? new SKPaint())
+            {
+                var source = src?.ToSKRect() ?? new SKRect(0, 0, bitmap.Width, bitmap.Height);
+                SKCanvas.DrawBitmap(bitmap.SKBitmap, source, dst.ToSKRect(), skPaint);
+            }
+        }
+
+        public void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint)
+        {
+            using (var skPaint = paint?.ToSKPaint() ?? new SKPaint())
+            {
+                var source = src?.ToSKRect() ?? new SKRect(0, 0, bitmap.Width, bitmap.Height);
+                SKCanvas.DrawBitmap(bitmap.SKBitmap, source, dst.ToSKRect(), skPaint);
+            }
+        }
+
+        public void DrawBitmap(Bitmap bitmap, Matrix matrix, Paint paint)
+        {
+            using (var skPaint = paint?.ToSKPaint() ?? new SKPaint())
+            {
+                SKCanvas.Save();
+                var m = matrix.SKMatrix;
+                SKCanvas.Concat(ref m);
+                SKCanvas.DrawBitmap(bitmap.SKBitmap, 0, 0, skPaint);
+                SKCanvas.Restore();
+            }
+        }
+
+        public void DrawCircle(float cx, float cy, float radius, Paint paint) => Draw(paint, p => SKCanvas.DrawCircle(cx, cy, radius, p));
+
+        public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) => Draw(paint, p => SKCanvas.DrawLine(startX, startY, stopX, stopY, p));
+
+        public void DrawRect(float left, float top, float right, float bottom, Paint paint) => Draw(paint, p => SKCanvas.DrawRect(new SKRect(left, top, right, bottom), p));
+
+        public void DrawRect(Rect r, Paint paint) => Draw(paint, p => SKCanvas.DrawRect(r.ToSKRect(), p));
+
+        public void DrawRect(RectF rect, Paint paint) => Draw(paint, p => SKCanvas.DrawRect(rect.ToSKRect(), p));
+
+        public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) => Draw(paint, p => SKCanvas.DrawRoundRect(rect.ToSKRect(), rx, ry, p));
+
+        public void DrawOval(RectF oval, Paint paint) => Draw(paint, p => SKCanvas.DrawOval(oval.ToSKRect(), p));
+
+        public void DrawPath(Path path, Paint paint) => Draw(paint, p => SKCanvas.DrawPath(path.SKPath, p));
+
+        public void DrawText(string text, float x, float y, Paint paint)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return;
+            }
+            using (var font = paint.ToSKFont())
+            using (var skPaint = paint.ToSKPaint())
+            {
+                SKCanvas.DrawText(text, x, y, paint.TextAlign.ToSKTextAlign(), font, skPaint);
+            }
+        }
+
+        private static void Draw(Paint paint, Action<SKPaint> draw)
+        {
+            using (var skPaint = paint.ToSKPaint())
+            {
+                draw(skPaint);
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Width != 0)
+            {
+                _canvas?.Flush();
+            }
+            base.Dispose(disposing);
+        }
     }
 
-    public partial class Paint : Java.Lang.Object
+    /// <summary>A transformation of coordinates (an SKMatrix).</summary>
+    public partial class Matrix : Java.Lang.Object
     {
-        public Paint()
+        public Matrix()
         {
+            SKMatrix = SKMatrix.Identity;
         }
 
-        public Paint(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        internal Matrix(SKMatrix matrix)
         {
+            SKMatrix = matrix;
+        }
+
+        internal SKMatrix SKMatrix { get; private set; }
+
+        public void Reset() => SKMatrix = SKMatrix.Identity;
+
+        public void SetScale(float sx, float sy) => SKMatrix = SKMatrix.CreateScale(sx, sy);
+
+        public void SetRotate(float degrees) => SKMatrix = SKMatrix.CreateRotationDegrees(degrees);
+
+        public bool PostScale(float sx, float sy)
+        {
+            SKMatrix = SKMatrix.PostConcat(SKMatrix.CreateScale(sx, sy));
+            return true;
+        }
+
+        public bool PostRotate(float degrees)
+        {
+            SKMatrix = SKMatrix.PostConcat(SKMatrix.CreateRotationDegrees(degrees));
+            return true;
+        }
+
+        public bool PreRotate(float degrees)
+        {
+            SKMatrix = SKMatrix.PreConcat(SKMatrix.CreateRotationDegrees(degrees));
+            return true;
+        }
+
+        public bool PostTranslate(float dx, float dy)
+        {
+            SKMatrix = SKMatrix.PostConcat(SKMatrix.CreateTranslation(dx, dy));
+            return true;
         }
     }
 
-    public partial class Typeface : Java.Lang.Object
+    /// <summary>A shape of lines and curves.</summary>
+    public partial class Path : Java.Lang.Object
     {
-        public Typeface(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        public Path()
         {
         }
+
+        internal SKPath SKPath { get; } = new SKPath();
+
+        public bool IsEmpty => SKPath.IsEmpty;
+
+        public void MoveTo(float x, float y) => SKPath.MoveTo(x, y);
+
+        public void LineTo(float x, float y) => SKPath.LineTo(x, y);
+
+        public void QuadTo(float x1, float y1, float x2, float y2) => SKPath.QuadTo(x1, y1, x2, y2);
+
+        public void CubicTo(float x1, float y1, float x2, float y2, float x3, float y3) => SKPath.CubicTo(x1, y1, x2, y2, x3, y3);
+
+        public void Close() => SKPath.Close();
+
+        public void Reset() => SKPath.Reset();
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                SKPath.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+
+    public partial class Point : Java.Lang.Object
+    {
+        public Point()
+        {
+        }
+
+        public Point(int x, int y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public int X { get; set; }
+
+        public int Y { get; set; }
+
+        public void Set(int x, int y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public override bool Equals(object obj) => obj is Point other && other.X == X && other.Y == Y;
+
+        public override int GetHashCode() => X * 31 + Y;
+
+        public override string ToString() => $"Point({X}, {Y})";
+    }
+
+    public partial class PointF : Java.Lang.Object
+    {
+        public PointF()
+        {
+        }
+
+        public PointF(float x, float y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public float X { get; set; }
+
+        public float Y { get; set; }
+
+        public void Set(float x, float y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public override bool Equals(object obj) => obj is PointF other && other.X == X && other.Y == Y;
+
+        public override int GetHashCode() => X.GetHashCode() * 31 + Y.GetHashCode();
+
+        public override string ToString() => $"PointF({X}, {Y})";
+    }
+
+    public sealed partial class Rect : Java.Lang.Object
+    {
+        public Rect()
+        {
+        }
+
+        public Rect(int left, int top, int right, int bottom)
+        {
+            Set(left, top, right, bottom);
+        }
+
+        public int Left { get; set; }
+
+        public int Top { get; set; }
+
+        public int Right { get; set; }
+
+        public int Bottom { get; set; }
+
+        public int Width() => Right - Left;
+
+        public int Height() => Bottom - Top;
+
+        public int CenterX() => (Left + Right) / 2;
+
+        public int CenterY() => (Top + Bottom) / 2;
+
+        public bool IsEmpty => Left >= Right || Top >= Bottom;
+
+        public void Set(int left, int top, int right, int bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
+        public bool Contains(int x, int y) => Left < Right && Top < Bottom && x >= Left && x < Right && y >= Top && y < Bottom;
+
+        public void OffsetTo(int newLeft, int newTop)
+        {
+            Right += newLeft - Left;
+            Bottom += newTop - Top;
+            Left = newLeft;
+            Top = newTop;
+        }
+
+        public void Offset(int dx, int dy) => Set(Left + dx, Top + dy, Right + dx, Bottom + dy);
+
+        internal SKRect ToSKRect() => new SKRect(Left, Top, Right, Bottom);
+
+        public override bool Equals(object obj) => obj is Rect other && other.Left == Left && other.Top == Top && other.Right == Right && other.Bottom == Bottom;
+
+        public override int GetHashCode() => ((Left * 31 + Top) * 31 + Right) * 31 + Bottom;
+
+        public override string ToString() => $"Rect({Left}, {Top} - {Right}, {Bottom})";
+    }
+
+    public sealed partial class RectF : Java.Lang.Object
+    {
+        public RectF()
+        {
+        }
+
+        public RectF(float left, float top, float right, float bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
+        public float Left { get; set; }
+
+        public float Top { get; set; }
+
+        public float Right { get; set; }
+
+        public float Bottom { get; set; }
+
+        public float Width() => Right - Left;
+
+        public float Height() => Bottom - Top;
+
+        public bool Contains(float x, float y) => Left < Right && Top < Bottom && x >= Left && x < Right && y >= Top && y < Bottom;
+
+        internal SKRect ToSKRect() => new SKRect(Left, Top, Right, Bottom);
+    }
+
+    public enum Format
+    {
+        Unknown = 0,
+        Rgba8888 = 1,
+        Rgbx8888 = 2,
+        Rgb888 = 3,
+        Rgb565 = 4,
     }
 }

@@ -1,49 +1,283 @@
-// Stand-in for Android.OS basics: Bundle, Handler, Looper, IParcelable (Mono.Android); members the app and the bindings call only.
+// Stand-in for Android.OS basics: Bundle, Handler, Looper, Message, Parcel, IParcelable (Mono.Android); members the app and the bindings call only.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
 using Android.Runtime;
 
 namespace Android.OS
 {
+    /// <summary>A map of named values, kept as given.</summary>
     public sealed partial class Bundle : Java.Lang.Object
     {
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
         public Bundle()
         {
+        }
+
+        public Bundle(Bundle other)
+        {
+            PutAll(other);
         }
 
         internal Bundle(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
+
+        public bool IsEmpty => _values.Count == 0;
+
+        public int Size() => _values.Count;
+
+        public ICollection<string> KeySet() => _values.Keys.ToList();
+
+        public bool ContainsKey(string key) => _values.ContainsKey(key);
+
+        public void Remove(string key) => _values.Remove(key);
+
+        public void Clear() => _values.Clear();
+
+        public Java.Lang.Object Get(string key) => _values.TryGetValue(key, out var value) ? value as Java.Lang.Object : null;
+
+        /// <summary>The raw value under <paramref name="key"/>, of whatever type it was put with.</summary>
+        public object GetValue(string key) => _values.TryGetValue(key, out var value) ? value : null;
+
+        internal void Put(string key, object value) => _values[key] = value;
+
+        public void PutAll(Bundle other)
+        {
+            foreach (var pair in other._values)
+            {
+                _values[pair.Key] = pair.Value;
+            }
+        }
+
+        public void PutString(string key, string value) => Put(key, value);
+
+        public void PutInt(string key, int value) => Put(key, value);
+
+        public void PutLong(string key, long value) => Put(key, value);
+
+        public void PutBoolean(string key, bool value) => Put(key, value);
+
+        public void PutDouble(string key, double value) => Put(key, value);
+
+        public void PutParcelable(string key, IParcelable value) => Put(key, value);
+
+        public void PutStringArrayList(string key, IList<string> value) => Put(key, value?.ToList());
+
+        public string GetString(string key) => GetValue(key) as string;
+
+        public string GetString(string key, string defaultValue) => GetValue(key) as string ?? defaultValue;
+
+        public int GetInt(string key, int defaultValue = 0) => GetValue(key) is int value ? value : defaultValue;
+
+        public long GetLong(string key, long defaultValue = 0) => GetValue(key) is long value ? value : GetValue(key) is int small ? small : defaultValue;
+
+        public bool GetBoolean(string key, bool defaultValue = false) => GetValue(key) is bool value ? value : defaultValue;
+
+        public double GetDouble(string key, double defaultValue = 0) => GetValue(key) is double value ? value : GetValue(key) is float single ? single : defaultValue;
+
+        public Java.Lang.Object GetParcelable(string key) => GetValue(key) as Java.Lang.Object;
+
+        public IParcelable[] GetParcelableArray(string key) => GetValue(key) as IParcelable[];
+
+        public IList<IParcelable> GetParcelableArrayList(string key) => GetValue(key) as IList<IParcelable>;
+
+        public IList<string> GetStringArrayList(string key) => GetValue(key) is IEnumerable<string> values ? values.ToList() : null;
+
+        public string[] GetStringArray(string key) => GetValue(key) as string[];
     }
 
+    /// <summary>Runs messages and actions on the thread of its looper (the UI thread: through <see cref="ActivityHost.Current"/>).</summary>
     public partial class Handler : Java.Lang.Object
     {
         public Handler()
         {
+            Looper = Looper.MainLooper;
         }
 
         public Handler(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
+            Looper = Looper.MainLooper;
         }
 
         public Handler(Looper looper)
+        {
+            Looper = looper ?? Looper.MainLooper;
+        }
+
+        public Looper Looper { get; }
+
+        public bool Post(Action action) => PostDelayed(action, 0);
+
+        public bool PostDelayed(Action action, long delayMillis)
+        {
+            ActivityHost.Current.Post(action, delayMillis);
+            return true;
+        }
+
+        public bool SendMessage(Message msg) => SendMessageDelayed(msg, 0);
+
+        public bool SendMessageDelayed(Message msg, long delayMillis)
+        {
+            msg.Target = this;
+            ActivityHost.Current.Post(() => DispatchMessage(msg), delayMillis);
+            return true;
+        }
+
+        public bool SendEmptyMessage(int what) => SendMessage(new Message { What = what });
+
+        public virtual void DispatchMessage(Message msg)
+        {
+            HandleMessage(msg);
+        }
+
+        public virtual void HandleMessage(Message msg)
         {
         }
     }
 
     public sealed partial class Looper : Java.Lang.Object
     {
+        private Looper()
+        {
+        }
+
         internal Looper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
+
+        /// <summary>The UI thread's looper.</summary>
+        public static Looper MainLooper { get; } = new Looper();
+
+        public static Looper MyLooper() => ActivityHost.Current.IsUiThread ? MainLooper : null;
+    }
+
+    public sealed partial class Message : Java.Lang.Object
+    {
+        public Message()
+        {
+        }
+
+        public int What { get; set; }
+
+        public int Arg1 { get; set; }
+
+        public int Arg2 { get; set; }
+
+        public Java.Lang.Object Obj { get; set; }
+
+        public Handler Target { get; set; }
     }
 
     public partial interface IParcelable : Android.Runtime.IJavaObject
     {
+        int DescribeContents();
 
+        void WriteToParcel(Parcel dest, ParcelableWriteFlags flags);
+    }
+
+    public partial interface IParcelableCreator : Android.Runtime.IJavaObject
+    {
+        Java.Lang.Object CreateFromParcel(Parcel source);
+
+        Java.Lang.Object[] NewArray(int size);
+    }
+
+    [Flags]
+    public enum ParcelableWriteFlags
+    {
+        None = 0,
+        ReturnValue = 1,
+    }
+
+    /// <summary>A sequence of values written and read back in the same order.</summary>
+    public sealed partial class Parcel : Java.Lang.Object
+    {
+        private readonly List<object> _values = new List<object>();
+
+        private int _position;
+
+        private Parcel()
+        {
+        }
+
+        public static Parcel Obtain() => new Parcel();
+
+        public int DataPosition() => _position;
+
+        public void SetDataPosition(int position) => _position = position;
+
+        public void Recycle()
+        {
+            _values.Clear();
+            _position = 0;
+        }
+
+        public void WriteInt(int value) => _values.Add(value);
+
+        public void WriteLong(long value) => _values.Add(value);
+
+        public void WriteDouble(double value) => _values.Add(value);
+
+        public void WriteString(string value) => _values.Add(value);
+
+        public int ReadInt() => (int)Next();
+
+        public long ReadLong() => (long)Next();
+
+        public double ReadDouble() => (double)Next();
+
+        public string ReadString() => (string)Next();
+
+        private object Next() => _values[_position++];
     }
 
     public partial interface IBinder : Android.Runtime.IJavaObject
     {
+    }
 
+    /// <summary>Cancels a running operation.</summary>
+    public sealed partial class CancellationSignal : Java.Lang.Object
+    {
+        public bool IsCanceled { get; private set; }
+
+        public event EventHandler CancelEvent;
+
+        public void Cancel()
+        {
+            IsCanceled = true;
+            CancelEvent?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>Runs RunInBackground on a worker thread, then OnPostExecute on the UI thread.</summary>
+    public abstract partial class AsyncTask<TParams, TProgress, TResult> : Java.Lang.Object
+    {
+        protected AsyncTask()
+        {
+        }
+
+        protected abstract TResult RunInBackground(params TParams[] @params);
+
+        protected virtual void OnPreExecute()
+        {
+        }
+
+        protected virtual void OnPostExecute(TResult result)
+        {
+        }
+
+        public AsyncTask<TParams, TProgress, TResult> Execute(params TParams[] @params)
+        {
+            OnPreExecute();
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                var result = RunInBackground(@params);
+                ActivityHost.Current.RunOnUiThread(() => OnPostExecute(result));
+            });
+            return this;
+        }
     }
 }

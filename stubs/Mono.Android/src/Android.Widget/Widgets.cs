@@ -1,9 +1,20 @@
-// Stand-in for the Android widget classes (Mono.Android); members the app and the bindings call only.
+// Stand-in for the Android layout widgets (Mono.Android): LinearLayout, FrameLayout, RelativeLayout, GridLayout, the scroll views, the pickers; members the app and the bindings call only.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Graphics.Drawables;
 using Android.Runtime;
+using Android.Views;
 
 namespace Android.Widget
 {
+    public enum Orientation
+    {
+        Horizontal = 0,
+        Vertical = 1,
+    }
+
+    /// <summary>Stacks its children along its orientation; weights share out what is left.</summary>
     public partial class LinearLayout : Android.Views.ViewGroup
     {
         public LinearLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
@@ -25,8 +36,101 @@ namespace Android.Widget
         public LinearLayout(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr)
         {
         }
+
+        public Orientation Orientation { get; set; } = Orientation.Horizontal;
+
+        public GravityFlags Gravity { get; private set; } = GravityFlags.Start | GravityFlags.Top;
+
+        public Drawable DividerDrawable { get; private set; }
+
+        public void SetGravity(GravityFlags gravity) => Gravity = gravity;
+
+        public void SetHorizontalGravity(GravityFlags horizontalGravity) => Gravity = (Gravity & GravityFlags.FillVertical) | (horizontalGravity & ~GravityFlags.FillVertical);
+
+        public void SetDividerDrawable(Drawable divider) => DividerDrawable = divider;
+
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => Orientation == Orientation.Vertical
+            ? new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
+            : new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+
+        protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+        {
+            bool vertical = Orientation == Orientation.Vertical;
+            var children = Children.Where(c => c.Visibility != ViewStates.Gone).ToList();
+            int along = 0;
+            int across = 0;
+            float weights = 0;
+            foreach (var child in children)
+            {
+                MeasureChild(child, widthMeasureSpec, heightMeasureSpec);
+                along += vertical ? child.MeasuredHeight + Margins(child).TopMargin + Margins(child).BottomMargin : child.MeasuredWidth + Margins(child).LeftMargin + Margins(child).RightMargin;
+                across = Math.Max(across, vertical ? child.MeasuredWidth + Margins(child).LeftMargin + Margins(child).RightMargin : child.MeasuredHeight + Margins(child).TopMargin + Margins(child).BottomMargin);
+                weights += (child.LayoutParameters as LayoutParams)?.Weight ?? 0;
+            }
+            int alongSpec = vertical ? heightMeasureSpec : widthMeasureSpec;
+            int padding = vertical ? PaddingTop + PaddingBottom : PaddingLeft + PaddingRight;
+            if (weights > 0 && MeasureSpec.GetMode(alongSpec) == MeasureSpecMode.Exactly)
+            {
+                int spare = MeasureSpec.GetSize(alongSpec) - padding - along;
+                foreach (var child in children.Where(c => ((c.LayoutParameters as LayoutParams)?.Weight ?? 0) > 0))
+                {
+                    int share = Math.Max(0, (vertical ? child.MeasuredHeight : child.MeasuredWidth) + (int)(spare * ((LayoutParams)child.LayoutParameters).Weight / weights));
+                    var exact = MeasureSpec.MakeMeasureSpec(share, MeasureSpecMode.Exactly);
+                    child.Measure(vertical ? MeasureSpec.MakeMeasureSpec(child.MeasuredWidth, MeasureSpecMode.Exactly) : exact, vertical ? exact : MeasureSpec.MakeMeasureSpec(child.MeasuredHeight, MeasureSpecMode.Exactly));
+                }
+                along = MeasureSpec.GetSize(alongSpec) - padding;
+            }
+            int width = (vertical ? across : along) + PaddingLeft + PaddingRight;
+            int height = (vertical ? along : across) + PaddingTop + PaddingBottom;
+            SetMeasuredDimension(ResolveSizeAndState(Math.Max(width, MinimumWidth), widthMeasureSpec, 0), ResolveSizeAndState(Math.Max(height, MinimumHeight), heightMeasureSpec, 0));
+        }
+
+        protected override void OnLayout(bool changed, int l, int t, int r, int b)
+        {
+            bool vertical = Orientation == Orientation.Vertical;
+            int position = vertical ? PaddingTop : PaddingLeft;
+            foreach (var child in Children.Where(c => c.Visibility != ViewStates.Gone))
+            {
+                var margins = Margins(child);
+                if (vertical)
+                {
+                    int top = position + margins.TopMargin;
+                    child.Layout(PaddingLeft + margins.LeftMargin, top, PaddingLeft + margins.LeftMargin + child.MeasuredWidth, top + child.MeasuredHeight);
+                    position = top + child.MeasuredHeight + margins.BottomMargin;
+                }
+                else
+                {
+                    int left = position + margins.LeftMargin;
+                    child.Layout(left, PaddingTop + margins.TopMargin, left + child.MeasuredWidth, PaddingTop + margins.TopMargin + child.MeasuredHeight);
+                    position = left + child.MeasuredWidth + margins.RightMargin;
+                }
+            }
+        }
+
+        private static MarginLayoutParams Margins(View child) => child.LayoutParameters as MarginLayoutParams ?? new MarginLayoutParams(0, 0);
+
+        public new partial class LayoutParams : ViewGroup.MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public LayoutParams(int width, int height, float weight) : base(width, height)
+            {
+                Weight = weight;
+            }
+
+            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
+            {
+            }
+
+            public float Weight { get; set; }
+
+            public GravityFlags Gravity { get; set; } = (GravityFlags)(-1);
+        }
     }
 
+    /// <summary>Places its children over each other, at its top left.</summary>
     public partial class FrameLayout : Android.Views.ViewGroup
     {
         public FrameLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
@@ -44,6 +148,37 @@ namespace Android.Widget
         public FrameLayout(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
+
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
+
+        public new partial class LayoutParams : ViewGroup.MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height)
+            {
+                Gravity = gravity;
+            }
+
+            public GravityFlags Gravity { get; set; } = (GravityFlags)(-1);
+        }
+    }
+
+    public enum LayoutRules
+    {
+        LeftOf = 0,
+        RightOf = 1,
+        Above = 2,
+        Below = 3,
+        AlignParentLeft = 9,
+        AlignParentTop = 10,
+        AlignParentRight = 11,
+        AlignParentBottom = 12,
+        CenterInParent = 13,
+        CenterHorizontal = 14,
+        CenterVertical = 15,
     }
 
     public partial class RelativeLayout : Android.Views.ViewGroup
@@ -63,8 +198,24 @@ namespace Android.Widget
         public RelativeLayout(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
+
+        public new partial class LayoutParams : ViewGroup.MarginLayoutParams
+        {
+            private readonly Dictionary<LayoutRules, int> _rules = new Dictionary<LayoutRules, int>();
+
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public void AddRule(LayoutRules verb) => _rules[verb] = -1;
+
+            public void AddRule(LayoutRules verb, int subject) => _rules[verb] = subject;
+
+            public int[] GetRules() => Enumerable.Range(0, 22).Select(verb => _rules.TryGetValue((LayoutRules)verb, out int subject) ? subject : 0).ToArray();
+        }
     }
 
+    /// <summary>Places its children in a grid of RowCount × ColumnCount cells, in order or by their row/column specs.</summary>
     public partial class GridLayout : Android.Views.ViewGroup
     {
         public GridLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
@@ -82,8 +233,52 @@ namespace Android.Widget
         public GridLayout(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
+
+        public const int Undefined = int.MinValue;
+
+        public int ColumnCount { get; set; } = Undefined;
+
+        public int RowCount { get; set; } = Undefined;
+
+        public static Spec InvokeSpec(int start) => new Spec(start, 1, 0);
+
+        public static Spec InvokeSpec(int start, int size) => new Spec(start, size, 0);
+
+        public static Spec InvokeSpec(int start, float weight) => new Spec(start, 1, weight);
+
+        public static Spec InvokeSpec(int start, int size, float weight) => new Spec(start, size, weight);
+
+        public partial class Spec : Java.Lang.Object
+        {
+            internal Spec(int start, int size, float weight)
+            {
+                Start = start;
+                Size = size;
+                Weight = weight;
+            }
+
+            public int Start { get; }
+
+            public int Size { get; }
+
+            public float Weight { get; }
+        }
+
+        public new partial class LayoutParams : ViewGroup.MarginLayoutParams
+        {
+            public LayoutParams(Spec rowSpec, Spec columnSpec) : base(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent)
+            {
+                RowSpec = rowSpec;
+                ColumnSpec = columnSpec;
+            }
+
+            public Spec RowSpec { get; set; }
+
+            public Spec ColumnSpec { get; set; }
+        }
     }
 
+    /// <summary>A frame that scrolls its one child vertically.</summary>
     public partial class ScrollView : FrameLayout
     {
         public ScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
@@ -101,6 +296,41 @@ namespace Android.Widget
         public ScrollView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
+
+        public int ScrollX { get; private set; }
+
+        public int ScrollY { get; private set; }
+
+        public bool FillViewport { get; set; }
+
+        public void ScrollTo(int x, int y)
+        {
+            ScrollX = x;
+            ScrollY = y;
+        }
+
+        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
+
+        public bool FullScroll(FocusSearchDirection direction)
+        {
+            ScrollTo(0, direction == FocusSearchDirection.Down ? Math.Max(0, (GetChildAt(0)?.Height ?? 0) - Height) : 0);
+            return true;
+        }
+
+        protected override void MeasureChild(View child, int parentWidthMeasureSpec, int parentHeightMeasureSpec)
+        {
+            base.MeasureChild(child, parentWidthMeasureSpec, MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified));
+        }
+
+        public override bool OnInterceptTouchEvent(MotionEvent ev) => false;
+
+        public override bool OnTouchEvent(MotionEvent e) => base.OnTouchEvent(e);
+    }
+
+    public enum FocusSearchDirection
+    {
+        Up = 33,
+        Down = 130,
     }
 
     public partial class HorizontalScrollView : FrameLayout
@@ -120,8 +350,14 @@ namespace Android.Widget
         public HorizontalScrollView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
+
+        protected override void MeasureChild(View child, int parentWidthMeasureSpec, int parentHeightMeasureSpec)
+        {
+            base.MeasureChild(child, MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified), parentHeightMeasureSpec);
+        }
     }
 
+    /// <summary>Picks a date; the runner (or the app) sets it with UpdateDate.</summary>
     public partial class DatePicker : FrameLayout
     {
         public DatePicker(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
@@ -139,8 +375,52 @@ namespace Android.Widget
         public DatePicker(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
+
+        public bool CalendarViewShown { get; set; }
+
+        public bool SpinnersShown { get; set; } = true;
+
+        public int Year { get; private set; } = System.DateTime.Today.Year;
+
+        /// <summary>The month, 0 to 11 as on Android.</summary>
+        public int Month { get; private set; } = System.DateTime.Today.Month - 1;
+
+        public int DayOfMonth { get; private set; } = System.DateTime.Today.Day;
+
+        public System.DateTime DateTime
+        {
+            get => new System.DateTime(Year, Month + 1, DayOfMonth);
+            set => UpdateDate(value.Year, value.Month - 1, value.Day);
+        }
+
+        public event EventHandler<DateChangedEventArgs> DateChanged;
+
+        public void UpdateDate(int year, int month, int dayOfMonth)
+        {
+            Year = year;
+            Month = month;
+            DayOfMonth = dayOfMonth;
+            DateChanged?.Invoke(this, new DateChangedEventArgs(year, month, dayOfMonth));
+        }
+
+        public partial class DateChangedEventArgs : EventArgs
+        {
+            public DateChangedEventArgs(int year, int monthOfYear, int dayOfMonth)
+            {
+                Year = year;
+                MonthOfYear = monthOfYear;
+                DayOfMonth = dayOfMonth;
+            }
+
+            public int Year { get; }
+
+            public int MonthOfYear { get; }
+
+            public int DayOfMonth { get; }
+        }
     }
 
+    /// <summary>Picks a time of day.</summary>
     public partial class TimePicker : FrameLayout
     {
         public TimePicker(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
@@ -158,267 +438,106 @@ namespace Android.Widget
         public TimePicker(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
+
+        public int Hour { get; set; } = System.DateTime.Now.Hour;
+
+        public int Minute { get; set; } = System.DateTime.Now.Minute;
+
+        public Java.Lang.Integer CurrentHour
+        {
+            get => new Java.Lang.Integer(Hour);
+            set => Hour = value.IntValue();
+        }
+
+        public Java.Lang.Integer CurrentMinute
+        {
+            get => new Java.Lang.Integer(Minute);
+            set => Minute = value.IntValue();
+        }
+
+        public bool Is24HourView { get; private set; }
+
+        public void SetIs24HourView(Java.Lang.Boolean is24HourView) => Is24HourView = is24HourView.BooleanValue();
     }
 
+    /// <summary>Holds radio buttons; checking one unchecks the others.</summary>
     public partial class RadioGroup : LinearLayout
     {
+        private bool _checking;
+
         public RadioGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
+            Orientation = Orientation.Vertical;
         }
 
         public RadioGroup(Android.Content.Context context) : base(context)
         {
+            Orientation = Orientation.Vertical;
         }
 
         public RadioGroup(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
         {
-        }
-    }
-
-    public partial class TextView : Android.Views.View
-    {
-        public TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
+            Orientation = Orientation.Vertical;
         }
 
-        public TextView(Android.Content.Context context) : base(context)
+        public int CheckedRadioButtonId { get; private set; } = -1;
+
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+        public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
         {
+            base.AddView(child, index, @params);
+            if (child is RadioButton button)
+            {
+                button.CheckedChange += (sender, args) =>
+                {
+                    if (args.IsChecked && !_checking)
+                    {
+                        Check(button.Id);
+                    }
+                };
+                if (button.Checked)
+                {
+                    Check(button.Id);
+                }
+            }
         }
 
-        public TextView(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
+        /// <summary>Checks the button with that id (-1 clears) and unchecks the others.</summary>
+        public void Check(int id)
         {
+            _checking = true;
+            try
+            {
+                foreach (var button in Children.OfType<RadioButton>())
+                {
+                    button.Checked = button.Id == id && id != -1;
+                }
+            }
+            finally
+            {
+                _checking = false;
+            }
+            if (CheckedRadioButtonId != id)
+            {
+                CheckedRadioButtonId = id;
+                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(this, id));
+            }
         }
 
-        public TextView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
+        public void ClearCheck() => Check(-1);
 
-    public partial class EditText : TextView
-    {
-        public EditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        public partial class CheckedChangeEventArgs : EventArgs
         {
-        }
+            public CheckedChangeEventArgs(RadioGroup group, int checkedId)
+            {
+                Group = group;
+                CheckedId = checkedId;
+            }
 
-        public EditText(Android.Content.Context context) : base(context)
-        {
-        }
+            public RadioGroup Group { get; }
 
-        public EditText(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public EditText(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class Button : TextView
-    {
-        public Button(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public Button(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public Button(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public Button(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public abstract partial class CompoundButton : Button
-    {
-        protected CompoundButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        protected CompoundButton(Android.Content.Context context) : base(context)
-        {
-        }
-
-        protected CompoundButton(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected CompoundButton(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class CheckBox : CompoundButton
-    {
-        public CheckBox(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public CheckBox(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public CheckBox(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public CheckBox(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class RadioButton : CompoundButton
-    {
-        public RadioButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public RadioButton(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public RadioButton(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public RadioButton(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class ToggleButton : CompoundButton
-    {
-        public ToggleButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public ToggleButton(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public ToggleButton(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public ToggleButton(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class Switch : CompoundButton
-    {
-        public Switch(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public Switch(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public Switch(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public Switch(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class ImageView : Android.Views.View
-    {
-        public ImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public ImageView(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public ImageView(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public ImageView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class ImageButton : ImageView
-    {
-        public ImageButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public ImageButton(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public ImageButton(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public ImageButton(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class ProgressBar : Android.Views.View
-    {
-        public ProgressBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public ProgressBar(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public ProgressBar(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public ProgressBar(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public abstract partial class AbsSeekBar : ProgressBar
-    {
-        protected AbsSeekBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        protected AbsSeekBar(Android.Content.Context context) : base(context)
-        {
-        }
-
-        protected AbsSeekBar(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected AbsSeekBar(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class SeekBar : AbsSeekBar
-    {
-        public SeekBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public SeekBar(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public SeekBar(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public SeekBar(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
+            public int CheckedId { get; }
         }
     }
 
@@ -437,142 +556,6 @@ namespace Android.Widget
         }
 
         public Space(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public abstract partial class AdapterView : Android.Views.ViewGroup
-    {
-        protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        protected AdapterView(Android.Content.Context context) : base(context)
-        {
-        }
-
-        protected AdapterView(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected AdapterView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public abstract partial class AbsListView : AdapterView
-    {
-        protected AbsListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        protected AbsListView(Android.Content.Context context) : base(context)
-        {
-        }
-
-        protected AbsListView(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected AbsListView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class ListView : AbsListView
-    {
-        public ListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public ListView(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public ListView(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public ListView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class ExpandableListView : ListView
-    {
-        public ExpandableListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public ExpandableListView(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public ExpandableListView(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public ExpandableListView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public abstract partial class AbsSpinner : AdapterView
-    {
-        protected AbsSpinner(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        protected AbsSpinner(Android.Content.Context context) : base(context)
-        {
-        }
-
-        protected AbsSpinner(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected AbsSpinner(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public partial class Spinner : AbsSpinner
-    {
-        public Spinner(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public Spinner(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public Spinner(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public Spinner(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public abstract partial class BaseAdapter : Java.Lang.Object
-    {
-        protected BaseAdapter()
-        {
-        }
-
-        protected BaseAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-    }
-
-    public partial class Toast : Java.Lang.Object
-    {
-        public Toast(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public Toast(Android.Content.Context context)
         {
         }
     }

@@ -1,11 +1,15 @@
 // Stand-in for Java.IO.File (Mono.Android): a path on the host runner's file system.
 using System;
+using System.IO;
+using System.Linq;
 using Android.Runtime;
 
 namespace Java.IO
 {
     public partial class File : Java.Lang.Object
     {
+        public static readonly string Separator = "/";
+
         public File(string pathname)
         {
             Path = pathname;
@@ -24,5 +28,113 @@ namespace Java.IO
         }
 
         public string Path { get; }
+
+        public string Name => System.IO.Path.GetFileName(Path.TrimEnd('/'));
+
+        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
+
+        public File AbsoluteFile => new File(AbsolutePath);
+
+        /// <summary>The absolute path with "." and ".." resolved.</summary>
+        public string CanonicalPath => System.IO.Path.GetFullPath(Path).TrimEnd('/') is var full && full.Length > 0 ? full : "/";
+
+        public string Parent => System.IO.Path.GetDirectoryName(Path.TrimEnd('/'));
+
+        public File ParentFile => Parent == null ? null : new File(Parent);
+
+        public bool IsDirectory => Directory.Exists(Path);
+
+        public bool IsFile => System.IO.File.Exists(Path);
+
+        public bool Exists() => IsFile || IsDirectory;
+
+        public bool CanRead() => Exists();
+
+        public long Length() => IsFile ? new FileInfo(Path).Length : 0;
+
+        public long LastModified() => Exists() ? new DateTimeOffset(System.IO.File.GetLastWriteTimeUtc(Path)).ToUnixTimeMilliseconds() : 0;
+
+        public File[] ListFiles() => IsDirectory ? Directory.GetFileSystemEntries(Path).OrderBy(entry => entry, StringComparer.Ordinal).Select(entry => new File(entry)).ToArray() : null;
+
+        public string[] List() => ListFiles()?.Select(file => file.Name).ToArray();
+
+        public bool Mkdir()
+        {
+            if (Exists() || ParentFile == null || !ParentFile.IsDirectory)
+            {
+                return false;
+            }
+            Directory.CreateDirectory(Path);
+            return true;
+        }
+
+        public bool Mkdirs()
+        {
+            if (Exists())
+            {
+                return false;
+            }
+            Directory.CreateDirectory(Path);
+            return true;
+        }
+
+        public bool Delete()
+        {
+            if (IsFile)
+            {
+                System.IO.File.Delete(Path);
+                return true;
+            }
+            if (IsDirectory && !Directory.EnumerateFileSystemEntries(Path).Any())
+            {
+                Directory.Delete(Path);
+                return true;
+            }
+            return false;
+        }
+
+        public bool CreateNewFile()
+        {
+            if (Exists())
+            {
+                return false;
+            }
+            using (System.IO.File.Create(Path))
+            {
+            }
+            return true;
+        }
+
+        public bool RenameTo(File dest)
+        {
+            if (!IsFile)
+            {
+                return false;
+            }
+            System.IO.File.Move(Path, dest.Path, true);
+            return true;
+        }
+
+        /// <summary>Makes a new empty file named prefix + random digits + suffix (".tmp" if null) in <paramref name="directory"/> (the temp folder if null).</summary>
+        public static File CreateTempFile(string prefix, string suffix, File directory)
+        {
+            var folder = directory?.Path ?? System.IO.Path.GetTempPath();
+            Directory.CreateDirectory(folder);
+            var random = new Random();
+            while (true)
+            {
+                var file = new File(folder, prefix + random.Next().ToString() + (suffix ?? ".tmp"));
+                if (file.CreateNewFile())
+                {
+                    return file;
+                }
+            }
+        }
+
+        public override bool Equals(object obj) => obj is File other && other.Path == Path;
+
+        public override int GetHashCode() => Path.GetHashCode();
+
+        public override string ToString() => Path;
     }
 }

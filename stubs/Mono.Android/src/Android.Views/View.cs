@@ -467,6 +467,10 @@ namespace Android.Views
         {
         }
 
+        public void PostInvalidateDelayed(long delayMilliseconds, int left, int top, int right, int bottom)
+        {
+        }
+
         public virtual void RequestLayout()
         {
         }
@@ -549,7 +553,8 @@ namespace Android.Views
             }
         }
 
-        public void Layout(int l, int t, int r, int b)
+        /// <summary>Places the view in its parent (Android's View.layout; named apart because the app's views use the name Layout for Android.Text.Layout).</summary>
+        public void LayoutTo(int l, int t, int r, int b)
         {
             int oldWidth = Width;
             int oldHeight = Height;
@@ -843,7 +848,7 @@ namespace Android.Views
                 var margins = child.LayoutParameters as MarginLayoutParams;
                 int left = PaddingLeft + (margins?.LeftMargin ?? 0);
                 int top = PaddingTop + (margins?.TopMargin ?? 0);
-                child.Layout(left, top, left + child.MeasuredWidth, top + child.MeasuredHeight);
+                child.LayoutTo(left, top, left + child.MeasuredWidth, top + child.MeasuredHeight);
             }
         }
 
@@ -1103,6 +1108,14 @@ namespace Android.Views
         Center = 4,
         ViewStart = 5,
         ViewEnd = 6,
+    }
+
+    public enum LayoutDirection
+    {
+        Ltr = 0,
+        Rtl = 1,
+        Inherit = 2,
+        Locale = 3,
     }
 
     public enum TextDirection

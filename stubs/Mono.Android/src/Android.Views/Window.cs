@@ -124,7 +124,7 @@ namespace Android.Views
             int heightSpec = LayoutHeight >= 0 ? View.MeasureSpec.MakeMeasureSpec(LayoutHeight, MeasureSpecMode.Exactly)
                 : View.MeasureSpec.MakeMeasureSpec(metrics.HeightPixels, LayoutHeight == ViewGroup.LayoutParams.MatchParent ? MeasureSpecMode.Exactly : MeasureSpecMode.AtMost);
             Decor.Measure(widthSpec, heightSpec);
-            Decor.Layout(0, 0, Decor.MeasuredWidth, Decor.MeasuredHeight);
+            Decor.LayoutTo(0, 0, Decor.MeasuredWidth, Decor.MeasuredHeight);
             Decor.ViewTreeObserver.DispatchOnGlobalLayout();
         }
     }

@@ -285,7 +285,7 @@ namespace Android.Widget
             int top = PaddingTop;
             foreach (var child in Children.Where(c => c.Visibility != ViewStates.Gone))
             {
-                child.Layout(PaddingLeft, top, PaddingLeft + child.MeasuredWidth, top + child.MeasuredHeight);
+                child.LayoutTo(PaddingLeft, top, PaddingLeft + child.MeasuredWidth, top + child.MeasuredHeight);
                 top += child.MeasuredHeight;
             }
         }

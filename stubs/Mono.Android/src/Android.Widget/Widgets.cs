@@ -95,13 +95,13 @@ namespace Android.Widget
                 if (vertical)
                 {
                     int top = position + margins.TopMargin;
-                    child.Layout(PaddingLeft + margins.LeftMargin, top, PaddingLeft + margins.LeftMargin + child.MeasuredWidth, top + child.MeasuredHeight);
+                    child.LayoutTo(PaddingLeft + margins.LeftMargin, top, PaddingLeft + margins.LeftMargin + child.MeasuredWidth, top + child.MeasuredHeight);
                     position = top + child.MeasuredHeight + margins.BottomMargin;
                 }
                 else
                 {
                     int left = position + margins.LeftMargin;
-                    child.Layout(left, PaddingTop + margins.TopMargin, left + child.MeasuredWidth, PaddingTop + margins.TopMargin + child.MeasuredHeight);
+                    child.LayoutTo(left, PaddingTop + margins.TopMargin, left + child.MeasuredWidth, PaddingTop + margins.TopMargin + child.MeasuredHeight);
                     position = left + child.MeasuredWidth + margins.RightMargin;
                 }
             }

@@ -395,6 +395,8 @@ namespace Android.App
         {
             IsStopped = true;
         }
+
+        public void StopSelf(int startId) => StopSelf();
     }
 
     /// <summary>Handles each start request in OnHandleIntent, one at a time, off the UI thread.</summary>

@@ -256,7 +256,12 @@ namespace Android.Graphics
 
         public int Height { get; private set; }
 
-        public Matrix Matrix => new Matrix(_canvas?.TotalMatrix ?? SKMatrix.Identity);
+        /// <summary>The current transformation: a copy when read; setting it replaces the canvas's transformation.</summary>
+        public Matrix Matrix
+        {
+            get => new Matrix(_canvas?.TotalMatrix ?? SKMatrix.Identity);
+            set => SKCanvas.SetMatrix(value?.SKMatrix ?? SKMatrix.Identity);
+        }
 
         internal SKCanvas SKCanvas => _canvas ?? throw new InvalidOperationException("The canvas has no bitmap to draw on");
 
@@ -397,6 +402,8 @@ namespace Android.Graphics
         public void Reset() => SKMatrix = SKMatrix.Identity;
 
         public void SetScale(float sx, float sy) => SKMatrix = SKMatrix.CreateScale(sx, sy);
+
+        public void SetScale(float sx, float sy, float px, float py) => SKMatrix = SKMatrix.CreateScale(sx, sy, px, py);
 
         public void SetRotate(float degrees) => SKMatrix = SKMatrix.CreateRotationDegrees(degrees);
 

@@ -402,7 +402,7 @@ namespace Android.Graphics
         BoldItalic = 3,
     }
 
-    /// <summary>A font face. Named families and the default come from the system's fonts (DejaVu where fontconfig is missing).</summary>
+    /// <summary>A font face: the system's DejaVu fonts stand for Android's sans-serif, serif and monospace families (Debian package fonts-dejavu-core).</summary>
     public partial class Typeface : Java.Lang.Object
     {
         private static readonly string[] FontFolders = { "/usr/share/fonts/truetype/dejavu", "/usr/share/fonts/TTF", "/usr/share/fonts/dejavu" };
@@ -464,13 +464,8 @@ namespace Android.Graphics
         {
             bool bold = (style & TypefaceStyle.Bold) != 0;
             bool italic = (style & TypefaceStyle.Italic) != 0;
-            var skStyle = new SKFontStyle(bold ? SKFontStyleWeight.Bold : SKFontStyleWeight.Normal, SKFontStyleWidth.Normal, italic ? SKFontStyleSlant.Italic : SKFontStyleSlant.Upright);
-            var fromSystem = SKTypeface.FromFamilyName(familyName, skStyle);
-            if (fromSystem != null && fromSystem.GlyphCount > 0)
-            {
-                return fromSystem;
-            }
-            var name = familyName != null && familyName.Contains("mono") ? "DejaVuSansMono" : familyName != null && familyName.Contains("serif") && !familyName.Contains("sans") ? "DejaVuSerif" : "DejaVuSans";
+            var family = (familyName ?? "sans-serif").ToLowerInvariant();
+            var name = family.Contains("mono") ? "DejaVuSansMono" : family.Contains("serif") && !family.Contains("sans") ? "DejaVuSerif" : "DejaVuSans";
             var suffix = bold && italic ? "-BoldOblique" : bold ? "-Bold" : italic ? "-Oblique" : string.Empty;
             foreach (var folder in FontFolders)
             {
@@ -482,7 +477,8 @@ namespace Android.Graphics
                     }
                 }
             }
-            return fromSystem ?? SKTypeface.Default;
+            var skStyle = new SKFontStyle(bold ? SKFontStyleWeight.Bold : SKFontStyleWeight.Normal, SKFontStyleWidth.Normal, italic ? SKFontStyleSlant.Italic : SKFontStyleSlant.Upright);
+            return SKTypeface.FromFamilyName(family, skStyle) ?? SKTypeface.Default;
         }
     }
 

@@ -174,6 +174,15 @@ namespace Android.OS
 
         public void Vibrate(VibrationEffect effect) => Vibrations.Add(effect.Milliseconds);
 
+        /// <summary>Vibrates by a pattern of off/on durations (the on durations are recorded); repeat -1 plays it once.</summary>
+        public void Vibrate(long[] pattern, int repeat)
+        {
+            for (int i = 1; i < pattern.Length; i += 2)
+            {
+                Vibrations.Add(pattern[i]);
+            }
+        }
+
         public void Cancel()
         {
         }

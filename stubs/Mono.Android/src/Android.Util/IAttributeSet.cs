@@ -106,6 +106,14 @@ namespace Android.Util
 
         public static int Error(string tag, string msg) => Write("E", tag, msg);
 
+        public static int Error(string tag, string msg, Exception tr) => Write("E", tag, msg + System.Environment.NewLine + tr);
+
+        public static int Debug(string tag, string format, params object[] args) => Write("D", tag, string.Format(format, args));
+
+        public static int Info(string tag, string format, params object[] args) => Write("I", tag, string.Format(format, args));
+
+        public static int Error(string tag, string format, params object[] args) => Write("E", tag, string.Format(format, args));
+
         private static int Write(string level, string tag, string msg)
         {
             Console.Error.WriteLine($"{level}/{tag}: {msg}");

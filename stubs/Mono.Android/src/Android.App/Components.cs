@@ -38,8 +38,6 @@ namespace Android.App
 
         public FragmentManager FragmentManager => _fragmentManager ?? (_fragmentManager = new FragmentManager(this));
 
-        public LayoutInflater LayoutInflater => LayoutInflater.From(this);
-
         public ActionBar ActionBar { get; } = new ActionBar();
 
         public View CurrentFocus => Window.DecorView.FindFocus();
@@ -95,11 +93,6 @@ namespace Android.App
         public void RunOnUiThread(Action action)
         {
             ActivityHost.Current.RunOnUiThread(action);
-        }
-
-        public override void StartActivity(Intent intent)
-        {
-            ActivityHost.Current.StartActivity(this, intent, -1);
         }
 
         public virtual void StartActivityForResult(Intent intent, int requestCode)
@@ -237,23 +230,43 @@ namespace Android.App
     {
         private static Context _context;
 
+        /// <summary>True while <see cref="_context"/> is the plain Application made because none was created yet.</summary>
+        private static bool _placeholder;
+
         private readonly List<IActivityLifecycleCallbacks> _callbacks = new List<IActivityLifecycleCallbacks>();
 
         public Application()
         {
-            _context = _context ?? this;
+            Register(this);
         }
 
         public Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
-            _context = _context ?? this;
+            Register(this);
         }
 
-        /// <summary>The application context: the Application the host created (a plain one when none was created).</summary>
+        /// <summary>The application context: the first Application the host created (a plain one until it does).</summary>
         public static Context Context
         {
-            get => _context ?? (_context = new Application());
+            get
+            {
+                if (_context == null)
+                {
+                    new Application();
+                    _placeholder = true;
+                }
+                return _context;
+            }
             set => _context = value;
+        }
+
+        private static void Register(Application application)
+        {
+            if (_context == null || _placeholder)
+            {
+                _context = application;
+                _placeholder = false;
+            }
         }
 
         public override Context ApplicationContext => _context ?? this;

@@ -17,7 +17,10 @@ namespace Android.App
     /// The defaults are plain: UI work runs inline, start requests, toasts and dialogs are recorded in the lists below.
     /// The app's files all live under <see cref="DataDirectory"/>, which the runner sets from its command line.
     /// Lifecycle methods that Android calls (Activity.OnCreate, OnResume, OnActivityResult...) are protected internal:
-    /// the runner, assembly "AndroidHost", calls them directly.
+    /// the runner, assembly "AndroidHost", calls them directly. Other set-up the runner does: the app's resources
+    /// (Resources.RegisterResourceClass), its assets folder (AssetManager.Directory), its content providers
+    /// (ContentResolver.RegisterProvider), and Window.PerformLayout on the activity's and the dialogs' windows after each
+    /// step (that lays the views out, attaches them and tells the global-layout listeners).
     /// </summary>
     public class ActivityHost
     {

@@ -59,7 +59,7 @@ namespace Android.Views
 
         public Android.Content.Res.Resources Resources => Context?.Resources ?? Android.Content.Res.Resources.Shared;
 
-        public virtual int Id { get; set; } = -1;
+        public int Id { get; set; } = -1;
 
         public Java.Lang.Object Tag { get; set; }
 

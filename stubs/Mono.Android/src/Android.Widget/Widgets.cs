@@ -321,10 +321,6 @@ namespace Android.Widget
         {
             base.MeasureChild(child, parentWidthMeasureSpec, MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified));
         }
-
-        public override bool OnInterceptTouchEvent(MotionEvent ev) => false;
-
-        public override bool OnTouchEvent(MotionEvent e) => base.OnTouchEvent(e);
     }
 
     public enum FocusSearchDirection

@@ -1,4 +1,4 @@
-// Stand-in for Java.Security and Java.Security.Cert (Mono.Android): keys, a KeyStore of secret entries kept in the app's files, message digests, in the app's files and message digests.
+// Stand-in for Java.Security (Mono.Android): keys, a KeyStore of secret entries that the app keeps in its files, and message digests.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -153,5 +153,6 @@ namespace Android.Views
 
     public partial interface IMenuItem : IJavaObject
     {
+        int ItemId { get; }
     }
 }

@@ -1,0 +1,86 @@
+// Stand-in for AndroidX.ViewPager2.Widget (Xamarin.AndroidX): ViewPager2 showing a RecyclerView adapter's items as pages, with page-change callbacks.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using AndroidX.RecyclerView.Widget;
+
+namespace AndroidX.ViewPager2.Widget
+{
+    public sealed partial class ViewPager2 : Android.Views.ViewGroup
+    {
+        private readonly List<OnPageChangeCallback> _callbacks = new List<OnPageChangeCallback>();
+        private readonly AndroidX.RecyclerView.Widget.RecyclerView _pages;
+        private int _currentItem;
+
+        public ViewPager2(Context context) : this(context, null)
+        {
+        }
+
+        public ViewPager2(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            _pages = new AndroidX.RecyclerView.Widget.RecyclerView(context);
+            _pages.SetLayoutManager(new LinearLayoutManager(context, LinearLayoutManager.Horizontal, false));
+            Platform.Late.AddView(this, _pages);
+        }
+
+        public AndroidX.RecyclerView.Widget.RecyclerView.Adapter Adapter
+        {
+            get => _pages.GetAdapter();
+            set
+            {
+                _pages.SetAdapter(value);
+                _currentItem = 0;
+            }
+        }
+
+        /// <summary>The page shown; setting it (as a swipe does) tells the callbacks.</summary>
+        public int CurrentItem
+        {
+            get => _currentItem;
+            set
+            {
+                var adapter = _pages.GetAdapter();
+                if (adapter == null || value < 0 || value >= adapter.ItemCount || value == _currentItem)
+                {
+                    return;
+                }
+
+                _currentItem = value;
+                _pages.ScrollToPosition(value);
+                foreach (var callback in _callbacks.ToArray())
+                {
+                    callback.OnPageSelected(value);
+                }
+            }
+        }
+
+        public void RegisterOnPageChangeCallback(OnPageChangeCallback callback) => _callbacks.Add(callback);
+
+        public void UnregisterOnPageChangeCallback(OnPageChangeCallback callback) => _callbacks.Remove(callback);
+
+        public abstract partial class OnPageChangeCallback : Java.Lang.Object
+        {
+            protected OnPageChangeCallback()
+            {
+            }
+
+            protected OnPageChangeCallback(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+            {
+            }
+
+            public virtual void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels)
+            {
+            }
+
+            public virtual void OnPageScrollStateChanged(int state)
+            {
+            }
+
+            public virtual void OnPageSelected(int position)
+            {
+            }
+        }
+    }
+}

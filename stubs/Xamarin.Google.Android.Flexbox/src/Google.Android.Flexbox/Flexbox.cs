@@ -1,0 +1,51 @@
+// Stand-in for Google.Android.Flexbox (Xamarin.Google.Android.Flexbox): FlexboxLayout, which lays its children in rows that wrap, and its layout parameters.
+using System;
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+
+namespace Google.Android.Flexbox
+{
+    public enum FlexWrap
+    {
+        Nowrap = 0,
+        Wrap = 1,
+        WrapReverse = 2,
+    }
+
+    public partial class FlexboxLayout : global::Android.Views.ViewGroup
+    {
+        public FlexboxLayout(Context context) : base(context)
+        {
+        }
+
+        public FlexboxLayout(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected FlexboxLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public virtual FlexWrap FlexWrap { get; set; } = FlexWrap.Nowrap;
+
+        /// <summary>Layout parameters of a flex item. At merge this derives from ViewGroup.MarginLayoutParams, which brings SetMargins.</summary>
+        public partial class LayoutParams : Java.Lang.Object
+        {
+            public LayoutParams(int width, int height)
+            {
+                Width = width;
+                Height = height;
+            }
+
+            public int Width { get; set; }
+
+            public int Height { get; set; }
+
+            /// <summary>The share of the row's free space the item takes.</summary>
+            public virtual float FlexGrow { get; set; }
+
+            public virtual float FlexShrink { get; set; } = 1;
+        }
+    }
+}

@@ -41,6 +41,13 @@ namespace Java.Lang
     }
 }
 
+namespace Java.Lang
+{
+    public sealed partial class Class : Java.Lang.Object
+    {
+    }
+}
+
 namespace Java.Util
 {
     public sealed partial class Locale : Java.Lang.Object

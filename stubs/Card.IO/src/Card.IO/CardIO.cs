@@ -23,6 +23,13 @@ namespace Card.IO
 
     public partial class CreditCard : Java.Lang.Object, Android.OS.IParcelable
     {
+        public int DescribeContents() => 0;
+
+        /// <summary>Bundles and intents keep parcelables by reference here, so nothing is flattened.</summary>
+        public void WriteToParcel(Android.OS.Parcel dest, Android.OS.ParcelableWriteFlags flags)
+        {
+        }
+
         /// <summary>Host input: the card the person shows to the camera.</summary>
         public CreditCard(string number, int expiryMonth, int expiryYear, string cvv, string cardholderName)
         {

@@ -14,6 +14,8 @@ namespace Android.Bluetooth
         Bonded = 12,
     }
 
+    [Register("android/bluetooth/BluetoothAdapter", DoNotGenerateAcw = true)]
+
     public sealed partial class BluetoothAdapter : Java.Lang.Object
     {
         public const string ActionDiscoveryFinished = "android.bluetooth.adapter.action.DISCOVERY_FINISHED";
@@ -92,6 +94,13 @@ namespace Android.Bluetooth
 
     public sealed partial class BluetoothDevice : Java.Lang.Object, Android.OS.IParcelable
     {
+        public int DescribeContents() => 0;
+
+        /// <summary>Bundles and intents keep parcelables by reference here, so nothing is flattened.</summary>
+        public void WriteToParcel(Android.OS.Parcel dest, Android.OS.ParcelableWriteFlags flags)
+        {
+        }
+
         public const string ActionFound = "android.bluetooth.device.action.FOUND";
         public const string ExtraDevice = "android.bluetooth.device.extra.DEVICE";
 

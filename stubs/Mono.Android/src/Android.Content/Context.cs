@@ -110,7 +110,9 @@ namespace Android.Content
                 if (!Services.TryGetValue(name, out var service))
                 {
                     Type type = ServiceTypes.TryGetValue(name, out var typeName) ? typeof(Context).Assembly.GetType(typeName) : null;
-                    service = type == null ? null : Activator.CreateInstance(type, true);
+                    // a device stand-in that the host runner feeds keeps its one instance in a static Default
+                    var shared = type?.GetProperty("Default", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                    service = type == null ? null : shared != null ? shared.GetValue(null) : Activator.CreateInstance(type, true);
                     Services[name] = service;
                 }
                 return service as Java.Lang.Object;

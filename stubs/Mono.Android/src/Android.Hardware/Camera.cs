@@ -29,6 +29,7 @@ namespace Android.Hardware
 
 namespace Android.Hardware.Usb
 {
+    [Register("android/hardware/usb/UsbManager", DoNotGenerateAcw = true)]
     public partial class UsbManager : Java.Lang.Object
     {
         protected UsbManager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)

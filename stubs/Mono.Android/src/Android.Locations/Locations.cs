@@ -10,6 +10,13 @@ namespace Android.Locations
 {
     public partial class Location : Java.Lang.Object, Android.OS.IParcelable
     {
+        public int DescribeContents() => 0;
+
+        /// <summary>Bundles and intents keep parcelables by reference here, so nothing is flattened.</summary>
+        public void WriteToParcel(Android.OS.Parcel dest, Android.OS.ParcelableWriteFlags flags)
+        {
+        }
+
         private float _accuracy;
         private double _altitude;
         private float _bearing;

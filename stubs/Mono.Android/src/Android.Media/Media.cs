@@ -79,7 +79,7 @@ namespace Android.Media
     public partial class RingtoneManager : Java.Lang.Object
     {
         public static Android.Net.Uri GetDefaultUri(RingtoneType type) =>
-            Android.Net.PlainUri.Parse(type == RingtoneType.Notification ? "content://settings/system/notification_sound"
+            Android.Net.Uri.Parse(type == RingtoneType.Notification ? "content://settings/system/notification_sound"
                 : type == RingtoneType.Alarm ? "content://settings/system/alarm_alert" : "content://settings/system/ringtone");
     }
 

@@ -51,6 +51,13 @@ namespace Android.Nfc
 
     public sealed partial class Tag : Java.Lang.Object, Android.OS.IParcelable
     {
+        public int DescribeContents() => 0;
+
+        /// <summary>Bundles and intents keep parcelables by reference here, so nothing is flattened.</summary>
+        public void WriteToParcel(Android.OS.Parcel dest, Android.OS.ParcelableWriteFlags flags)
+        {
+        }
+
         private readonly byte[] _id;
         private string[] _techList;
 
@@ -82,6 +89,13 @@ namespace Android.Nfc
 
     public sealed partial class NdefMessage : Java.Lang.Object, Android.OS.IParcelable
     {
+        public int DescribeContents() => 0;
+
+        /// <summary>Bundles and intents keep parcelables by reference here, so nothing is flattened.</summary>
+        public void WriteToParcel(Android.OS.Parcel dest, Android.OS.ParcelableWriteFlags flags)
+        {
+        }
+
         private readonly NdefRecord[] _records;
 
         public NdefMessage(NdefRecord[] records)

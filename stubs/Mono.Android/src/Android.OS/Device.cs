@@ -211,7 +211,7 @@ namespace Android.OS
         public ParcelFileMode Mode { get; }
 
         /// <summary>The descriptor: the file's path (the app hands it to streams).</summary>
-        public Java.IO.FileDescriptor FileDescriptor => new Java.IO.FileDescriptor(File.Path);
+        public Java.IO.FileDescriptor FileDescriptor => new Java.IO.FileDescriptor(OpenStream());
 
         public static ParcelFileDescriptor Open(Java.IO.File file, ParcelFileMode mode) => new ParcelFileDescriptor(file, mode);
 

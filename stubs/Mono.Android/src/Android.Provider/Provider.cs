@@ -102,7 +102,7 @@ namespace Android.Provider
         {
             public sealed partial class Media : Java.Lang.Object
             {
-                public static Android.Net.Uri ExternalContentUri { get; } = Android.Net.PlainUri.Parse("content://media/external/images/media");
+                public static Android.Net.Uri ExternalContentUri { get; } = Android.Net.Uri.Parse("content://media/external/images/media");
 
                 public static partial class InterfaceConsts
                 {
@@ -121,12 +121,12 @@ namespace Android.Provider
 
         public sealed partial class Calendars : Java.Lang.Object
         {
-            public static Android.Net.Uri ContentUri { get; } = Android.Net.PlainUri.Parse(Authority + "calendars");
+            public static Android.Net.Uri ContentUri { get; } = Android.Net.Uri.Parse(Authority + "calendars");
         }
 
         public sealed partial class Events : Java.Lang.Object
         {
-            public static Android.Net.Uri ContentUri { get; } = Android.Net.PlainUri.Parse(Authority + "events");
+            public static Android.Net.Uri ContentUri { get; } = Android.Net.Uri.Parse(Authority + "events");
 
             public static partial class InterfaceConsts
             {
@@ -142,7 +142,7 @@ namespace Android.Provider
 
         public sealed partial class Reminders : Java.Lang.Object
         {
-            public static Android.Net.Uri ContentUri { get; } = Android.Net.PlainUri.Parse(Authority + "reminders");
+            public static Android.Net.Uri ContentUri { get; } = Android.Net.Uri.Parse(Authority + "reminders");
 
             public static partial class InterfaceConsts
             {

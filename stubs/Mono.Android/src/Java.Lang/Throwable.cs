@@ -27,6 +27,10 @@ namespace Java.Lang
             Handle = JavaVM.Register(this);
         }
 
+        public Throwable(Throwable cause) : this(cause?.Message, cause)
+        {
+        }
+
         public Throwable(IntPtr handle, JniHandleOwnership transfer) : base(MessageOf(handle))
         {
             SetHandle(handle, transfer);
@@ -72,6 +76,10 @@ namespace Java.Lang
         }
 
         public Exception(string message) : base(message)
+        {
+        }
+
+        public Exception(Throwable cause) : base(cause)
         {
         }
 

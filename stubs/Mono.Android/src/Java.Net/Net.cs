@@ -46,6 +46,8 @@ namespace Java.Net
         public virtual void Close() => IsClosed = true;
     }
 
+    [Register("java/net/HttpURLConnection", DoNotGenerateAcw = true)]
+
     public partial class HttpURLConnection : Java.Lang.Object
     {
         protected HttpURLConnection()

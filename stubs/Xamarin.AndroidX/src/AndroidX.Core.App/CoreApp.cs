@@ -34,8 +34,8 @@ namespace AndroidX.Core.App
                 }
             }).ToArray();
 
-            System.Threading.Tasks.Task.Run(() => AndroidX.Platform.Late.RunOnUiThread(activity, () =>
-                AndroidX.Platform.Late.OnRequestPermissionsResult(activity, requestCode, permissions, results)));
+            System.Threading.Tasks.Task.Run(() => activity.RunOnUiThread(() =>
+                activity.OnRequestPermissionsResult(requestCode, permissions, results)));
         }
 
         public static bool ShouldShowRequestPermissionRationale(Activity activity, string permission)

@@ -33,7 +33,7 @@ namespace AndroidX.Core.Content
             }
         }
 
-        public static Drawable GetDrawable(Context context, int id) => AndroidX.Platform.Late.GetDrawable(context, id);
+        public static Drawable GetDrawable(Context context, int id) => context.Resources.GetDrawable(id);
     }
 
     /// <summary>Serves files under content URIs of the form content://authority/root/absolute-path.</summary>
@@ -47,8 +47,33 @@ namespace AndroidX.Core.Content
         {
         }
 
+        public override bool OnCreate() => true;
+
+        public override Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => null;
+
+        public override string GetType(Android.Net.Uri uri) =>
+            System.IO.Path.GetExtension(GetFileForUri(uri)?.Path ?? string.Empty).ToLowerInvariant() switch
+            {
+                ".jpg" or ".jpeg" => "image/jpeg",
+                ".png" => "image/png",
+                ".pdf" => "application/pdf",
+                _ => "application/octet-stream",
+            };
+
+        public override Android.Net.Uri Insert(Android.Net.Uri uri, Android.Content.ContentValues values) => throw new NotSupportedException("No external inserts");
+
+        public override int Update(Android.Net.Uri uri, Android.Content.ContentValues values, string selection, string[] selectionArgs) => throw new NotSupportedException("No external updates");
+
+        public override int Delete(Android.Net.Uri uri, string selection, string[] selectionArgs) => System.IO.File.Exists(GetFileForUri(uri)?.Path) ? Delete(GetFileForUri(uri).Path) : 0;
+
+        private static int Delete(string path)
+        {
+            System.IO.File.Delete(path);
+            return 1;
+        }
+
         public static Android.Net.Uri GetUriForFile(Context context, string authority, Java.IO.File file) =>
-            Android.Net.PlainUri.Parse("content://" + authority + "/root" + System.IO.Path.GetFullPath(file.Path));
+            Android.Net.Uri.Parse("content://" + authority + "/root" + System.IO.Path.GetFullPath(file.Path));
 
         /// <summary>The file a URI handed out by GetUriForFile stands for, or null for another URI.</summary>
         public static Java.IO.File GetFileForUri(Android.Net.Uri uri)

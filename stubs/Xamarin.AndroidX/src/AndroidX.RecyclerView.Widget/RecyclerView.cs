@@ -60,7 +60,7 @@ namespace AndroidX.RecyclerView.Widget
         /// <summary>Makes one view holder per adapter item and shows their item views, as a layout pass does.</summary>
         internal void Rebind()
         {
-            Platform.Late.RemoveAllViews(this);
+            RemoveAllViews();
             _holders.Clear();
             if (_adapter == null || _layout == null)
             {
@@ -74,7 +74,7 @@ namespace AndroidX.RecyclerView.Widget
                 holder.ItemId = _adapter.GetItemId(position);
                 _adapter.OnBindViewHolder(holder, position);
                 _holders.Add(holder);
-                Platform.Late.AddView(this, holder.ItemView);
+                AddView(holder.ItemView);
             }
         }
 

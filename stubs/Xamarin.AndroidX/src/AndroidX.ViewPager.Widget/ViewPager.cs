@@ -136,15 +136,11 @@ namespace AndroidX.ViewPager.Widget
         }
 
         /// <summary>Layout parameters of a page. At merge this derives from ViewGroup.LayoutParams, whose Width and Height it then uses.</summary>
-        public partial class LayoutParams : Java.Lang.Object
+        public partial class LayoutParams : Android.Views.ViewGroup.LayoutParams
         {
-            public LayoutParams()
+            public LayoutParams() : base(MatchParent, MatchParent)
             {
             }
-
-            public int Width { get; set; } = -1;
-
-            public int Height { get; set; } = -1;
         }
     }
 

@@ -22,7 +22,7 @@ namespace AndroidX.ViewPager2.Widget
         {
             _pages = new AndroidX.RecyclerView.Widget.RecyclerView(context);
             _pages.SetLayoutManager(new LinearLayoutManager(context, LinearLayoutManager.Horizontal, false));
-            Platform.Late.AddView(this, _pages);
+            AddView(_pages);
         }
 
         public AndroidX.RecyclerView.Widget.RecyclerView.Adapter Adapter

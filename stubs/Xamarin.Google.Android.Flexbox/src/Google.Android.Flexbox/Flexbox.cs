@@ -29,18 +29,12 @@ namespace Google.Android.Flexbox
 
         public virtual FlexWrap FlexWrap { get; set; } = FlexWrap.Nowrap;
 
-        /// <summary>Layout parameters of a flex item. At merge this derives from ViewGroup.MarginLayoutParams, which brings SetMargins.</summary>
-        public partial class LayoutParams : Java.Lang.Object
+        /// <summary>Layout parameters of a flex item.</summary>
+        public partial class LayoutParams : Android.Views.ViewGroup.MarginLayoutParams
         {
-            public LayoutParams(int width, int height)
+            public LayoutParams(int width, int height) : base(width, height)
             {
-                Width = width;
-                Height = height;
             }
-
-            public int Width { get; set; }
-
-            public int Height { get; set; }
 
             /// <summary>The share of the row's free space the item takes.</summary>
             public virtual float FlexGrow { get; set; }

@@ -61,6 +61,13 @@ namespace Android.Gms.Maps
 
     public sealed partial class GoogleMapOptions : Java.Lang.Object, Android.OS.IParcelable
     {
+        public int DescribeContents() => 0;
+
+        /// <summary>Bundles and intents keep parcelables by reference here, so nothing is flattened.</summary>
+        public void WriteToParcel(Android.OS.Parcel dest, Android.OS.ParcelableWriteFlags flags)
+        {
+        }
+
         public GoogleMapOptions()
         {
         }

@@ -26,7 +26,7 @@ namespace Android.Gms.Vision
         internal void Deliver(Java.Lang.Object item)
         {
             var items = new Android.Util.SparseArray();
-            items.Append(0, item);
+            items.Put(0, item);
             _processor?.ReceiveDetections(new Detections(items));
         }
 

@@ -28,6 +28,8 @@ namespace Firebase.Iid
         {
         }
 
+        public override Android.OS.IBinder OnBind(Android.Content.Intent intent) => null;
+
         public virtual void OnTokenRefresh()
         {
         }
@@ -46,6 +48,8 @@ namespace Firebase.Messaging
         protected FirebaseMessagingService(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
+
+        public override Android.OS.IBinder OnBind(Android.Content.Intent intent) => null;
 
         public virtual void OnMessageReceived(RemoteMessage message)
         {

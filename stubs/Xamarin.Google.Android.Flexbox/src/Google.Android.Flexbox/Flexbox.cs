@@ -30,7 +30,7 @@ namespace Google.Android.Flexbox
         public virtual FlexWrap FlexWrap { get; set; } = FlexWrap.Nowrap;
 
         /// <summary>Layout parameters of a flex item.</summary>
-        public partial class LayoutParams : Android.Views.ViewGroup.MarginLayoutParams
+        public partial class LayoutParams : global::Android.Views.ViewGroup.MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height)
             {

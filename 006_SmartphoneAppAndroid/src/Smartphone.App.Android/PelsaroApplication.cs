@@ -29,7 +29,6 @@ using Smartphone.Core.Device.Scanning.Bluetooth;
 using Smartphone.Core.Device.Sound;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
-using Smartphone.Core.Framework.Logging.EventProperties;
 using Smartphone.Core.SAL;
 using Smartphone.Core.Framework.BarcodeParsing;
 using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Android.Content;
 using Android.Media;
-using Smartphone.App.Android.Properties;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Device.Sound;
 using Smartphone.Core.Framework;

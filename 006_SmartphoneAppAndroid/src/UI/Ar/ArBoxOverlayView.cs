@@ -10,7 +10,6 @@ using Smartphone.App.Android.Business.Controls;
 using Smartphone.App.Android.Framework.Builders;
 using Smartphone.App.Android.Framework.Theming;
 using Smartphone.App.Android.Framework.Util;
-using Smartphone.Core.Business.Configuration.Coordination;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Framework;

@@ -6,43 +6,29 @@ using Android.Util;
 using Android.Views.InputMethods;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Smartphone.App.Android.Business.Events;
-using Smartphone.App.Android.Business.Scanning;
-using Smartphone.App.Android.UI.Controls;
 using Smartphone.App.Android.UI.Widget;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
-using Smartphone.Core.Business.Configuration.Events;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Device.Helpers;
-using Smartphone.Core.Device.Location;
-using Smartphone.Core.UI.Controls.Framework;
 using System;
 
 using Android.App;
 using Android.Text;
 using Android.Widget;
 using Android.Views;
-using Android.Views.Animations;
 
 using Smartphone.Core.Business;
-using Smartphone.Core.Business.Configuration.Behaviours;
 using Smartphone.Core.Business.Configuration.Validators;
 
-using Smartphone.App.Android.Business.Controls.Behaviours;
 using Smartphone.App.Android.Business.Controls.Framework;
-using Smartphone.App.Android.UI.Controls.Managers;
 using Smartphone.Core.DAL;
 using RecyclerView = AndroidX.RecyclerView.Widget.RecyclerView;
-using Smartphone.App.Android.UI.Renderers;
 
-using Smartphone.UI.Forms;
-using Smartphone.Core.UI.Controls;
 using Smartphone.Core.Framework;
 using ZebraBarcodeScannerSDK;
 using ScannerControlApp;
-using ScannerControlApp.API;
 using Smartphone.Core.Framework.Logging;
 using TypeConverter = Smartphone.Core.Business.TypeConverter;
 using Formatting = Newtonsoft.Json.Formatting;

@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Util;
 using Android.Views;
-using Android.Views.Animations;
 using Android.Widget;
 
 using Newtonsoft.Json;

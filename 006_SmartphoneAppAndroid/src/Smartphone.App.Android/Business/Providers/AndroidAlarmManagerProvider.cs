@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Util;
 using Smartphone.App.Android.Business.Android.Services;
-using Smartphone.App.Android.Business.Services;
 using Smartphone.Core.Framework;
 
 namespace Smartphone.App.Android.Business.Providers

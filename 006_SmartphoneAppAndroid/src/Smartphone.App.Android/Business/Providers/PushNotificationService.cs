@@ -11,8 +11,6 @@ using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
 
 using Smartphone.App.Android.Framework;
-using Smartphone.Core.Business.Routing;
-using Smartphone.Core.Device.Sensors;
 using Smartphone.Core.Business;
 
 namespace Smartphone.App.Android.Business.Providers

@@ -16,7 +16,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Smartphone.Core.Framework.Logging;
 using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
-using Smartphone.Core.Business.Configuration.Controls.PropertyTypes;
 
 namespace Smartphone.App.Android.Business.Tasks.Printing
 {

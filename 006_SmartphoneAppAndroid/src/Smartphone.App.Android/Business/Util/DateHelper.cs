@@ -1,5 +1,4 @@
 using System;
-using Android.Icu.Text;
 using Android.Text;
 using Java.Lang;
 using Java.Util;

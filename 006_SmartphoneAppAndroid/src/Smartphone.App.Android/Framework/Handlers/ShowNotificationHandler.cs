@@ -12,7 +12,6 @@ using Smartphone.App.Android.Business;
 using Smartphone.App.Android.Business.Tasks.Model;
 using Smartphone.App.Android.Framework.Builders;
 using Smartphone.App.Android.Framework.Graphics;
-using Smartphone.App.Android.Framework.Screens;
 using Smartphone.App.Android.Framework.Theming;
 using Smartphone.App.Android.Framework.Util;
 using Smartphone.Core.Business.Configuration;

@@ -16,7 +16,6 @@ using Smartphone.App.Android.Business.Util;
 using Smartphone.App.Android.Framework.Builders;
 using Smartphone.App.Android.Framework.Theming;
 using Smartphone.App.Android.Framework.Util;
-using Smartphone.App.Android.UI.Util;
 using Smartphone.App.Android.UI.Widget;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;

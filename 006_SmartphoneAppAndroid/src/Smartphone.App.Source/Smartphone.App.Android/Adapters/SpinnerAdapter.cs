@@ -7,7 +7,6 @@ using Smartphone.App.Android.Framework.Builders;
 using Smartphone.App.Android.Framework.Graphics;
 using Smartphone.App.Android.Framework.Theming;
 using Smartphone.App.Android.Framework.Util;
-using Smartphone.App.Android.Resources.Layouts;
 using Smartphone.App.Android.UI.Widget;
 using Smartphone.Core.Business.Configuration.Controls;
 

@@ -14,7 +14,6 @@ using Smartphone.App.Android.Framework.Http;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.RestClient;
-using Smartphone.Core.Framework.RestClient.ServiceClients;
 using Javax.Net.Ssl;
 using System.Runtime.ExceptionServices;
 using Stream = System.IO.Stream;

@@ -9,7 +9,6 @@ using Smartphone.App.Android.UI.Activities;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Logging;
 using System;
 using System.IO;
 using Application = Android.App.Application;

@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Util;
 using Android.Widget;
 using Smartphone.App.Android.Business;
-using Smartphone.App.Android.Framework.Extensions;
 
 namespace Smartphone.App.Android.UI.Widget
 {

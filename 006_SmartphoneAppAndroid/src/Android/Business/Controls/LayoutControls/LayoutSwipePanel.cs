@@ -9,16 +9,13 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using AndroidX.ViewPager2.Widget;
-using Smartphone.App.Android.Business.Controls.Configurations;
 using Smartphone.App.Android.Business.Controls.Framework;
 using Smartphone.App.Android.Framework.Theming;
 using Smartphone.App.Android.Framework.Util;
 using Smartphone.App.Android.UI.Adapters;
-using Smartphone.App.Android.UI.Business;
 using Smartphone.Core.Business.Configuration.LayoutControls;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework.Logging;
-using Smartphone.Core.Framework.Util;
 using System;
 
 namespace Smartphone.App.Android.Business.Controls.LayoutControls

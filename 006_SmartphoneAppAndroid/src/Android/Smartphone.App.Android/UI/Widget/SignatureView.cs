@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Android.Annotation;
 using Android.App;
 using Android.Content;
 using Android.Graphics;

@@ -10,7 +10,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
-using AndroidX.Core.Content.Resources;
 using Smartphone.App.Android.Business.Controls.Framework;
 using System;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using Smartphone.Core.Device.Scanning;
-using Smartphone.Core.Device.Settings;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
 using Smartphone.App.Android.Business.Controls.Framework;

@@ -4,7 +4,6 @@ using Smartphone.Core.Device.Motion;
 using Smartphone.Core.Framework;
 using Android.Gms.Location;
 using Smartphone.App.Android.Business.Android.BroadcastReceivers;
-using Smartphone.App.Android.Business.Asset;
 using ActivityTransition = Android.Gms.Location.ActivityTransition;
 using Application = Android.App.Application;
 

@@ -2,12 +2,10 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Com.Microsoft.Appcenter.Utils;
 using Smartphone.App.Android.Business.Android.BroadcastReceivers;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
-using Xamarin.Essentials;
 
 namespace Smartphone.App.Android.Business.Android.Services
 {

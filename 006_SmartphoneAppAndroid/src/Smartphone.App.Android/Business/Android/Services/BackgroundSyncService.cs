@@ -7,7 +7,6 @@ using Android.OS;
 using Smartphone.Core.Business;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.DAL;
-using Smartphone.Core.DAL.Framework;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
 using Smartphone.Core.SAL;

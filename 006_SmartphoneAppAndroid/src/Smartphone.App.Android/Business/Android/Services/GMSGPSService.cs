@@ -4,7 +4,6 @@ using Android.Content.PM;
 using Android.Gms.Location;
 using Android.Locations;
 using Android.OS;
-using Com.Microsoft.Appcenter.Utils;
 using Smartphone.App.Android.Business.Android.BroadcastReceivers;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Device.Gps;

@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content.PM;
 using Android.Locations;
 using Android.OS;
-using Smartphone.App.Android.Business.AppCore;
 using Smartphone.Core.Device.Gps;
 using Smartphone.Core.Framework;
 

@@ -11,7 +11,6 @@ using Smartphone.App.Android.Framework.Util;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.LayoutControls;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Logging;
 
 namespace Smartphone.App.Android.Business.Controls.LayoutControls
 {

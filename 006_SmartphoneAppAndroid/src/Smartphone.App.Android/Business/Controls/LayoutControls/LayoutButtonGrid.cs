@@ -9,7 +9,6 @@ using Smartphone.Core.Business.Configuration.LayoutControls;
 using Smartphone.App.Android.Framework.Util;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Logging;
 
 namespace Smartphone.App.Android.Business.Controls.LayoutControls
 {

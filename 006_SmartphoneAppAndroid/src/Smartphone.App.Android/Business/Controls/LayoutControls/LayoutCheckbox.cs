@@ -12,7 +12,6 @@ using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.LayoutControls;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Logging;
 using CheckBox = Android.Widget.CheckBox;
 using View = Android.Views.View;
 

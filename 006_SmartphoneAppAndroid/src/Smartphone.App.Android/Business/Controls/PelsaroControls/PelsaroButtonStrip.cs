@@ -3,8 +3,6 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
     using global::Android.Content;
     using global::Android.Widget;
     using Framework;
-    using Framework.Theming;
-    using Framework.Util;
     using Smartphone.Core.Business.Configuration;
     using Smartphone.Core.Business.Configuration.Controls;
     using Smartphone.Core.Business.DynamicForms;

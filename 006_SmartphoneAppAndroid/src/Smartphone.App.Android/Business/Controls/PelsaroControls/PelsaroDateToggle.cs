@@ -5,7 +5,6 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
     using global::Android.Views;
     using global::Android.Widget;
     using Framework;
-    using Framework.Util;
     using Smartphone.Core.Business.Configuration.Actions;
     using Smartphone.Core.Business.Configuration.Controls;
     using Smartphone.Core.Business.DynamicForms;

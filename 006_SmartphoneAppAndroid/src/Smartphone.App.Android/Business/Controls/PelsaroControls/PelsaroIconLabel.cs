@@ -13,7 +13,6 @@ using Java.Lang;
 using Android.Graphics;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
-using Smartphone.Core.Util;
 
 namespace Smartphone.App.Android.Business.Controls.PelsaroControls
 {

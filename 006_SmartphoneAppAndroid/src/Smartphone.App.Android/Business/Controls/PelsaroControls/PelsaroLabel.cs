@@ -11,10 +11,8 @@ using Smartphone.App.Android.Framework.Theming;
 using Smartphone.App.Android.Framework.Util;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Util;
 using Java.Interop;
 using Android.Graphics;
-using Com.Google.Android.Flexbox;
 
 namespace Smartphone.App.Android.Business.Controls.PelsaroControls
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.Runtime;
 using Android.Views;
-using Com.Google.Android.Flexbox;
 using Java.Lang;
 using Android.App;
 using Android.Content;
@@ -19,9 +18,7 @@ using Smartphone.App.Android.UI.Widget;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Util;
 using Android.Graphics.Drawables;
-using Smartphone.Core.Util.Logging;
 
 namespace Smartphone.App.Android.Business.Controls.PelsaroControls
 {

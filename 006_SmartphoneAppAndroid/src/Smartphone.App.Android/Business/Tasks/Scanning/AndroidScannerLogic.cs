@@ -4,14 +4,12 @@ using System.Threading.Tasks;
 using Smartphone.App.Android.Business.Tasks.Scanning;
 using Smartphone.App.Android.Framework.Util;
 using Smartphone.App.Android.UI.Activities;
-using Smartphone.App.Android.UI.Fragments.Scanning;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Handlers;
 using Smartphone.Core.Business.Configuration.Handlers.PeripheralHandlers;
 using Smartphone.Core.Business.Configuration.Validators;
 using Smartphone.Core.Business.DynamicForms;
-using Smartphone.Core.Business.DynamicForms.Controls;
 using Smartphone.Core.Framework;
 
 namespace Smartphone.App.Android.Business.Tasks.Scanning

@@ -19,7 +19,6 @@ using System.Threading.Tasks;
 using CameraSource = Android.Gms.Vision.CameraSource;
 using BarcodeFormat = Android.Gms.Vision.Barcodes.BarcodeFormat;
 using Smartphone.App.Android.UI.Widget.Scanning;
-using Xamarin.Essentials;
 using Android.Content;
 using Java.Lang.Reflect;
 using Smartphone.Core.Business.DynamicForms;

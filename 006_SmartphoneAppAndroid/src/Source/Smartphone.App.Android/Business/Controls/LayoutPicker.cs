@@ -16,10 +16,8 @@ using Smartphone.Core.Framework;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using Smartphone.Core.Framework.Extensions;
 using LabelConstants = Smartphone.Core.Business.Configuration.Controls.LocaleStringConstants;
 using Smartphone.Core.Business.Configuration.DataSources;
-using Smartphone.App.Android.UI.Fragments;
 using Android.App;
 using AndroidX.Core.Content;
 using Exception = System.Exception;
@@ -28,14 +26,9 @@ using Smartphone.App.Android.Business.Controls.PelsaroControls;
 using Smartphone.App.Android.UI.Widget;
 using Smartphone.App.Android.Framework.Util;
 using Smartphone.Core.Business.Configuration;
-using Smartphone.Core.Business.DynamicForms.ActivityNavigation;
 using Smartphone.App.Android.Framework.Builders;
 using Android.Content;
 using Java.Lang;
-using Smartphone.Core.Business.Configuration.Pedigree;
-using Smartphone.Core.Monitoring;
-using Smartphone.Core.Business.Configuration.LocaleStringConstants;
-using Smartphone.Core.Framework.Constants;
 
 namespace Smartphone.App.Android.Business.Controls.LayoutControls
 {

@@ -19,11 +19,9 @@ using Smartphone.App.Android.UI.Widget;
 
 using Smartphone.Core.Framework;
 using Smartphone.Core.Device.Helpers;
-using Smartphone.Core.Device.Title;
 using Smartphone.Core.Device.Scanning.Bluetooth;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Framework.Printing;
-using Android.Bluetooth.LE;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.DynamicForms;
 using Newtonsoft.Json.Linq;

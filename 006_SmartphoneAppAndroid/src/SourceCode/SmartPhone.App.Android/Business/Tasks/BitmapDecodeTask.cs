@@ -13,7 +13,6 @@ using Bumptech.Glide;
 using Bumptech.Glide.Load;
 using Bumptech.Glide.Load.Engine;
 using Java.IO;
-using Java.Util.Concurrent;
 using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;

@@ -11,7 +11,6 @@ using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Device.Scanning;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Framework.ErrorHandling;
 using Smartphone.Core.Framework.Logging;
 using Timer = System.Timers.Timer;
 

@@ -8,7 +8,6 @@ using Smartphone.App.Android.Framework.Util;
 using Smartphone.App.Android.UI.Activities;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Controls;
-using Smartphone.Core.Business.Configuration.Coordination;
 using Smartphone.Core.Framework;
 using System;
 

@@ -8,7 +8,6 @@ using Serilog;
 using Smartphone.App.Android.UI.Widget;
 using Smartphone.Core.Device.Gps;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Logging;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

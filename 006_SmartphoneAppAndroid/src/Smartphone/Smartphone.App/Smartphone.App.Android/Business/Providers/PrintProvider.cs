@@ -6,7 +6,6 @@ using Microsoft.AppCenter.Crashes;
 using Serilog;
 using Smartphone.App.Android.UI.Activities;
 using Smartphone.Core.Framework;
-using Smartphone.Core.Logging;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Serilog;
 using Smartphone.Core.Device.Gps;
-using Smartphone.Core.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,263 @@
+// Stand-in for a person at the phone: the runner's commands (look, tap, type, choose, open the menu, press back, scan), each done on the UI thread as the touch screen and keys would do it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using AndroidX.DrawerLayout.Widget;
+
+namespace AndroidHost
+{
+    public sealed partial class Host
+    {
+        public const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | wait | quit   (quote a name with spaces: type \"Customer name\" Acme)";
+
+        /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
+        private const int HomeItemId = 16908332;
+
+        /// <summary>True once the person quit.</summary>
+        public bool Quit { get; private set; }
+
+        /// <summary>Does one command and returns what the person sees afterwards (the screen, once the app has settled).</summary>
+        public string Run(string command)
+        {
+            var verb = Split(command.Trim(), out string rest);
+            string refused = null;
+            try
+            {
+                switch (verb)
+                {
+                    case "help":
+                        return Usage + Environment.NewLine;
+                    case "quit":
+                        Quit = true;
+                        return string.Empty;
+                    case "screen":
+                        return Ui.Invoke(ScreenText);
+                    case "wait":
+                        break;
+                    case "tap":
+                        refused = Ui.Invoke(() => Tap(rest));
+                        break;
+                    case "type":
+                        var field = Split(rest, out string text);
+                        refused = Ui.Invoke(() => Type(field, text));
+                        break;
+                    case "choose":
+                        var list = Split(rest, out string item);
+                        refused = Ui.Invoke(() => Choose(list, item));
+                        break;
+                    case "menu":
+                        refused = Ui.Invoke(OpenMenu);
+                        break;
+                    case "pick":
+                        refused = Ui.Invoke(() => OpenMenu() ?? Tap(rest, Drawer()?.GetChildAt(1)));
+                        break;
+                    case "back":
+                        Ui.Invoke(() => { Back(); return 0; });
+                        break;
+                    case "scan":
+                        refused = Scan(rest);
+                        break;
+                    default:
+                        return $"unknown command \"{verb}\"; {Usage}{Environment.NewLine}";
+                }
+            }
+            catch (Exception e)
+            {
+                Crash(e);
+            }
+            if (refused != null)
+            {
+                return refused + Environment.NewLine;
+            }
+            bool settled = Ui.WaitIdle(Timeout);
+            return (settled ? string.Empty : $"(the app is still busy after {Timeout.TotalSeconds} s)" + Environment.NewLine) + Ui.Invoke(ScreenText);
+        }
+
+        /// <summary>The first word of <paramref name="line"/> (or a "quoted name"), and the rest.</summary>
+        private static string Split(string line, out string rest)
+        {
+            int end = line.StartsWith("\"") ? line.IndexOf('"', 1) : line.IndexOf(' ');
+            string first = end < 0 ? line.Trim('"') : line.Substring(line.StartsWith("\"") ? 1 : 0, end - (line.StartsWith("\"") ? 1 : 0));
+            rest = end < 0 ? string.Empty : line.Substring(end + 1).Trim();
+            return first;
+        }
+
+        private string ScreenText()
+        {
+            var text = new StringBuilder();
+            var top = _stack.LastOrDefault();
+            if (top == null)
+            {
+                text.AppendLine("(no activity on screen: the app has closed)");
+            }
+            else
+            {
+                var title = top is AndroidX.AppCompat.App.AppCompatActivity compat && compat.SupportActionBar != null ? compat.SupportActionBar.Title : top.Title;
+                text.AppendLine($"== {top.GetType().Name}: {title} ==");
+                if (top.Window.ContentView != null)
+                {
+                    Screen.Print(text, top.Window.ContentView, 1);
+                }
+                foreach (var dialog in OpenDialogs())
+                {
+                    text.AppendLine("-- dialog --");
+                    Screen.Print(text, dialog.Window.ContentView, 1);
+                }
+                var drawer = Drawer();
+                if (drawer != null && !drawer.IsDrawerOpen(AndroidX.Core.View.GravityCompat.Start))
+                {
+                    var options = Screen.Visible(drawer.GetChildAt(1)).OfType<AdapterView>().FirstOrDefault();
+                    var rows = options == null ? new List<View>() : Enumerable.Range(0, options.ChildCount).Select(options.GetChildAt).ToList();
+                    text.AppendLine("menu (closed): " + string.Join(" | ", rows.Select(Screen.TextsOf)));
+                }
+            }
+            TakeNews(text);
+            return text.ToString();
+        }
+
+        /// <summary>The views a tap can reach: the top dialog's, or else the activity's (with its drawer while open).</summary>
+        private List<View> Reachable()
+        {
+            var dialog = OpenDialogs().LastOrDefault();
+            var root = dialog != null ? dialog.Window.ContentView : _stack.LastOrDefault()?.Window.ContentView;
+            return Screen.Visible(root).ToList();
+        }
+
+        /// <summary>The first view named by its id, else by the text it shows (exactly, then in any case).</summary>
+        private static View Find(List<View> views, string name) =>
+            views.FirstOrDefault(v => Screen.IdName(v) == name)
+            ?? views.FirstOrDefault(v => Screen.Shown(v)?.Trim() == name)
+            ?? views.FirstOrDefault(v => string.Equals(Screen.Shown(v)?.Trim(), name, StringComparison.OrdinalIgnoreCase));
+
+        private string Tap(string name, View within = null)
+        {
+            var view = Find(within == null ? Reachable() : Screen.Visible(within).ToList(), name);
+            if (view == null)
+            {
+                return $"nothing on screen is \"{name}\"";
+            }
+            Tap(view);
+            return null;
+        }
+
+        /// <summary>
+        /// A finger on the view: the touch goes to the view, then up through its parents until one takes it (a list takes
+        /// it as a tap on its row); a disabled view takes it and does nothing.
+        /// </summary>
+        private static void Tap(View target)
+        {
+            float x = target.Width / 2f, y = target.Height / 2f;
+            for (var view = target; view != null; view = view.Parent as View)
+            {
+                if (!view.Enabled)
+                {
+                    return;
+                }
+                if (view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)))
+                {
+                    view.DispatchTouchEvent(MotionEvent.Obtain(0, 1, MotionEventActions.Up, x, y, 0));
+                    return;
+                }
+                if (view.Parent is AdapterView list && !(list is AbsSpinner))
+                {
+                    int position = list.IndexOfChild(view);
+                    list.PerformItemClick(view, position, list.Adapter?.GetItemId(position) ?? position);
+                    return;
+                }
+                x += view.Left;
+                y += view.Top;
+            }
+        }
+
+        /// <summary>Types into a text field found by its id, its hint, or the label before it: the field takes the focus and its text is replaced.</summary>
+        private string Type(string name, string text)
+        {
+            var views = Reachable();
+            int at = views.FindIndex(v => Screen.IdName(v) == name || (v is EditText e && e.Hint == name) || Screen.Shown(v)?.Trim() == name);
+            if (at < 0)
+            {
+                at = views.FindIndex(v => string.Equals(Screen.Shown(v)?.Trim(), name, StringComparison.OrdinalIgnoreCase)
+                    || (v is EditText e && string.Equals(e.Hint, name, StringComparison.OrdinalIgnoreCase)));
+            }
+            var field = at < 0 ? null : views.Skip(at).OfType<EditText>().FirstOrDefault();
+            if (field == null)
+            {
+                return $"no text field on screen is \"{name}\"";
+            }
+            if (!field.Enabled)
+            {
+                return $"the field \"{name}\" is disabled";
+            }
+            field.RequestFocus();
+            field.Text = text;
+            field.SetSelection(field.Text.Length);
+            return null;
+        }
+
+        /// <summary>Chooses an item: of a spinner (it opens and the item is picked), of a list (its row is tapped), else the view showing it inside the named one.</summary>
+        private string Choose(string name, string item)
+        {
+            var target = Find(Reachable(), name);
+            if (target == null)
+            {
+                return $"nothing on screen is \"{name}\"";
+            }
+            if (target is AbsSpinner spinner && spinner.Adapter != null)
+            {
+                int position = Enumerable.Range(0, spinner.Adapter.Count).FirstOrDefault(i => string.Equals(Screen.TextsOf(spinner.Adapter.GetView(i, null, spinner)), item, StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(spinner.Adapter.GetItem(i)?.ToString(), item, StringComparison.OrdinalIgnoreCase), -1);
+                if (position < 0)
+                {
+                    return $"\"{name}\" has no item \"{item}\"";
+                }
+                spinner.PerformClick();
+                spinner.SetSelection(position);
+                return null;
+            }
+            return Tap(item, target) == null ? null : $"\"{name}\" has no item \"{item}\"";
+        }
+
+        private DrawerLayout Drawer() => Screen.Visible(_stack.LastOrDefault()?.Window.ContentView).OfType<DrawerLayout>().FirstOrDefault();
+
+        /// <summary>A tap on the toolbar's menu button; the app opens its drawer.</summary>
+        private string OpenMenu()
+        {
+            var drawer = Drawer();
+            if (drawer == null)
+            {
+                return "this screen has no menu";
+            }
+            if (!drawer.IsDrawerOpen(AndroidX.Core.View.GravityCompat.Start))
+            {
+                _stack.Last().OnOptionsItemSelected(new Menu().Add(0, HomeItemId, 0, "menu"));
+            }
+            return drawer.IsDrawerOpen(AndroidX.Core.View.GravityCompat.Start) ? null : "the menu did not open";
+        }
+
+        /// <summary>The back key: the top dialog takes it, else the activity.</summary>
+        private void Back()
+        {
+            var dialog = OpenDialogs().LastOrDefault();
+            if (dialog != null)
+            {
+                dialog.OnBackPressed();
+            }
+            else
+            {
+                _stack.LastOrDefault()?.OnKeyDown(Keycode.Back, new KeyEvent(KeyEventActions.Down, Keycode.Back));
+            }
+        }
+
+        /// <summary>A barcode or QR code held before the camera: the open camera scanner (Play services vision) reads it, off the UI thread as a camera does.</summary>
+        private static string Scan(string text)
+        {
+            var formats = new[] { Android.Gms.Vision.Barcodes.BarcodeFormat.QrCode }
+                .Concat(Enum.GetValues<Android.Gms.Vision.Barcodes.BarcodeFormat>().Where(f => f != Android.Gms.Vision.Barcodes.BarcodeFormat.AllFormats));
+            return formats.Any(format => Android.Gms.Vision.CameraSource.Scan(text, format)) ? null : "no camera scanner is open";
+        }
+    }
+}

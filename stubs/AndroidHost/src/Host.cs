@@ -1,0 +1,282 @@
+// Stand-in for the Android system's part in running the app: it creates the application and its activities, keeps the activity stack and drives each activity's lifecycle.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using Android.Widget;
+
+namespace AndroidHost
+{
+    /// <summary>
+    /// Plays Android's part for an app: sets up its data folder and resources, creates its content
+    /// providers and its application, starts its launcher activity and then every activity it asks for, on one UI thread.
+    /// A person uses it through <see cref="Run"/> (see Commands.cs), which returns what the screen shows.
+    /// </summary>
+    public sealed partial class Host : ActivityHost
+    {
+        /// <summary>How long a command waits for the app to settle.</summary>
+        public static TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds(30);
+
+        private readonly Assembly _app;
+
+        private readonly List<Activity> _stack = new List<Activity>();
+
+        /// <summary>How far each live activity is: 1 created, 2 started, 3 resumed (Android's states); -1 once stopped.</summary>
+        private readonly Dictionary<Activity, int> _states = new Dictionary<Activity, int>();
+
+        /// <summary>What happened since the last screen that the screen itself does not show (crashes, requests nobody on this device answers).</summary>
+        private readonly List<string> _notes = new List<string>();
+
+        private int _toastsShown;
+
+        /// <param name="resourceClass">The app's generated Resource class; its assembly is the app.</param>
+        public Host(Type resourceClass, string dataDirectory)
+        {
+            _app = resourceClass.Assembly;
+            Ui = new UiThread(Crash) { Idle = Layout };
+            DataDirectory = Path.GetFullPath(dataDirectory);
+            Directory.CreateDirectory(DataDirectory);
+            // Xamarin gives the app's files folder as its "personal" folder; .NET on Linux reads it from XDG_DOCUMENTS_DIR
+            var files = Path.Combine(DataDirectory, "files");
+            Directory.CreateDirectory(files);
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", files);
+            var printed = Path.Combine(DataDirectory, "printed");
+            Brother.Sdk.Java.BrotherPrinters.OutputFolder = printed;
+            LinkOS.Plugin.ConnectionBuilder.OutputFolder = printed;
+            Android.Content.Res.Resources.RegisterResourceClass(resourceClass, Path.Combine(Path.GetDirectoryName(_app.Location), "Resources"));
+            Current = this;
+        }
+
+        public UiThread Ui { get; }
+
+        /// <summary>The activity on screen, or null once the app has none.</summary>
+        public Activity Top => Ui.Invoke(() => _stack.LastOrDefault());
+
+        /// <summary>Android's start of the app: its providers, its application, then its launcher activity; returns the first screen.</summary>
+        public string Start()
+        {
+            Ui.Invoke(() =>
+            {
+                var application = (Application)Activator.CreateInstance(Marked<ApplicationAttribute>(a => true).Single(), IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+                foreach (var type in Marked<ContentProviderAttribute>(a => true))
+                {
+                    var provider = (ContentProvider)Activator.CreateInstance(type);
+                    foreach (var authority in type.GetCustomAttribute<ContentProviderAttribute>().Authorities)
+                    {
+                        ContentResolver.RegisterProvider(authority.Replace("${applicationId}", PackageName), provider);
+                    }
+                    provider.OnCreate();
+                }
+                application.OnCreate();
+                var launcher = new Intent(Intent.ActionMain).AddCategory(Intent.CategoryLauncher);
+                launcher.Component = new ComponentName(application, Marked<ActivityAttribute>(a => a.MainLauncher).Single());
+                StartActivity(application, launcher, -1);
+                return 0;
+            });
+            return Run("wait");
+        }
+
+        private IEnumerable<Type> Marked<T>(Func<T, bool> which) where T : Attribute =>
+            _app.GetTypes().Where(t => t.GetCustomAttribute<T>() is T attribute && which(attribute));
+
+        public override bool IsUiThread => Ui.IsCurrent;
+
+        public override void RunOnUiThread(Action action) => Ui.Run(action);
+
+        public override void Post(Action action, long delayMillis) => Ui.Post(action, delayMillis);
+
+        /// <summary>Android starts the activity once the caller's current work is done.</summary>
+        public override void StartActivity(Context from, Intent intent, int requestCode)
+        {
+            base.StartActivity(from, intent, requestCode);
+            Ui.Enqueue(() => Launch(from as Activity, intent, requestCode));
+        }
+
+        public override void Finish(Activity activity)
+        {
+            Ui.Enqueue(() => Remove(activity));
+        }
+
+        private void Launch(Activity from, Intent intent, int requestCode)
+        {
+            var type = intent.Component?.Type;
+            if (type == null || !typeof(Activity).IsAssignableFrom(type))
+            {
+                Note($"(the app asked the system for {intent}: nothing on this device answers)");
+                return;
+            }
+            var top = _stack.LastOrDefault();
+            var declared = type.GetCustomAttribute<ActivityAttribute>();
+            bool singleTop = declared?.LaunchMode == Android.Content.PM.LaunchMode.SingleTop || (intent.Flags & ActivityFlags.SingleTop) != 0;
+            var existing = (intent.Flags & ActivityFlags.ClearTop) != 0 ? _stack.LastOrDefault(a => a.GetType() == type) : null;
+            if (existing != null)
+            {
+                foreach (var above in _stack.Skip(_stack.IndexOf(existing) + 1).Reverse().ToList())
+                {
+                    Remove(above);
+                }
+                top = existing;
+            }
+            if (top != null && top.GetType() == type && (singleTop || existing != null))
+            {
+                MoveTo(top, 2);
+                top.OnNewIntent(intent);
+                MoveTo(top, 3);
+                return;
+            }
+            var activity = (Activity)Activator.CreateInstance(type);
+            activity.Intent = intent;
+            activity.IsTaskRoot = _stack.Count == 0;
+            activity.Title = declared?.Label;
+            if (requestCode >= 0)
+            {
+                activity.CallingActivity = from;
+                activity.RequestCode = requestCode;
+            }
+            if (top != null)
+            {
+                MoveTo(top, 2);
+            }
+            _stack.Add(activity);
+            _states[activity] = 0;
+            MoveTo(activity, 3);
+            if (top != null && _stack.Contains(top))
+            {
+                MoveTo(top, 1);
+                if (top.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
+                {
+                    Remove(top);
+                }
+            }
+        }
+
+        /// <summary>Takes a finished activity off the stack; the one below gets its result and comes back.</summary>
+        private void Remove(Activity activity)
+        {
+            int index = _stack.IndexOf(activity);
+            if (index < 0)
+            {
+                return;
+            }
+            MoveTo(activity, 2);
+            _stack.RemoveAt(index);
+            var below = _stack.LastOrDefault();
+            if (index == _stack.Count && below != null)
+            {
+                if (activity.CallingActivity != null && _stack.Contains(activity.CallingActivity))
+                {
+                    activity.CallingActivity.OnActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
+                }
+                MoveTo(below, 3);
+            }
+            MoveTo(activity, 0);
+            _states.Remove(activity);
+        }
+
+        /// <summary>Calls the lifecycle methods that take <paramref name="activity"/> up or down to <paramref name="state"/> (0 destroyed ... 3 resumed).</summary>
+        private void MoveTo(Activity activity, int state)
+        {
+            int now = _states[activity];
+            while (Math.Abs(now) < state && !(activity.IsFinishing && now > 0))
+            {
+                switch (now)
+                {
+                    case 0:
+                        activity.OnCreate(null);
+                        now = 1;
+                        break;
+                    case 1:
+                        activity.OnStart();
+                        activity.OnPostCreate(null);
+                        now = 2;
+                        break;
+                    case -1:
+                        activity.OnRestart();
+                        activity.OnStart();
+                        now = 2;
+                        break;
+                    case 2:
+                        activity.OnResume();
+                        activity.OnPostResume();
+                        now = 3;
+                        break;
+                }
+                _states[activity] = now;
+            }
+            while (Math.Abs(now) > state)
+            {
+                switch (now)
+                {
+                    case 3:
+                        activity.OnPause();
+                        now = 2;
+                        break;
+                    case 2:
+                        activity.OnStop();
+                        now = -1;
+                        break;
+                    default:
+                        activity.OnDestroy();
+                        now = 0;
+                        break;
+                }
+                _states[activity] = now;
+            }
+        }
+
+        /// <summary>Lays out the windows on screen: the top activity's and the open dialogs'.</summary>
+        private void Layout()
+        {
+            _stack.LastOrDefault()?.Window.PerformLayout();
+            foreach (var dialog in OpenDialogs())
+            {
+                dialog.Window.PerformLayout();
+            }
+        }
+
+        private List<Dialog> OpenDialogs()
+        {
+            lock (Dialogs)
+            {
+                return Dialogs.Where(d => d.IsShowing).ToList();
+            }
+        }
+
+        private void Crash(Exception e)
+        {
+            Console.Error.WriteLine(e);
+            Note($"!! the app crashed on the UI thread: {e.GetType().Name}: {e.Message}");
+        }
+
+        private void Note(string line)
+        {
+            lock (_notes)
+            {
+                _notes.Add(line);
+            }
+        }
+
+        /// <summary>The notes and toasts since the last call.</summary>
+        private void TakeNews(StringBuilder text)
+        {
+            lock (_notes)
+            {
+                _notes.ForEach(n => text.AppendLine(n));
+                _notes.Clear();
+            }
+            lock (Toasts)
+            {
+                foreach (var toast in Toasts.Skip(_toastsShown))
+                {
+                    text.AppendLine("toast: " + (toast.Text ?? Screen.TextsOf(toast.View)));
+                }
+                _toastsShown = Toasts.Count;
+            }
+        }
+    }
+}

@@ -1,0 +1,122 @@
+// Stand-in for the phone's screen: what a person sees of a window's views, as indented text, and how the runner finds a view by what it shows.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Android.Text;
+using Android.Views;
+using Android.Widget;
+using AndroidX.DrawerLayout.Widget;
+
+namespace AndroidHost
+{
+    public static class Screen
+    {
+        /// <summary>Gravity "start", where the app's drawers sit.</summary>
+        private const int DrawerGravity = 8388611;
+
+        /// <summary>One line a visible view, indented by depth: type, #id name, its text, hint or value, and its state.</summary>
+        public static void Print(StringBuilder text, View view, int depth)
+        {
+            text.Append(' ', depth * 2).AppendLine(Describe(view));
+            if (view is ViewGroup group && !(view is AbsSpinner))
+            {
+                foreach (var child in Children(group))
+                {
+                    Print(text, child, depth + 1);
+                }
+            }
+        }
+
+        /// <summary>The visible views under <paramref name="root"/> in screen order, the root first.</summary>
+        public static IEnumerable<View> Visible(View root)
+        {
+            if (root == null || root.Visibility != ViewStates.Visible)
+            {
+                yield break;
+            }
+            yield return root;
+            if (root is ViewGroup group)
+            {
+                foreach (var view in Children(group).SelectMany(Visible))
+                {
+                    yield return view;
+                }
+            }
+        }
+
+        /// <summary>The texts a person reads in a view and the views in it, joined by " / ".</summary>
+        public static string TextsOf(View view) =>
+            string.Join(" / ", Visible(view).Select(v => v is TextView t ? t.Text : null).Where(t => !string.IsNullOrEmpty(t)));
+
+        /// <summary>The id name of the view ("mainToolbar"), or null.</summary>
+        public static string IdName(View view) => view.Id > 0 ? Android.Content.Res.Resources.GetResourceEntryName(view.Id) : null;
+
+        /// <summary>What the view shows: a text view's text (dots for a password), a toolbar's title, a spinner's choice.</summary>
+        public static string Shown(View view)
+        {
+            switch (view)
+            {
+                case AbsSpinner spinner:
+                    return spinner.SelectedView == null ? spinner.SelectedItem?.ToString() : TextsOf(spinner.SelectedView);
+                case AndroidX.AppCompat.Widget.Toolbar toolbar:
+                    return toolbar.Title;
+                case TextView textView when (textView.InputType & InputTypes.TextVariationPassword) == InputTypes.TextVariationPassword:
+                    return new string('•', textView.Text.Length);
+                case TextView textView:
+                    return textView.Text;
+                default:
+                    return view.ContentDescription;
+            }
+        }
+
+        /// <summary>The visible children; a drawer (a drawer layout's child after the first) only while it is open.</summary>
+        private static IEnumerable<View> Children(ViewGroup group)
+        {
+            for (int i = 0; i < group.ChildCount; i++)
+            {
+                var child = group.GetChildAt(i);
+                if (child.Visibility == ViewStates.Visible && !(group is DrawerLayout drawers && i > 0 && !drawers.IsDrawerOpen(DrawerGravity)))
+                {
+                    yield return child;
+                }
+            }
+        }
+
+        private static string Describe(View view)
+        {
+            var line = new StringBuilder(view.GetType().Name);
+            var id = IdName(view);
+            if (id != null)
+            {
+                line.Append(" #").Append(id);
+            }
+            var shown = Shown(view);
+            if (!string.IsNullOrEmpty(shown))
+            {
+                line.Append(view is AbsSpinner ? " value " : " ").Append('"').Append(shown).Append('"');
+            }
+            if (view is TextView field && !string.IsNullOrEmpty(field.Hint) && (view is EditText || string.IsNullOrEmpty(shown)))
+            {
+                line.Append(" hint \"").Append(field.Hint).Append('"');
+            }
+            if (view is Google.Android.Material.TextField.TextInputLayout layout && !string.IsNullOrEmpty(layout.Error))
+            {
+                line.Append(" error \"").Append(layout.Error).Append('"');
+            }
+            if (view is ICheckable checkable)
+            {
+                line.Append(checkable.Checked ? " [x]" : " [ ]");
+            }
+            if (!view.Enabled)
+            {
+                line.Append(" (disabled)");
+            }
+            if (view is DrawerLayout drawers && drawers.IsDrawerOpen(DrawerGravity))
+            {
+                line.Append(" (drawer open)");
+            }
+            return line.ToString();
+        }
+    }
+}

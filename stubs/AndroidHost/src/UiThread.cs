@@ -10,7 +10,8 @@ namespace AndroidHost
     /// <summary>
     /// The UI thread: a message loop over a queue. Work posted from other threads waits its turn; work posted on the
     /// UI thread itself runs at once (RunOnUiThread). After each message that empties the queue, <see cref="Idle"/> runs
-    /// (the host lays the windows out there, as Android's traversal does).
+    /// (the host lays the windows out there, as Android's traversal does). As in Xamarin, an await on the UI thread
+    /// comes back to it (its synchronization context queues the continuation).
     /// </summary>
     public sealed class UiThread
     {
@@ -138,6 +139,7 @@ namespace AndroidHost
 
         private void Loop()
         {
+            SynchronizationContext.SetSynchronizationContext(new Context(this));
             while (true)
             {
                 Action action;
@@ -165,6 +167,26 @@ namespace AndroidHost
                     _busy = false;
                 }
             }
+        }
+
+        private sealed class Context : SynchronizationContext
+        {
+            private readonly UiThread _ui;
+
+            public Context(UiThread ui)
+            {
+                _ui = ui;
+            }
+
+            public override void Post(SendOrPostCallback d, object state) => _ui.Enqueue(() => d(state));
+
+            public override void Send(SendOrPostCallback d, object state) => _ui.Invoke(() =>
+            {
+                d(state);
+                return 0;
+            });
+
+            public override SynchronizationContext CreateCopy() => this;
         }
 
         private void Execute(Action action)

@@ -1,0 +1,9 @@
+using Android.Views;
+
+namespace Smartphone.App.Android.Framework.Util
+{
+    public static class WidgetHelper
+    {
+        public const int WrapContent = ViewGroup.LayoutParams.WrapContent;
+    }
+}

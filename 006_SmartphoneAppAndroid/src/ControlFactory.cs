@@ -6,6 +6,7 @@ using Android.Content.Res;
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
+using Orientation = Android.Widget.Orientation;
 using Serilog;
 using Smartphone.App.Android.Activities.Controls.PelsaroControls;
 using Smartphone.App.Android.Business.Controls.PelsaroControls;
@@ -244,7 +245,8 @@ namespace Smartphone.App.Android.Business.Controls
             View otherComponent,
             ImageView? validationIndicator = null,
             Orientation orientation = Orientation.Vertical,
-            bool stretchLabel = false)
+            bool stretchLabel = false,
+            bool labelFirst = true)
         {
             var group = new LinearLayout(c) { Orientation = orientation };
 
@@ -284,8 +286,8 @@ namespace Smartphone.App.Android.Business.Controls
                 l.SetTypeface(FontProvider.StandardTypeface, TypefaceStyle.Bold);
             }
 
-            group.AddView(l);
-            group.AddView(otherComponent);
+            group.AddView(labelFirst ? l : otherComponent);
+            group.AddView(labelFirst ? otherComponent : l);
 
             return group;
         }

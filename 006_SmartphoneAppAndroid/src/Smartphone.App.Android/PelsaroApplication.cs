@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Android.App;
+using Activity = Android.App.Activity;
 using Android.Content;
 using Android.Locations;
 using Android.OS;

@@ -241,7 +241,7 @@ namespace Smartphone.App.Android.Business.Controls
           }
         }
 
-        _parentGravity = container.Alignment.GetAlignment();
+        _parentGravity = LayoutControlHelper.GetAlignment(container.Alignment);
         parentLayoutParams.Gravity = _parentGravity;
 
         var newStack = new LinearLayout(context)

@@ -14,8 +14,8 @@ namespace Smartphone.App.Android.Framework
         static ResourceShim()
         {
             ResourceDrawables = new HashSet<int>(typeof(Resource.Drawable).GetFields()
-                .Where(f => f.Name.StartsWith("pelsaro_", System.StringComparison.OrdinalIgnoreCase)
-                            && !f.Name.StartsWith("pelsaro_switch", System.StringComparison.OrdinalIgnoreCase))
+                .Where(f => f.Name.StartsWith("pelsaro_", global::System.StringComparison.OrdinalIgnoreCase)
+                            && !f.Name.StartsWith("pelsaro_switch", global::System.StringComparison.OrdinalIgnoreCase))
                 .Select(f => (int) f.GetValue(null)));
         }
 

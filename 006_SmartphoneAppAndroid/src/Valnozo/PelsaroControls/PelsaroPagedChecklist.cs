@@ -6,6 +6,7 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Views;
 using Android.Widget;
+using Orientation = Android.Widget.Orientation;
 using AndroidX.RecyclerView.Widget;
 using Newtonsoft.Json.Linq;
 using Smartphone.App.Android.Business.Controls.Framework;

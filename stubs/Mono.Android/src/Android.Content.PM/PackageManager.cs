@@ -50,6 +50,13 @@ namespace Android.Content.PM
 
         /// <summary>The app's data folder.</summary>
         public string DataDir => ActivityHost.DataDirectory;
+
+        /// <summary>The app's label: its string resource app_name (the manifest's @string/app_name), else the package name.</summary>
+        public string LoadLabel(PackageManager pm)
+        {
+            int id = Android.Content.Res.Resources.FindId("string", "app_name", false);
+            return id != 0 ? Android.Content.Res.Resources.Shared.GetString(id) : PackageName;
+        }
     }
 
     public enum Permission

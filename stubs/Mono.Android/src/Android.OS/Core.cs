@@ -117,6 +117,8 @@ namespace Android.OS
             return true;
         }
 
+        public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) => PostDelayed(r.Run, delayMillis);
+
         public bool SendMessage(Message msg) => SendMessageDelayed(msg, 0);
 
         public bool SendMessageDelayed(Message msg, long delayMillis)

@@ -99,6 +99,8 @@ namespace Android.Views
 
         public bool DuplicateParentStateEnabled { get; set; }
 
+        public bool NestedScrollingEnabled { get; set; }
+
         public bool Pressed
         {
             get => _pressed;

@@ -43,6 +43,9 @@ namespace Android.Widget
 
         public Drawable DividerDrawable { get; private set; }
 
+        /// <summary>The total the children's weights are shares of (0: the sum of their weights).</summary>
+        public float WeightSum { get; set; }
+
         public void SetGravity(GravityFlags gravity) => Gravity = gravity;
 
         public void SetHorizontalGravity(GravityFlags horizontalGravity) => Gravity = (Gravity & GravityFlags.FillVertical) | (horizontalGravity & ~GravityFlags.FillVertical);
@@ -74,7 +77,7 @@ namespace Android.Widget
                 int spare = MeasureSpec.GetSize(alongSpec) - padding - along;
                 foreach (var child in children.Where(c => ((c.LayoutParameters as LayoutParams)?.Weight ?? 0) > 0))
                 {
-                    int share = Math.Max(0, (vertical ? child.MeasuredHeight : child.MeasuredWidth) + (int)(spare * ((LayoutParams)child.LayoutParameters).Weight / weights));
+                    int share = Math.Max(0, (vertical ? child.MeasuredHeight : child.MeasuredWidth) + (int)(spare * ((LayoutParams)child.LayoutParameters).Weight / (WeightSum > 0 ? WeightSum : weights)));
                     var exact = MeasureSpec.MakeMeasureSpec(share, MeasureSpecMode.Exactly);
                     child.Measure(vertical ? MeasureSpec.MakeMeasureSpec(child.MeasuredWidth, MeasureSpecMode.Exactly) : exact, vertical ? exact : MeasureSpec.MakeMeasureSpec(child.MeasuredHeight, MeasureSpecMode.Exactly));
                 }

@@ -150,6 +150,8 @@ namespace Java.Lang
 
         public byte[] GetBytes() => Encoding.UTF8.GetBytes(value);
 
+        public byte[] GetBytes(Java.Nio.Charset.Charset charset) => charset.Encoding.GetBytes(value);
+
         public override bool Equals(object obj) => obj is String other && other.value == value;
 
         public override int GetHashCode() => value.GetHashCode();

@@ -50,6 +50,9 @@ namespace Java.Lang
 
         public Class Class => Class.Of(this);
 
+        /// <summary>Writes the exception and its stack trace to the standard error stream, as Java's System.err.</summary>
+        public void PrintStackTrace() => Console.Error.WriteLine(ToString());
+
         protected void SetHandle(IntPtr value, JniHandleOwnership transfer)
         {
             Handle = value;

@@ -156,7 +156,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
                 cachedViewHolder?.Add(controlIdObject, cachedViews);
             }
 
-            return _refreshLayout ?? _listView;
+            return (View)_refreshLayout ?? _listView;
         }
 
         public void ScrollTo(JObject selectedObject)
@@ -222,7 +222,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
                             catch (Exception ex)
                             {
                                 ServiceRegistry
-                                    .RequestService<ILoggingHandler>().LogMessage(LoggingLevel.Error, "Exception updating list - error message: {0} stack trace: {1}", ex.Message, ex.StackTrace);
+                                    .RequestService<ILoggingHandler>().LogMessage(LoggingLevel.Error, "Exception updating list - error message: {0} stack trace: {1}", new object[] { ex.Message, ex.StackTrace });
                             }
                         }
                     }

@@ -6,6 +6,7 @@ using Android.Widget;
 
 using Smartphone.App.Android.Business.Controls.Framework;
 using Smartphone.App.Android.UI.Widget;
+using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Device.Helpers;
@@ -48,7 +49,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
             {
 
                 RunEventHandlerSafely(
-                    () => { ViewModel.PropertyBag.UpdateBag(Control.MetadataProperty, (byte[])sig.GetConvertedPoints()); });
+                    () => { ViewModel.PropertyBag.UpdateBag(Control.MetadataProperty, sig.GetConvertedPoints()); });
             }
             
             sig.PointsUpdated += PointsUpdatedListener;

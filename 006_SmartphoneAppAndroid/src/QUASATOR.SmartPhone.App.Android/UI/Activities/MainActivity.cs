@@ -662,7 +662,7 @@ namespace Smartphone.App.Android.UI.Activities
                     ServiceRegistry.RequestService<ISoundManager>()?.ReleaseSounds();
                 }
 
-                _foregroundDispatchProvider?.Cancel();
+                _foregroundDispatchProvider?.Cancel(false);
                 _networkStateChangeReceiver?.Unregister(this);
                 ServiceRegistry.RequestService<IMotionService>()?.Pause();
             }

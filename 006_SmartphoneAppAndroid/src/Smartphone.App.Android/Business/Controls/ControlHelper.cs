@@ -30,7 +30,6 @@ using Smartphone.Core.Framework;
 using ZebraBarcodeScannerSDK;
 using ScannerControlApp;
 using Smartphone.Core.Framework.Logging;
-using TypeConverter = Smartphone.Core.Business.TypeConverter;
 using Formatting = Newtonsoft.Json.Formatting;
 
 namespace Smartphone.App.Android.Business.Controls

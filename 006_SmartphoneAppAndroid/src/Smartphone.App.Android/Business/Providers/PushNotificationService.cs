@@ -4,6 +4,7 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Device.PushNotifications;
 using Smartphone.Core.Business.Configuration.Handlers;
+using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Business.Configuration.Controls;

@@ -82,7 +82,6 @@ namespace Smartphone.App.Android.Business.Providers
                         data = sr.ReadToEnd();
                         sr.Close();
                     }
-                    filestream.Close();
                 }
             }
 
@@ -104,7 +103,6 @@ namespace Smartphone.App.Android.Business.Providers
                         bytes = reader.ReadBytes((int)fs.Length);
                         reader.Close();
                     }
-                    fs.Close();
                 }
             }
             return bytes;

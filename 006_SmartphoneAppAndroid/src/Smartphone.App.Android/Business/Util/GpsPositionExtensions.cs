@@ -61,4 +61,9 @@ public static partial class GpsPositionExtensions
             location.Accuracy = 0;
         }
     }
+
+    private static DateTime FromUnixTimestamp(long unixTimeMillis)
+    {
+        return UnixEpoch.AddMilliseconds(unixTimeMillis);
+    }
 }

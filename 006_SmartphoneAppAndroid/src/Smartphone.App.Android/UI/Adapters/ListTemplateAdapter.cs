@@ -202,12 +202,12 @@ namespace Smartphone.App.Android.UI.Adapters
 
             if (!isUpdate)
             {
-                vHolder.ItemView.AddView(topLevelContainer);
+                ((ViewGroup)vHolder.ItemView).AddView(topLevelContainer);
             }
             else
             {
-                vHolder.ItemView.RemoveAllViews();
-                vHolder.ItemView.AddView(topLevelContainer);
+                ((ViewGroup)vHolder.ItemView).RemoveAllViews();
+                ((ViewGroup)vHolder.ItemView).AddView(topLevelContainer);
             }
         }
 

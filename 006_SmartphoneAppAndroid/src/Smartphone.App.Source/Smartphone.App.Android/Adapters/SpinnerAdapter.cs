@@ -100,7 +100,7 @@ namespace Smartphone.App.Android.UI.Adapters
             var view = convertView;
             if (view == null)
             {
-                view = _inflater.Inflate(Layout.spinner_row, parent, false);
+                view = _inflater.Inflate(Resource.Layout.spinner_row, parent, false);
                 view.SetMinimumHeight(_context.ConvertToPixels(30));
             }
 

@@ -39,7 +39,7 @@ namespace Smartphone.App.Android.Business.Providers
                 return Task.FromResult<string>(null);
             }
 
-            var dispatchTask = new NfcDispatchTask(writeState: false, message: string.Empty);
+            var dispatchTask = new NfcDispatchTask(isWriteOperation: false, content: string.Empty);
 
             var foregrounProvider = ServiceRegistry.RequestInstance<ForegroundDispatchProvider>();
 
@@ -62,7 +62,7 @@ namespace Smartphone.App.Android.Business.Providers
                 return Task.FromResult<string>(null);
             }
 
-            var dispatchTask = new NfcDispatchTask(writeState: true, message: content);
+            var dispatchTask = new NfcDispatchTask(isWriteOperation: true, content: content);
 
             var foregrounProvider = ServiceRegistry.RequestInstance<ForegroundDispatchProvider>();
 

@@ -6,6 +6,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Smartphone.App.Android.Business.Android.BroadcastReceivers;
+using Smartphone.App.Android.Business.Android.Services;
 using Smartphone.App.Android.Framework.Util;
 using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using Smartphone.Core.Device.Gps;

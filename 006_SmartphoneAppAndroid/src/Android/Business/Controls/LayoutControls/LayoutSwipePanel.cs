@@ -43,7 +43,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
             var cache = c as IViewCache; var viewCache = (controlIdObject != null && cache != null && cache.Enabled) ? cache : null;
 
             this._selectedDot = UIHelper.CreateValidationIndicator(c, ThemeProvider.ButtonColor, c.ConvertToPixels(16.0f), true);
-            this._defaultDot = UIHelper.CreateValidationIndicator(c, ThemeProvider.ButtonColor);
+            this._defaultDot = UIHelper.CreateValidationIndicator(c, ThemeProvider.ButtonColor, null);
 
             LinearLayout layoutMain;
             ViewPager2 viewPager2;

@@ -8,6 +8,7 @@ using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using Orientation = Android.Widget.Orientation;
 using Google.Android.Flexbox;
 using Smartphone.App.Android.Business.Controls.Framework;
 using Smartphone.App.Android.Framework.Builders;

@@ -11,6 +11,7 @@ using Java.Lang.Reflect;
 using Java.Util;
 using Smartphone.App.Android.Business.Android;
 using Smartphone.App.Android.Business.Android.BroadcastReceivers;
+using Smartphone.App.Android.Business.Android.Services;
 using Smartphone.Core.Business.Configuration.Handlers;
 using Smartphone.Core.Device.BluetoothScanner.RS507;
 using Smartphone.Core.Device.Scanning;

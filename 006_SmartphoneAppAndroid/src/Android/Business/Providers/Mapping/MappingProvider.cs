@@ -36,5 +36,15 @@ namespace Smartphone.App.Android.Business.Providers {
             }
             ApplicationState.Instance.CurrentActivity.StartActivity(mapActivity);
         }
+
+        public void ShowWindows(List<MapWindowInfo> windows, MapOptions options = null) {
+            // each window is shown as a pin at its centre, labelled with its pin text
+            ShowRoute(windows.Select(w => new MapPointInfo {
+                Latitude = (w.NorthEastLatitude + w.SouthWestLatitude) / 2,
+                Longitude = (w.NorthEastLongitude + w.SouthWestLongitude) / 2,
+                Subtitle = w.PinText,
+                PinText = w.PinText
+            }), options);
+        }
     }
 }

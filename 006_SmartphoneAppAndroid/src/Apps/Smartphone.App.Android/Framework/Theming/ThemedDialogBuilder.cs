@@ -102,7 +102,7 @@ namespace Smartphone.App.Android.Framework.Theming
             if (!_isPicker && currentOrientation != ScreenOrientation.Landscape)
             {
                 Window window = _dialog.Window;
-                window.SetLayout(_context.GetDispayWidth(width: 0.97f), ViewGroup.LayoutParams.WrapContent);             
+                window.SetLayout(_context.GetDispayWidth(scale: 0.97f), ViewGroup.LayoutParams.WrapContent);             
             }
         }
 
@@ -145,7 +145,7 @@ namespace Smartphone.App.Android.Framework.Theming
                 _message.Dispose();
             }
 
-            public Dialog Display(Action dismissedAction)
+            public Dialog Display(Action dismissedAction = null)
             {
                 return _builder.Display(dismissedAction);
             }
@@ -191,10 +191,10 @@ namespace Smartphone.App.Android.Framework.Theming
                 _bottomPanel.Background = new ColorDrawable(Color.White);
 
                 _positiveButton = root.FindViewById<Button>(Resource.Id.dialogPositiveButton);
-                _positiveButton.Theme(FontProvider.SemiBoldTypeface, backgroundColor: Color.White, autoRipple: true);
+                _positiveButton.Theme(FontProvider.SemiBoldTypeface, backgroundColor: Color.White);
 
                 _negativeButton = root.FindViewById<Button>(Resource.Id.dialogNegativeButton);
-                _negativeButton.Theme(FontProvider.SemiBoldTypeface, backgroundColor: Color.White, autoRipple: true);
+                _negativeButton.Theme(FontProvider.SemiBoldTypeface, backgroundColor: Color.White);
 
                 if (isPicker)
                 {

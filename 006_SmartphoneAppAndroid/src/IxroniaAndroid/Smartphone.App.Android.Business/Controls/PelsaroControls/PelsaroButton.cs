@@ -26,7 +26,8 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
 		public enum LabelLocation
 		{
 			Above,
-			Below
+			Below,
+			Right
 		}
 
 		private readonly LabelLocation _labelLabelDisplayLocation;
@@ -94,7 +95,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
 					LayoutParameters = new ViewGroup.LayoutParams(
 						ViewGroup.LayoutParams.MatchParent,
 						ViewGroup.LayoutParams.WrapContent),
-					Orientation = Orientation.Vertical,
+					Orientation = _labelLabelDisplayLocation == LabelLocation.Right ? Orientation.Horizontal : Orientation.Vertical,
 					Tag = ctl?.ControlName
 				};
 				if (drawable != null || string.IsNullOrEmpty(buttonText))
@@ -167,8 +168,8 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
 
 				_layout.AddView(button);
 
-				if (_imageLabel != null && _labelLabelDisplayLocation ==
-				    LabelLocation.Below)
+				if (_imageLabel != null && (_labelLabelDisplayLocation ==
+				    LabelLocation.Below || _labelLabelDisplayLocation == LabelLocation.Right))
 				{
 					_layout.AddView(_imageLabel);
 				}

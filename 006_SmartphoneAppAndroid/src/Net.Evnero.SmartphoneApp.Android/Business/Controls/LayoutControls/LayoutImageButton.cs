@@ -9,6 +9,7 @@ using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
+using Orientation = Android.Widget.Orientation;
 using AndroidX.AppCompat.Widget;
 using Smartphone.App.Android.Business.Controls.Framework;
 using System;

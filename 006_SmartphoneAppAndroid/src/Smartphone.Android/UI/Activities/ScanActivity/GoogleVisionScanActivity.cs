@@ -13,7 +13,9 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Core.Content;
 using Smartphone.App.Android.UI.Widget.Scanning;
+using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Handlers;
+using Smartphone.Core.Device.Scanning;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Logging;
 

@@ -7,6 +7,7 @@ using Smartphone.Core.Business.DataObjects;
 using Smartphone.Core.Device.Gps;
 using Smartphone.Core.Framework;
 using Smartphone.App.Android.Business.Util;
+using Smartphone.App.Android.Business.Android.BroadcastReceivers;
 using System.Threading.Tasks;
 
 namespace Smartphone.App.Android.Business.Android.Services

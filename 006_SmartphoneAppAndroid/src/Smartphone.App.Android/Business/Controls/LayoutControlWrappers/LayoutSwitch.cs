@@ -5,6 +5,7 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using Java.Lang;
+using Smartphone.App.Android.Business.Controls.Framework;
 using Smartphone.App.Android.Framework.Builders;
 using Smartphone.App.Android.Framework.Theming;
 using Smartphone.App.Android.Framework.Util;

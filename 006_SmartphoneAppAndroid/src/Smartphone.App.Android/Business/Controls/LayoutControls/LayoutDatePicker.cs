@@ -9,6 +9,7 @@ using Android.Graphics.Drawables;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using Orientation = Android.Widget.Orientation;
 using Smartphone.App.Android.Framework.Builders;
 using Smartphone.App.Android.Framework.Theming;
 using Smartphone.App.Android.Framework.Util;
@@ -16,7 +17,7 @@ using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.LayoutControls;
-using Smartphone.Core.Business.Configuration.PropertyBag;
+using static Smartphone.Core.Business.Configuration.PropertyBag;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 
@@ -37,7 +38,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
 		{
 			var definition = Control;
 			var vm = ViewModel;
-			var layoutParams = definition.Constraints.GetLayoutParams();
+			var layoutParams = LayoutControlHelper.GetLayoutParams(definition.Constraints);
 			var dp = c.ConvertToPixels(5);
 			layoutParams.SetMargins(dp, dp, dp, dp);
 			var root = new LinearLayout(c)

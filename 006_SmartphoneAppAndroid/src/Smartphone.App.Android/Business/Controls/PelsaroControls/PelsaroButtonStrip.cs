@@ -3,6 +3,8 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
     using global::Android.Content;
     using global::Android.Widget;
     using Framework;
+    using Smartphone.App.Android.Framework.Theming;
+    using Smartphone.App.Android.Framework.Util;
     using Smartphone.Core.Business.Configuration;
     using Smartphone.Core.Business.Configuration.Controls;
     using Smartphone.Core.Business.DynamicForms;

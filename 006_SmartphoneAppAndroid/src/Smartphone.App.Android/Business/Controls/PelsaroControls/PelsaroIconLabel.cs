@@ -1,6 +1,7 @@
 using System;
 using Android.Content;
 using Android.Widget;
+using Orientation = Android.Widget.Orientation;
 using Android.Views;
 using Smartphone.App.Android.Business.Controls.Framework;
 using Smartphone.Core.Business.Configuration.Controls;

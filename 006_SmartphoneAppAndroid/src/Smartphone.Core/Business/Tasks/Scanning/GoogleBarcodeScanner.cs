@@ -18,6 +18,7 @@ using System.Threading.Tasks;
 
 using CameraSource = Android.Gms.Vision.CameraSource;
 using BarcodeFormat = Android.Gms.Vision.Barcodes.BarcodeFormat;
+using DiagnosticsHandlers = Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using Smartphone.App.Android.UI.Widget.Scanning;
 using Android.Content;
 using Java.Lang.Reflect;

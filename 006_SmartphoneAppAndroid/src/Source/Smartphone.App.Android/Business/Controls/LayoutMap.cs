@@ -13,6 +13,7 @@ using Java.Interop;
 using Newtonsoft.Json.Linq;
 using Smartphone.App.Android.Business.Controls.Framework;
 using Smartphone.App.Android.Framework.Util;
+using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.LayoutControls;
 using Smartphone.Core.Business.DynamicForms;
 

@@ -2,6 +2,7 @@ using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Android.Views;
 using Android.Widget;
+using Orientation = Android.Widget.Orientation;
 using Smartphone.App.Android.Business.Controls.Framework;
 using Smartphone.App.Android.Framework.Builders;
 using Smartphone.App.Android.Framework.Theming;
@@ -11,7 +12,7 @@ using Smartphone.App.Android.UI.Widget;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
-using Smartphone.Core.Business.Configuration.PropertyBag;
+using static Smartphone.Core.Business.Configuration.PropertyBag;
 using Smartphone.Core.Business.Configuration.Validators;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
@@ -100,7 +101,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
             {
                 if (metadata?.Validator != null && !metadata.Validator.Evaluate(string.Empty))
                 {
-                    alertIcon = UIHelper.CreateValidationIndicatorView(c);
+                    alertIcon = UIHelper.CreateValidationIndicatorView(c, true);
                 }
             }
 

@@ -34,8 +34,8 @@ namespace Smartphone.App.Android.UI.Activities.ScanActivity
         public HoneywellScanner()
         {
             _scanners = new SafeCaller<Dictionary<string, BarcodeReader>>(
-                requestAction: null,
-                subsequentAction: async scanners =>
+                lockObject: null,
+                cleanupAction: async scanners =>
                 {
                     if (scanners != null)
                     {
@@ -46,7 +46,7 @@ namespace Smartphone.App.Android.UI.Activities.ScanActivity
                         }
                     }
                 },
-                firstAction: async scanners =>
+                initialiseAction: async scanners =>
                 {
                     _settings = new Dictionary<string, object>();
                     foreach (var scanner in scanners)

@@ -13,7 +13,7 @@ using Smartphone.App.Android.Framework.Util;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
-using Smartphone.Core.Business.Configuration.PropertyBag;
+using static Smartphone.Core.Business.Configuration.PropertyBag;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 

@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Gms.Location;
 using Android.Gms.Tasks;
 using Android.Locations;
+using Smartphone.App.Android.Business.Android.Services;
 using Smartphone.Core.Device.Gps;
 
 namespace Smartphone.App.Android.Business.Android.BroadcastReceivers
@@ -53,7 +54,7 @@ namespace Smartphone.App.Android.Business.Android.BroadcastReceivers
                 ApplicationState.Instance.LocationManager.RequestLocationUpdates(
                     LocationManager.GpsProvider, 
                     ForegroundUpdateInterval, 
-                    Settings.ToleranceInMeters, 
+                    (float)Settings.ToleranceInMeters, 
                     intent);
 
                 _usingLocationManager = true;
@@ -69,7 +70,7 @@ namespace Smartphone.App.Android.Business.Android.BroadcastReceivers
                 ApplicationState.Instance.LocationManager.RequestLocationUpdates(
                     LocationManager.GpsProvider,
                     BackgroundUpdateInterval,
-                    Settings.ToleranceInMeters,
+                    (float)Settings.ToleranceInMeters,
                     intent);
 
                 _usingLocationManager = true;
@@ -83,7 +84,7 @@ namespace Smartphone.App.Android.Business.Android.BroadcastReceivers
             var locationRequest = LocationRequest
                 .Create()
                 .SetInterval(interval)
-                .SetSmallestDisplacement(Settings.ToleranceInMeters)
+                .SetSmallestDisplacement((float)Settings.ToleranceInMeters)
                 .SetPriority(priority);
 
             LocationProviderClient.RequestLocationUpdates(locationRequest, intent);

@@ -20,7 +20,7 @@ using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.LayoutControls;
-using Smartphone.Core.Business.Configuration.PropertyBag;
+using static Smartphone.Core.Business.Configuration.PropertyBag;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 using Java.Lang.Reflect;
@@ -301,11 +301,11 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
 
             if (IsMultiLines)
             {
-                InvalidDrawable = new TextDrawable(Convert.ToChar(0xF071), ThemeProvider.ErrorHighlight, lineHeight: _textBox.LineHeight);
+                InvalidDrawable = new TextDrawable(Convert.ToChar(0xF071), ThemeProvider.ErrorHighlight, fixedHeight: _textBox.LineHeight);
             }
             else
             {
-                InvalidDrawable = new TextDrawable(Convert.ToChar(0xF071), ThemeProvider.ErrorHighlight);
+                InvalidDrawable = new TextDrawable(Convert.ToChar(0xF071), ThemeProvider.ErrorHighlight, typeface: null);
             }
 
             if (metadata?.Validator != null)

@@ -16,6 +16,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Application = Android.App.Application;
 using Path = Android.Graphics.Path;
+using AppResource = Smartphone.App.Android.Resource;
 
 namespace Smartphone.App.Android.Business.Providers
 {

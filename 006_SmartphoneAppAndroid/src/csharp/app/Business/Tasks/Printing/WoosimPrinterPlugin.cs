@@ -8,6 +8,7 @@ using Smartphone.Core.Device.Scanning;
 using Smartphone.Core.Device.Scanning.Bluetooth;
 using Smartphone.Core.Framework.Printing;
 using Smartphone.Core.Device.Helpers;
+using Smartphone.Core.Framework;
 using Smartphone.App.Android.UI.Widget;
 
 namespace Smartphone.App.Android.Business.Tasks.Printing

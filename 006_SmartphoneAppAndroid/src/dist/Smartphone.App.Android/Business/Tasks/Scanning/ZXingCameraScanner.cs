@@ -22,6 +22,7 @@ using ZXing;
 using ZXing.Mobile;
 
 using AppColor = Android.Graphics.Color;
+using Result = ZXing.Result;
 using DynamicFormViewModel = Smartphone.Core.Business.DynamicForms.IDynamicFormViewModelShared;
 
 namespace Smartphone.App.Android.Business.Tasks.Scanning
@@ -139,16 +140,14 @@ namespace Smartphone.App.Android.Business.Tasks.Scanning
 								{
 									// Clear
 									taskCompletion.TrySetResult(null);
-								},
-								closeOnExecute: true)
+								})
 							.SetNegativeButton(
 								DynamicControlHelpers.CurrentLabel(SystemMessages.YesLabel),
 								() =>
 								{
 									// Save
 									taskCompletion.TrySetResult(barcodes);
-								},
-								closeOnExecute: true)
+								})
 							.Display(() => taskCompletion.TrySetResult(null));
 					}
 					else

@@ -17,7 +17,7 @@ using Smartphone.App.Android.UI.Widget;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
-using Smartphone.Core.Business.Configuration.PropertyBag;
+using static Smartphone.Core.Business.Configuration.PropertyBag;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 using System;
@@ -35,6 +35,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
         private bool _isLoading = true;
         private bool _isUpdating;
         private bool _textBoxWithButton;
+        private bool _readOnly;
         private bool _hasFocused;
         private bool _hasUnfocused;
         private EditTextWithIcon _textBox;
@@ -57,9 +58,10 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
             IsValid = true;
         }
 
-        public PelsaroEditText(DynamicControl control, bool isMultiLines) : this(control)
+        public PelsaroEditText(DynamicControl control, bool isMultiLines = false, bool readOnly = false) : this(control)
         {
             IsMultiLines = isMultiLines;
+            _readOnly = readOnly;
         }
         public string Text => _textBox.Text;
         protected override View CreateView(Context c)
@@ -103,6 +105,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
             _textBox.SetMinLines(1);
             _textBox.SetMaxLines(10);
             _textBox.SetHorizontallyScrolling(false);
+            if (_readOnly) SetReadOnly(_textBox, true);
             _textBox.TextAlignment = dynamicTextBox != null && dynamicTextBox.Center ? TextAlignment.Center : TextAlignment.ViewStart;
             DisplayInlineErrors = configurationManager != null && configurationManager.DisplayInlineErrors;
 
@@ -186,7 +189,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
                 {
                     if (ForceMandatory || metadata.Validator != null)
                     {
-                        _validationIndicatorView = UIHelper.CreateValidationIndicatorView(c);
+                        _validationIndicatorView = UIHelper.CreateValidationIndicatorView(c, false);
                         _validationIndicatorView.Visibility = ViewStates.Gone;
                     }
                 }

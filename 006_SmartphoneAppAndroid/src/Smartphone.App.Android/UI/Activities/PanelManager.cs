@@ -25,6 +25,7 @@ namespace Smartphone.App.Android.UI.Activities
         private readonly LinearLayout[] _panels;
         private readonly Dictionary<LinearLayout, LinearLayout.LayoutParams> _originalLayoutParams = new Dictionary<LinearLayout, LinearLayout.LayoutParams>();
         private readonly Dictionary<LinearLayout, GravityFlags> _originalGravity = new Dictionary<LinearLayout, GravityFlags>();
+        private readonly Dictionary<LinearLayout, float> _originalWeightSum = new Dictionary<LinearLayout, float>();
 
         private string _lastFocus;
 
@@ -45,11 +46,12 @@ namespace Smartphone.App.Android.UI.Activities
             _panels = new[] { top, middle, list, bottom };
 
             // Stack pages lay their outer stack panel straight into a panel and change its layout params and gravity,
-            // so keep what the layout gave each panel
+            // (and the weight sum), so keep what the layout gave each panel
             foreach (var panel in _panels)
             {
                 _originalLayoutParams[panel] = CopyLayoutParams(panel.LayoutParameters);
                 _originalGravity[panel] = panel.Gravity;
+                _originalWeightSum[panel] = panel.WeightSum;
             }
 
             RestoreOriginalLayoutParams();
@@ -90,7 +92,7 @@ namespace Smartphone.App.Android.UI.Activities
         }
 
         /// <summary>
-        /// Gives each panel back the layout params and gravity it had in the layout
+        /// Gives each panel back the layout params, gravity and weight sum it had in the layout
         /// </summary>
         public void RestoreOriginalLayoutParams()
         {
@@ -98,6 +100,7 @@ namespace Smartphone.App.Android.UI.Activities
             {
                 panel.LayoutParameters = CopyLayoutParams(_originalLayoutParams[panel]);
                 panel.SetGravity(_originalGravity[panel]);
+                panel.WeightSum = _originalWeightSum[panel];
             }
 
             _scrollView.FillViewport = false;

@@ -11,6 +11,8 @@ namespace Smartphone.Core.Business.Configuration
         Barcoding = 0x4,
         ButtonPress = 0x8,
         Locale = 0x10,
-        Other = 0x20
+        Other = 0x20,
+        Notifications = 0x40,
+        UserInterface = 0x80
     }
 }

@@ -9,6 +9,13 @@ namespace Smartphone.Core.Business.Configuration
         NumericDecimal,
         NumericWithAlpha,
         General,
-        Restricted
+        Restricted,
+        String,
+        Double,
+        DateTime,
+        Int,
+        Long,
+        Data,
+        Default = General
     }
 }

@@ -4,6 +4,7 @@ namespace Smartphone.Core.Framework
     {
         Light,
         Medium,
-        Heavy
+        Heavy,
+        Success
     }
 }

@@ -16,7 +16,10 @@ namespace Smartphone.Core.Framework
         NotReachable,
         ReachableViaCarrierDataNetwork,
         ReachableViaWiFiNetwork,
-        ReachableViaOther
+        ReachableViaOther,
+        ReachableByPhone,
+        ReachableByWan = ReachableViaCarrierDataNetwork,
+        ReachableByLan = ReachableViaWiFiNetwork
     }
 
 }

@@ -5,7 +5,7 @@ namespace Smartphone.Core.Framework
 {
     public interface INotificationService
     {
-        Task<NotificationResult> ShowMessage(DynamicControlMessage message, NotificationType button, VectorTitle vectorTitle = null, bool disableBackButton = false);
+        Task<NotificationResult> ShowMessage(DynamicControlMessage message, NotificationType button = NotificationType.Ok, VectorTitle vectorTitle = null, bool disableBackButton = false);
 
         Task<NotificationResult> ShowMessage(DynamicControlMessage message, string okButtonText, string cancelButtonText, VectorTitle vectorTitle = null, bool backButtonDisabled = false);
 
@@ -18,7 +18,8 @@ namespace Smartphone.Core.Framework
         OkCancel,
         YesNo,
         Custom,
-        Toast
+        Toast,
+        Error
     }
 
     public enum NotificationResult
@@ -26,5 +27,6 @@ namespace Smartphone.Core.Framework
         Unknown,
         Ok,
         Cancel,
+        OK = Ok
     }
 }

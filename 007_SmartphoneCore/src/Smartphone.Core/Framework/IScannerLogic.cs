@@ -28,7 +28,10 @@ namespace Smartphone.Core.Framework
     public enum ScanOperationType
     {
         Scan,
-        ScanMultiple
+        ScanMultiple,
+        Single = Scan,
+        Multiple = ScanMultiple,
+        Batch = ScanMultiple
     }
 
     public enum ScannerType

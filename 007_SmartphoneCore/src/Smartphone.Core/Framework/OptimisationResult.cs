@@ -7,7 +7,8 @@ namespace Smartphone.Core.Framework
         FailedOptAlreadyRunning,
         OptNotSetup,
         Unknown,
-        OK = Success
+        OK = Success,
+        NotSupported = Unknown + 1
     }
 
     public enum OptimisationStopResult

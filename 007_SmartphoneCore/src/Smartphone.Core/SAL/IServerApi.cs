@@ -25,7 +25,7 @@ namespace Smartphone.Core.SAL
 
         bool IsUnauthorized { get; }
 
-        bool IsEnvironmentUnauthorized(string environmentName);
+        bool IsEnvironmentUnauthorized(string environmentName = null);
 
         event EventHandler<AuthenticationFailedEventArgs> AuthenticationFailed;
 
@@ -131,7 +131,7 @@ namespace Smartphone.Core.SAL
             byte messageVersion = 1,
             bool requiresWifi = false);
 
-        bool IsAuthenticated(string environmentName);
+        bool IsAuthenticated(string environmentName = null);
 
         Task CreateNotificationsRegistration();
 

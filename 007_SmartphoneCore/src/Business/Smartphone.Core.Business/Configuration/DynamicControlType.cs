@@ -40,5 +40,17 @@ namespace Smartphone.Core.Business.Configuration
         AnnotatedImage,
         RadioButtons,
         ScanView,
+        ReadOnly,
+
+        // the names the Android control factory gives the types above
+        Text = TextBox,
+        Note = TextView,
+        Date = DatePicker,
+        Time = TimePicker,
+        DateToggle = DateLabelToggle,
+        Logbook = LogbookGraph,
+        RadioGroup = RadioButtons,
+        ToggleButton = CheckBox,
+        PelsaroLabel = Label,
     }
 }

@@ -7,6 +7,7 @@ namespace Smartphone.Core.Business.Configuration
     {
         None = 0x0000,
         Title = 0x0001,
-        Menu = 0x0002
+        Menu = 0x0002,
+        PageContent = 0x0004
     }
 }

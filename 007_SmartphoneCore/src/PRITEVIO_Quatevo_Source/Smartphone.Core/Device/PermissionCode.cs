@@ -8,6 +8,14 @@ namespace Smartphone.Core.Device
         Location,
         Calendar,
         BackgroundLocation,
-        ActivityRecognition
+        ActivityRecognition,
+        PhoneInformationGathering = Phone,
+        ReadPhoneState = Phone,
+        WriteExternalStorage = Storage,
+        ScanPermission = Camera,
+        GpsAccess = Location,
+        Calender = Calendar,
+        GpsAccessAllTime = BackgroundLocation,
+        PhysicalAcivityRecognition = ActivityRecognition
     }
 }

@@ -6,6 +6,9 @@ namespace Smartphone.Core.Business.Configuration.Controls
         Portrait,
         Landscape,
         Agnostic,
-        Both
+        Both,
+        Default = AgnosticOld,
+        PORTRAIT = Portrait,
+        LANDSCAPE = Landscape
     }
 }

@@ -4,6 +4,8 @@ namespace Smartphone.Core.Business.Configuration.LayoutControls
     {
         Left,
         Center,
-        Right
+        Right,
+        Centre = Center,
+        Trailing = Right
     }
 }

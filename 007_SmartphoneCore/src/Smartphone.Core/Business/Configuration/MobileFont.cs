@@ -5,6 +5,8 @@ namespace Smartphone.Core.Business.Configuration
         DINCond,
         SourceSans,
         FiraSans,
-        OpenSans
+        OpenSans,
+        System,
+        Ubuntu
     }
 }

@@ -3,6 +3,7 @@ namespace Smartphone.Core.Business.Configuration
     public enum ProcessEventType
     {
         GpsPositionChange,
-        CloseMap
+        CloseMap,
+        OnExit = CloseMap
     }
 }

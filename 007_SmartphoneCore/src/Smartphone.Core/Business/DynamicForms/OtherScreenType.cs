@@ -7,6 +7,12 @@ namespace Smartphone.Core.Business.DynamicForms
         Maps,
         Camera,
         CardScan,
-        Settings
+        Settings,
+        NfcScan,
+        Permission,
+        NoAction = None,
+        SingleScan = Scanner,
+        Map = Maps,
+        SettingsReturn = Settings
     }
 }

@@ -23,7 +23,26 @@ namespace Smartphone.Core.Device.Sound
         Fax,
         Tech,
         Telemetry,
-        Correct
+        Correct,
+        Success,
+        Information,
+        UnFormatted,
+        NoData,
+        NoDataFound,
+        Retry,
+        Wait,
+        Work,
+        Looping,
+        Notification,
+        ErrorLooping,
+        Email,
+        BarcodePartial,
+        BarcodeFinal,
+        Scan,
+        Confirmation,
+        AXResBarcodeSuccess,
+        AXResBarcodeFailure,
+        Tick = Beep
     }
 
     public interface ISoundManager

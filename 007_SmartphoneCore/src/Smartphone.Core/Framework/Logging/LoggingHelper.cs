@@ -138,9 +138,22 @@ namespace Smartphone.Core.Framework.Logging
 
         private static LogEventLevel ToLogEventLevel(LoggingLevel level)
         {
-            // the configuration's levels carry Serilog's names (Debug, Information, Error...); any other logs as information
-            LogEventLevel logEventLevel;
-            return Enum.TryParse(level.ToString(), out logEventLevel) ? logEventLevel : LogEventLevel.Information;
+            // the levels are Serilog's under the names the callers use (Info, Warn, Critical...); any other logs as information
+            switch (level)
+            {
+                case LoggingLevel.Verbose:
+                    return LogEventLevel.Verbose;
+                case LoggingLevel.Debug:
+                    return LogEventLevel.Debug;
+                case LoggingLevel.Warning:
+                    return LogEventLevel.Warning;
+                case LoggingLevel.Error:
+                    return LogEventLevel.Error;
+                case LoggingLevel.Fatal:
+                    return LogEventLevel.Fatal;
+                default:
+                    return LogEventLevel.Information;
+            }
         }
     }
 }

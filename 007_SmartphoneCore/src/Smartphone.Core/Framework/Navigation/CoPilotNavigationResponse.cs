@@ -6,7 +6,7 @@ namespace Smartphone.Core.Framework
 
         public enum NavigationResult
         {
-            Success, CoPilotNotSetup, BadAddressData, FailedToCalculateRoute, FailedToShowNavigation, Unknown
+            Success, CoPilotNotSetup, BadAddressData, FailedToCalculateRoute, FailedToShowNavigation, Unknown, NotSupported
         }
     }
 }

@@ -10,7 +10,8 @@ namespace Smartphone.Core.Framework.Tracing
         Error,
         Warn,
         Info,
-        Diagnostic
+        Diagnostic,
+        Verbose = Diagnostic
     }
 
     [Flags]

@@ -88,7 +88,8 @@ namespace Smartphone.Core.SAL
         {
             Started,
             Stopped,
-            Paused
+            Paused,
+            Active = Started
         }
 
         public virtual void QueueMessage(CommsMessage message)

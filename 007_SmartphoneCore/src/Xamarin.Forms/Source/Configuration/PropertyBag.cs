@@ -129,7 +129,13 @@ namespace Smartphone.Core.Business.Configuration
 		{
 			Default,
 			Force,
-			Suppress
+			Suppress,
+			CoerceValue,
+			RefreshFormUpdate,
+			Filter,
+			ProcessLevel,
+			Unspecified = Default,
+			Update = Default
 		}
 		
 		public void LockValue(string value)

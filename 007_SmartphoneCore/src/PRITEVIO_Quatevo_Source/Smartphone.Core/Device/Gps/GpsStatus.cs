@@ -28,6 +28,21 @@ namespace Smartphone.Core.Device.Gps
         /// <summary>
         /// The service is enabled only when the app is in use.
         /// </summary>
-        WhileInUse = 3
+        WhileInUse = 3,
+
+        /// <summary>
+        /// The device has no location service.
+        /// </summary>
+        NotSupported = 4,
+
+        // the names the Android services give the states above
+        NotInitialized = NotStarted,
+        NotDetermined = Unknown,
+        NotEnabled = Disabled,
+        TurnedOff = Disabled,
+        Unauthorized = Disabled,
+        Active = Enabled,
+        Authorized = Enabled,
+        AuthorizedWhileUsing = WhileInUse
     }
 }

@@ -10,6 +10,8 @@ namespace Smartphone.Core.Device.Motion
         Driving,
         Cycling,
         Unknown,
-        Stationary
+        Stationary,
+        Vehicle = Driving,
+        Bicycle = Cycling
     }
 }

@@ -4,6 +4,8 @@ namespace Smartphone.Core.Device.Scanning
     {
         Unknown,
         Scanner,
-        Printer
+        Printer,
+        Barcode = Scanner,
+        BluetoothPrinter = Printer
     }
 }

@@ -8,6 +8,8 @@ namespace Smartphone.Core.Business.Configuration.Controls
         AutoNum,
         Text,
         Line,
-        Circle
+        Circle,
+        None,
+        Image = Circle
     }
 }

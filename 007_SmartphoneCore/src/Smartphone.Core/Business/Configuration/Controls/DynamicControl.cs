@@ -148,5 +148,13 @@ namespace Smartphone.Core.Business.Configuration.Controls
             return ControlType != DynamicControlType.Label &&
                              ControlType != DynamicControlType.Heading;
         }
+
+        /// <summary>
+        /// Identifies the control among the controls of its page: its name, and for a control repeated in a dynamic set, the set it belongs to.
+        /// </summary>
+        public string GetId()
+        {
+            return SetId == Guid.Empty ? ControlName : ControlName + "|" + SetId;
+        }
     }
 }

@@ -6,6 +6,19 @@ namespace Smartphone.Core.Business.Configuration.Controls
         Material,
         Pelsaro,
         Materialv2,
-        Custom
+        Custom,
+        Bold,
+        BrireRo,
+        Colour,
+        Image,
+        Light,
+        Outline,
+        Regular,
+        RoundedOutlines,
+        Uni,
+        MaterialIcons = Material,
+        MaterialV2 = Materialv2,
+        RawMaterial = Custom,
+        Solid = FontAwesome
     }
 }

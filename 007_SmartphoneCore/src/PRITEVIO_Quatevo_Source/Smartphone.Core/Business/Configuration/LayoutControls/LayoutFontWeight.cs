@@ -4,6 +4,7 @@ namespace Smartphone.Core.Business.Configuration.LayoutControls
     {
         Light,
         Regular,
-        Bold
+        Bold,
+        Medium = Regular
     }
 }

@@ -6,6 +6,8 @@ namespace Smartphone.Core.Business.Configuration.LayoutControls
         Trailing,
         Top,
         Fill,
-        Center
+        Center,
+        Left = Leading,
+        Right = Trailing
     }
 }

@@ -5,6 +5,9 @@ namespace Smartphone.Core.Business.Configuration.LayoutControls
         Default,
         Fill,
         FillEqually,
-        EqualSpacing
+        EqualSpacing,
+        EquallyAndFillRow,
+        Natural = Default,
+        Equally = FillEqually
     }
 }

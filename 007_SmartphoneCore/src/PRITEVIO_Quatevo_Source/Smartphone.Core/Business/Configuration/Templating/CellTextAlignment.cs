@@ -4,6 +4,8 @@ namespace Smartphone.Core.Business.Configuration.Templating
     {
         Left,
         Center,
-        Right
+        Right,
+        Start = Left,
+        End = Right
     }
 }

@@ -36,6 +36,7 @@ namespace Smartphone.Core.Device.Scanning.Bluetooth
                     case BluetoothModel.ZebraPrinterCPCL:
                     case BluetoothModel.WoosimPrinter:
                     case BluetoothModel.BrotherPrinter:
+                    case BluetoothModel.ESCPos:
                         return DeviceType.Printer;
                     case BluetoothModel.SecretCodeScanner:
                     case BluetoothModel.RS507Scanner:

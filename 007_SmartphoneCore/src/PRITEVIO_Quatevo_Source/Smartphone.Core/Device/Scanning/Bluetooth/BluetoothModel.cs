@@ -14,5 +14,11 @@ namespace Smartphone.Core.Device.Scanning.Bluetooth
         SecretCodeScanner = 5,
         RS507Scanner = 6,
         TechSolutions1062Scanner = 7,
+        ESCPos = 8,
+        Zebra = ZebraPrinterZPL,
+        Woosim = WoosimPrinter,
+        Brother = BrotherPrinter,
+        SecretCode = SecretCodeScanner,
+        RS507 = RS507Scanner,
     }
 }

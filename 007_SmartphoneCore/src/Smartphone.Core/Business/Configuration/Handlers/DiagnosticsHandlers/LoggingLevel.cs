@@ -4,6 +4,14 @@ namespace Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers
     {
         Information,
         Debug,
-        Error
+        Error,
+        Verbose,
+        Warning,
+        Fatal,
+        Info = Information,
+        INFO = Information,
+        Standard = Information,
+        Warn = Warning,
+        Critical = Fatal
     }
 }

@@ -204,6 +204,11 @@ namespace Android.Views
 
         public float TranslationY { get; set; }
 
+        /// <summary>The visual position: the layout position plus the translation.</summary>
+        public void SetX(float x) => TranslationX = x - Left;
+
+        public void SetY(float y) => TranslationY = y - Top;
+
         public float ScaleX { get; set; } = 1f;
 
         public float ScaleY { get; set; } = 1f;

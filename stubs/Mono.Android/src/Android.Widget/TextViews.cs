@@ -224,6 +224,8 @@ namespace Android.Widget
 
         public void SetTypeface(Typeface tf, TypefaceStyle style) => Paint.SetTypeface(Typeface.Create(tf, style));
 
+        public void SetSingleLine() => SetSingleLine(true);
+
         public void SetSingleLine(bool singleLine)
         {
             SingleLine = singleLine;

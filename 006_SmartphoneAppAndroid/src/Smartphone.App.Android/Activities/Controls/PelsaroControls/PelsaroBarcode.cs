@@ -5,6 +5,7 @@ using Android.Runtime;
 using Android.Views;
 using Smartphone.App.Android.Business.Controls.Framework;
 using Smartphone.App.Android.Framework.Util;
+using Smartphone.App.Android.Views;
 using Smartphone.Core.Business.Configuration.Controls;
 
 namespace Smartphone.App.Android.Activities.Controls.PelsaroControls;

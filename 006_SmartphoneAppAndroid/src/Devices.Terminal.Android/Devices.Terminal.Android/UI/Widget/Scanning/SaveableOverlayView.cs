@@ -10,6 +10,7 @@ using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Framework;
 using System;
+using ScanActivity = Smartphone.App.Android.UI.Activities.ScanActivity;
 
 namespace Smartphone.App.Android.UI.Widget.Scanning
 {

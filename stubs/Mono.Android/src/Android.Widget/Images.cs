@@ -165,7 +165,8 @@ namespace Android.Widget
 
         public bool Indeterminate { get; set; }
 
-        public Drawable IndeterminateDrawable { get; set; }
+        /// <summary>The spinner, a ring as the theme gives every progress bar.</summary>
+        public Drawable IndeterminateDrawable { get; set; } = Ring();
 
         public Drawable ProgressDrawable { get; set; }
 
@@ -175,6 +176,14 @@ namespace Android.Widget
         {
             get => _progress;
             set => SetProgress(value, false);
+        }
+
+        private static Drawable Ring()
+        {
+            var ring = new GradientDrawable();
+            ring.SetShape(ShapeType.Oval);
+            ring.SetStroke(4, Color.Gray);
+            return ring;
         }
 
         /// <summary>Sets the progress, clamped to 0..Max; fromUser tells listeners that a person moved it.</summary>

@@ -481,9 +481,10 @@ namespace Android.Widget
         public bool PerformGroupClick(int groupPosition)
         {
             var view = GetChildAt(_rows.FindIndex(row => row.Key == groupPosition && row.Value < 0));
-            var args = new GroupClickEventArgs(false, this, view, groupPosition, _adapter.GetGroupId(groupPosition));
+            var args = new GroupClickEventArgs(true, this, view, groupPosition, _adapter.GetGroupId(groupPosition));
+            // as in Xamarin, a handler's args start as handled; with no handler the list expands or collapses the group itself
             GroupClick?.Invoke(this, args);
-            if (!args.Handled)
+            if (GroupClick == null || !args.Handled)
             {
                 if (IsGroupExpanded(groupPosition))
                 {
@@ -500,7 +501,7 @@ namespace Android.Widget
         public bool PerformChildClick(int groupPosition, int childPosition)
         {
             var view = GetChildAt(_rows.FindIndex(row => row.Key == groupPosition && row.Value == childPosition));
-            var args = new ChildClickEventArgs(false, this, view, groupPosition, childPosition, _adapter.GetChildId(groupPosition, childPosition));
+            var args = new ChildClickEventArgs(true, this, view, groupPosition, childPosition, _adapter.GetChildId(groupPosition, childPosition));
             ChildClick?.Invoke(this, args);
             return args.Handled;
         }

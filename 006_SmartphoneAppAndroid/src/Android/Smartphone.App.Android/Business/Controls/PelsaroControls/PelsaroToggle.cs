@@ -14,6 +14,7 @@ using static Smartphone.Core.Business.Configuration.PropertyBag;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 using System.Threading;
+using static Smartphone.App.Android.Business.Controls.PelsaroControls.CustomListView;
 
 namespace Smartphone.App.Android.Business.Controls.PelsaroControls
 {

@@ -99,6 +99,8 @@ namespace Android.Views
 
         public bool DuplicateParentStateEnabled { get; set; }
 
+        public bool NestedScrollingEnabled { get; set; }
+
         public bool Pressed
         {
             get => _pressed;
@@ -201,6 +203,11 @@ namespace Android.Views
         public float TranslationX { get; set; }
 
         public float TranslationY { get; set; }
+
+        /// <summary>The visual position: the layout position plus the translation.</summary>
+        public void SetX(float x) => TranslationX = x - Left;
+
+        public void SetY(float y) => TranslationY = y - Top;
 
         public float ScaleX { get; set; } = 1f;
 

@@ -112,7 +112,10 @@ namespace AndroidHost
                 {
                     var options = Screen.Visible(drawer.GetChildAt(1)).OfType<AdapterView>().FirstOrDefault();
                     var rows = options == null ? new List<View>() : Enumerable.Range(0, options.ChildCount).Select(options.GetChildAt).ToList();
-                    text.AppendLine("menu (closed): " + string.Join(" | ", rows.Select(Screen.TextsOf)));
+                    if (rows.Count > 0)
+                    {
+                        text.AppendLine("menu (closed): " + string.Join(" | ", rows.Select(Screen.TextsOf)));
+                    }
                 }
             }
             TakeNews(text);
@@ -148,13 +151,14 @@ namespace AndroidHost
         /// A finger on the view: the touch goes to the view, then up through its parents until one takes it (a list takes
         /// it as a tap on its row); a disabled view takes it and does nothing.
         /// </summary>
-        private static void Tap(View target)
+        private void Tap(View target)
         {
             float x = target.Width / 2f, y = target.Height / 2f;
             for (var view = target; view != null; view = view.Parent as View)
             {
                 if (!view.Enabled)
                 {
+                    Note($"(\"{Screen.Shown(target)}\" is disabled: the tap did nothing)");
                     return;
                 }
                 if (view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, 0)))
@@ -171,6 +175,7 @@ namespace AndroidHost
                 x += view.Left;
                 y += view.Top;
             }
+            Note($"(\"{Screen.Shown(target)}\" is not a button: the tap did nothing)");
         }
 
         /// <summary>Types into a text field found by its id, its hint, or the label before it: the field takes the focus and its text is replaced.</summary>

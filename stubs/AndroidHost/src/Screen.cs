@@ -15,15 +15,24 @@ namespace AndroidHost
         /// <summary>Gravity "start", where the app's drawers sit.</summary>
         private const int DrawerGravity = 8388611;
 
-        /// <summary>One line a visible view, indented by depth: type, #id name, its text, hint or value, and its state.</summary>
+        /// <summary>
+        /// One line a visible view, indented by depth: type, #id name, its text, hint or value, and its state. A plain
+        /// container around one view at most (no id, nothing shown) is left out, its child taking its place.
+        /// </summary>
         public static void Print(StringBuilder text, View view, int depth)
         {
-            text.Append(' ', depth * 2).AppendLine(Describe(view));
-            if (view is ViewGroup group && !(view is AbsSpinner))
+            var line = Describe(view);
+            var group = view is AbsSpinner ? null : view as ViewGroup;
+            if (group == null || line != view.GetType().Name || Children(group).Count() > 1)
+            {
+                text.Append(' ', depth * 2).AppendLine(line);
+                depth++;
+            }
+            if (group != null)
             {
                 foreach (var child in Children(group))
                 {
-                    Print(text, child, depth + 1);
+                    Print(text, child, depth);
                 }
             }
         }
@@ -52,7 +61,7 @@ namespace AndroidHost
         /// <summary>The id name of the view ("mainToolbar"), or null.</summary>
         public static string IdName(View view) => view.Id > 0 ? Android.Content.Res.Resources.GetResourceEntryName(view.Id) : null;
 
-        /// <summary>What the view shows: a text view's text (dots for a password), a toolbar's title, a spinner's choice.</summary>
+        /// <summary>What the view shows: a text view's text (dots for a password), a toolbar's title, a spinner's choice, an image's description.</summary>
         public static string Shown(View view)
         {
             switch (view)
@@ -65,6 +74,8 @@ namespace AndroidHost
                     return new string('•', textView.Text.Length);
                 case TextView textView:
                     return textView.Text;
+                case ViewGroup _:
+                    return null;
                 default:
                     return view.ContentDescription;
             }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -26,9 +27,19 @@ namespace AndroidHost
 
         private bool _busy;
 
+        /// <summary>Set in the UI thread's execution context, which the app's work on other threads inherits.</summary>
+        private readonly AsyncLocal<bool> _appWork;
+
+        [ThreadStatic]
+        private static bool _onAppWork;
+
+        /// <summary>The threads other than this one that are in the app's work now.</summary>
+        private readonly HashSet<Thread> _appThreads = new HashSet<Thread>();
+
         public UiThread(Action<Exception> crashed)
         {
             Crashed = crashed;
+            _appWork = new AsyncLocal<bool>(OnAppWork);
             _thread = new Thread(Loop) { IsBackground = true, Name = "main" };
             _thread.Start();
         }
@@ -99,47 +110,61 @@ namespace AndroidHost
         }
 
         /// <summary>
-        /// Waits until the app has settled: the queue is empty, the UI thread is free, and the thread pool neither has work
-        /// waiting nor finishes any, nor does the process use the processor, for a short while. False when
-        /// <paramref name="timeout"/> passed first (something still runs, or waits for an input).
+        /// Waits until the app has settled: the queue is empty, the UI thread is free and no other thread runs the app's
+        /// work (a thread of the app that waits, such as a queue's idle worker, does not count), for a short while. False when <paramref name="timeout"/> passed first (something still runs, or waits for
+        /// an input).
         /// </summary>
         public bool WaitIdle(TimeSpan timeout)
         {
             var clock = Stopwatch.StartNew();
-            var process = Process.GetCurrentProcess();
-            long completed = -1;
-            TimeSpan cpu = TimeSpan.Zero;
             TimeSpan quietSince = TimeSpan.Zero;
             while (clock.Elapsed < timeout)
             {
-                bool free;
+                bool moving;
                 lock (_gate)
                 {
-                    free = _queue.Count == 0 && !_busy;
+                    moving = _queue.Count > 0 || _busy || _appThreads.Any(t => (t.ThreadState & System.Threading.ThreadState.WaitSleepJoin) == 0);
                 }
-                process.Refresh();
-                var now = clock.Elapsed;
-                var cpuNow = process.TotalProcessorTime;
-                bool moving = !free || ThreadPool.PendingWorkItemCount > 0 || ThreadPool.CompletedWorkItemCount != completed
-                    || (cpuNow - cpu).TotalMilliseconds > 10;
-                completed = ThreadPool.CompletedWorkItemCount;
-                cpu = cpuNow;
                 if (moving)
                 {
-                    quietSince = now;
+                    quietSince = clock.Elapsed;
                 }
-                else if (now - quietSince >= Quiet)
+                else if (clock.Elapsed - quietSince >= Quiet)
                 {
                     return true;
                 }
-                Thread.Sleep(50);
+                Thread.Sleep(20);
             }
             return false;
+        }
+
+        /// <summary>
+        /// Counts the threads other than this one that run the app's work: the app's work carries the UI thread's
+        /// execution context (into Task.Run, thread-pool items, timers and continuations), and so the mark set in it.
+        /// </summary>
+        private void OnAppWork(AsyncLocalValueChangedArgs<bool> change)
+        {
+            if (Thread.CurrentThread != _thread && change.CurrentValue != _onAppWork)
+            {
+                _onAppWork = change.CurrentValue;
+                lock (_gate)
+                {
+                    if (_onAppWork)
+                    {
+                        _appThreads.Add(Thread.CurrentThread);
+                    }
+                    else
+                    {
+                        _appThreads.Remove(Thread.CurrentThread);
+                    }
+                }
+            }
         }
 
         private void Loop()
         {
             SynchronizationContext.SetSynchronizationContext(new Context(this));
+            _appWork.Value = true;
             while (true)
             {
                 Action action;

@@ -769,7 +769,19 @@ namespace Smartphone.App.Android.UI.Activities
             }
 
             _movingBack = true;
-            ViewModel?.MoveBack(true).ContinueWith(vp => ExceptionHandler.ProcessException(vp.Exception), TaskContinuationOptions.OnlyOnFaulted);
+            ViewModel?.MoveBack(true).ContinueWith(vp =>
+            {
+                _movingBack = false;
+                if (vp.IsFaulted)
+                {
+                    ExceptionHandler.ProcessException(vp.Exception);
+                }
+                else if (vp.Result == HandlerResults.ExitApplication)
+                {
+                    // The page's back handler leaves the application: finish, as the back key does on a root activity
+                    RunOnUiThread(Finish);
+                }
+            });
         }
 
         public void NavigateToPrevious()

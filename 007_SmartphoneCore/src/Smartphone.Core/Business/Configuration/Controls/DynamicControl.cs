@@ -151,9 +151,14 @@ namespace Smartphone.Core.Business.Configuration.Controls
 
         /// <summary>
         /// Identifies the control among the controls of its page: its name, and for a control repeated in a dynamic set, the set it belongs to.
+        /// A control without a name (such as a spacer button in a strip) is identified by itself.
         /// </summary>
-        public string GetId()
+        public object GetId()
         {
+            if (ControlName == null)
+            {
+                return this;
+            }
             return SetId == Guid.Empty ? ControlName : ControlName + "|" + SetId;
         }
     }

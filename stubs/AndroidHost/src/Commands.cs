@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        public const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | wait | quit   (quote a name with spaces: type \"Customer name\" Acme)";
+        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | wait | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;

@@ -20,7 +20,7 @@ namespace AndroidHost
     public sealed partial class Host : ActivityHost
     {
         /// <summary>How long a command waits for the app to settle.</summary>
-        public static TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds(30);
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
 
         private readonly Assembly _app;
 
@@ -52,10 +52,7 @@ namespace AndroidHost
             Current = this;
         }
 
-        public UiThread Ui { get; }
-
-        /// <summary>The activity on screen, or null once the app has none.</summary>
-        public Activity Top => Ui.Invoke(() => _stack.LastOrDefault());
+        private UiThread Ui { get; }
 
         /// <summary>Android's start of the app: its providers, its application, then its launcher activity; returns the first screen.</summary>
         public string Start()

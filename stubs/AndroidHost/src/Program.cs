@@ -9,7 +9,8 @@ namespace AndroidHost
         public static int Main(string[] args)
         {
             string data = null, script = null;
-            for (int i = 0; i + 1 < args.Length; i += 2)
+            bool understood = args.Length % 2 == 0;
+            for (int i = 0; understood && i < args.Length; i += 2)
             {
                 if (args[i] == "--data")
                 {
@@ -19,8 +20,12 @@ namespace AndroidHost
                 {
                     script = args[i + 1];
                 }
+                else
+                {
+                    understood = false;
+                }
             }
-            if (data == null || args.Length % 2 != 0)
+            if (data == null || !understood)
             {
                 Console.Error.WriteLine("usage: AndroidHost --data <folder> [--script <file>]   (the app keeps all its files in <folder>)");
                 return 2;

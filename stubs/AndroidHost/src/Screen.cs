@@ -10,7 +10,7 @@ using AndroidX.DrawerLayout.Widget;
 
 namespace AndroidHost
 {
-    public static class Screen
+    internal static class Screen
     {
         /// <summary>Gravity "start", where the app's drawers sit.</summary>
         private const int DrawerGravity = 8388611;

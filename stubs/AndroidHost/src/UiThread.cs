@@ -14,7 +14,7 @@ namespace AndroidHost
     /// (the host lays the windows out there, as Android's traversal does). As in Xamarin, an await on the UI thread
     /// comes back to it (its synchronization context queues the continuation).
     /// </summary>
-    public sealed class UiThread
+    internal sealed class UiThread
     {
         /// <summary>How long nothing may move before the app counts as settled.</summary>
         private static readonly TimeSpan Quiet = TimeSpan.FromMilliseconds(300);

@@ -383,6 +383,8 @@ namespace Smartphone.Core.Business.Configuration
 
             if (app.Source == ApplicationSource.MobileConfigurationService)
             {
+                // the provisioning page stored the service's URL; only the run that provisioned has it in AppSettings
+                AppSettings.MCSProvisioningUrl = (string)JToken.Parse(storageProvider?.ReadFile("Default_Provisioning_Properties") ?? "{}")["Default_MCS_Provisioning_Url"] ?? AppSettings.MCSProvisioningUrl;
                 ServiceRegistry.RegisterService<IAppProvisioningManager>(new AppProvisioningMCSManager());
             }
 

@@ -5,8 +5,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Channels;
 using System.Threading.Tasks;
-using Smartphone.Core.Device.Scanning;
-using Smartphone.Core.Device.Scanning.Bluetooth;
 using Smartphone.Core.Device.Scanning.Bluetooth.SecretCode;
 using Xunit;
 
@@ -70,21 +68,6 @@ namespace Smartphone.Core.Tests.Scanning
             public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
             public override void SetLength(long value) => throw new NotSupportedException();
             public override void Write(byte[] buffer, int offset, int count) => throw new NotSupportedException();
-        }
-
-        private class SerialPortProvider : IBluetoothProvider
-        {
-            private readonly Stream _stream;
-
-            public SerialPortProvider(Stream stream) => _stream = stream;
-
-            public Stream GetStream(DeviceType deviceType) => _stream;
-            public void CloseConnection(DeviceType deviceType) { }
-            public BluetoothDevice GetCurrentDevice(DeviceType deviceType) => null;
-            public Task<BluetoothDevice[]> FindDevices(Action<BluetoothDevice> callback = null) => Task.FromResult(new BluetoothDevice[0]);
-            public bool SetActiveDevice(BluetoothDevice device) => false;
-            public bool SetPairedDevice(BluetoothDevice device) => false;
-            public void Listen() { }
         }
     }
 }

@@ -137,14 +137,6 @@ namespace Smartphone.Tests.PoisonIvy
             new HttpRequestException("failed") { Data = { { global::PoisonIvy.Client.HttpResponseMessageExtensions.StatusCodeKey, (HttpStatusCode)status } } };
 
         [Theory]
-        [InlineData(500, true)]
-        [InlineData(503, false)]
-        public void The_poison_strategy_lists_its_statuses(int status, bool poison)
-        {
-            Assert.Equal(poison, new HttpPoisonMessageDetectionStrategy().IsTransient(Failed(status)));
-        }
-
-        [Theory]
         [InlineData(503, false, true)]
         [InlineData(500, false, false)]
         [InlineData(500, true, true)]

@@ -599,7 +599,7 @@ namespace Smartphone.Core.Business.DynamicForms
         /// Evaluates the specified condition.
         /// </summary>
         /// <param name="condition">The condition.</param>
-        /// <param name="dataSource">The item to evaluate against.</param>
+        /// <param name="dataSource">The current item.</param>
         /// <param name="source">The source.</param>
         /// <returns></returns>
         public bool Evaluate(ICondition condition, JToken dataSource = null, EvaluationContextSource? source = null)

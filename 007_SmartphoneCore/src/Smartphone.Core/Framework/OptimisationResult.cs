@@ -7,8 +7,8 @@ namespace Smartphone.Core.Framework
         FailedOptAlreadyRunning,
         OptNotSetup,
         Unknown,
-        OK = Success,
-        NotSupported = Unknown + 1
+        NotSupported,
+        OK = Success
     }
 
     public enum OptimisationStopResult

@@ -61,9 +61,7 @@ namespace Smartphone.Core.Business.Configuration.Actions
         KeyboardDown,
         RadioButtonSelect,
         NavigateInit,
-        GeofenceInside = GeofenceEntered,
-        GeofenceOutside = GeofenceExited,
-        Changed = NavigateInit + 1,
+        Changed,
         ChangeValueUpdateUi,
         ControlButtonClicked,
         DefaultFocus,
@@ -80,6 +78,8 @@ namespace Smartphone.Core.Business.Configuration.Actions
         RefreshDynamicControl,
         RegisterDataChangedTrigger,
         Scan,
+        GeofenceInside = GeofenceEntered,
+        GeofenceOutside = GeofenceExited,
 
         // the names the Android app raises for the events above
         ButtonClick = ButtonPress,

@@ -6,7 +6,6 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
-using static Smartphone.Core.Business.Configuration.PropertyBag;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.App.Android.Business.Controls.Framework;
 using Smartphone.App.Android.Framework.Util;

@@ -7,7 +7,6 @@ using Smartphone.App.Android.Framework.Util;
 using Smartphone.App.Android.UI.Widget;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.LayoutControls;
-using static Smartphone.Core.Business.Configuration.PropertyBag;
 using Smartphone.Core.Business.DynamicForms;
 using System;
 

@@ -10,7 +10,6 @@ using Smartphone.App.Android.UI.Adapters;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.LayoutControls;
-using static Smartphone.Core.Business.Configuration.PropertyBag;
 using Smartphone.Core.Business.Configuration.Validators;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;

@@ -20,7 +20,6 @@ using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.LayoutControls;
-using static Smartphone.Core.Business.Configuration.PropertyBag;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 using Java.Lang.Reflect;

@@ -12,9 +12,6 @@ namespace AndroidHost
 {
     internal static class Screen
     {
-        /// <summary>Gravity "start", where the app's drawers sit.</summary>
-        private const int DrawerGravity = 8388611;
-
         /// <summary>
         /// One line a visible view, indented by depth: type, #id name, its text, hint or value, and its state. A plain
         /// container around one view at most (no id, nothing shown) is left out, its child taking its place.
@@ -87,7 +84,7 @@ namespace AndroidHost
             for (int i = 0; i < group.ChildCount; i++)
             {
                 var child = group.GetChildAt(i);
-                if (child.Visibility == ViewStates.Visible && !(group is DrawerLayout drawers && i > 0 && !drawers.IsDrawerOpen(DrawerGravity)))
+                if (child.Visibility == ViewStates.Visible && !(group is DrawerLayout drawers && i > 0 && !drawers.IsDrawerOpen(AndroidX.Core.View.GravityCompat.Start)))
                 {
                     yield return child;
                 }
@@ -123,7 +120,7 @@ namespace AndroidHost
             {
                 line.Append(" (disabled)");
             }
-            if (view is DrawerLayout drawers && drawers.IsDrawerOpen(DrawerGravity))
+            if (view is DrawerLayout drawers && drawers.IsDrawerOpen(AndroidX.Core.View.GravityCompat.Start))
             {
                 line.Append(" (drawer open)");
             }

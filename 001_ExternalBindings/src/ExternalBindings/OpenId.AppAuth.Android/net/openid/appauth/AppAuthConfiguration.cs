@@ -8,12 +8,6 @@ namespace OpenId.AppAuth {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='AppAuthConfiguration']"
 	[global::Android.Runtime.Register ("net/openid/appauth/AppAuthConfiguration", DoNotGenerateAcw=true)]
 	public sealed class AppAuthConfiguration : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/AppAuthConfiguration", typeof (AppAuthConfiguration));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -39,12 +33,6 @@ namespace OpenId.AppAuth {
 		// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='AppAuthConfiguration.Builder']"
 		[global::Android.Runtime.Register ("net/openid/appauth/AppAuthConfiguration$Builder", DoNotGenerateAcw=true)]
 		public sealed class Builder : global::Java.Lang.Object {
-			internal static new IntPtr class_ref {
-				get {
-					return _members.JniPeerType.PeerReference.Handle;
-				}
-			}
-
 			static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/AppAuthConfiguration$Builder", typeof (Builder));
 
 			[DebuggerBrowsable (DebuggerBrowsableState.Never)]

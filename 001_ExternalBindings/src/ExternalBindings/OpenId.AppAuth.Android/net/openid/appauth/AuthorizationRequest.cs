@@ -8,12 +8,6 @@ namespace OpenId.AppAuth {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='AuthorizationRequest']"
 	[global::Android.Runtime.Register ("net/openid/appauth/AuthorizationRequest", DoNotGenerateAcw=true)]
 	public sealed class AuthorizationRequest : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/AuthorizationRequest", typeof (AuthorizationRequest));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -39,12 +33,6 @@ namespace OpenId.AppAuth {
 		// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='AuthorizationRequest.Builder']"
 		[global::Android.Runtime.Register ("net/openid/appauth/AuthorizationRequest$Builder", DoNotGenerateAcw=true)]
 		public sealed class Builder : global::Java.Lang.Object {
-			internal static new IntPtr class_ref {
-				get {
-					return _members.JniPeerType.PeerReference.Handle;
-				}
-			}
-
 			static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/AuthorizationRequest$Builder", typeof (Builder));
 
 			[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -125,12 +113,6 @@ namespace OpenId.AppAuth {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='ResponseTypeValues']"
 	[global::Android.Runtime.Register ("net/openid/appauth/ResponseTypeValues", DoNotGenerateAcw=true)]
 	public sealed class ResponseTypeValues : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/ResponseTypeValues", typeof (ResponseTypeValues));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -167,12 +149,6 @@ namespace OpenId.AppAuth {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='EndSessionRequest']"
 	[global::Android.Runtime.Register ("net/openid/appauth/EndSessionRequest", DoNotGenerateAcw=true)]
 	public sealed class EndSessionRequest : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/EndSessionRequest", typeof (EndSessionRequest));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace OpenId.AppAuth {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='AuthorizationResponse']"
 	[global::Android.Runtime.Register ("net/openid/appauth/AuthorizationResponse", DoNotGenerateAcw=true)]
 	public sealed class AuthorizationResponse : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/AuthorizationResponse", typeof (AuthorizationResponse));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

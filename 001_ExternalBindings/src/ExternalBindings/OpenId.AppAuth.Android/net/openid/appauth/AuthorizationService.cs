@@ -8,12 +8,6 @@ namespace OpenId.AppAuth {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='AuthorizationService']"
 	[global::Android.Runtime.Register ("net/openid/appauth/AuthorizationService", DoNotGenerateAcw=true)]
 	public partial class AuthorizationService : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/AuthorizationService", typeof (AuthorizationService));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace OpenId.AppAuth {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='AuthorizationServiceConfiguration']"
 	[global::Android.Runtime.Register ("net/openid/appauth/AuthorizationServiceConfiguration", DoNotGenerateAcw=true)]
 	public partial class AuthorizationServiceConfiguration : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/AuthorizationServiceConfiguration", typeof (AuthorizationServiceConfiguration));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace OpenId.AppAuth {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='AuthorizationServiceDiscovery']"
 	[global::Android.Runtime.Register ("net/openid/appauth/AuthorizationServiceDiscovery", DoNotGenerateAcw=true)]
 	public sealed class AuthorizationServiceDiscovery : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/AuthorizationServiceDiscovery", typeof (AuthorizationServiceDiscovery));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -40,12 +34,6 @@ namespace OpenId.AppAuth {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='TokenRequest']"
 	[global::Android.Runtime.Register ("net/openid/appauth/TokenRequest", DoNotGenerateAcw=true)]
 	public sealed class TokenRequest : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/TokenRequest", typeof (TokenRequest));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

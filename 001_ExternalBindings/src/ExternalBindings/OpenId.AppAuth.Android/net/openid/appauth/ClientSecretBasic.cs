@@ -8,12 +8,6 @@ namespace OpenId.AppAuth {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth']/class[@name='ClientSecretBasic']"
 	[global::Android.Runtime.Register ("net/openid/appauth/ClientSecretBasic", DoNotGenerateAcw=true)]
 	public sealed class ClientSecretBasic : global::Java.Lang.Object, global::OpenId.AppAuth.IClientAuthentication {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/ClientSecretBasic", typeof (ClientSecretBasic));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace OpenId.AppAuth.Browser {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth.browser']/class[@name='BrowserDescriptor']"
 	[global::Android.Runtime.Register ("net/openid/appauth/browser/BrowserDescriptor", DoNotGenerateAcw=true)]
 	public sealed class BrowserDescriptor : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/browser/BrowserDescriptor", typeof (BrowserDescriptor));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -40,12 +34,6 @@ namespace OpenId.AppAuth.Browser {
 	// Metadata.xml XPath class reference: path="/api/package[@name='net.openid.appauth.browser']/class[@name='BrowserWhitelist']"
 	[global::Android.Runtime.Register ("net/openid/appauth/browser/BrowserWhitelist", DoNotGenerateAcw=true)]
 	public sealed class BrowserWhitelist : global::Java.Lang.Object, global::OpenId.AppAuth.Browser.IBrowserMatcher {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("net/openid/appauth/browser/BrowserWhitelist", typeof (BrowserWhitelist));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

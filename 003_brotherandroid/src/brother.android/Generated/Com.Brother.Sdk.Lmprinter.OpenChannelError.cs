@@ -8,12 +8,6 @@ namespace Com.Brother.Sdk.Lmprinter {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter']/class[@name='OpenChannelError']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/OpenChannelError", DoNotGenerateAcw=true)]
 	public sealed class OpenChannelError : global::Java.Lang.Object, global::Com.Brother.Sdk.Lmprinter.IError {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/OpenChannelError", typeof (OpenChannelError));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -47,12 +41,6 @@ namespace Com.Brother.Sdk.Lmprinter {
 		// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter']/class[@name='OpenChannelError.ErrorCode']"
 		[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/OpenChannelError$ErrorCode", DoNotGenerateAcw=true)]
 		public sealed class ErrorCode : global::Java.Lang.Enum {
-			internal static new IntPtr class_ref {
-				get {
-					return _members.JniPeerType.PeerReference.Handle;
-				}
-			}
-
 			static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/OpenChannelError$ErrorCode", typeof (ErrorCode));
 
 			[DebuggerBrowsable (DebuggerBrowsableState.Never)]

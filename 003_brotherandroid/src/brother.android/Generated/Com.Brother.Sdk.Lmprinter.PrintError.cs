@@ -8,12 +8,6 @@ namespace Com.Brother.Sdk.Lmprinter {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter']/class[@name='PrintError']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/PrintError", DoNotGenerateAcw=true)]
 	public sealed class PrintError : global::Java.Lang.Object, global::Com.Brother.Sdk.Lmprinter.IError {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/PrintError", typeof (PrintError));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -47,12 +41,6 @@ namespace Com.Brother.Sdk.Lmprinter {
 		// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter']/class[@name='PrintError.ErrorCode']"
 		[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/PrintError$ErrorCode", DoNotGenerateAcw=true)]
 		public sealed class ErrorCode : global::Java.Lang.Enum {
-			internal static new IntPtr class_ref {
-				get {
-					return _members.JniPeerType.PeerReference.Handle;
-				}
-			}
-
 			static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/PrintError$ErrorCode", typeof (ErrorCode));
 
 			[DebuggerBrowsable (DebuggerBrowsableState.Never)]

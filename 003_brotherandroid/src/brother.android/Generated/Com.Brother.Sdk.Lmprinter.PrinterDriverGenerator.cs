@@ -8,12 +8,6 @@ namespace Com.Brother.Sdk.Lmprinter {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter']/class[@name='PrinterDriverGenerator']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/PrinterDriverGenerator", DoNotGenerateAcw=true)]
 	public sealed class PrinterDriverGenerator : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/PrinterDriverGenerator", typeof (PrinterDriverGenerator));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

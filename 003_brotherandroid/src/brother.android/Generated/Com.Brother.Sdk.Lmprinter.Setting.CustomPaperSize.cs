@@ -8,12 +8,6 @@ namespace Com.Brother.Sdk.Lmprinter.Setting {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter.setting']/class[@name='CustomPaperSize']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/setting/CustomPaperSize", DoNotGenerateAcw=true)]
 	public sealed class CustomPaperSize : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/setting/CustomPaperSize", typeof (CustomPaperSize));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -57,12 +51,6 @@ namespace Com.Brother.Sdk.Lmprinter.Setting {
 		// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter.setting']/class[@name='CustomPaperSize.Margins']"
 		[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/setting/CustomPaperSize$Margins", DoNotGenerateAcw=true)]
 		public sealed class Margins : global::Java.Lang.Object {
-			internal static new IntPtr class_ref {
-				get {
-					return _members.JniPeerType.PeerReference.Handle;
-				}
-			}
-
 			static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/setting/CustomPaperSize$Margins", typeof (Margins));
 
 			[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -108,12 +96,6 @@ namespace Com.Brother.Sdk.Lmprinter.Setting {
 		// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter.setting']/class[@name='CustomPaperSize.Unit']"
 		[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/setting/CustomPaperSize$Unit", DoNotGenerateAcw=true)]
 		public sealed class Unit : global::Java.Lang.Enum {
-			internal static new IntPtr class_ref {
-				get {
-					return _members.JniPeerType.PeerReference.Handle;
-				}
-			}
-
 			static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/setting/CustomPaperSize$Unit", typeof (Unit));
 
 			[DebuggerBrowsable (DebuggerBrowsableState.Never)]

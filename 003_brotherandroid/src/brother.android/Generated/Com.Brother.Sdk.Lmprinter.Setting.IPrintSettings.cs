@@ -13,12 +13,6 @@ namespace Com.Brother.Sdk.Lmprinter.Setting {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter.setting']/class[@name='PrintImageSettings.CompressMode']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/setting/PrintImageSettings$CompressMode", DoNotGenerateAcw=true)]
 	public sealed class PrintImageSettingsCompressMode : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/setting/PrintImageSettings$CompressMode", typeof (PrintImageSettingsCompressMode));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -45,12 +39,6 @@ namespace Com.Brother.Sdk.Lmprinter.Setting {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter.setting']/class[@name='PrintImageSettings.Halftone']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/setting/PrintImageSettings$Halftone", DoNotGenerateAcw=true)]
 	public sealed class PrintImageSettingsHalftone : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/setting/PrintImageSettings$Halftone", typeof (PrintImageSettingsHalftone));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -77,12 +65,6 @@ namespace Com.Brother.Sdk.Lmprinter.Setting {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter.setting']/class[@name='PrintImageSettings.HorizontalAlignment']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/setting/PrintImageSettings$HorizontalAlignment", DoNotGenerateAcw=true)]
 	public sealed class PrintImageSettingsHorizontalAlignment : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/setting/PrintImageSettings$HorizontalAlignment", typeof (PrintImageSettingsHorizontalAlignment));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -109,12 +91,6 @@ namespace Com.Brother.Sdk.Lmprinter.Setting {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter.setting']/class[@name='PrintImageSettings.Orientation']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/setting/PrintImageSettings$Orientation", DoNotGenerateAcw=true)]
 	public sealed class PrintImageSettingsOrientation : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/setting/PrintImageSettings$Orientation", typeof (PrintImageSettingsOrientation));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -141,12 +117,6 @@ namespace Com.Brother.Sdk.Lmprinter.Setting {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter.setting']/class[@name='PrintImageSettings.PrintQuality']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/setting/PrintImageSettings$PrintQuality", DoNotGenerateAcw=true)]
 	public sealed class PrintImageSettingsPrintQuality : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/setting/PrintImageSettings$PrintQuality", typeof (PrintImageSettingsPrintQuality));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -173,12 +143,6 @@ namespace Com.Brother.Sdk.Lmprinter.Setting {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter.setting']/class[@name='PrintImageSettings.ScaleMode']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/setting/PrintImageSettings$ScaleMode", DoNotGenerateAcw=true)]
 	public sealed class PrintImageSettingsScaleMode : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/setting/PrintImageSettings$ScaleMode", typeof (PrintImageSettingsScaleMode));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -205,12 +169,6 @@ namespace Com.Brother.Sdk.Lmprinter.Setting {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter.setting']/class[@name='PrintImageSettings.VerticalAlignment']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/setting/PrintImageSettings$VerticalAlignment", DoNotGenerateAcw=true)]
 	public sealed class PrintImageSettingsVerticalAlignment : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/setting/PrintImageSettings$VerticalAlignment", typeof (PrintImageSettingsVerticalAlignment));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace Com.Brother.Sdk.Lmprinter.Setting {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.brother.sdk.lmprinter.setting']/class[@name='RJPrintSettings']"
 	[global::Android.Runtime.Register ("com/brother/sdk/lmprinter/setting/RJPrintSettings", DoNotGenerateAcw=true)]
 	public sealed class RJPrintSettings : global::Java.Lang.Object, global::Com.Brother.Sdk.Lmprinter.Setting.IPrintSettings {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/brother/sdk/lmprinter/setting/RJPrintSettings", typeof (RJPrintSettings));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

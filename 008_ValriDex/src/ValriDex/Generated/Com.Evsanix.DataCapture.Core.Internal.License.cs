@@ -8,12 +8,6 @@ namespace Com.Evsanix.DataCapture.Core.Internal.License {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.license']/class[@name='LicenseInfo']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/license/LicenseInfo", DoNotGenerateAcw=true)]
 	public sealed class LicenseInfo : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/license/LicenseInfo", typeof (LicenseInfo));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace Evsanix.DataCapture.Core.Common.Feedback {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.common.feedback']/class[@name='Vibration']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/common/feedback/Vibration", DoNotGenerateAcw=true)]
 	public sealed class Vibration : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/common/feedback/Vibration", typeof (Vibration));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -49,12 +43,6 @@ namespace Evsanix.DataCapture.Core.Common.Feedback {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.common.feedback']/class[@name='Sound']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/common/feedback/Sound", DoNotGenerateAcw=true)]
 	public sealed class Sound : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/common/feedback/Sound", typeof (Sound));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

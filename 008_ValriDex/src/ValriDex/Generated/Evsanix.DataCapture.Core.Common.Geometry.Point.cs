@@ -8,12 +8,6 @@ namespace Evsanix.DataCapture.Core.Common.Geometry {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.common.geometry']/class[@name='Point']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/common/geometry/Point", DoNotGenerateAcw=true)]
 	public sealed class Point : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/common/geometry/Point", typeof (Point));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

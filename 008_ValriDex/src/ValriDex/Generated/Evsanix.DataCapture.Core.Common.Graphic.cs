@@ -8,12 +8,6 @@ namespace Evsanix.DataCapture.Core.Common.Graphic {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.common.graphic']/class[@name='ImagePlane']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/common/graphic/ImagePlane", DoNotGenerateAcw=true)]
 	public sealed class ImagePlane : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/common/graphic/ImagePlane", typeof (ImagePlane));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

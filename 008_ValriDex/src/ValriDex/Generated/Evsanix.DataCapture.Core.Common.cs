@@ -8,12 +8,6 @@ namespace Evsanix.DataCapture.Core.Common {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.common']/class[@name='ContextStatus']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/common/ContextStatus", DoNotGenerateAcw=true)]
 	public sealed class ContextStatus : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/common/ContextStatus", typeof (ContextStatus));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -38,12 +38,6 @@ namespace Evsanix.DataCapture.Core.Source {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.source']/class[@name='TorchState']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/source/TorchState", DoNotGenerateAcw=true)]
 	public sealed class TorchState : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/source/TorchState", typeof (TorchState));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -70,12 +64,6 @@ namespace Evsanix.DataCapture.Core.Source {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.source']/class[@name='VideoResolution']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/source/VideoResolution", DoNotGenerateAcw=true)]
 	public sealed class VideoResolution : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/source/VideoResolution", typeof (VideoResolution));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

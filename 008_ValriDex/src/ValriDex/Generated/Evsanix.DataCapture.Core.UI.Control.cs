@@ -13,12 +13,6 @@ namespace Evsanix.DataCapture.Core.UI.Control {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.ui.control']/class[@name='TorchSwitchControl']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/ui/control/TorchSwitchControl", DoNotGenerateAcw=true)]
 	public sealed class TorchSwitchControl : global::Java.Lang.Object, global::Evsanix.DataCapture.Core.UI.Control.IControl {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/ui/control/TorchSwitchControl", typeof (TorchSwitchControl));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -16,12 +16,6 @@ namespace Evsanix.DataCapture.Core.UI.Viewfinder {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.ui.viewfinder']/class[@name='RectangularViewfinderStyle']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/ui/viewfinder/RectangularViewfinderStyle", DoNotGenerateAcw=true)]
 	public sealed class RectangularViewfinderStyle : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/ui/viewfinder/RectangularViewfinderStyle", typeof (RectangularViewfinderStyle));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -48,12 +42,6 @@ namespace Evsanix.DataCapture.Core.UI.Viewfinder {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.ui.viewfinder']/class[@name='RectangularViewfinderLineStyle']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/ui/viewfinder/RectangularViewfinderLineStyle", DoNotGenerateAcw=true)]
 	public sealed class RectangularViewfinderLineStyle : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/ui/viewfinder/RectangularViewfinderLineStyle", typeof (RectangularViewfinderLineStyle));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace Evsanix.DataCapture.Core.UI {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.ui']/class[@name='DataCaptureView']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/ui/DataCaptureView", DoNotGenerateAcw=true)]
 	public class DataCaptureView : global::Android.Widget.FrameLayout {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/ui/DataCaptureView", typeof (DataCaptureView));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Module.Capture {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.module.capture']/class[@name='NativeRecognitionContextSettings']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/module/capture/NativeRecognitionContextSettings", DoNotGenerateAcw=true)]
 	public sealed class NativeRecognitionContextSettings : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/module/capture/NativeRecognitionContextSettings", typeof (NativeRecognitionContextSettings));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Module.Source {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.module.source']/class[@name='NativeFrameSource']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/module/source/NativeFrameSource", DoNotGenerateAcw=true)]
 	public sealed class NativeFrameSource : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/module/source/NativeFrameSource", typeof (NativeFrameSource));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

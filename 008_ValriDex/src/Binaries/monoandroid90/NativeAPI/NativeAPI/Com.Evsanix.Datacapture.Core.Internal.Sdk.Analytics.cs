@@ -8,12 +8,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Analytics {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.analytics']/class[@name='NativeAnalyticsSettings']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/analytics/NativeAnalyticsSettings", DoNotGenerateAcw=true)]
 	public sealed class NativeAnalyticsSettings : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/analytics/NativeAnalyticsSettings", typeof (NativeAnalyticsSettings));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

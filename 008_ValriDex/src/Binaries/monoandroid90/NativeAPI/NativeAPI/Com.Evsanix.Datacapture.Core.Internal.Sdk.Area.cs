@@ -8,12 +8,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Area {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.area']/class[@name='NativeLocationSelection']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/area/NativeLocationSelection", DoNotGenerateAcw=true)]
 	public sealed class NativeLocationSelection : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/area/NativeLocationSelection", typeof (NativeLocationSelection));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Capture {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.capture']/class[@name='NativeDataCaptureContext']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/capture/NativeDataCaptureContext", DoNotGenerateAcw=true)]
 	public abstract class NativeDataCaptureContext : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/capture/NativeDataCaptureContext", typeof (NativeDataCaptureContext));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -96,12 +90,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Capture {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.capture']/class[@name='NativeDataCaptureContextListener']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/capture/NativeDataCaptureContextListener", DoNotGenerateAcw=true)]
 	public abstract class NativeDataCaptureContextListener : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/capture/NativeDataCaptureContextListener", typeof (NativeDataCaptureContextListener));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -146,12 +134,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Capture {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.capture']/class[@name='NativeLicensedFeature']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/capture/NativeLicensedFeature", DoNotGenerateAcw=true)]
 	public sealed class NativeLicensedFeature : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/capture/NativeLicensedFeature", typeof (NativeLicensedFeature));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -178,12 +160,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Capture {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.capture']/class[@name='NativeFeatureAvailability']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/capture/NativeFeatureAvailability", DoNotGenerateAcw=true)]
 	public sealed class NativeFeatureAvailability : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/capture/NativeFeatureAvailability", typeof (NativeFeatureAvailability));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -210,12 +186,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Capture {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.capture']/class[@name='NativeLicenseInfo']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/capture/NativeLicenseInfo", DoNotGenerateAcw=true)]
 	public sealed class NativeLicenseInfo : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/capture/NativeLicenseInfo", typeof (NativeLicenseInfo));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -242,12 +212,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Capture {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.capture']/class[@name='NativeFrameOfReference']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/capture/NativeFrameOfReference", DoNotGenerateAcw=true)]
 	public sealed class NativeFrameOfReference : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/capture/NativeFrameOfReference", typeof (NativeFrameOfReference));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -274,12 +238,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Capture {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.capture']/class[@name='NativeFeedback']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/capture/NativeFeedback", DoNotGenerateAcw=true)]
 	public sealed class NativeFeedback : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/capture/NativeFeedback", typeof (NativeFeedback));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Common.Geometry {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.common.geometry']/class[@name='NativeImageBuffer']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/common/geometry/NativeImageBuffer", DoNotGenerateAcw=true)]
 	public abstract class NativeImageBuffer : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/common/geometry/NativeImageBuffer", typeof (NativeImageBuffer));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

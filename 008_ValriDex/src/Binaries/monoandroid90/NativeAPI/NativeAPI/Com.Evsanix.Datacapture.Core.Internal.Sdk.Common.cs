@@ -8,12 +8,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Common {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.common']/class[@name='NativeContextStatus']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/common/NativeContextStatus", DoNotGenerateAcw=true)]
 	public sealed class NativeContextStatus : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/common/NativeContextStatus", typeof (NativeContextStatus));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

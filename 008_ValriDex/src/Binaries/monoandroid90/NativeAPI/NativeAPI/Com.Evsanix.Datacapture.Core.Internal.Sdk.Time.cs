@@ -8,12 +8,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.Time {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.time']/class[@name='TimeInterval']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/time/TimeInterval", DoNotGenerateAcw=true)]
 	public sealed class TimeInterval : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/time/TimeInterval", typeof (TimeInterval));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace Com.Evsanix.Datacapture.Core.Internal.Sdk.UI.Overlay {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.core.internal.sdk.ui.overlay']/class[@name='NativeDataCaptureOverlay']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/core/internal/sdk/ui/overlay/NativeDataCaptureOverlay", DoNotGenerateAcw=true)]
 	public sealed class NativeDataCaptureOverlay : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/core/internal/sdk/ui/overlay/NativeDataCaptureOverlay", typeof (NativeDataCaptureOverlay));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -9,10 +9,6 @@ namespace Evsanix.DataCapture.Barcode.Data
   [Flags]
   public enum CompositeType
   {
-    None = 0,
-    A = 1,
-    B = 2,
-    C = 4,
   }
 
   /// <summary>
@@ -21,10 +17,5 @@ namespace Evsanix.DataCapture.Barcode.Data
   [Flags]
   public enum Checksum
   {
-    None = 0,
-    Mod10 = 1,
-    Mod11 = 2,
-    Mod43 = 4,
-    Mod47 = 8,
   }
 }

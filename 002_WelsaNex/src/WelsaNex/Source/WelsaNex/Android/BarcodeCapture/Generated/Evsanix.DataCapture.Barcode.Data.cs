@@ -8,12 +8,6 @@ namespace Evsanix.DataCapture.Barcode.Data {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.barcode.data']/class[@name='Symbology']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/barcode/data/Symbology", DoNotGenerateAcw=true)]
 	public sealed class Symbology : global::Java.Lang.Enum {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/barcode/data/Symbology", typeof (Symbology));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -150,12 +144,6 @@ namespace Evsanix.DataCapture.Barcode.Data {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.barcode.data']/class[@name='Barcode']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/barcode/data/Barcode", DoNotGenerateAcw=true)]
 	public sealed class Barcode : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/barcode/data/Barcode", typeof (Barcode));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -185,25 +173,11 @@ namespace Evsanix.DataCapture.Barcode.Data {
 				return JNIEnv.GetString (_members.InstanceMethods.InvokeNonvirtualObjectMethod (__id, this, null).Handle, JniHandleOwnership.TransferLocalRef);
 			}
 		}
-
-		// Metadata.xml XPath method reference: path="/api/package[@name='com.evsanix.datacapture.barcode.data']/class[@name='Barcode']/method[@name='getSymbology' and count(parameter)=0]"
-		public unsafe global::Evsanix.DataCapture.Barcode.Data.Symbology Symbology {
-			[Register ("getSymbology", "()Lcom/evsanix/datacapture/barcode/data/Symbology;", "")] get {
-				const string __id = "getSymbology.()Lcom/evsanix/datacapture/barcode/data/Symbology;";
-				return global::Java.Lang.Object.GetObject<global::Evsanix.DataCapture.Barcode.Data.Symbology> (_members.InstanceMethods.InvokeNonvirtualObjectMethod (__id, this, null).Handle, JniHandleOwnership.TransferLocalRef);
-			}
-		}
 	}
 
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.barcode.data']/class[@name='LocalizedOnlyBarcode']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/barcode/data/LocalizedOnlyBarcode", DoNotGenerateAcw=true)]
 	public sealed class LocalizedOnlyBarcode : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/barcode/data/LocalizedOnlyBarcode", typeof (LocalizedOnlyBarcode));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

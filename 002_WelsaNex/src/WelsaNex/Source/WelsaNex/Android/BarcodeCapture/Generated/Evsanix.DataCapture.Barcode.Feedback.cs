@@ -8,12 +8,6 @@ namespace Evsanix.DataCapture.Barcode.Feedback {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.barcode.feedback']/class[@name='BarcodeCaptureFeedback']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/barcode/feedback/BarcodeCaptureFeedback", DoNotGenerateAcw=true)]
 	public sealed class BarcodeCaptureFeedback : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/barcode/feedback/BarcodeCaptureFeedback", typeof (BarcodeCaptureFeedback));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

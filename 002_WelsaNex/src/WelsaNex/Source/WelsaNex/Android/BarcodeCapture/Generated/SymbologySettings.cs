@@ -8,12 +8,6 @@ namespace Evsanix.DataCapture.Barcode.Capture {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.barcode.capture']/class[@name='SymbologySettings']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/barcode/capture/SymbologySettings", DoNotGenerateAcw=true)]
 	public sealed partial class SymbologySettings : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/barcode/capture/SymbologySettings", typeof (SymbologySettings));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

@@ -8,12 +8,6 @@ namespace Com.Evsanix.Datacapture.Barcode.Internal.Module.Capture {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.barcode.internal.module.capture']/class[@name='NativeBarcodeCaptureSettings']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/barcode/internal/module/capture/NativeBarcodeCaptureSettings", DoNotGenerateAcw=true)]
 	public abstract class NativeBarcodeCaptureSettings : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/barcode/internal/module/capture/NativeBarcodeCaptureSettings", typeof (NativeBarcodeCaptureSettings));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
@@ -84,12 +78,6 @@ namespace Com.Evsanix.Datacapture.Barcode.Internal.Module.Capture {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.evsanix.datacapture.barcode.internal.module.capture']/class[@name='NativeBarcodeCaptureSession']"
 	[global::Android.Runtime.Register ("com/evsanix/datacapture/barcode/internal/module/capture/NativeBarcodeCaptureSession", DoNotGenerateAcw=true)]
 	public sealed class NativeBarcodeCaptureSession : global::Java.Lang.Object {
-		internal static IntPtr class_ref {
-			get {
-				return _members.JniPeerType.PeerReference.Handle;
-			}
-		}
-
 		static readonly JniPeerMembers _members = new XAPeerMembers ("com/evsanix/datacapture/barcode/internal/module/capture/NativeBarcodeCaptureSession", typeof (NativeBarcodeCaptureSession));
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]

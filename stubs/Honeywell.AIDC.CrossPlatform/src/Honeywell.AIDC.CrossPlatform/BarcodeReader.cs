@@ -51,9 +51,6 @@ namespace Honeywell.AIDC.CrossPlatform
 
         public bool IsTriggered { get; private set; }
 
-        /// <summary>The settings given to SetAsync.</summary>
-        public IReadOnlyDictionary<string, object> Settings => _settings;
-
         public BarcodeReaderSettingKeys SettingKeys { get; } = new BarcodeReaderSettingKeys();
 
         public BarcodeReaderSettingValues SettingValues { get; } = new BarcodeReaderSettingValues();

@@ -7,7 +7,6 @@ namespace LinkOS.Plugin.Abstractions
     {
         ZPL = 0,
         Zpl = ZPL,
-        CPCL = 1,
         LINE_PRINT = 2,
         Line_Print = LINE_PRINT,
     }

@@ -10,7 +10,5 @@ namespace Com.Scottyab.Rootbeer
         }
 
         public virtual bool IsRootedWithoutBusyBoxCheck => false;
-
-        public virtual bool IsRooted => false;
     }
 }

@@ -117,7 +117,6 @@ namespace Bumptech.Glide.Load.Engine
 {
     public sealed partial class DiskCacheStrategy : Java.Lang.Object
     {
-        public static readonly DiskCacheStrategy All = new DiskCacheStrategy();
         public static readonly DiskCacheStrategy Automatic = new DiskCacheStrategy();
         public static readonly DiskCacheStrategy None = new DiskCacheStrategy();
 

@@ -10,16 +10,11 @@ namespace Google.Android.Flexbox
     {
         Nowrap = 0,
         Wrap = 1,
-        WrapReverse = 2,
     }
 
     public partial class FlexboxLayout : global::Android.Views.ViewGroup
     {
         public FlexboxLayout(Context context) : base(context)
-        {
-        }
-
-        public FlexboxLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
@@ -38,8 +33,6 @@ namespace Google.Android.Flexbox
 
             /// <summary>The share of the row's free space the item takes.</summary>
             public virtual float FlexGrow { get; set; }
-
-            public virtual float FlexShrink { get; set; } = 1;
         }
     }
 }

@@ -15,10 +15,6 @@ namespace Google.Android.Material.TextField
         {
         }
 
-        public TextInputLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
         protected TextInputLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
@@ -55,14 +51,6 @@ namespace Google.Android.Material.TextField
     public partial class TextInputEditText : AndroidX.AppCompat.Widget.AppCompatEditText
     {
         public TextInputEditText(Context context) : base(context)
-        {
-        }
-
-        public TextInputEditText(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public TextInputEditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
 

@@ -72,8 +72,6 @@ namespace Android.Gms.Location
     {
         public const int PriorityHighAccuracy = 100;
         public const int PriorityBalancedPowerAccuracy = 102;
-        public const int PriorityLowPower = 104;
-        public const int PriorityNoPower = 105;
 
         private LocationRequest()
         {
@@ -196,8 +194,6 @@ namespace Android.Gms.Location
         public const int OnBicycle = 1;
         public const int OnFoot = 2;
         public const int Still = 3;
-        public const int Unknown = 4;
-        public const int Tilting = 5;
         public const int Walking = 7;
         public const int Running = 8;
     }

@@ -16,11 +16,7 @@ namespace Android.Gms.Maps
 
     public sealed partial class GoogleMap : Java.Lang.Object
     {
-        public const int MapTypeNone = 0;
         public const int MapTypeNormal = 1;
-        public const int MapTypeSatellite = 2;
-        public const int MapTypeTerrain = 3;
-        public const int MapTypeHybrid = 4;
 
         private readonly List<Marker> _markers = new List<Marker>();
         private IOnInfoWindowClickListener _infoWindowClickListener;
@@ -125,8 +121,6 @@ namespace Android.Gms.Maps
         public virtual void OnCreate(Android.OS.Bundle savedInstanceState) => IsCreated = true;
 
         public virtual void OnResume() => IsResumed = true;
-
-        public virtual void OnPause() => IsResumed = false;
     }
 
     public static partial class MapsInitializer

@@ -18,8 +18,6 @@ namespace Android.Gms.Tasks
 
         public virtual bool IsComplete => true;
 
-        public virtual bool IsSuccessful => true;
-
         public virtual Java.Lang.Object Result { get; }
 
         public virtual Task AddOnSuccessListener(IOnSuccessListener listener)

@@ -17,12 +17,6 @@ namespace Android.Gms.Vision
 
         public virtual void SetProcessor(IProcessor processor) => _processor = processor;
 
-        public virtual void Release()
-        {
-            _processor?.Release();
-            _processor = null;
-        }
-
         internal void Deliver(Java.Lang.Object item)
         {
             var items = new Android.Util.SparseArray();
@@ -105,12 +99,6 @@ namespace Android.Gms.Vision
             }
         }
 
-        public virtual void Release()
-        {
-            Stop();
-            _detector.Release();
-        }
-
         public partial class Builder : Java.Lang.Object
         {
             private readonly Detector _detector;
@@ -141,13 +129,11 @@ namespace Android.Gms.Vision.Barcodes
         Code128 = 1,
         Code39 = 2,
         Code93 = 4,
-        Codabar = 8,
         DataMatrix = 16,
         Ean13 = 32,
         Ean8 = 64,
         Itf = 128,
         QrCode = 256,
-        UpcA = 512,
         UpcE = 1024,
         Pdf417 = 2048,
         Aztec = 4096,
@@ -178,8 +164,6 @@ namespace Android.Gms.Vision.Barcodes
 
         /// <summary>The formats read; AllFormats (0) reads every one.</summary>
         public BarcodeFormat Formats { get; }
-
-        public bool IsOperational => true;
 
         public partial class Builder : Java.Lang.Object
         {

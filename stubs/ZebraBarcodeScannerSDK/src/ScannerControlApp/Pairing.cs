@@ -4,19 +4,15 @@ namespace ScannerControlApp
     public enum PairingBarcodeType
     {
         PTBarcodeTypeCODE128 = 0,
-        PTBarcodeTypeSTC = 1,
     }
 
     public enum BluetoothProtocol
     {
         SSI = 0,
-        SPP = 1,
-        HID = 2,
     }
 
     public enum ScannerConfiguration
     {
         SPPBarcode = 0,
-        NoBarcode = 1,
     }
 }

@@ -54,8 +54,6 @@ namespace ZXing.Mobile
             return taken;
         }
 
-        public Task<Result> Scan() => Scan(new MobileBarcodeScanningOptions());
-
         /// <summary>Scans one barcode in the scanner activity; null when the person backs out.</summary>
         public Task<Result> Scan(MobileBarcodeScanningOptions options)
         {
@@ -88,11 +86,7 @@ namespace ZXing.Mobile
             return completion.Task;
         }
 
-        public void Cancel() => ZxingActivity.RequestCancel();
-
         public void ToggleTorch() => ZxingActivity.RequestTorch(!ZxingActivity.TorchOn);
-
-        public void Torch(bool on) => ZxingActivity.RequestTorch(on);
     }
 
     /// <summary>The full-screen scanner: its settings and handlers are static, as the app sets them before starting it.</summary>
@@ -175,15 +169,11 @@ namespace ZXing.Mobile
             }
         }
 
-        public void StopScanning() => _callback = null;
-
         public void PauseAnalysis() => _paused = true;
 
         public void ResumeAnalysis() => _paused = false;
 
         public void Torch(bool on) => IsTorchOn = on;
-
-        public void ToggleTorch() => IsTorchOn = !IsTorchOn;
 
         internal static IEnumerable<ZXingSurfaceView> Scanning(BarcodeFormat format)
         {

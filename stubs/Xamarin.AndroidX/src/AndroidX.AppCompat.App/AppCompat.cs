@@ -109,9 +109,5 @@ namespace AndroidX.AppCompat.App
         public virtual void OnDrawerOpened(View drawerView) => DrawerArrowDrawable.Progress = 1;
 
         public virtual void OnDrawerClosed(View drawerView) => DrawerArrowDrawable.Progress = 0;
-
-        public virtual void OnDrawerStateChanged(int newState)
-        {
-        }
     }
 }

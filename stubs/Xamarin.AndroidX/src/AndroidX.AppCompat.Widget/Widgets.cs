@@ -21,10 +21,6 @@ namespace AndroidX.AppCompat.Widget
         {
         }
 
-        public Toolbar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         protected Toolbar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
@@ -56,10 +52,6 @@ namespace AndroidX.AppCompat.Widget
         {
         }
 
-        public AppCompatSpinner(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
         protected AppCompatSpinner(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
@@ -70,10 +62,6 @@ namespace AndroidX.AppCompat.Widget
     public partial class AppCompatTextView : Android.Widget.TextView
     {
         public AppCompatTextView(Context context) : base(context)
-        {
-        }
-
-        public AppCompatTextView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
@@ -93,14 +81,6 @@ namespace AndroidX.AppCompat.Widget
         {
         }
 
-        public AppCompatEditText(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public AppCompatEditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         protected AppCompatEditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
@@ -111,10 +91,6 @@ namespace AndroidX.AppCompat.Widget
     public partial class SwitchCompat : Android.Widget.CompoundButton
     {
         public SwitchCompat(Context context) : base(context)
-        {
-        }
-
-        public SwitchCompat(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 

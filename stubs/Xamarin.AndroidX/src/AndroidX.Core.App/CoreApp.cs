@@ -50,7 +50,6 @@ namespace AndroidX.Core.App
     public partial class NotificationCompat : Java.Lang.Object
     {
         public const int PriorityLow = -1;
-        public const int PriorityDefault = 0;
         public const int PriorityHigh = 1;
 
         public partial class Builder : Java.Lang.Object

@@ -6,7 +6,6 @@ namespace AndroidX.Core.View
     public sealed partial class GravityCompat : Java.Lang.Object
     {
         public const int Start = 8388611;
-        public const int End = 8388613;
     }
 
     public partial class ViewCompat : Java.Lang.Object

@@ -21,29 +21,15 @@ namespace AndroidX.DrawerLayout.Widget
         {
         }
 
-        public DrawerLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
-        {
-        }
-
         protected DrawerLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 
         public virtual void SetDrawerListener(IDrawerListener listener) => _listener = listener;
 
-        public virtual void AddDrawerListener(IDrawerListener listener) => _listener = listener;
-
         public virtual bool IsDrawerOpen(int drawerGravity) => _open;
 
-        public virtual bool IsDrawerOpen(View drawer) => _open && (_drawer == null || drawer == _drawer);
-
         public virtual void OpenDrawer(int gravity) => Slide(true);
-
-        public virtual void OpenDrawer(View drawerView)
-        {
-            _drawer = drawerView;
-            Slide(true);
-        }
 
         public virtual void CloseDrawer(int gravity) => Slide(false);
 
@@ -79,8 +65,6 @@ namespace AndroidX.DrawerLayout.Widget
             void OnDrawerOpened(View drawerView);
 
             void OnDrawerSlide(View drawerView, float slideOffset);
-
-            void OnDrawerStateChanged(int newState);
         }
     }
 }

@@ -7,8 +7,6 @@ namespace AndroidX.ExifInterface.Media
     public partial class ExifInterface : Java.Lang.Object
     {
         public const string TagOrientation = "Orientation";
-        public const int OrientationUndefined = 0;
-        public const int OrientationNormal = 1;
 
         private const ushort OrientationTagId = 0x0112;
 
@@ -17,12 +15,6 @@ namespace AndroidX.ExifInterface.Media
         public ExifInterface(Stream inputStream)
         {
             _orientation = ReadOrientation(inputStream);
-        }
-
-        public ExifInterface(string filename)
-        {
-            using var stream = File.OpenRead(filename);
-            _orientation = ReadOrientation(stream);
         }
 
         public virtual int GetAttributeInt(string tag, int defaultValue) => tag == TagOrientation && _orientation.HasValue ? _orientation.Value : defaultValue;

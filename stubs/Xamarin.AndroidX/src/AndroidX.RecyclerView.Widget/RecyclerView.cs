@@ -45,8 +45,6 @@ namespace AndroidX.RecyclerView.Widget
             Rebind();
         }
 
-        public virtual LayoutManager GetLayoutManager() => _layout;
-
         public virtual void SetLayoutManager(LayoutManager layout)
         {
             _layout = layout;
@@ -103,8 +101,6 @@ namespace AndroidX.RecyclerView.Widget
             public void NotifyDataSetChanged() => Refresh();
 
             public void NotifyItemMoved(int fromPosition, int toPosition) => Refresh();
-
-            public void NotifyItemChanged(int position) => Refresh();
 
             internal void Attach(RecyclerView view) => _views.Add(view);
 
@@ -173,10 +169,6 @@ namespace AndroidX.RecyclerView.Widget
         public const int Horizontal = 0;
         public const int Vertical = 1;
 
-        public LinearLayoutManager(Context context) : this(context, Vertical, false)
-        {
-        }
-
         public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
         {
             Orientation = orientation;
@@ -194,7 +186,6 @@ namespace AndroidX.RecyclerView.Widget
 
     public partial class DividerItemDecoration : RecyclerView.ItemDecoration
     {
-        public const int Horizontal = 0;
         public const int Vertical = 1;
 
         public DividerItemDecoration(Context context, int orientation)
@@ -210,10 +201,6 @@ namespace AndroidX.RecyclerView.Widget
     {
         public const int Up = 1;
         public const int Down = 2;
-        public const int Left = 4;
-        public const int Right = 8;
-        public const int Start = 16;
-        public const int End = 32;
         public const int ActionStateIdle = 0;
         public const int ActionStateSwipe = 1;
         public const int ActionStateDrag = 2;

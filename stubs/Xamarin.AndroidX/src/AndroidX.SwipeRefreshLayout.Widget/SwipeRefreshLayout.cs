@@ -12,10 +12,6 @@ namespace AndroidX.SwipeRefreshLayout.Widget
         {
         }
 
-        public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
         protected SwipeRefreshLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }

@@ -1,4 +1,4 @@
-// Stand-in for AndroidX.ViewPager.Widget (Xamarin.AndroidX): ViewPager holding its adapter's pages as children, the current page and its change listeners.
+// Stand-in for AndroidX.ViewPager.Widget (Xamarin.AndroidX): ViewPager holding its adapter's pages as children, and its change listeners.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -13,13 +13,8 @@ namespace AndroidX.ViewPager.Widget
         private readonly List<IOnPageChangeListener> _listeners = new List<IOnPageChangeListener>();
         private readonly List<Java.Lang.Object> _pages = new List<Java.Lang.Object>();
         private PagerAdapter _adapter;
-        private int _currentItem;
 
         public ViewPager(Context context) : base(context)
-        {
-        }
-
-        public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
@@ -36,35 +31,13 @@ namespace AndroidX.ViewPager.Widget
                 _adapter?.Detach(this);
                 _adapter = value;
                 _adapter?.Attach(this);
-                _currentItem = 0;
                 Populate();
             }
         }
 
         public virtual int OffscreenPageLimit { get; set; } = 1;
 
-        /// <summary>The page shown; setting it (as a swipe does) tells the listeners.</summary>
-        public virtual int CurrentItem
-        {
-            get => _currentItem;
-            set
-            {
-                if (_adapter == null || value < 0 || value >= _adapter.Count || value == _currentItem)
-                {
-                    return;
-                }
-
-                _currentItem = value;
-                foreach (var listener in _listeners.ToArray())
-                {
-                    listener.OnPageSelected(value);
-                }
-            }
-        }
-
         public virtual void AddOnPageChangeListener(IOnPageChangeListener listener) => _listeners.Add(listener);
-
-        public virtual void RemoveOnPageChangeListener(IOnPageChangeListener listener) => _listeners.Remove(listener);
 
         internal void DataSetChanged()
         {
@@ -78,10 +51,6 @@ namespace AndroidX.ViewPager.Widget
 
             _pages.Clear();
             Populate();
-            if (_currentItem >= _adapter.Count)
-            {
-                _currentItem = Math.Max(0, _adapter.Count - 1);
-            }
         }
 
         private void Populate()
@@ -109,24 +78,11 @@ namespace AndroidX.ViewPager.Widget
 
         public partial interface IOnPageChangeListener : IJavaObject
         {
-            void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels);
-
-            void OnPageScrollStateChanged(int state);
-
-            void OnPageSelected(int position);
         }
 
         public partial class SimpleOnPageChangeListener : Java.Lang.Object, IOnPageChangeListener
         {
             public SimpleOnPageChangeListener()
-            {
-            }
-
-            public virtual void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels)
-            {
-            }
-
-            public virtual void OnPageScrollStateChanged(int state)
             {
             }
 

@@ -12,7 +12,6 @@ namespace AndroidX.ViewPager2.Widget
     {
         private readonly List<OnPageChangeCallback> _callbacks = new List<OnPageChangeCallback>();
         private readonly AndroidX.RecyclerView.Widget.RecyclerView _pages;
-        private int _currentItem;
 
         public ViewPager2(Context context) : this(context, null)
         {
@@ -28,37 +27,10 @@ namespace AndroidX.ViewPager2.Widget
         public AndroidX.RecyclerView.Widget.RecyclerView.Adapter Adapter
         {
             get => _pages.GetAdapter();
-            set
-            {
-                _pages.SetAdapter(value);
-                _currentItem = 0;
-            }
-        }
-
-        /// <summary>The page shown; setting it (as a swipe does) tells the callbacks.</summary>
-        public int CurrentItem
-        {
-            get => _currentItem;
-            set
-            {
-                var adapter = _pages.GetAdapter();
-                if (adapter == null || value < 0 || value >= adapter.ItemCount || value == _currentItem)
-                {
-                    return;
-                }
-
-                _currentItem = value;
-                _pages.ScrollToPosition(value);
-                foreach (var callback in _callbacks.ToArray())
-                {
-                    callback.OnPageSelected(value);
-                }
-            }
+            set => _pages.SetAdapter(value);
         }
 
         public void RegisterOnPageChangeCallback(OnPageChangeCallback callback) => _callbacks.Add(callback);
-
-        public void UnregisterOnPageChangeCallback(OnPageChangeCallback callback) => _callbacks.Remove(callback);
 
         public abstract partial class OnPageChangeCallback : Java.Lang.Object
         {
@@ -67,14 +39,6 @@ namespace AndroidX.ViewPager2.Widget
             }
 
             protected OnPageChangeCallback(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-            {
-            }
-
-            public virtual void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels)
-            {
-            }
-
-            public virtual void OnPageScrollStateChanged(int state)
             {
             }
 

@@ -70,7 +70,5 @@ namespace Android.App
         public string Name { get; }
 
         public string Resource { get; set; }
-
-        public string Value { get; set; }
     }
 }

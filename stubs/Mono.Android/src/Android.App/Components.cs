@@ -29,7 +29,7 @@ namespace Android.App
 
         public Application Application => Application.Context as Application;
 
-        /// <summary>The intent that started this activity (set by the host; replaced by SetIntent).</summary>
+        /// <summary>The intent that started this activity (set by the host).</summary>
         public Intent Intent { get; set; } = new Intent();
 
         public Window Window => _window ?? (_window = new Window(this));
@@ -37,8 +37,6 @@ namespace Android.App
         public IWindowManager WindowManager => (IWindowManager)GetSystemService(WindowService);
 
         public FragmentManager FragmentManager => _fragmentManager ?? (_fragmentManager = new FragmentManager(this));
-
-        public ActionBar ActionBar { get; } = new ActionBar();
 
         public View CurrentFocus => Window.DecorView.FindFocus();
 
@@ -63,11 +61,6 @@ namespace Android.App
 
         public int RequestCode { get; set; } = -1;
 
-        public void SetIntent(Intent newIntent)
-        {
-            Intent = newIntent;
-        }
-
         public virtual void SetContentView(int layoutResId)
         {
             Window.SetContentView(LayoutInflater.From(this).Inflate(layoutResId, null));
@@ -75,12 +68,6 @@ namespace Android.App
 
         public virtual void SetContentView(View view)
         {
-            Window.SetContentView(view);
-        }
-
-        public virtual void SetContentView(View view, ViewGroup.LayoutParams @params)
-        {
-            view.LayoutParameters = @params;
             Window.SetContentView(view);
         }
 
@@ -98,11 +85,6 @@ namespace Android.App
         public virtual void StartActivityForResult(Intent intent, int requestCode)
         {
             ActivityHost.Current.StartActivity(this, intent, requestCode);
-        }
-
-        public void SetResult(Result resultCode)
-        {
-            SetResult(resultCode, null);
         }
 
         public void SetResult(Result resultCode, Intent data)
@@ -125,10 +107,6 @@ namespace Android.App
             Finish();
         }
 
-        public void InvalidateOptionsMenu()
-        {
-        }
-
         public virtual void OnBackPressed()
         {
             Finish();
@@ -144,12 +122,6 @@ namespace Android.App
             return false;
         }
 
-        public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e) => false;
-
-        public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
-
-        public virtual bool OnPrepareOptionsMenu(IMenu menu) => true;
-
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
         public virtual void OnWindowFocusChanged(bool hasFocus)
@@ -161,10 +133,6 @@ namespace Android.App
         }
 
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
-        {
-        }
-
-        public virtual void OnAttachedToWindow()
         {
         }
 
@@ -209,11 +177,6 @@ namespace Android.App
         {
             IsDestroyed = true;
             Application?.Dispatch(callbacks => callbacks.OnActivityDestroyed(this));
-        }
-
-        protected internal virtual void OnSaveInstanceState(Bundle outState)
-        {
-            Application?.Dispatch(callbacks => callbacks.OnActivitySaveInstanceState(this, outState));
         }
 
         protected internal virtual void OnNewIntent(Intent intent)
@@ -283,23 +246,11 @@ namespace Android.App
         {
         }
 
-        public virtual void OnLowMemory()
-        {
-        }
-
         public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
         {
             lock (_callbacks)
             {
                 _callbacks.Add(callback);
-            }
-        }
-
-        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
-        {
-            lock (_callbacks)
-            {
-                _callbacks.Remove(callback);
             }
         }
 
@@ -336,24 +287,13 @@ namespace Android.App
 
     public enum StartCommandResult
     {
-        StickyCompatibility = 0,
         Sticky = 1,
         NotSticky = 2,
-        RedeliverIntent = 3,
     }
 
     [Flags]
     public enum StartCommandFlags
     {
-        Redelivery = 1,
-        Retry = 2,
-    }
-
-    [Flags]
-    public enum StopForegroundFlags
-    {
-        Remove = 1,
-        Detach = 2,
     }
 
     /// <summary>A background component; the host creates it for a StartService request and calls OnCreate/OnStartCommand.</summary>
@@ -395,11 +335,6 @@ namespace Android.App
         }
 
         public void StopForeground(bool removeNotification)
-        {
-            ForegroundNotification = null;
-        }
-
-        public void StopForeground(StopForegroundFlags flags)
         {
             ForegroundNotification = null;
         }
@@ -483,13 +418,9 @@ namespace Android.App
 
         public bool RequestWindowFeature(int featureId) => Window.RequestFeature((WindowFeatures)featureId);
 
-        public void SetCancelable(bool flag) => Cancelable = flag;
-
         public void SetCanceledOnTouchOutside(bool cancel) => CanceledOnTouchOutside = cancel;
 
         public void SetContentView(View view) => Window.SetContentView(view);
-
-        public void SetContentView(int layoutResId) => Window.SetContentView(LayoutInflater.From(Context).Inflate(layoutResId, null));
 
         public View FindViewById(int id) => Window.DecorView.FindViewById(id);
 

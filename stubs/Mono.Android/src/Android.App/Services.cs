@@ -1,4 +1,4 @@
-// Stand-in for Android.App system services and their values: ActionBar, ActivityManager, AlarmManager, notifications, PendingIntent, fragments (Mono.Android); members the app calls only.
+// Stand-in for Android.App system services and their values: ActivityManager, AlarmManager, notifications, PendingIntent, fragments (Mono.Android); members the app calls only.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -7,30 +7,6 @@ using Android.Views;
 
 namespace Android.App
 {
-    /// <summary>The bar at the top of an activity: its title, background and home button.</summary>
-    public partial class ActionBar : Java.Lang.Object
-    {
-        public string Title { get; set; }
-
-        public Java.Lang.ICharSequence TitleFormatted
-        {
-            get => Title == null ? null : new Android.Text.SpannableString(Title);
-            set => Title = value?.ToString();
-        }
-
-        public Android.Graphics.Drawables.Drawable Background { get; private set; }
-
-        public bool DisplayHomeAsUpEnabled { get; private set; }
-
-        public bool HomeButtonEnabled { get; private set; }
-
-        public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) => Background = d;
-
-        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUpEnabled = showHomeAsUp;
-
-        public void SetHomeButtonEnabled(bool enabled) => HomeButtonEnabled = enabled;
-    }
-
     /// <summary>Memory figures of this process (the host's own).</summary>
     public partial class ActivityManager : Java.Lang.Object
     {
@@ -72,10 +48,7 @@ namespace Android.App
 
     public enum AlarmType
     {
-        RtcWakeup = 0,
-        Rtc = 1,
         ElapsedRealtimeWakeup = 2,
-        ElapsedRealtime = 3,
     }
 
     /// <summary>Keeps the alarms set; the runner fires those that are due (<see cref="Alarms"/>).</summary>
@@ -86,8 +59,6 @@ namespace Android.App
         }
 
         public List<Alarm> Alarms { get; } = new List<Alarm>();
-
-        public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) => Add(type, triggerAtMillis, operation);
 
         public void SetExact(AlarmType type, long triggerAtMillis, PendingIntent operation) => Add(type, triggerAtMillis, operation);
 
@@ -130,11 +101,7 @@ namespace Android.App
     [Flags]
     public enum PendingIntentFlags
     {
-        OneShot = 1073741824,
-        NoCreate = 536870912,
-        CancelCurrent = 268435456,
         UpdateCurrent = 134217728,
-        Immutable = 67108864,
     }
 
     /// <summary>An intent to be sent later, by an alarm, a notification or a location client.</summary>
@@ -181,12 +148,8 @@ namespace Android.App
 
     public enum NotificationImportance
     {
-        None = 0,
-        Min = 1,
         Low = 2,
-        Default = 3,
         High = 4,
-        Max = 5,
     }
 
     /// <summary>A notification as built: its texts, icon, channel and intent.</summary>
@@ -339,14 +302,6 @@ namespace Android.App
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
 
         public virtual void OnResume()
-        {
-        }
-
-        public virtual void OnPause()
-        {
-        }
-
-        public virtual void OnDestroy()
         {
         }
     }

@@ -10,7 +10,6 @@ namespace Android.Bluetooth
     public enum Bond
     {
         None = 10,
-        Bonding = 11,
         Bonded = 12,
     }
 
@@ -139,8 +138,6 @@ namespace Android.Bluetooth
 
         public BluetoothDevice RemoteDevice { get; }
 
-        public bool IsConnected => _stream != null;
-
         public System.IO.Stream InputStream => _stream ?? throw new Java.IO.IOException("socket not connected");
 
         public System.IO.Stream OutputStream => _stream ?? throw new Java.IO.IOException("socket not connected");
@@ -180,10 +177,6 @@ namespace Android.Bluetooth
             var socket = new BluetoothSocket(device);
             socket.Connect();
             return socket;
-        }
-
-        public void Close()
-        {
         }
     }
 

@@ -20,7 +20,6 @@ namespace Android.Content.PM
     [Flags]
     public enum PackageInfoFlags
     {
-        None = 0,
     }
 
     public partial class PackageInfo : Java.Lang.Object
@@ -81,10 +80,7 @@ namespace Android.Content.PM
 
     public enum LaunchMode
     {
-        Multiple = 0,
         SingleTop = 1,
-        SingleTask = 2,
-        SingleInstance = 3,
     }
 
     public enum ScreenOrientation

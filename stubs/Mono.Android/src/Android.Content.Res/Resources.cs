@@ -152,7 +152,7 @@ namespace Android.Content.Res
 
         public virtual Drawable GetDrawable(int id, Theme theme) => GetDrawable(id);
 
-        public Theme NewTheme() => new Theme(this);
+        public Theme NewTheme() => new Theme();
 
         private static string TypeName(string kind)
         {
@@ -192,11 +192,8 @@ namespace Android.Content.Res
         /// <summary>The theme's attribute values: the action bar's height, as a Material theme gives it.</summary>
         public partial class Theme : Java.Lang.Object
         {
-            private readonly Resources _resources;
-
-            internal Theme(Resources resources)
+            internal Theme()
             {
-                _resources = resources;
             }
 
             public bool ResolveAttribute(int resid, TypedValue outValue, bool resolveRefs)
@@ -224,19 +221,11 @@ namespace Android.Content.Res
         public static string Directory { get; set; } = System.IO.Path.Combine(AppContext.BaseDirectory, "Assets");
 
         public Stream Open(string fileName) => new FileStream(System.IO.Path.Combine(Directory, fileName), FileMode.Open, FileAccess.Read);
-
-        public string[] List(string path)
-        {
-            var folder = System.IO.Path.Combine(Directory, path);
-            return System.IO.Directory.Exists(folder) ? System.IO.Directory.GetFileSystemEntries(folder).Select(System.IO.Path.GetFileName).ToArray() : new string[0];
-        }
     }
 
     public enum Orientation
     {
-        Undefined = 0,
         Portrait = 1,
-        Landscape = 2,
     }
 
     public partial class Configuration : Java.Lang.Object

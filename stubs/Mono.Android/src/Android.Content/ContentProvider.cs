@@ -19,8 +19,6 @@ namespace Android.Content
         {
         }
 
-        public Context Context => Android.App.Application.Context;
-
         public abstract bool OnCreate();
 
         public abstract ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder);
@@ -180,8 +178,6 @@ namespace Android.Content
         public Bundle Call(string method, string arg, Bundle extras) => _provider.Call(method, arg, extras);
 
         public ParcelFileDescriptor OpenFile(Android.Net.Uri url, string mode) => _provider.OpenFile(url, mode);
-
-        public bool Release() => true;
     }
 
     /// <summary>Column name → value, for a row to insert or update.</summary>
@@ -201,8 +197,6 @@ namespace Android.Content
             }
         }
 
-        public int Size() => _values.Count;
-
         public ICollection<string> KeySet() => _values.Keys.ToList();
 
         public void Put(string key, string value) => _values[key] = value;
@@ -211,13 +205,7 @@ namespace Android.Content
 
         public void Put(string key, long value) => _values[key] = value;
 
-        public void Put(string key, double value) => _values[key] = value;
-
-        public void Put(string key, bool value) => _values[key] = value;
-
         public object Get(string key) => _values.TryGetValue(key, out var value) ? value : null;
-
-        public string GetAsString(string key) => Get(key)?.ToString();
 
         public long GetAsLong(string key) => Get(key) is IConvertible value ? value.ToInt64(null) : 0;
     }
@@ -225,16 +213,12 @@ namespace Android.Content
     public static partial class ContentUris
     {
         public static Android.Net.Uri WithAppendedId(Android.Net.Uri contentUri, long id) => Android.Net.Uri.WithAppendedPath(contentUri, id.ToString());
-
-        public static long ParseId(Android.Net.Uri contentUri) => long.TryParse(contentUri.LastPathSegment, out long id) ? id : -1;
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
     public sealed partial class BroadcastReceiverAttribute : Attribute
     {
         public bool Enabled { get; set; }
-
-        public bool Exported { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]

@@ -88,8 +88,6 @@ namespace Android.Content
 
         public virtual Java.IO.File GetFileStreamPath(string name) => new Java.IO.File(FilesDir, name);
 
-        public virtual Java.IO.File GetDatabasePath(string name) => new Java.IO.File(Folder("databases"), name);
-
         public virtual Stream OpenFileInput(string name) => new FileStream(GetFileStreamPath(name).Path, FileMode.Open, FileAccess.Read);
 
         public virtual Stream OpenFileOutput(string name, FileCreationMode mode)
@@ -137,8 +135,6 @@ namespace Android.Content
 
         public virtual ComponentName StartForegroundService(Intent service) => StartService(service);
 
-        public virtual bool StopService(Intent service) => true;
-
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
         {
             ActivityHost.Current.RegisterReceiver(receiver, filter);
@@ -148,11 +144,6 @@ namespace Android.Content
         public virtual void UnregisterReceiver(BroadcastReceiver receiver)
         {
             ActivityHost.Current.UnregisterReceiver(receiver);
-        }
-
-        public virtual void SendBroadcast(Intent intent)
-        {
-            ActivityHost.Current.SendBroadcast(this, intent);
         }
 
         private static Java.IO.File Folder(string name)
@@ -183,11 +174,6 @@ namespace Android.Content
 
         public Context BaseContext => _base ?? this;
 
-        protected virtual void AttachBaseContext(Context @base)
-        {
-            _base = @base;
-        }
-
         public override Context ApplicationContext => _base != null ? _base.ApplicationContext : base.ApplicationContext;
 
         public override Resources Resources => _base != null ? _base.Resources : base.Resources;
@@ -212,20 +198,11 @@ namespace Android.Content
     public enum FileCreationMode
     {
         Private = 0,
-        WorldReadable = 1,
-        WorldWriteable = 2,
         Append = 32768,
     }
 
     public enum TrimMemory
     {
-        Complete = 80,
-        Moderate = 60,
-        Background = 40,
-        UiHidden = 20,
-        RunningCritical = 15,
-        RunningLow = 10,
-        RunningModerate = 5,
     }
 
     public sealed partial class ComponentName : Java.Lang.Object

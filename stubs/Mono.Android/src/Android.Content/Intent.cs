@@ -57,21 +57,6 @@ namespace Android.Content
             Component = new ComponentName(packageContext, type);
         }
 
-        public Intent(Intent other)
-        {
-            Action = other.Action;
-            Data = other.Data;
-            Type = other.Type;
-            Flags = other.Flags;
-            Component = other.Component;
-            ClipData = other.ClipData;
-            _categories.AddRange(other._categories);
-            if (other._extras != null)
-            {
-                _extras = new Bundle(other._extras);
-            }
-        }
-
         public string Action { get; set; }
 
         public Android.Net.Uri Data { get; set; }
@@ -83,8 +68,6 @@ namespace Android.Content
         public ComponentName Component { get; set; }
 
         public ClipData ClipData { get; set; }
-
-        public ICollection<string> Categories => _categories;
 
         /// <summary>The extras, or null when none were put (as on Android).</summary>
         public Bundle Extras => _extras;
@@ -151,26 +134,14 @@ namespace Android.Content
 
         public Intent PutExtra(string name, int value) => Put(name, value);
 
-        public Intent PutExtra(string name, long value) => Put(name, value);
-
         public Intent PutExtra(string name, double value) => Put(name, value);
-
-        public Intent PutExtra(string name, float value) => Put(name, value);
 
         public Intent PutExtra(string name, IParcelable value) => Put(name, value);
 
         public Intent PutExtra(string name, IParcelable[] value) => Put(name, value);
 
-        public Intent PutExtra(string name, Bundle value) => Put(name, value);
-
         /// <summary>Any other value (a Locale, a serializable object).</summary>
         public Intent PutExtra(string name, object value) => Put(name, value);
-
-        public Intent PutExtras(Bundle extras)
-        {
-            Bundle.PutAll(extras);
-            return this;
-        }
 
         public Intent PutParcelableArrayListExtra(string name, IList<IParcelable> value) => Put(name, value?.ToList());
 
@@ -182,8 +153,6 @@ namespace Android.Content
 
         public int GetIntExtra(string name, int defaultValue) => _extras != null ? _extras.GetInt(name, defaultValue) : defaultValue;
 
-        public long GetLongExtra(string name, long defaultValue) => _extras != null ? _extras.GetLong(name, defaultValue) : defaultValue;
-
         public double GetDoubleExtra(string name, double defaultValue) => _extras != null ? _extras.GetDouble(name, defaultValue) : defaultValue;
 
         public Java.Lang.Object GetParcelableExtra(string name) => _extras?.GetParcelable(name);
@@ -193,8 +162,6 @@ namespace Android.Content
         public IList<IParcelable> GetParcelableArrayListExtra(string name) => _extras?.GetParcelableArrayList(name);
 
         public IList<string> GetStringArrayListExtra(string name) => _extras?.GetStringArrayList(name);
-
-        public bool HasExtra(string name) => _extras != null && _extras.ContainsKey(name);
 
         private Intent Put(string name, object value)
         {
@@ -236,10 +203,6 @@ namespace Android.Content
         }
 
         public bool HasAction(string action) => _actions.Contains(action);
-
-        public int CountActions() => _actions.Count;
-
-        public string GetAction(int index) => _actions[index];
     }
 
     [Flags]
@@ -250,8 +213,6 @@ namespace Android.Content
         SingleTop = 536870912,
         NewTask = 268435456,
         ClearTop = 67108864,
-        NoHistory = 1073741824,
-        ClearTask = 32768,
     }
 
     public partial class ClipData : Java.Lang.Object
@@ -271,9 +232,6 @@ namespace Android.Content
 
     public partial interface IDialogInterface : Android.Runtime.IJavaObject
     {
-        void Cancel();
-
-        void Dismiss();
     }
 
     public partial interface IDialogInterfaceOnCancelListener : Android.Runtime.IJavaObject
@@ -284,10 +242,5 @@ namespace Android.Content
     public partial interface IDialogInterfaceOnKeyListener : Android.Runtime.IJavaObject
     {
         bool OnKey(IDialogInterface dialog, Android.Views.Keycode keyCode, Android.Views.KeyEvent e);
-    }
-
-    public partial interface IDialogInterfaceOnDismissListener : Android.Runtime.IJavaObject
-    {
-        void OnDismiss(IDialogInterface dialog);
     }
 }

@@ -6,19 +6,13 @@ namespace Android.Database
 {
     public partial interface ICursor : Android.Runtime.IJavaObject
     {
-        int Count { get; }
-
         bool MoveToFirst();
 
         bool MoveToNext();
 
-        int GetColumnIndex(string columnName);
-
         string GetString(int columnIndex);
 
         long GetLong(int columnIndex);
-
-        int GetInt(int columnIndex);
 
         void Close();
     }
@@ -26,18 +20,13 @@ namespace Android.Database
     /// <summary>A cursor over rows kept in memory.</summary>
     public partial class MatrixCursor : Java.Lang.Object, ICursor
     {
-        private readonly string[] _columns;
-
         private readonly List<object[]> _rows = new List<object[]>();
 
         private int _position = -1;
 
         public MatrixCursor(string[] columnNames)
         {
-            _columns = columnNames;
         }
-
-        public int Count => _rows.Count;
 
         public void AddRow(object[] columnValues) => _rows.Add(columnValues);
 
@@ -53,13 +42,9 @@ namespace Android.Database
             return _position < _rows.Count;
         }
 
-        public int GetColumnIndex(string columnName) => Array.IndexOf(_columns, columnName);
-
         public string GetString(int columnIndex) => _rows[_position][columnIndex]?.ToString();
 
         public long GetLong(int columnIndex) => _rows[_position][columnIndex] is IConvertible value ? value.ToInt64(null) : 0;
-
-        public int GetInt(int columnIndex) => (int)GetLong(columnIndex);
 
         public void Close()
         {

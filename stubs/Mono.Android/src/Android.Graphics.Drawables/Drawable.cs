@@ -136,8 +136,6 @@ namespace Android.Graphics.Drawables
     {
         Rectangle = 0,
         Oval = 1,
-        Line = 2,
-        Ring = 3,
     }
 
     /// <summary>A rectangle or oval: filled, stroked, with rounded corners.</summary>
@@ -236,10 +234,6 @@ namespace Android.Graphics.Drawables
             _layers = layers;
             _insets = layers.Select(_ => new Rect()).ToArray();
         }
-
-        public int NumberOfLayers => _layers.Length;
-
-        public Drawable GetDrawable(int index) => _layers[index];
 
         public void SetLayerInset(int index, int l, int t, int r, int b) => _insets[index] = new Rect(l, t, r, b);
 

@@ -20,8 +20,6 @@ namespace Android.Graphics.Pdf
         {
         }
 
-        public IList<PageInfo> Pages => _pages.ConvertAll(page => page.Key);
-
         public Page StartPage(PageInfo pageInfo)
         {
             if (_current != null)

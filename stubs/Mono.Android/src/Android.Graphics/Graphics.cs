@@ -1,6 +1,5 @@
 // Stand-in for the Android graphics classes (Mono.Android), drawing for real through SkiaSharp; members the app and the bindings call only.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Android.Runtime;
 using SkiaSharp;
@@ -26,10 +25,6 @@ namespace Android.Graphics
 
         public int Height => SKBitmap.Height;
 
-        public int ByteCount => SKBitmap.ByteCount;
-
-        public bool IsRecycled { get; private set; }
-
         public static Bitmap CreateBitmap(int width, int height, Config config)
         {
             if (width <= 0 || height <= 0)
@@ -39,23 +34,6 @@ namespace Android.Graphics
             var pixels = new SKBitmap(width, height, SKColorType.Rgba8888, SKAlphaType.Premul);
             pixels.Erase(SKColors.Transparent);
             return new Bitmap(pixels);
-        }
-
-        /// <summary>A part of <paramref name="source"/>, transformed by <paramref name="m"/> (or as it is).</summary>
-        public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter)
-        {
-            var bounds = new SKRect(0, 0, width, height);
-            var transform = m?.SKMatrix ?? SKMatrix.Identity;
-            var mapped = transform.MapRect(bounds);
-            var result = CreateBitmap(Math.Max(1, (int)Math.Round(mapped.Width)), Math.Max(1, (int)Math.Round(mapped.Height)), Config.Argb8888);
-            using (var canvas = new SKCanvas(result.SKBitmap))
-            using (var paint = new SKPaint { IsAntialias = filter })
-            {
-                canvas.Translate(-mapped.Left, -mapped.Top);
-                canvas.Concat(ref transform);
-                canvas.DrawBitmap(source.SKBitmap, new SKRect(x, y, x + width, y + height), bounds, paint);
-            }
-            return result;
         }
 
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter)
@@ -73,17 +51,10 @@ namespace Android.Graphics
 
         public void SetPixel(int x, int y, int color) => SKBitmap.SetPixel(x, y, new SKColor((uint)color));
 
-        public void EraseColor(int color) => SKBitmap.Erase(new SKColor((uint)color));
-
         public bool Compress(CompressFormat format, int quality, System.IO.Stream stream)
         {
             var encoding = format == CompressFormat.Png ? SKEncodedImageFormat.Png : format == CompressFormat.Webp ? SKEncodedImageFormat.Webp : SKEncodedImageFormat.Jpeg;
             return SKBitmap.Encode(stream, encoding, quality);
-        }
-
-        public void Recycle()
-        {
-            IsRecycled = true;
         }
 
         public sealed partial class Config : Java.Lang.Object
@@ -96,8 +67,6 @@ namespace Android.Graphics
             public string Name { get; }
 
             public static Config Argb8888 { get; } = new Config("ARGB_8888");
-
-            public static Config Rgb565 { get; } = new Config("RGB_565");
         }
 
         public sealed partial class CompressFormat : Java.Lang.Object
@@ -129,8 +98,6 @@ namespace Android.Graphics
                 return DecodeStream(stream, null, opts);
             }
         }
-
-        public static Bitmap DecodeStream(Stream stream) => DecodeStream(stream, null, null);
 
         public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
         {
@@ -170,8 +137,6 @@ namespace Android.Graphics
                 return new Bitmap(scaled);
             }
         }
-
-        public static Bitmap DecodeFile(string pathName) => DecodeFile(pathName, null);
 
         public static Bitmap DecodeFile(string pathName, Options opts)
         {
@@ -228,13 +193,7 @@ namespace Android.Graphics
     /// <summary>A surface to draw on: a bitmap's pixels or a PDF page, through an SKCanvas.</summary>
     public partial class Canvas : Java.Lang.Object
     {
-        private readonly Stack<int> _saves = new Stack<int>();
-
         private SKCanvas _canvas;
-
-        public Canvas()
-        {
-        }
 
         public Canvas(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
@@ -279,25 +238,7 @@ namespace Android.Graphics
 
         public void Translate(float dx, float dy) => SKCanvas.Translate(dx, dy);
 
-        public void Scale(float sx, float sy) => SKCanvas.Scale(sx, sy);
-
-        public void Rotate(float degrees) => SKCanvas.RotateDegrees(degrees);
-
-        public bool ClipRect(Rect rect)
-        {
-            SKCanvas.ClipRect(rect.ToSKRect());
-            return true;
-        }
-
         public void DrawColor(Color color) => SKCanvas.Clear(color.ToSKColor());
-
-        public void DrawColor(Color color, PorterDuff.Mode mode)
-        {
-            using (var paint = new SKPaint { Color = color.ToSKColor(), BlendMode = mode.ToSKBlendMode() })
-            {
-                SKCanvas.DrawPaint(paint);
-            }
-        }
 
         public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint)
         {
@@ -316,27 +257,6 @@ namespace Android.Graphics
             }
         }
 
-        public void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint)
-        {
-            using (var skPaint = paint?.ToSKPaint() ?? new SKPaint())
-            {
-                var source = src?.ToSKRect() ?? new SKRect(0, 0, bitmap.Width, bitmap.Height);
-                SKCanvas.DrawBitmap(bitmap.SKBitmap, source, dst.ToSKRect(), skPaint);
-            }
-        }
-
-        public void DrawBitmap(Bitmap bitmap, Matrix matrix, Paint paint)
-        {
-            using (var skPaint = paint?.ToSKPaint() ?? new SKPaint())
-            {
-                SKCanvas.Save();
-                var m = matrix.SKMatrix;
-                SKCanvas.Concat(ref m);
-                SKCanvas.DrawBitmap(bitmap.SKBitmap, 0, 0, skPaint);
-                SKCanvas.Restore();
-            }
-        }
-
         public void DrawCircle(float cx, float cy, float radius, Paint paint) => Draw(paint, p => SKCanvas.DrawCircle(cx, cy, radius, p));
 
         public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) => Draw(paint, p => SKCanvas.DrawLine(startX, startY, stopX, stopY, p));
@@ -344,8 +264,6 @@ namespace Android.Graphics
         public void DrawRect(float left, float top, float right, float bottom, Paint paint) => Draw(paint, p => SKCanvas.DrawRect(new SKRect(left, top, right, bottom), p));
 
         public void DrawRect(Rect r, Paint paint) => Draw(paint, p => SKCanvas.DrawRect(r.ToSKRect(), p));
-
-        public void DrawRect(RectF rect, Paint paint) => Draw(paint, p => SKCanvas.DrawRect(rect.ToSKRect(), p));
 
         public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) => Draw(paint, p => SKCanvas.DrawRoundRect(rect.ToSKRect(), rx, ry, p));
 
@@ -399,37 +317,7 @@ namespace Android.Graphics
 
         internal SKMatrix SKMatrix { get; private set; }
 
-        public void Reset() => SKMatrix = SKMatrix.Identity;
-
-        public void SetScale(float sx, float sy) => SKMatrix = SKMatrix.CreateScale(sx, sy);
-
         public void SetScale(float sx, float sy, float px, float py) => SKMatrix = SKMatrix.CreateScale(sx, sy, px, py);
-
-        public void SetRotate(float degrees) => SKMatrix = SKMatrix.CreateRotationDegrees(degrees);
-
-        public bool PostScale(float sx, float sy)
-        {
-            SKMatrix = SKMatrix.PostConcat(SKMatrix.CreateScale(sx, sy));
-            return true;
-        }
-
-        public bool PostRotate(float degrees)
-        {
-            SKMatrix = SKMatrix.PostConcat(SKMatrix.CreateRotationDegrees(degrees));
-            return true;
-        }
-
-        public bool PreRotate(float degrees)
-        {
-            SKMatrix = SKMatrix.PreConcat(SKMatrix.CreateRotationDegrees(degrees));
-            return true;
-        }
-
-        public bool PostTranslate(float dx, float dy)
-        {
-            SKMatrix = SKMatrix.PostConcat(SKMatrix.CreateTranslation(dx, dy));
-            return true;
-        }
     }
 
     /// <summary>A shape of lines and curves.</summary>
@@ -441,17 +329,11 @@ namespace Android.Graphics
 
         internal SKPath SKPath { get; } = new SKPath();
 
-        public bool IsEmpty => SKPath.IsEmpty;
-
         public void MoveTo(float x, float y) => SKPath.MoveTo(x, y);
 
         public void LineTo(float x, float y) => SKPath.LineTo(x, y);
 
         public void QuadTo(float x1, float y1, float x2, float y2) => SKPath.QuadTo(x1, y1, x2, y2);
-
-        public void CubicTo(float x1, float y1, float x2, float y2, float x3, float y3) => SKPath.CubicTo(x1, y1, x2, y2, x3, y3);
-
-        public void Close() => SKPath.Close();
 
         public void Reset() => SKPath.Reset();
 
@@ -481,12 +363,6 @@ namespace Android.Graphics
 
         public int Y { get; set; }
 
-        public void Set(int x, int y)
-        {
-            X = x;
-            Y = y;
-        }
-
         public override bool Equals(object obj) => obj is Point other && other.X == X && other.Y == Y;
 
         public override int GetHashCode() => X * 31 + Y;
@@ -496,10 +372,6 @@ namespace Android.Graphics
 
     public partial class PointF : Java.Lang.Object
     {
-        public PointF()
-        {
-        }
-
         public PointF(float x, float y)
         {
             X = x;
@@ -509,12 +381,6 @@ namespace Android.Graphics
         public float X { get; set; }
 
         public float Y { get; set; }
-
-        public void Set(float x, float y)
-        {
-            X = x;
-            Y = y;
-        }
 
         public override bool Equals(object obj) => obj is PointF other && other.X == X && other.Y == Y;
 
@@ -546,12 +412,6 @@ namespace Android.Graphics
 
         public int Height() => Bottom - Top;
 
-        public int CenterX() => (Left + Right) / 2;
-
-        public int CenterY() => (Top + Bottom) / 2;
-
-        public bool IsEmpty => Left >= Right || Top >= Bottom;
-
         public void Set(int left, int top, int right, int bottom)
         {
             Left = left;
@@ -570,8 +430,6 @@ namespace Android.Graphics
             Top = newTop;
         }
 
-        public void Offset(int dx, int dy) => Set(Left + dx, Top + dy, Right + dx, Bottom + dy);
-
         internal SKRect ToSKRect() => new SKRect(Left, Top, Right, Bottom);
 
         public override bool Equals(object obj) => obj is Rect other && other.Left == Left && other.Top == Top && other.Right == Right && other.Bottom == Bottom;
@@ -583,10 +441,6 @@ namespace Android.Graphics
 
     public sealed partial class RectF : Java.Lang.Object
     {
-        public RectF()
-        {
-        }
-
         public RectF(float left, float top, float right, float bottom)
         {
             Left = left;
@@ -603,21 +457,11 @@ namespace Android.Graphics
 
         public float Bottom { get; set; }
 
-        public float Width() => Right - Left;
-
-        public float Height() => Bottom - Top;
-
-        public bool Contains(float x, float y) => Left < Right && Top < Bottom && x >= Left && x < Right && y >= Top && y < Bottom;
-
         internal SKRect ToSKRect() => new SKRect(Left, Top, Right, Bottom);
     }
 
     public enum Format
     {
-        Unknown = 0,
         Rgba8888 = 1,
-        Rgbx8888 = 2,
-        Rgb888 = 3,
-        Rgb565 = 4,
     }
 }

@@ -18,10 +18,6 @@ namespace Android.Graphics
             _argb = (uint)argb;
         }
 
-        public Color(int r, int g, int b) : this(r, g, b, 255)
-        {
-        }
-
         public Color(int r, int g, int b, int a)
         {
             _argb = ((uint)(a & 0xff) << 24) | ((uint)(r & 0xff) << 16) | ((uint)(g & 0xff) << 8) | (uint)(b & 0xff);
@@ -119,10 +115,6 @@ namespace Android.Graphics
             return (max + min) / 2;
         }
 
-        public static int Argb(int alpha, int red, int green, int blue) => new Color(red, green, blue, alpha).ToArgb();
-
-        public static int Rgb(int red, int green, int blue) => new Color(red, green, blue).ToArgb();
-
         internal SKColor ToSKColor() => new SKColor(_argb);
 
         public static implicit operator int(Color color) => color.ToArgb();
@@ -147,7 +139,6 @@ namespace Android.Graphics
         FilterBitmap = 2,
         Dither = 4,
         UnderlineText = 8,
-        StrikeThruText = 16,
         FakeBoldText = 32,
         SubpixelText = 128,
     }
@@ -162,11 +153,6 @@ namespace Android.Graphics
         public Paint(PaintFlags flags)
         {
             Flags = flags;
-        }
-
-        public Paint(Paint paint)
-        {
-            Set(paint);
         }
 
         public Paint(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
@@ -213,8 +199,6 @@ namespace Android.Graphics
             set => SetFlag(PaintFlags.UnderlineText, value);
         }
 
-        public Style GetStyle() => _style;
-
         private Style _style = Style.Fill;
 
         public float StrokeWidth { get; set; }
@@ -244,21 +228,6 @@ namespace Android.Graphics
             }
         }
 
-        public void Set(Paint src)
-        {
-            Flags = src.Flags;
-            Color = src.Color;
-            _style = src._style;
-            StrokeWidth = src.StrokeWidth;
-            StrokeCap = src.StrokeCap;
-            StrokeJoin = src.StrokeJoin;
-            TextSize = src.TextSize;
-            TextAlign = src.TextAlign;
-            Typeface = src.Typeface;
-            ColorFilter = src.ColorFilter;
-            Shader = src.Shader;
-        }
-
         public void SetStyle(Style style) => _style = style;
 
         public Typeface SetTypeface(Typeface typeface) => Typeface = typeface;
@@ -266,8 +235,6 @@ namespace Android.Graphics
         public ColorFilter SetColorFilter(ColorFilter filter) => ColorFilter = filter;
 
         public Shader SetShader(Shader shader) => Shader = shader;
-
-        public void SetARGB(int a, int r, int g, int b) => Color = new Color(r, g, b, a);
 
         public float MeasureText(string text)
         {
@@ -399,7 +366,6 @@ namespace Android.Graphics
         Normal = 0,
         Bold = 1,
         Italic = 2,
-        BoldItalic = 3,
     }
 
     /// <summary>A font face: the system's DejaVu fonts stand for Android's sans-serif, serif and monospace families (Debian package fonts-dejavu-core).</summary>
@@ -423,11 +389,7 @@ namespace Android.Graphics
 
         public TypefaceStyle Style { get; }
 
-        public bool IsBold => (Style & TypefaceStyle.Bold) != 0;
-
         public static Typeface Default => Create((string)null, TypefaceStyle.Normal);
-
-        public static Typeface DefaultBold => Create((string)null, TypefaceStyle.Bold);
 
         public static Typeface Create(string familyName, TypefaceStyle style)
         {
@@ -494,18 +456,10 @@ namespace Android.Graphics
         {
             Clear = 0,
             Src = 1,
-            Dst = 2,
-            SrcOver = 3,
-            DstOver = 4,
             SrcIn = 5,
             DstIn = 6,
-            SrcOut = 7,
-            DstOut = 8,
             SrcAtop = 9,
-            DstAtop = 10,
-            Xor = 11,
             Multiply = 13,
-            Screen = 14,
         }
     }
 
@@ -529,7 +483,6 @@ namespace Android.Graphics
     {
         Clear = 0,
         Src = 1,
-        SrcOver = 3,
         SrcIn = 5,
         SrcAtop = 9,
         Multiply = 24,
@@ -562,7 +515,6 @@ namespace Android.Graphics
 
         public enum TileMode
         {
-            Clamp = 0,
             Repeat = 1,
             Mirror = 2,
         }

@@ -1,40 +1,25 @@
 // Stand-in for Android.Media (Mono.Android): audio attributes, the default ringtone, and a SoundPool that records what it played for the host runner.
-using System;
 using System.Collections.Generic;
-using Android.Runtime;
 
 namespace Android.Media
 {
     public enum AudioContentType
     {
-        Unknown = 0,
-        Speech = 1,
-        Music = 2,
-        Movie = 3,
         Sonification = 4,
     }
 
     public enum AudioUsageKind
     {
-        Unknown = 0,
-        Media = 1,
-        Alarm = 4,
         Notification = 5,
     }
 
     public enum Stream
     {
-        VoiceCall = 0,
-        System = 1,
-        Ring = 2,
-        Music = 3,
-        Alarm = 4,
         Notification = 5,
     }
 
     public enum RingtoneType
     {
-        Ringtone = 1,
         Notification = 2,
         Alarm = 4,
     }

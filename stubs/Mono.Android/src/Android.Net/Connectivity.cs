@@ -8,14 +8,9 @@ namespace Android.Net
     {
         Mobile = 0,
         Wifi = 1,
-        MobileMms = 2,
-        MobileSupl = 3,
         MobileDun = 4,
         MobileHipri = 5,
         Wimax = 6,
-        Bluetooth = 7,
-        Dummy = 8,
-        Ethernet = 9,
     }
 
     public partial class ConnectivityManager : Java.Lang.Object

@@ -16,8 +16,6 @@ namespace Android.Net
         {
         }
 
-        public static readonly Uri Empty = new StringUri(string.Empty);
-
         public abstract string Scheme { get; }
 
         public abstract string Authority { get; }
@@ -35,14 +33,10 @@ namespace Android.Net
 
         public string LastPathSegment => Path?.Split('/').LastOrDefault(segment => segment.Length > 0);
 
-        public bool IsOpaque => Scheme != null && !SchemeSpecificPart.StartsWith("/", StringComparison.Ordinal);
-
         public static Uri Parse(string uriString) => new StringUri(uriString ?? throw new ArgumentNullException(nameof(uriString)));
 
         public static Uri FromParts(string scheme, string ssp, string fragment) =>
             new StringUri(scheme + ":" + System.Uri.EscapeDataString(ssp ?? string.Empty) + (fragment == null ? string.Empty : "#" + System.Uri.EscapeDataString(fragment)));
-
-        public static Uri FromFile(Java.IO.File file) => new StringUri("file://" + file.AbsolutePath);
 
         public static Uri WithAppendedPath(Uri baseUri, string pathSegment)
         {

@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using Android.App;
 using Android.Content;
-using Android.Runtime;
 
 namespace Android.Nfc
 {
@@ -108,27 +107,17 @@ namespace Android.Nfc
 
     public sealed partial class NdefRecord : Java.Lang.Object
     {
-        public const short TnfEmpty = 0;
         public const short TnfWellKnown = 1;
-        public const short TnfMimeMedia = 2;
 
-        private readonly byte[] _type;
-        private readonly byte[] _id;
         private readonly byte[] _payload;
 
         public NdefRecord(short tnf, byte[] type, byte[] id, byte[] payload)
         {
             Tnf = tnf;
-            _type = type;
-            _id = id;
             _payload = payload;
         }
 
         public short Tnf { get; }
-
-        public byte[] GetType() => _type;
-
-        public byte[] GetId() => _id;
 
         public byte[] GetPayload() => _payload;
     }
@@ -138,7 +127,6 @@ namespace Android.Nfc.Tech
 {
     public enum MifareClassicType
     {
-        Unknown = -1,
         Classic = 0,
         Plus = 1,
         Pro = 2,
@@ -146,7 +134,6 @@ namespace Android.Nfc.Tech
 
     public enum MifareUltralightType
     {
-        Unknown = -1,
         Ultralight = 1,
         UltralightC = 2,
     }

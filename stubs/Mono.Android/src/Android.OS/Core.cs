@@ -16,51 +16,18 @@ namespace Android.OS
         {
         }
 
-        public Bundle(Bundle other)
-        {
-            PutAll(other);
-        }
-
         internal Bundle(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 
         public bool IsEmpty => _values.Count == 0;
 
-        public int Size() => _values.Count;
-
-        public ICollection<string> KeySet() => _values.Keys.ToList();
-
         public bool ContainsKey(string key) => _values.ContainsKey(key);
-
-        public void Remove(string key) => _values.Remove(key);
-
-        public void Clear() => _values.Clear();
-
-        public Java.Lang.Object Get(string key) => _values.TryGetValue(key, out var value) ? value as Java.Lang.Object : null;
 
         /// <summary>The raw value under <paramref name="key"/>, of whatever type it was put with.</summary>
         public object GetValue(string key) => _values.TryGetValue(key, out var value) ? value : null;
 
         internal void Put(string key, object value) => _values[key] = value;
-
-        public void PutAll(Bundle other)
-        {
-            foreach (var pair in other._values)
-            {
-                _values[pair.Key] = pair.Value;
-            }
-        }
-
-        public void PutString(string key, string value) => Put(key, value);
-
-        public void PutInt(string key, int value) => Put(key, value);
-
-        public void PutLong(string key, long value) => Put(key, value);
-
-        public void PutBoolean(string key, bool value) => Put(key, value);
-
-        public void PutDouble(string key, double value) => Put(key, value);
 
         public void PutParcelable(string key, IParcelable value) => Put(key, value);
 
@@ -68,11 +35,7 @@ namespace Android.OS
 
         public string GetString(string key) => GetValue(key) as string;
 
-        public string GetString(string key, string defaultValue) => GetValue(key) as string ?? defaultValue;
-
         public int GetInt(string key, int defaultValue = 0) => GetValue(key) is int value ? value : defaultValue;
-
-        public long GetLong(string key, long defaultValue = 0) => GetValue(key) is long value ? value : GetValue(key) is int small ? small : defaultValue;
 
         public bool GetBoolean(string key, bool defaultValue = false) => GetValue(key) is bool value ? value : defaultValue;
 
@@ -85,8 +48,6 @@ namespace Android.OS
         public IList<IParcelable> GetParcelableArrayList(string key) => GetValue(key) as IList<IParcelable>;
 
         public IList<string> GetStringArrayList(string key) => GetValue(key) is IEnumerable<string> values ? values.ToList() : null;
-
-        public string[] GetStringArray(string key) => GetValue(key) as string[];
     }
 
     /// <summary>Runs messages and actions on the thread of its looper (the UI thread: through <see cref="ActivityHost.Current"/>).</summary>
@@ -109,8 +70,6 @@ namespace Android.OS
 
         public Looper Looper { get; }
 
-        public bool Post(Action action) => PostDelayed(action, 0);
-
         public bool PostDelayed(Action action, long delayMillis)
         {
             ActivityHost.Current.Post(action, delayMillis);
@@ -127,8 +86,6 @@ namespace Android.OS
             ActivityHost.Current.Post(() => DispatchMessage(msg), delayMillis);
             return true;
         }
-
-        public bool SendEmptyMessage(int what) => SendMessage(new Message { What = what });
 
         public virtual void DispatchMessage(Message msg)
         {
@@ -152,8 +109,6 @@ namespace Android.OS
 
         /// <summary>The UI thread's looper.</summary>
         public static Looper MainLooper { get; } = new Looper();
-
-        public static Looper MyLooper() => ActivityHost.Current.IsUiThread ? MainLooper : null;
     }
 
     public sealed partial class Message : Java.Lang.Object
@@ -161,12 +116,6 @@ namespace Android.OS
         public Message()
         {
         }
-
-        public int What { get; set; }
-
-        public int Arg1 { get; set; }
-
-        public int Arg2 { get; set; }
 
         public Java.Lang.Object Obj { get; set; }
 
@@ -190,8 +139,6 @@ namespace Android.OS
     [Flags]
     public enum ParcelableWriteFlags
     {
-        None = 0,
-        ReturnValue = 1,
     }
 
     /// <summary>A sequence of values written and read back in the same order.</summary>
@@ -205,29 +152,13 @@ namespace Android.OS
         {
         }
 
-        public static Parcel Obtain() => new Parcel();
-
-        public int DataPosition() => _position;
-
-        public void SetDataPosition(int position) => _position = position;
-
-        public void Recycle()
-        {
-            _values.Clear();
-            _position = 0;
-        }
-
         public void WriteInt(int value) => _values.Add(value);
-
-        public void WriteLong(long value) => _values.Add(value);
 
         public void WriteDouble(double value) => _values.Add(value);
 
         public void WriteString(string value) => _values.Add(value);
 
         public int ReadInt() => (int)Next();
-
-        public long ReadLong() => (long)Next();
 
         public double ReadDouble() => (double)Next();
 
@@ -243,15 +174,6 @@ namespace Android.OS
     /// <summary>Cancels a running operation.</summary>
     public sealed partial class CancellationSignal : Java.Lang.Object
     {
-        public bool IsCanceled { get; private set; }
-
-        public event EventHandler CancelEvent;
-
-        public void Cancel()
-        {
-            IsCanceled = true;
-            CancelEvent?.Invoke(this, EventArgs.Empty);
-        }
     }
 
     /// <summary>Runs RunInBackground on a worker thread, then OnPostExecute on the UI thread.</summary>

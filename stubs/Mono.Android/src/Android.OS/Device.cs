@@ -8,23 +8,17 @@ namespace Android.OS
     public enum BuildVersionCodes
     {
         JellyBeanMr1 = 17,
-        Kitkat = 19,
         Lollipop = 21,
         M = 23,
-        N = 24,
         NMr1 = 25,
         O = 26,
-        P = 28,
         Q = 29,
-        R = 30,
     }
 
     /// <summary>The device: a generic Android 10 (API 29) phone.</summary>
     public static partial class Build
     {
         public static string Model => "AndroidHost";
-
-        public static string Manufacturer => "Stand-in";
 
         public static string Serial => "unknown";
 
@@ -44,8 +38,6 @@ namespace Android.OS
         public const string DirectoryDocuments = "Documents";
 
         public const string DirectoryPictures = "Pictures";
-
-        public const string DirectoryDownloads = "Download";
 
         public static Java.IO.File ExternalStorageDirectory
         {
@@ -99,7 +91,6 @@ namespace Android.OS
     public enum WakeLockFlags
     {
         Partial = 1,
-        Full = 26,
     }
 
     public partial class PowerManager : Java.Lang.Object
@@ -109,8 +100,6 @@ namespace Android.OS
         }
 
         public bool IsDeviceIdleMode => false;
-
-        public bool IsInteractive => true;
 
         public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock(tag);
 
@@ -125,8 +114,6 @@ namespace Android.OS
             }
 
             public string Tag { get; }
-
-            public bool IsHeld => _count > 0;
 
             public void Acquire() => _count++;
 
@@ -144,8 +131,6 @@ namespace Android.OS
 
     public partial class VibrationEffect : Java.Lang.Object
     {
-        public const int DefaultAmplitude = -1;
-
         private VibrationEffect(long milliseconds, int amplitude)
         {
             Milliseconds = milliseconds;
@@ -168,8 +153,6 @@ namespace Android.OS
 
         public List<long> Vibrations { get; } = new List<long>();
 
-        public bool HasVibrator => true;
-
         public void Vibrate(long milliseconds) => Vibrations.Add(milliseconds);
 
         public void Vibrate(VibrationEffect effect) => Vibrations.Add(effect.Milliseconds);
@@ -182,15 +165,10 @@ namespace Android.OS
                 Vibrations.Add(pattern[i]);
             }
         }
-
-        public void Cancel()
-        {
-        }
     }
 
     public enum ParcelFileMode
     {
-        ReadOnly = 268435456,
         WriteOnly = 536870912,
         ReadWrite = 805306368,
         Create = 134217728,
@@ -221,10 +199,6 @@ namespace Android.OS
             return (Mode & ParcelFileMode.WriteOnly) != 0
                 ? new System.IO.FileStream(File.Path, (Mode & ParcelFileMode.Truncate) != 0 ? System.IO.FileMode.Create : System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite)
                 : new System.IO.FileStream(File.Path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-        }
-
-        public void Close()
-        {
         }
     }
 }

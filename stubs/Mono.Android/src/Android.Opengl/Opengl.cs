@@ -6,7 +6,6 @@ namespace Android.Opengl
 {
     public enum Rendermode
     {
-        WhenDirty = 0,
         Continuously = 1,
     }
 

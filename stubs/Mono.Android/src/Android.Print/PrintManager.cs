@@ -30,7 +30,6 @@ namespace Android.Print
     {
         Unknown = -1,
         Document = 0,
-        Photo = 1,
     }
 
     public sealed partial class PrintDocumentInfo : Java.Lang.Object
@@ -103,8 +102,6 @@ namespace Android.Print
             public bool Failed { get; private set; }
 
             public virtual void OnLayoutFinished(PrintDocumentInfo info, bool changed) => Info = info;
-
-            public virtual void OnLayoutFailed(Java.Lang.ICharSequence error) => Failed = true;
         }
 
         public partial class WriteResultCallback : Java.Lang.Object
@@ -118,8 +115,6 @@ namespace Android.Print
             public bool Failed { get; private set; }
 
             public virtual void OnWriteFinished(PageRange[] pages) => WrittenPages = pages;
-
-            public virtual void OnWriteFailed(Java.Lang.ICharSequence error) => Failed = true;
         }
     }
 

@@ -1,5 +1,4 @@
 // Stand-in for Android.Provider (Mono.Android): Settings with the device's settings store, and the MediaStore and CalendarContract names and content URIs.
-using System;
 using System.Collections.Generic;
 using Android.Content;
 
@@ -14,17 +13,12 @@ namespace Android.Provider
     public enum SecurityLocationMode
     {
         Off = 0,
-        SensorsOnly = 1,
-        BatterySaving = 2,
         HighAccuracy = 3,
     }
 
     public enum RemindersMethod
     {
-        Default = 0,
         Alert = 1,
-        Email = 2,
-        Sms = 3,
     }
 
     public sealed partial class Settings : Java.Lang.Object

@@ -1,6 +1,5 @@
 // Stand-in for Android.Runtime.JNIEnv and friends (Mono.Android): the JNI calls of generated binding code, on the stand-in Java VM.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Java.Interop;
@@ -13,12 +12,7 @@ namespace Android.Runtime
     public struct JValue
     {
         JniArgumentValue value;
-
-        public JValue(bool value) { this.value = new JniArgumentValue(value); }
         public JValue(int value) { this.value = new JniArgumentValue(value); }
-        public JValue(long value) { this.value = new JniArgumentValue(value); }
-        public JValue(float value) { this.value = new JniArgumentValue(value); }
-        public JValue(double value) { this.value = new JniArgumentValue(value); }
         public JValue(IntPtr value) { this.value = new JniArgumentValue(value); }
         public JValue(IJavaObject value) { this.value = new JniArgumentValue(value == null ? IntPtr.Zero : value.Handle); }
     }

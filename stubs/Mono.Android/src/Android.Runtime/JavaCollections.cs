@@ -29,9 +29,6 @@ namespace Android.Runtime
 
         public static IList<T> FromJniHandle(IntPtr handle, JniHandleOwnership transfer) =>
             handle == IntPtr.Zero ? null : new JavaList<T>(JavaCollection.FromJava<T>(handle, transfer));
-
-        public static IntPtr ToLocalJniHandle(IList<T> items) =>
-            items == null ? IntPtr.Zero : JavaVM.ToLocalHandle(items.Select(e => JavaCollection.ToJava(e)).ToList());
     }
 
     /// <summary>A java.util.Set, read into a managed set.</summary>

@@ -25,8 +25,6 @@ namespace Android.Runtime
         public string Connector { get; }
 
         public bool DoNotGenerateAcw { get; set; }
-
-        public int ApiSince { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]

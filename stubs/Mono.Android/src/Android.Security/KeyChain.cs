@@ -1,5 +1,4 @@
 // Stand-in for Android.Security (Mono.Android): the system KeyChain of client certificates; the host device has none installed, so a chooser answers with no alias.
-using System;
 using Android.App;
 using Android.Content;
 using Android.Runtime;

@@ -1,5 +1,4 @@
 // Stand-in for Android.Speech and Android.Speech.Tts (Mono.Android): the recognizer's result extra and a TextToSpeech that records what it said for the host runner.
-using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.Runtime;
@@ -8,7 +7,6 @@ namespace Android.Speech
 {
     public partial class RecognizerIntent : Java.Lang.Object
     {
-        public const string ActionRecognizeSpeech = "android.speech.action.RECOGNIZE_SPEECH";
         public const string ExtraResults = "android.speech.extra.RESULTS";
     }
 }
@@ -24,7 +22,6 @@ namespace Android.Speech.Tts
     public enum QueueMode
     {
         Flush = 0,
-        Add = 1,
     }
 
     public partial class TextToSpeech : Java.Lang.Object
@@ -70,8 +67,6 @@ namespace Android.Speech.Tts
 
             return OperationResult.Success;
         }
-
-        public virtual void Shutdown() => _shutdown = true;
 
         public partial interface IOnInitListener : IJavaObject
         {

@@ -1,7 +1,6 @@
 // Stand-in for Android.Text (Mono.Android): spannable strings, input filters, input types, text events, TextPaint, StaticLayout; members the app calls only.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using Android.Graphics;
 using Android.Runtime;
@@ -14,7 +13,6 @@ namespace Android.Text
 
     public partial interface ISpannable : ISpanned
     {
-        void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags);
     }
 
     public partial interface IEditable : ISpannable
@@ -25,9 +23,6 @@ namespace Android.Text
     public enum SpanTypes
     {
         ExclusiveExclusive = 33,
-        ExclusiveInclusive = 34,
-        InclusiveExclusive = 17,
-        InclusiveInclusive = 18,
     }
 
     /// <summary>A span set on a range of text.</summary>
@@ -62,17 +57,9 @@ namespace Android.Text
             _text = source ?? string.Empty;
         }
 
-        public SpannableString(Java.Lang.ICharSequence source) : this(source?.ToString())
-        {
-        }
-
-        public IReadOnlyList<Span> Spans => _spans;
-
         public char CharAt(int index) => _text[index];
 
         public int Length() => _text.Length;
-
-        public Java.Lang.ICharSequence SubSequenceFormatted(int start, int end) => new SpannableString(_text.Substring(start, end - start));
 
         public void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags) => _spans.Add(new Span(what, start, end, flags));
 
@@ -84,13 +71,6 @@ namespace Android.Text
     {
         private readonly StringBuilder _text;
 
-        private readonly List<Span> _spans = new List<Span>();
-
-        public SpannableStringBuilder()
-        {
-            _text = new StringBuilder();
-        }
-
         public SpannableStringBuilder(string text)
         {
             _text = new StringBuilder(text ?? string.Empty);
@@ -100,35 +80,11 @@ namespace Android.Text
 
         public int Length() => _text.Length;
 
-        public Java.Lang.ICharSequence SubSequenceFormatted(int start, int end) => new SpannableStringBuilder(_text.ToString(start, end - start));
-
-        public void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags) => _spans.Add(new Span(what, start, end, flags));
-
-        public SpannableStringBuilder Append(string text)
-        {
-            _text.Append(text);
-            return this;
-        }
-
-        public SpannableStringBuilder Insert(int where, string text)
-        {
-            _text.Insert(where, text);
-            return this;
-        }
-
         public SpannableStringBuilder Delete(int start, int end)
         {
             _text.Remove(start, end - start);
             return this;
         }
-
-        public SpannableStringBuilder Replace(int start, int end, string text)
-        {
-            _text.Remove(start, end - start).Insert(start, text);
-            return this;
-        }
-
-        public void Clear() => _text.Clear();
 
         public override string ToString() => _text.ToString();
     }
@@ -181,18 +137,13 @@ namespace Android.Text
     [Flags]
     public enum InputTypes
     {
-        Null = 0,
         ClassText = 1,
         ClassNumber = 2,
-        ClassPhone = 3,
-        ClassDatetime = 4,
-        NumberFlagSigned = 4096,
         NumberFlagDecimal = 8192,
         NumberVariationPassword = 16,
         TextVariationEmailAddress = 32,
         TextVariationPassword = 128,
         TextVariationVisiblePassword = 144,
-        TextFlagCapCharacters = 4096,
         TextFlagMultiLine = 131072,
         TextFlagNoSuggestions = 524288,
     }
@@ -236,22 +187,13 @@ namespace Android.Text
         public TextPaint(PaintFlags flags) : base(flags)
         {
         }
-
-        public TextPaint(Paint p) : base(p)
-        {
-        }
     }
 
     public static partial class TextUtils
     {
-        public static bool IsEmpty(string str) => string.IsNullOrEmpty(str);
-
         public enum TruncateAt
         {
-            Start = 0,
-            Middle = 1,
             End = 2,
-            Marquee = 3,
         }
     }
 
@@ -288,10 +230,6 @@ namespace Android.Text
         private float LineHeight => Paint.FontSpacing * SpacingMultiplier + SpacingAdd;
 
         public int Height => (int)Math.Ceiling(LineCount * LineHeight);
-
-        public string GetLineText(int line) => _lines[line];
-
-        public float GetLineWidth(int line) => Paint.MeasureText(_lines[line]);
 
         /// <summary>Draws the lines from the canvas origin, each aligned within Width.</summary>
         public void Draw(Canvas canvas)
@@ -351,7 +289,6 @@ namespace Android.Text
 
         public enum Alignment
         {
-            AlignNormal = 0,
             AlignOpposite = 1,
             AlignCenter = 2,
         }
@@ -361,11 +298,6 @@ namespace Android.Text
     {
         public StaticLayout(string source, TextPaint paint, int width, Alignment align, float spacingmult, float spacingadd, bool includepad)
             : base(source, paint, width, align, spacingmult, spacingadd)
-        {
-        }
-
-        public StaticLayout(Java.Lang.ICharSequence source, TextPaint paint, int width, Alignment align, float spacingmult, float spacingadd, bool includepad)
-            : base(source?.ToString(), paint, width, align, spacingmult, spacingadd)
         {
         }
     }

@@ -2,20 +2,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Android.Runtime;
 
 namespace Android.Util
 {
     /// <summary>The attributes of a view element in a layout file.</summary>
     public partial interface IAttributeSet : Android.Runtime.IJavaObject
     {
-        int AttributeCount { get; }
-
-        string GetAttributeName(int index);
-
-        string GetAttributeValue(int index);
-
-        string GetAttributeValue(string namespaceUri, string name);
     }
 
     /// <summary>The screen: a 1080×1920 phone at 480 dpi (density 3); the runner may change it.</summary>
@@ -102,17 +94,11 @@ namespace Android.Util
 
         public static int Info(string tag, string msg) => Write("I", tag, msg);
 
-        public static int Warn(string tag, string msg) => Write("W", tag, msg);
-
         public static int Error(string tag, string msg) => Write("E", tag, msg);
 
         public static int Error(string tag, string msg, Exception tr) => Write("E", tag, msg + System.Environment.NewLine + tr);
 
         public static int Debug(string tag, string format, params object[] args) => Write("D", tag, string.Format(format, args));
-
-        public static int Info(string tag, string format, params object[] args) => Write("I", tag, string.Format(format, args));
-
-        public static int Error(string tag, string format, params object[] args) => Write("E", tag, string.Format(format, args));
 
         private static int Write(string level, string tag, string msg)
         {
@@ -132,11 +118,7 @@ namespace Android.Util
 
         public void Put(int key, Java.Lang.Object value) => _items[key] = value;
 
-        public Java.Lang.Object Get(int key) => _items.TryGetValue(key, out var value) ? value : null;
-
         public int Size() => _items.Count;
-
-        public int KeyAt(int index) => _items.Keys[index];
 
         public Java.Lang.Object ValueAt(int index) => _items.Values[index];
     }

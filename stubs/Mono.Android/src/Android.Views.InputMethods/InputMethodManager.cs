@@ -8,13 +8,8 @@ namespace Android.Views.InputMethods
     {
         Unspecified = 0,
         ImeNull = 0,
-        None = 1,
-        Go = 2,
-        Search = 3,
-        Send = 4,
         Next = 5,
         Done = 6,
-        Previous = 7,
         ImeFlagNoExtractUi = 268435456,
     }
 
@@ -22,14 +17,11 @@ namespace Android.Views.InputMethods
     public enum HideSoftInputFlags
     {
         None = 0,
-        ImplicitOnly = 1,
-        NotAlways = 2,
     }
 
     [Flags]
     public enum ShowFlags
     {
-        Implicit = 1,
         Forced = 2,
     }
 
@@ -47,12 +39,6 @@ namespace Android.Views.InputMethods
             bool wasShown = IsSoftInputShown;
             IsSoftInputShown = false;
             return wasShown;
-        }
-
-        public bool ShowSoftInput(View view, ShowFlags flags)
-        {
-            IsSoftInputShown = true;
-            return true;
         }
 
         public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) => IsSoftInputShown = !IsSoftInputShown;

@@ -1,5 +1,4 @@
 // Stand-in for Android.Views input: MotionEvent, KeyEvent, Keycode, GestureDetector (Mono.Android); members the app calls only.
-using System;
 using Android.Content;
 using Android.Runtime;
 
@@ -11,9 +10,6 @@ namespace Android.Views
         Up = 1,
         Move = 2,
         Cancel = 3,
-        Outside = 4,
-        PointerDown = 5,
-        PointerUp = 6,
     }
 
     /// <summary>One touch: an action at a point (one pointer, id 0). The runner makes them with <see cref="Obtain"/>.</summary>
@@ -43,12 +39,6 @@ namespace Android.Views
 
         public MotionEventActions Action { get; }
 
-        public MotionEventActions ActionMasked => Action;
-
-        public int ActionIndex => 0;
-
-        public int PointerCount => 1;
-
         public float RawX { get; }
 
         public float RawY { get; }
@@ -58,8 +48,6 @@ namespace Android.Views
         public float GetY() => _y;
 
         public float GetX(int pointerIndex) => _x;
-
-        public float GetY(int pointerIndex) => _y;
 
         public int GetPointerId(int pointerIndex) => 0;
 
@@ -77,24 +65,7 @@ namespace Android.Views
 
     public enum Keycode
     {
-        Unknown = 0,
         Back = 4,
-        Num0 = 7,
-        Num1 = 8,
-        Num2 = 9,
-        Num3 = 10,
-        Num4 = 11,
-        Num5 = 12,
-        Num6 = 13,
-        Num7 = 14,
-        Num8 = 15,
-        Num9 = 16,
-        DpadUp = 19,
-        DpadDown = 20,
-        Tab = 61,
-        Enter = 66,
-        Del = 67,
-        Menu = 82,
     }
 
     public partial class KeyEvent : Java.Lang.Object
@@ -108,8 +79,6 @@ namespace Android.Views
         public KeyEventActions Action { get; }
 
         public Keycode KeyCode { get; }
-
-        public int RepeatCount => 0;
     }
 
     /// <summary>Turns touches into gestures: a Down is OnDown, an Up soon after its Down is OnSingleTapUp.</summary>

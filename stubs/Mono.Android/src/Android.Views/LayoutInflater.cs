@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Xml.Linq;
 using Android.Content;
 using Android.Content.Res;
-using Android.Runtime;
 using Android.Util;
 
 namespace Android.Views
@@ -66,7 +65,7 @@ namespace Android.Views
         {
             var name = element.Name.LocalName == "view" ? (string)element.Attribute("class") : element.Name.LocalName;
             var type = FindViewType(name) ?? throw new InflateException($"Binary XML: error inflating class {name}");
-            var attrs = new XmlAttributeSet(element);
+            var attrs = new XmlAttributeSet();
             var view = Create(type, attrs);
             Apply(view, element);
             if (view is ViewGroup group)
@@ -253,23 +252,9 @@ namespace Android.Views
             return list.Count == 1 ? list[0] : null;
         }
 
-        /// <summary>The attributes of one layout element.</summary>
+        /// <summary>The attributes of one layout element, as the views' (Context, IAttributeSet) constructors take them; no view reads them.</summary>
         private sealed class XmlAttributeSet : Java.Lang.Object, IAttributeSet
         {
-            private readonly XAttribute[] _attributes;
-
-            public XmlAttributeSet(XElement element)
-            {
-                _attributes = element.Attributes().Where(a => !a.IsNamespaceDeclaration).ToArray();
-            }
-
-            public int AttributeCount => _attributes.Length;
-
-            public string GetAttributeName(int index) => _attributes[index].Name.LocalName;
-
-            public string GetAttributeValue(int index) => _attributes[index].Value;
-
-            public string GetAttributeValue(string namespaceUri, string name) => (string)_attributes.FirstOrDefault(a => a.Name == XName.Get(name, namespaceUri ?? string.Empty));
         }
     }
 

@@ -17,10 +17,6 @@ namespace Android.Views
     /// </summary>
     public partial class View : Java.Lang.Object
     {
-        private static int _nextGeneratedId = 1;
-
-        private readonly Dictionary<int, Java.Lang.Object> _keyedTags = new Dictionary<int, Java.Lang.Object>();
-
         private ViewTreeObserver _observer;
 
         private IOnClickListener _clickListener;
@@ -170,10 +166,6 @@ namespace Android.Views
 
         public int PaddingBottom { get; private set; }
 
-        public int PaddingStart => PaddingLeft;
-
-        public int PaddingEnd => PaddingRight;
-
         public int MinimumHeight { get; private set; }
 
         public int MinimumWidth { get; private set; }
@@ -194,10 +186,6 @@ namespace Android.Views
 
         public int MeasuredHeight => _measuredHeight & 0xffffff;
 
-        public int MeasuredWidthAndState => _measuredWidth;
-
-        public int MeasuredHeightAndState => _measuredHeight;
-
         public float Alpha { get; set; } = 1f;
 
         public float TranslationX { get; set; }
@@ -212,8 +200,6 @@ namespace Android.Views
         public float ScaleX { get; set; } = 1f;
 
         public float ScaleY { get; set; } = 1f;
-
-        public float Elevation { get; set; }
 
         public string TransitionName { get; set; }
 
@@ -233,14 +219,6 @@ namespace Android.Views
 
         public event EventHandler<FocusChangeEventArgs> FocusChange;
 
-        public event EventHandler<KeyEventArgs> KeyPress;
-
-        public static int GenerateViewId() => System.Threading.Interlocked.Increment(ref _nextGeneratedId);
-
-        public Java.Lang.Object GetTag(int key) => _keyedTags.TryGetValue(key, out var tag) ? tag : null;
-
-        public void SetTag(int key, Java.Lang.Object tag) => _keyedTags[key] = tag;
-
         public void SetPadding(int left, int top, int right, int bottom)
         {
             PaddingLeft = left;
@@ -250,17 +228,11 @@ namespace Android.Views
             RequestLayout();
         }
 
-        public void SetPaddingRelative(int start, int top, int end, int bottom) => SetPadding(start, top, end, bottom);
-
         public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
-
-        public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
 
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
 
         public virtual void SetBackgroundResource(int resid) => Background = resid == 0 ? null : Resources.GetDrawable(resid);
-
-        public void SetBackgroundDrawable(Drawable background) => Background = background;
 
         public void SetWillNotDraw(bool willNotDraw) => WillNotDraw = willNotDraw;
 
@@ -289,17 +261,6 @@ namespace Android.Views
                 handled = true;
             }
             return handled;
-        }
-
-        public virtual bool PerformLongClick()
-        {
-            var args = new LongClickEventArgs(true);
-            if (LongClick == null)
-            {
-                return false;
-            }
-            LongClick(this, args);
-            return args.Handled;
         }
 
         /// <summary>A touch: the touch listener or Touch event first, else OnTouchEvent (which clicks on a tap's Up).</summary>
@@ -347,26 +308,7 @@ namespace Android.Views
             return true;
         }
 
-        /// <summary>A key press: the KeyPress event first, then OnKeyPreIme-style handling by the view.</summary>
-        public virtual bool DispatchKeyEvent(KeyEvent e)
-        {
-            if (KeyPress != null)
-            {
-                var args = new KeyEventArgs(true, e.KeyCode, e);
-                KeyPress(this, args);
-                if (args.Handled)
-                {
-                    return true;
-                }
-            }
-            return e.Action == KeyEventActions.Down ? OnKeyDown(e.KeyCode, e) : OnKeyUp(e.KeyCode, e);
-        }
-
         public virtual bool OnKeyPreIme(Keycode keyCode, KeyEvent e) => false;
-
-        public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) => false;
-
-        public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e) => false;
 
         /// <summary>Gives this view the focus (taking it from the focused view of the same screen).</summary>
         public bool RequestFocus()
@@ -456,21 +398,11 @@ namespace Android.Views
             return true;
         }
 
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            ActivityHost.Current.Post(action, delayMillis);
-            return true;
-        }
-
         public void Invalidate()
         {
         }
 
         public void PostInvalidate()
-        {
-        }
-
-        public void PostInvalidateDelayed(long delayMilliseconds)
         {
         }
 
@@ -585,23 +517,7 @@ namespace Android.Views
         {
         }
 
-        /// <summary>Paints the view (background, then OnDraw, then its children) onto <paramref name="canvas"/>.</summary>
-        public virtual void Draw(Canvas canvas)
-        {
-            if (Background != null)
-            {
-                Background.SetBounds(0, 0, Width, Height);
-                Background.Draw(canvas);
-            }
-            OnDraw(canvas);
-            DispatchDraw(canvas);
-        }
-
         protected virtual void OnDraw(Canvas canvas)
-        {
-        }
-
-        protected virtual void DispatchDraw(Canvas canvas)
         {
         }
 
@@ -659,22 +575,6 @@ namespace Android.Views
             public bool HasFocus { get; }
         }
 
-        public partial class KeyEventArgs : EventArgs
-        {
-            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e)
-            {
-                Handled = handled;
-                KeyCode = keyCode;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
-
-            public Keycode KeyCode { get; }
-
-            public KeyEvent Event { get; }
-        }
-
         public static partial class MeasureSpec
         {
             private const int ModeMask = unchecked((int)0xC0000000);
@@ -696,8 +596,6 @@ namespace Android.Views
 
     public partial interface IViewParent : IJavaObject
     {
-        IViewParent Parent { get; }
-
         void RequestDisallowInterceptTouchEvent(bool disallowIntercept);
     }
 
@@ -739,8 +637,6 @@ namespace Android.Views
         public virtual void AddView(View child, int index) => AddView(child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams());
 
         public virtual void AddView(View child, LayoutParams @params) => AddView(child, -1, @params);
-
-        public virtual void AddView(View child, int width, int height) => AddView(child, -1, new LayoutParams(width, height));
 
         public virtual void AddView(View child, int index, LayoutParams @params)
         {
@@ -859,17 +755,6 @@ namespace Android.Views
             }
         }
 
-        protected override void DispatchDraw(Canvas canvas)
-        {
-            foreach (var child in _children.Where(c => c.Visibility == ViewStates.Visible))
-            {
-                canvas.Save();
-                canvas.Translate(child.Left + child.TranslationX, child.Top + child.TranslationY);
-                child.Draw(canvas);
-                canvas.Restore();
-            }
-        }
-
         public override bool DispatchTouchEvent(MotionEvent e)
         {
             if (!DisallowInterceptTouchEvent && OnInterceptTouchEvent(e))
@@ -896,18 +781,12 @@ namespace Android.Views
         {
             public const int MatchParent = -1;
 
-            public const int FillParent = -1;
-
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)
             {
                 Width = width;
                 Height = height;
-            }
-
-            public LayoutParams(LayoutParams source) : this(source.Width, source.Height)
-            {
             }
 
             public int Width { get; set; }
@@ -919,14 +798,6 @@ namespace Android.Views
         {
             public MarginLayoutParams(int width, int height) : base(width, height)
             {
-            }
-
-            public MarginLayoutParams(LayoutParams source) : base(source)
-            {
-                if (source is MarginLayoutParams margins)
-                {
-                    SetMargins(margins.LeftMargin, margins.TopMargin, margins.RightMargin, margins.BottomMargin);
-                }
             }
 
             public int LeftMargin { get; set; }
@@ -1003,11 +874,7 @@ namespace Android.Views
         {
         }
 
-        public SurfaceView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        public ISurfaceHolder Holder => _holder ?? (_holder = new SurfaceHolder(this));
+        public ISurfaceHolder Holder => _holder ?? (_holder = new SurfaceHolder());
 
         protected internal override void OnAttachedToWindow()
         {
@@ -1029,16 +896,7 @@ namespace Android.Views
 
         private sealed class SurfaceHolder : Java.Lang.Object, ISurfaceHolder
         {
-            private readonly SurfaceView _view;
-
             private readonly List<ISurfaceHolderCallback> _callbacks = new List<ISurfaceHolderCallback>();
-
-            public SurfaceHolder(SurfaceView view)
-            {
-                _view = view;
-            }
-
-            public bool IsCreating { get; private set; }
 
             public bool IsValid { get; private set; }
 
@@ -1051,14 +909,10 @@ namespace Android.Views
                 }
             }
 
-            public void RemoveCallback(ISurfaceHolderCallback callback) => _callbacks.Remove(callback);
-
             internal void Create()
             {
                 IsValid = true;
-                IsCreating = true;
                 _callbacks.ToList().ForEach(callback => callback.SurfaceCreated(this));
-                IsCreating = false;
             }
 
             internal void Change(int width, int height)
@@ -1076,11 +930,7 @@ namespace Android.Views
 
     public partial interface ISurfaceHolder : IJavaObject
     {
-        bool IsCreating { get; }
-
         void AddCallback(ISurfaceHolderCallback callback);
-
-        void RemoveCallback(ISurfaceHolderCallback callback);
     }
 
     public partial interface ISurfaceHolderCallback : IJavaObject
@@ -1102,16 +952,12 @@ namespace Android.Views
     public enum DescendantFocusability
     {
         BeforeDescendants = 131072,
-        AfterDescendants = 262144,
         BlockDescendants = 393216,
     }
 
     public enum TextAlignment
     {
-        Inherit = 0,
         Gravity = 1,
-        TextStart = 2,
-        TextEnd = 3,
         Center = 4,
         ViewStart = 5,
         ViewEnd = 6,
@@ -1119,36 +965,23 @@ namespace Android.Views
 
     public enum LayoutDirection
     {
-        Ltr = 0,
-        Rtl = 1,
-        Inherit = 2,
-        Locale = 3,
     }
 
     public enum TextDirection
     {
         Inherit = 0,
-        FirstStrong = 1,
-        AnyRtl = 2,
-        Ltr = 3,
-        Rtl = 4,
         Locale = 5,
     }
 
     [Flags]
     public enum StatusBarVisibility
     {
-        Visible = 0,
-        Hidden = 1,
     }
 
     [Flags]
     public enum SystemUiFlags
     {
         Visible = 0,
-        LowProfile = 1,
-        HideNavigation = 2,
-        Fullscreen = 4,
         LightStatusBar = 8192,
     }
 

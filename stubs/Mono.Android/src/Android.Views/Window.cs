@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -20,9 +19,7 @@ namespace Android.Views
 
     public enum WindowFeatures
     {
-        OptionsPanel = 0,
         NoTitle = 1,
-        ActionBar = 8,
     }
 
     /// <summary>The top-level view of a window: a frame whose one child (id Android.Resource.Id.Content) holds the content view.</summary>
@@ -77,8 +74,6 @@ namespace Android.Views
 
         public int LayoutHeight { get; private set; } = ViewGroup.LayoutParams.MatchParent;
 
-        public bool HasFeature(WindowFeatures feature) => _features.Contains(feature);
-
         public bool RequestFeature(WindowFeatures featureId) => _features.Add(featureId) || true;
 
         public void SetContentView(View view)
@@ -92,8 +87,6 @@ namespace Android.Views
         }
 
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
-
-        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
 
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
 
@@ -138,13 +131,9 @@ namespace Android.Views
         {
         }
 
-        public bool IsAlive => true;
-
         public event EventHandler GlobalLayout;
 
         public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener victim) => _globalLayoutListeners.Add(victim);
-
-        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener victim) => _globalLayoutListeners.Remove(victim);
 
         public void DispatchOnGlobalLayout()
         {
@@ -216,10 +205,6 @@ namespace Android.Views
 
         private static Android.Util.DisplayMetrics Metrics => Android.Content.Res.Resources.Shared.DisplayMetrics;
 
-        public int Width => Metrics.WidthPixels;
-
-        public int Height => Metrics.HeightPixels;
-
         public SurfaceOrientation Rotation => SurfaceOrientation.Rotation0;
 
         public void GetMetrics(Android.Util.DisplayMetrics outMetrics) => outMetrics.SetTo(Metrics);
@@ -234,8 +219,5 @@ namespace Android.Views
     public enum SurfaceOrientation
     {
         Rotation0 = 0,
-        Rotation90 = 1,
-        Rotation180 = 2,
-        Rotation270 = 3,
     }
 }

@@ -13,10 +13,6 @@ namespace Android.Widget
     {
         int Count { get; }
 
-        bool HasStableIds { get; }
-
-        bool IsEmpty { get; }
-
         int ViewTypeCount { get; }
 
         Java.Lang.Object GetItem(int position);
@@ -56,10 +52,6 @@ namespace Android.Widget
 
         public abstract int Count { get; }
 
-        public virtual bool HasStableIds => false;
-
-        public virtual bool IsEmpty => Count == 0;
-
         public virtual int ViewTypeCount => 1;
 
         public abstract Java.Lang.Object GetItem(int position);
@@ -77,8 +69,6 @@ namespace Android.Widget
         public void UnregisterDataSetObserver(DataSetObserver observer) => _observers.Remove(observer);
 
         public virtual void NotifyDataSetChanged() => _observers.ToList().ForEach(observer => observer.OnChanged());
-
-        public virtual void NotifyDataSetInvalidated() => _observers.ToList().ForEach(observer => observer.OnInvalidated());
     }
 
     public abstract partial class BaseAdapter<T> : BaseAdapter
@@ -121,11 +111,6 @@ namespace Android.Widget
             _observer = new Observer(this);
         }
 
-        protected AdapterView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-            _observer = new Observer(this);
-        }
-
         public const int InvalidPosition = -1;
 
         public virtual IAdapter Adapter
@@ -140,28 +125,11 @@ namespace Android.Widget
             }
         }
 
-        public int Count => _adapter?.Count ?? 0;
-
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
         public event EventHandler<NothingSelectedEventArgs> NothingSelected;
-
-        public Java.Lang.Object GetItemAtPosition(int position) => _adapter?.GetItem(position);
-
-        /// <summary>The position of the row that holds <paramref name="view"/>, or InvalidPosition.</summary>
-        public virtual int GetPositionForView(View view)
-        {
-            for (var v = view; v != null; v = v.Parent as View)
-            {
-                if (v.Parent == this)
-                {
-                    return IndexOfChild(v);
-                }
-            }
-            return InvalidPosition;
-        }
 
         public virtual bool PerformItemClick(View view, int position, long id)
         {
@@ -276,10 +244,6 @@ namespace Android.Widget
         {
         }
 
-        protected AbsListView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         protected override void OnLayout(bool changed, int l, int t, int r, int b)
         {
             int top = PaddingTop;
@@ -325,25 +289,13 @@ namespace Android.Widget
         public ListView(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
         {
         }
-
-        public ListView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        public Drawable Divider { get; set; }
     }
 
     public partial interface IExpandableListAdapter : IJavaObject
     {
         int GroupCount { get; }
 
-        bool HasStableIds { get; }
-
         int GetChildrenCount(int groupPosition);
-
-        Java.Lang.Object GetGroup(int groupPosition);
-
-        Java.Lang.Object GetChild(int groupPosition, int childPosition);
 
         long GetGroupId(int groupPosition);
 
@@ -352,8 +304,6 @@ namespace Android.Widget
         View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent);
 
         View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent);
-
-        bool IsChildSelectable(int groupPosition, int childPosition);
 
         void RegisterDataSetObserver(DataSetObserver observer);
 
@@ -427,10 +377,6 @@ namespace Android.Widget
         {
         }
 
-        public ExpandableListView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         public IExpandableListAdapter ExpandableListAdapter => _adapter;
 
         public Drawable GroupIndicator { get; private set; }
@@ -468,9 +414,6 @@ namespace Android.Widget
             Rebuild();
             return changed;
         }
-
-        /// <summary>The (group, child) of a row; child is -1 for a group row.</summary>
-        public KeyValuePair<int, int> GetRowPosition(int row) => _rows[row];
 
         public override bool PerformItemClick(View view, int position, long id)
         {
@@ -614,14 +557,6 @@ namespace Android.Widget
         {
         }
 
-        protected AbsSpinner(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected AbsSpinner(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         public int SelectedItemPosition => _selected;
 
         public Java.Lang.Object SelectedItem => _selected >= 0 ? Adapter?.GetItem(_selected) : null;
@@ -688,14 +623,6 @@ namespace Android.Widget
         }
 
         public Spinner(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public Spinner(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public Spinner(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
 

@@ -3,7 +3,6 @@ using System;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Runtime;
-using Android.Views;
 
 namespace Android.Widget
 {
@@ -38,8 +37,6 @@ namespace Android.Widget
 
         public bool AdjustViewBounds { get; private set; }
 
-        public ScaleType GetScaleType() => _scaleType;
-
         private ScaleType _scaleType = ScaleType.FitCenter;
 
         public void SetImageDrawable(Drawable drawable)
@@ -49,8 +46,6 @@ namespace Android.Widget
         }
 
         public void SetImageBitmap(Bitmap bm) => SetImageDrawable(bm == null ? null : new BitmapDrawable(Resources, bm));
-
-        public void SetImageResource(int resId) => SetImageDrawable(resId == 0 ? null : Resources.GetDrawable(resId));
 
         public void SetScaleType(ScaleType scaleType) => _scaleType = scaleType;
 
@@ -100,12 +95,6 @@ namespace Android.Widget
             }
 
             public string Name { get; }
-
-            public static ScaleType Center { get; } = new ScaleType("CENTER");
-
-            public static ScaleType CenterCrop { get; } = new ScaleType("CENTER_CROP");
-
-            public static ScaleType CenterInside { get; } = new ScaleType("CENTER_INSIDE");
 
             public static ScaleType FitCenter { get; } = new ScaleType("FIT_CENTER");
 
@@ -159,12 +148,6 @@ namespace Android.Widget
         {
         }
 
-        public ProgressBar(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        public bool Indeterminate { get; set; }
-
         /// <summary>The spinner, a ring as the theme gives every progress bar.</summary>
         public Drawable IndeterminateDrawable { get; set; } = Ring();
 
@@ -212,14 +195,6 @@ namespace Android.Widget
         {
         }
 
-        protected AbsSeekBar(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected AbsSeekBar(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         public Drawable Thumb { get; private set; }
 
         public void SetThumb(Drawable thumb) => Thumb = thumb;
@@ -233,14 +208,6 @@ namespace Android.Widget
         }
 
         public SeekBar(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public SeekBar(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public SeekBar(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
 

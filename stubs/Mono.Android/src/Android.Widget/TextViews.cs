@@ -1,6 +1,5 @@
 // Stand-in for the Android text and button widgets (Mono.Android): TextView, EditText, Button, the compound buttons; members the app and the bindings call only.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Android.Content.Res;
 using Android.Graphics;
@@ -64,14 +63,6 @@ namespace Android.Widget
 
         public string Hint { get; set; }
 
-        public Java.Lang.ICharSequence HintFormatted
-        {
-            get => Hint == null ? null : new SpannableString(Hint);
-            set => Hint = value?.ToString();
-        }
-
-        public int Length() => _text.Length;
-
         public GravityFlags Gravity { get; set; } = GravityFlags.Top | GravityFlags.Start;
 
         /// <summary>The text size in pixels; set in scaled pixels (sp), as on Android.</summary>
@@ -81,15 +72,7 @@ namespace Android.Widget
             set => SetTextSize(ComplexUnitType.Sp, value);
         }
 
-        public Typeface Typeface
-        {
-            get => Paint.Typeface;
-            set => Paint.SetTypeface(value);
-        }
-
         public ColorStateList TextColors { get; private set; }
-
-        public int CurrentTextColor => Paint.Color.ToArgb();
 
         public ColorStateList HintTextColors { get; private set; }
 
@@ -112,8 +95,6 @@ namespace Android.Widget
         public int MaxWidth { get; private set; } = int.MaxValue;
 
         public int LineHeight => (int)Math.Round(Paint.FontSpacing);
-
-        public int LineCount => Math.Max(1, _text.Split('\n').Length);
 
         public InputTypes InputType { get; set; } = InputTypes.ClassText;
 
@@ -158,15 +139,9 @@ namespace Android.Widget
             RequestLayout();
         }
 
-        public void SetText(Java.Lang.ICharSequence text, BufferType type) => SetText(text?.ToString() ?? string.Empty);
-
-        public void SetText(int resid) => SetText(Resources.GetString(resid));
-
         protected virtual void OnTextChanged(string text, int start, int lengthBefore, int lengthAfter)
         {
         }
-
-        public void Append(string text) => SetText(_text + text);
 
         private string ApplyFilters(string text)
         {
@@ -216,11 +191,7 @@ namespace Android.Widget
 
         public void SetHintTextColor(Color color) => HintTextColors = ColorStateList.ValueOf(color);
 
-        public void SetHintTextColor(ColorStateList colors) => HintTextColors = colors;
-
         public void SetHighlightColor(Color color) => HighlightColor = color.ToArgb();
-
-        public void SetTypeface(Typeface tf) => Paint.SetTypeface(tf);
 
         public void SetTypeface(Typeface tf, TypefaceStyle style) => Paint.SetTypeface(Typeface.Create(tf, style));
 
@@ -242,12 +213,6 @@ namespace Android.Widget
 
         public void SetMinLines(int minLines) => MinLines = minLines;
 
-        public void SetLines(int lines)
-        {
-            MinLines = lines;
-            MaxLines = lines;
-        }
-
         public void SetMaxWidth(int maxPixels) => MaxWidth = maxPixels;
 
         public void SetHeight(int pixels)
@@ -256,8 +221,6 @@ namespace Android.Widget
         }
 
         public Drawable[] GetCompoundDrawables() => (Drawable[])_compoundDrawables.Clone();
-
-        public Drawable[] GetCompoundDrawablesRelative() => GetCompoundDrawables();
 
         public void SetCompoundDrawables(Drawable left, Drawable top, Drawable right, Drawable bottom)
         {
@@ -268,15 +231,6 @@ namespace Android.Widget
         }
 
         public void SetCompoundDrawablesRelative(Drawable start, Drawable top, Drawable end, Drawable bottom) => SetCompoundDrawables(start, top, end, bottom);
-
-        public void SetCompoundDrawablesWithIntrinsicBounds(Drawable left, Drawable top, Drawable right, Drawable bottom)
-        {
-            foreach (var drawable in new[] { left, top, right, bottom }.Where(d => d != null))
-            {
-                drawable.SetBounds(0, 0, drawable.IntrinsicWidth, drawable.IntrinsicHeight);
-            }
-            SetCompoundDrawables(left, top, right, bottom);
-        }
 
         public void SetOnEditorActionListener(IOnEditorActionListener l) => _editorActionListener = l;
 
@@ -327,13 +281,6 @@ namespace Android.Widget
             }
         }
 
-        public enum BufferType
-        {
-            Normal = 0,
-            Spannable = 1,
-            Editable = 2,
-        }
-
         public partial interface IOnEditorActionListener : IJavaObject
         {
             bool OnEditorAction(TextView v, ImeAction actionId, KeyEvent e);
@@ -371,20 +318,6 @@ namespace Android.Widget
             FocusableInTouchMode = true;
         }
 
-        public EditText(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-            Focusable = true;
-            FocusableInTouchMode = true;
-        }
-
-        public EditText(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-            Focusable = true;
-            FocusableInTouchMode = true;
-        }
-
-        public void SelectAll() => SetSelection(0, Length());
-
         public override bool OnTouchEvent(MotionEvent e)
         {
             if (e.Action == MotionEventActions.Up && Enabled)
@@ -411,18 +344,11 @@ namespace Android.Widget
         {
             Clickable = true;
         }
-
-        public Button(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-            Clickable = true;
-        }
     }
 
     public partial interface ICheckable : IJavaObject
     {
         bool Checked { get; set; }
-
-        void Toggle();
     }
 
     /// <summary>A two-state button: a click toggles Checked, which fires CheckedChange.</summary>
@@ -435,14 +361,6 @@ namespace Android.Widget
         }
 
         protected CompoundButton(Android.Content.Context context) : base(context)
-        {
-        }
-
-        protected CompoundButton(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected CompoundButton(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
 
@@ -476,8 +394,6 @@ namespace Android.Widget
 
         public void SetButtonDrawable(Drawable drawable) => ButtonDrawable = drawable;
 
-        public void SetButtonDrawable(int resId) => ButtonDrawable = resId == 0 ? null : Resources.GetDrawable(resId);
-
         public partial class CheckedChangeEventArgs : EventArgs
         {
             public CheckedChangeEventArgs(bool isChecked)
@@ -498,14 +414,6 @@ namespace Android.Widget
         public CheckBox(Android.Content.Context context) : base(context)
         {
         }
-
-        public CheckBox(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public CheckBox(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
     }
 
     /// <summary>A radio button: a click checks it (it does not uncheck itself).</summary>
@@ -516,14 +424,6 @@ namespace Android.Widget
         }
 
         public RadioButton(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public RadioButton(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public RadioButton(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
 
@@ -543,37 +443,6 @@ namespace Android.Widget
         }
 
         public ToggleButton(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public ToggleButton(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public ToggleButton(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        public string TextOn { get; set; } = "ON";
-
-        public string TextOff { get; set; } = "OFF";
-    }
-
-    public partial class Switch : CompoundButton
-    {
-        public Switch(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public Switch(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public Switch(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public Switch(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
     }

@@ -9,7 +9,6 @@ namespace Android.Widget
 {
     public enum ToastLength
     {
-        Short = 0,
         Long = 1,
     }
 
@@ -55,10 +54,6 @@ namespace Android.Widget
 
         public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(context) { Text = text, Duration = duration };
 
-        public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration) => MakeText(context, text?.ToString(), duration);
-
-        public static Toast MakeText(Context context, int resId, ToastLength duration) => MakeText(context, context.Resources.GetString(resId), duration);
-
         public virtual void SetGravity(GravityFlags gravity, int xOffset, int yOffset)
         {
             _gravity = gravity;
@@ -74,14 +69,8 @@ namespace Android.Widget
 
         public virtual void SetText(Java.Lang.ICharSequence s) => Text = s?.ToString();
 
-        public void SetText(string s) => Text = s;
-
         public virtual void SetText(int resId) => Text = Context.Resources.GetString(resId);
 
         public virtual void Show() => ActivityHost.Current.ShowToast(this);
-
-        public virtual void Cancel()
-        {
-        }
     }
 }

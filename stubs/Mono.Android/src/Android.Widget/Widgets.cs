@@ -1,4 +1,4 @@
-// Stand-in for the Android layout widgets (Mono.Android): LinearLayout, FrameLayout, RelativeLayout, GridLayout, the scroll views, the pickers; members the app and the bindings call only.
+// Stand-in for the Android layout widgets (Mono.Android): LinearLayout, FrameLayout, RelativeLayout, GridLayout, ScrollView, the pickers; members the app and the bindings call only.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -123,10 +123,6 @@ namespace Android.Widget
                 Weight = weight;
             }
 
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
-            {
-            }
-
             public float Weight { get; set; }
 
             public GravityFlags Gravity { get; set; } = (GravityFlags)(-1);
@@ -159,29 +155,12 @@ namespace Android.Widget
             public LayoutParams(int width, int height) : base(width, height)
             {
             }
-
-            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height)
-            {
-                Gravity = gravity;
-            }
-
-            public GravityFlags Gravity { get; set; } = (GravityFlags)(-1);
         }
     }
 
     public enum LayoutRules
     {
-        LeftOf = 0,
-        RightOf = 1,
-        Above = 2,
-        Below = 3,
-        AlignParentLeft = 9,
         AlignParentTop = 10,
-        AlignParentRight = 11,
-        AlignParentBottom = 12,
-        CenterInParent = 13,
-        CenterHorizontal = 14,
-        CenterVertical = 15,
     }
 
     public partial class RelativeLayout : Android.Views.ViewGroup
@@ -194,14 +173,6 @@ namespace Android.Widget
         {
         }
 
-        public RelativeLayout(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public RelativeLayout(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         public new partial class LayoutParams : ViewGroup.MarginLayoutParams
         {
             private readonly Dictionary<LayoutRules, int> _rules = new Dictionary<LayoutRules, int>();
@@ -211,10 +182,6 @@ namespace Android.Widget
             }
 
             public void AddRule(LayoutRules verb) => _rules[verb] = -1;
-
-            public void AddRule(LayoutRules verb, int subject) => _rules[verb] = subject;
-
-            public int[] GetRules() => Enumerable.Range(0, 22).Select(verb => _rules.TryGetValue((LayoutRules)verb, out int subject) ? subject : 0).ToArray();
         }
     }
 
@@ -229,27 +196,13 @@ namespace Android.Widget
         {
         }
 
-        public GridLayout(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public GridLayout(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         public const int Undefined = int.MinValue;
 
         public int ColumnCount { get; set; } = Undefined;
 
         public int RowCount { get; set; } = Undefined;
 
-        public static Spec InvokeSpec(int start) => new Spec(start, 1, 0);
-
         public static Spec InvokeSpec(int start, int size) => new Spec(start, size, 0);
-
-        public static Spec InvokeSpec(int start, float weight) => new Spec(start, 1, weight);
-
-        public static Spec InvokeSpec(int start, int size, float weight) => new Spec(start, size, weight);
 
         public partial class Spec : Java.Lang.Object
         {
@@ -312,47 +265,9 @@ namespace Android.Widget
             ScrollY = y;
         }
 
-        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
-
-        public bool FullScroll(FocusSearchDirection direction)
-        {
-            ScrollTo(0, direction == FocusSearchDirection.Down ? Math.Max(0, (GetChildAt(0)?.Height ?? 0) - Height) : 0);
-            return true;
-        }
-
         protected override void MeasureChild(View child, int parentWidthMeasureSpec, int parentHeightMeasureSpec)
         {
             base.MeasureChild(child, parentWidthMeasureSpec, MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified));
-        }
-    }
-
-    public enum FocusSearchDirection
-    {
-        Up = 33,
-        Down = 130,
-    }
-
-    public partial class HorizontalScrollView : FrameLayout
-    {
-        public HorizontalScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public HorizontalScrollView(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public HorizontalScrollView(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public HorizontalScrollView(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        protected override void MeasureChild(View child, int parentWidthMeasureSpec, int parentHeightMeasureSpec)
-        {
-            base.MeasureChild(child, MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified), parentHeightMeasureSpec);
         }
     }
 
@@ -364,14 +279,6 @@ namespace Android.Widget
         }
 
         public DatePicker(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public DatePicker(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public DatePicker(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
 
@@ -430,14 +337,6 @@ namespace Android.Widget
         {
         }
 
-        public TimePicker(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public TimePicker(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
         public int Hour { get; set; } = System.DateTime.Now.Hour;
 
         public int Minute { get; set; } = System.DateTime.Now.Minute;
@@ -470,11 +369,6 @@ namespace Android.Widget
         }
 
         public RadioGroup(Android.Content.Context context) : base(context)
-        {
-            Orientation = Orientation.Vertical;
-        }
-
-        public RadioGroup(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
         {
             Orientation = Orientation.Vertical;
         }
@@ -524,8 +418,6 @@ namespace Android.Widget
             }
         }
 
-        public void ClearCheck() => Check(-1);
-
         public partial class CheckedChangeEventArgs : EventArgs
         {
             public CheckedChangeEventArgs(RadioGroup group, int checkedId)
@@ -547,14 +439,6 @@ namespace Android.Widget
         }
 
         public Space(Android.Content.Context context) : base(context)
-        {
-        }
-
-        public Space(Android.Content.Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public Space(Android.Content.Context context, Android.Util.IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
     }

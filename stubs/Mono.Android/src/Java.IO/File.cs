@@ -29,8 +29,6 @@ namespace Java.IO
 
         public string Path { get; }
 
-        public string Name => System.IO.Path.GetFileName(Path.TrimEnd('/'));
-
         public string AbsolutePath => System.IO.Path.GetFullPath(Path);
 
         public File AbsoluteFile => new File(AbsolutePath);
@@ -48,25 +46,9 @@ namespace Java.IO
 
         public bool Exists() => IsFile || IsDirectory;
 
-        public bool CanRead() => Exists();
-
         public long Length() => IsFile ? new FileInfo(Path).Length : 0;
 
-        public long LastModified() => Exists() ? new DateTimeOffset(System.IO.File.GetLastWriteTimeUtc(Path)).ToUnixTimeMilliseconds() : 0;
-
         public File[] ListFiles() => IsDirectory ? Directory.GetFileSystemEntries(Path).OrderBy(entry => entry, StringComparer.Ordinal).Select(entry => new File(entry)).ToArray() : null;
-
-        public string[] List() => ListFiles()?.Select(file => file.Name).ToArray();
-
-        public bool Mkdir()
-        {
-            if (Exists() || ParentFile == null || !ParentFile.IsDirectory)
-            {
-                return false;
-            }
-            Directory.CreateDirectory(Path);
-            return true;
-        }
 
         public bool Mkdirs()
         {
@@ -78,21 +60,6 @@ namespace Java.IO
             return true;
         }
 
-        public bool Delete()
-        {
-            if (IsFile)
-            {
-                System.IO.File.Delete(Path);
-                return true;
-            }
-            if (IsDirectory && !Directory.EnumerateFileSystemEntries(Path).Any())
-            {
-                Directory.Delete(Path);
-                return true;
-            }
-            return false;
-        }
-
         public bool CreateNewFile()
         {
             if (Exists())
@@ -102,16 +69,6 @@ namespace Java.IO
             using (System.IO.File.Create(Path))
             {
             }
-            return true;
-        }
-
-        public bool RenameTo(File dest)
-        {
-            if (!IsFile)
-            {
-                return false;
-            }
-            System.IO.File.Move(Path, dest.Path, true);
             return true;
         }
 

@@ -6,25 +6,13 @@ namespace Java.IO
 {
     public partial class IOException : Java.Lang.Exception
     {
-        public IOException()
-        {
-        }
-
         public IOException(string detailMessage) : base(detailMessage)
-        {
-        }
-
-        public IOException(Java.Lang.Throwable cause) : base(cause)
         {
         }
     }
 
     public partial class FileNotFoundException : IOException
     {
-        public FileNotFoundException()
-        {
-        }
-
         public FileNotFoundException(string detailMessage) : base(detailMessage)
         {
         }
@@ -33,18 +21,12 @@ namespace Java.IO
     /// <summary>An open file of the host, as handed out by ParcelFileDescriptor.</summary>
     public sealed partial class FileDescriptor : Java.Lang.Object
     {
-        public FileDescriptor()
-        {
-        }
-
         internal FileDescriptor(System.IO.Stream stream)
         {
             Stream = stream;
         }
 
         internal System.IO.Stream Stream { get; }
-
-        public bool Valid() => Stream != null;
     }
 
     public abstract partial class InputStream : Java.Lang.Object
@@ -104,10 +86,6 @@ namespace Java.IO
             {
                 Write(b[off + i]);
             }
-        }
-
-        public virtual void Flush()
-        {
         }
 
         public virtual void Close()
@@ -192,8 +170,6 @@ namespace Java.IO
         public override void Write(int b) => _stream.WriteByte((byte)b);
 
         public override void Write(byte[] b, int off, int len) => _stream.Write(b, off, len);
-
-        public override void Flush() => _stream.Flush();
 
         public override void Close() => _stream.Dispose();
     }

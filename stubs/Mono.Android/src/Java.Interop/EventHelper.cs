@@ -40,10 +40,6 @@ namespace Java.Interop
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class ExportAttribute : Attribute
     {
-        public ExportAttribute()
-        {
-        }
-
         public ExportAttribute(string name)
         {
             Name = name;

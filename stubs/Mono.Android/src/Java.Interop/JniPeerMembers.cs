@@ -20,8 +20,6 @@ namespace Java.Interop
         }
 
         public IntPtr Handle { get; }
-
-        public bool IsValid => Handle != IntPtr.Zero;
     }
 
     /// <summary>One JNI argument: a primitive or an object handle, laid out like JNI's jvalue.</summary>
@@ -39,15 +37,9 @@ namespace Java.Interop
         [FieldOffset(0)] internal IntPtr l;
 
         public JniArgumentValue(bool value) : this() { z = value; }
-        public JniArgumentValue(sbyte value) : this() { b = value; }
-        public JniArgumentValue(char value) : this() { c = value; }
-        public JniArgumentValue(short value) : this() { s = value; }
         public JniArgumentValue(int value) : this() { i = value; }
-        public JniArgumentValue(long value) : this() { j = value; }
         public JniArgumentValue(float value) : this() { f = value; }
-        public JniArgumentValue(double value) : this() { d = value; }
         public JniArgumentValue(IntPtr value) : this() { l = value; }
-        public JniArgumentValue(JniObjectReference value) : this() { l = value.Handle; }
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 // Stand-in for Java's boxed primitives and strings (Mono.Android): java.lang.Boolean, Byte, Short, Integer, Long, Float, String, StringBuilder.
 using System;
-using System.Text;
 using Android.Runtime;
 
 namespace Java.Lang
@@ -147,8 +146,6 @@ namespace Java.Lang
         public char CharAt(int index) => value[index];
 
         public int Length() => value.Length;
-
-        public byte[] GetBytes() => Encoding.UTF8.GetBytes(value);
 
         public byte[] GetBytes(Java.Nio.Charset.Charset charset) => charset.Encoding.GetBytes(value);
 

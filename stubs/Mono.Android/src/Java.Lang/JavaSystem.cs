@@ -21,7 +21,5 @@ namespace Java.Lang
     public static partial class Math
     {
         public static float Abs(float a) => System.Math.Abs(a);
-
-        public static int Abs(int a) => System.Math.Abs(a);
     }
 }

@@ -74,21 +74,13 @@ namespace Java.Lang
 
         public static implicit operator Object(string value) => value == null ? null : new String(value);
 
-        public static implicit operator Object(bool value) => new Boolean(value);
-
         public static implicit operator Object(int value) => new Integer(value);
-
-        public static implicit operator Object(long value) => new Long(value);
 
         public static implicit operator Object(Object[] value) => value == null ? null : new ArrayObject(value);
 
         public static implicit operator Object(byte[] value) => value == null ? null : new ArrayObject(value);
 
-        public static explicit operator string(Object value) => value?.ToString();
-
         public static explicit operator bool(Object value) => ((Boolean)value).BooleanValue();
-
-        public static explicit operator int(Object value) => ((Number)value).IntValue();
     }
 
     /// <summary>A Java array seen as an object (what Java reflection hands around).</summary>

@@ -48,8 +48,6 @@ namespace Java.Lang
 
         protected virtual Type ThresholdType => GetType();
 
-        public Class Class => Class.Of(this);
-
         /// <summary>Writes the exception and its stack trace to the standard error stream, as Java's System.err.</summary>
         public void PrintStackTrace() => Console.Error.WriteLine(ToString());
 

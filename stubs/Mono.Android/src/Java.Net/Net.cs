@@ -6,11 +6,6 @@ namespace Java.Net
 {
     public partial class InetAddress : Java.Lang.Object
     {
-        internal InetAddress(System.Net.IPAddress address)
-        {
-            Address = address;
-        }
-
         protected InetAddress(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
@@ -23,10 +18,6 @@ namespace Java.Net
     /// <summary>A client socket: where it is to connect, and to or from which local address.</summary>
     public partial class Socket : Java.Lang.Object
     {
-        public Socket()
-        {
-        }
-
         internal Socket(string host, int port)
         {
             Host = host;
@@ -40,10 +31,6 @@ namespace Java.Net
         internal string Host { get; }
 
         internal int Port { get; }
-
-        public virtual bool IsClosed { get; private set; }
-
-        public virtual void Close() => IsClosed = true;
     }
 
     [Register("java/net/HttpURLConnection", DoNotGenerateAcw = true)]

@@ -24,8 +24,6 @@ namespace Java.Nio.Charset
             }
         }
 
-        public string Name() => Encoding.WebName.ToUpperInvariant();
-
         private sealed class NamedCharset : Charset
         {
             public NamedCharset(System.Text.Encoding encoding) : base(encoding)

@@ -1,7 +1,6 @@
 // Stand-in for Java.Security.Cert (Mono.Android): certificate errors and X.509 certificates over .NET's.
 using System;
 using Android.Runtime;
-using Java.Security;
 
 namespace Java.Security.Cert
 {
@@ -34,7 +33,5 @@ namespace Java.Security.Cert
         internal System.Security.Cryptography.X509Certificates.X509Certificate2 Certificate { get; }
 
         public virtual byte[] GetEncoded() => Certificate.RawData;
-
-        public virtual Javax.Security.Auth.X500.X500Principal SubjectX500Principal => new Javax.Security.Auth.X500.X500Principal(Certificate.SubjectName);
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for Java.Security (Mono.Android): keys, a KeyStore of secret entries that the app keeps in its files, and message digests.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Security.Cryptography;
 using Android.Runtime;
 
@@ -9,7 +8,6 @@ namespace Java.Security
 {
     public partial interface IPrincipal : IJavaObject
     {
-        string Name { get; }
     }
 
     public partial interface IKey : IJavaObject

@@ -1,5 +1,4 @@
 // Stand-in for Java.Util.Zip (Mono.Android): writing ZIP archives, over System.IO.Compression.
-using System;
 using System.IO.Compression;
 
 namespace Java.Util.Zip

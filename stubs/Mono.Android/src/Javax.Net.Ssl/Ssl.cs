@@ -28,17 +28,6 @@ namespace Javax.Net.Ssl
 
     public partial interface IX509KeyManager : IKeyManager
     {
-        string ChooseClientAlias(string[] keyType, IPrincipal[] issuers, Java.Net.Socket socket);
-
-        string ChooseServerAlias(string keyType, IPrincipal[] issuers, Java.Net.Socket socket);
-
-        X509Certificate[] GetCertificateChain(string alias);
-
-        string[] GetClientAliases(string keyType, IPrincipal[] issuers);
-
-        IPrivateKey GetPrivateKey(string alias);
-
-        string[] GetServerAliases(string keyType, IPrincipal[] issuers);
     }
 
     public partial interface ISSLSession : IJavaObject
@@ -165,8 +154,6 @@ namespace Javax.Net.Ssl
         internal SSLContext Context { get; }
 
         public virtual string[] GetSupportedProtocols() => Supported.ToArray();
-
-        public virtual string[] GetEnabledProtocols() => _enabled.ToArray();
 
         public virtual void SetEnabledProtocols(string[] protocols)
         {

@@ -6,20 +6,13 @@ namespace Javax.Security.Auth.X500
     public sealed partial class X500Principal : Java.Lang.Object, Java.Security.IPrincipal
     {
         public const string Canonical = "CANONICAL";
-        public const string Rfc2253 = "RFC2253";
 
         private readonly System.Security.Cryptography.X509Certificates.X500DistinguishedName _name;
-
-        public X500Principal(string name) : this(new System.Security.Cryptography.X509Certificates.X500DistinguishedName(name))
-        {
-        }
 
         internal X500Principal(System.Security.Cryptography.X509Certificates.X500DistinguishedName name)
         {
             _name = name;
         }
-
-        public string Name => GetName(Rfc2253);
 
         /// <summary>RFC 2253 form ("CN=a,O=b"); the canonical form is the same in lower case.</summary>
         public string GetName(string format)

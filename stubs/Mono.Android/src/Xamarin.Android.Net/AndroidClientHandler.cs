@@ -1,5 +1,4 @@
 // Stand-in for Xamarin.Android.Net.AndroidClientHandler (Mono.Android): an HttpClientHandler whose TLS checks go through the SSL socket factory and hostname verifier that subclasses supply.
-using System;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Security;

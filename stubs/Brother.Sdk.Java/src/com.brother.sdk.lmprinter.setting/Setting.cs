@@ -1,5 +1,4 @@
 // Stand-in for the Java classes of com.brother.sdk.lmprinter.setting (Brother Print SDK): print settings and paper sizes.
-using com.brother.sdk.lmprinter;
 
 namespace com.brother.sdk.lmprinter.setting
 {

@@ -1,5 +1,4 @@
 // Stand-in for AndroidX.Core.App (Xamarin.AndroidX): runtime permission requests answered by the host runner's person, and NotificationCompat over the platform notification builder.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;

@@ -1,5 +1,4 @@
 // Stand-in for AndroidX.ExifInterface.Media.ExifInterface (Xamarin.AndroidX): reads the EXIF orientation of a JPEG image.
-using System;
 using System.IO;
 
 namespace AndroidX.ExifInterface.Media

@@ -2,7 +2,6 @@
 using System;
 using Android.Content;
 using Android.Runtime;
-using Android.Util;
 
 namespace Google.Android.Flexbox
 {

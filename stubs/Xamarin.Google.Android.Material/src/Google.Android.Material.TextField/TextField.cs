@@ -3,7 +3,6 @@ using System;
 using Android.Content;
 using Android.Content.Res;
 using Android.Runtime;
-using Android.Util;
 
 namespace Google.Android.Material.TextField
 {

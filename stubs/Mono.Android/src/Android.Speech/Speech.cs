@@ -26,8 +26,6 @@ namespace Android.Speech.Tts
 
     public partial class TextToSpeech : Java.Lang.Object
     {
-        private bool _shutdown;
-
         public TextToSpeech(Context context, IOnInitListener listener)
         {
             // The engine reports ready after the constructor returns, as on a device: on the UI thread's queue when there is one.
@@ -55,11 +53,6 @@ namespace Android.Speech.Tts
 
         public virtual OperationResult Speak(string text, QueueMode queueMode, IDictionary<string, string> @params)
         {
-            if (_shutdown)
-            {
-                return OperationResult.Error;
-            }
-
             lock (Spoken)
             {
                 Spoken.Add(text);

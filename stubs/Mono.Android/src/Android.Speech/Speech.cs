@@ -1,5 +1,4 @@
 // Stand-in for Android.Speech and Android.Speech.Tts (Mono.Android): the recognizer's result extra and a TextToSpeech that records what it said for the host runner.
-using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.Runtime;
@@ -8,7 +7,6 @@ namespace Android.Speech
 {
     public partial class RecognizerIntent : Java.Lang.Object
     {
-        public const string ActionRecognizeSpeech = "android.speech.action.RECOGNIZE_SPEECH";
         public const string ExtraResults = "android.speech.extra.RESULTS";
     }
 }
@@ -24,13 +22,10 @@ namespace Android.Speech.Tts
     public enum QueueMode
     {
         Flush = 0,
-        Add = 1,
     }
 
     public partial class TextToSpeech : Java.Lang.Object
     {
-        private bool _shutdown;
-
         public TextToSpeech(Context context, IOnInitListener listener)
         {
             // The engine reports ready after the constructor returns, as on a device: on the UI thread's queue when there is one.
@@ -58,11 +53,6 @@ namespace Android.Speech.Tts
 
         public virtual OperationResult Speak(string text, QueueMode queueMode, IDictionary<string, string> @params)
         {
-            if (_shutdown)
-            {
-                return OperationResult.Error;
-            }
-
             lock (Spoken)
             {
                 Spoken.Add(text);
@@ -70,8 +60,6 @@ namespace Android.Speech.Tts
 
             return OperationResult.Success;
         }
-
-        public virtual void Shutdown() => _shutdown = true;
 
         public partial interface IOnInitListener : IJavaObject
         {

@@ -1,5 +1,4 @@
 // Stand-in for AndroidX.Core.App (Xamarin.AndroidX): runtime permission requests answered by the host runner's person, and NotificationCompat over the platform notification builder.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
@@ -50,7 +49,6 @@ namespace AndroidX.Core.App
     public partial class NotificationCompat : Java.Lang.Object
     {
         public const int PriorityLow = -1;
-        public const int PriorityDefault = 0;
         public const int PriorityHigh = 1;
 
         public partial class Builder : Java.Lang.Object

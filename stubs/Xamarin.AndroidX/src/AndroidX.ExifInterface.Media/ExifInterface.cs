@@ -1,5 +1,4 @@
 // Stand-in for AndroidX.ExifInterface.Media.ExifInterface (Xamarin.AndroidX): reads the EXIF orientation of a JPEG image.
-using System;
 using System.IO;
 
 namespace AndroidX.ExifInterface.Media
@@ -7,8 +6,6 @@ namespace AndroidX.ExifInterface.Media
     public partial class ExifInterface : Java.Lang.Object
     {
         public const string TagOrientation = "Orientation";
-        public const int OrientationUndefined = 0;
-        public const int OrientationNormal = 1;
 
         private const ushort OrientationTagId = 0x0112;
 
@@ -17,12 +14,6 @@ namespace AndroidX.ExifInterface.Media
         public ExifInterface(Stream inputStream)
         {
             _orientation = ReadOrientation(inputStream);
-        }
-
-        public ExifInterface(string filename)
-        {
-            using var stream = File.OpenRead(filename);
-            _orientation = ReadOrientation(stream);
         }
 
         public virtual int GetAttributeInt(string tag, int defaultValue) => tag == TagOrientation && _orientation.HasValue ? _orientation.Value : defaultValue;

@@ -2,17 +2,12 @@
 using System;
 using Android.Content;
 using Android.Runtime;
-using Android.Util;
 
 namespace AndroidX.SwipeRefreshLayout.Widget
 {
     public partial class SwipeRefreshLayout : Android.Views.ViewGroup
     {
         public SwipeRefreshLayout(Context context) : base(context)
-        {
-        }
-
-        public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 

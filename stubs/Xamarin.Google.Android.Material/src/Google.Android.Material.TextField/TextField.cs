@@ -3,7 +3,6 @@ using System;
 using Android.Content;
 using Android.Content.Res;
 using Android.Runtime;
-using Android.Util;
 
 namespace Google.Android.Material.TextField
 {
@@ -12,10 +11,6 @@ namespace Google.Android.Material.TextField
         private string _error;
 
         public TextInputLayout(Context context) : base(context)
-        {
-        }
-
-        public TextInputLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
@@ -55,14 +50,6 @@ namespace Google.Android.Material.TextField
     public partial class TextInputEditText : AndroidX.AppCompat.Widget.AppCompatEditText
     {
         public TextInputEditText(Context context) : base(context)
-        {
-        }
-
-        public TextInputEditText(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public TextInputEditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
         {
         }
 

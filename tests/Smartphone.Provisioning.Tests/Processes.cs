@@ -13,9 +13,9 @@ namespace Smartphone.Provisioning.Tests
     {
         private readonly Process _process;
 
-        public ServerProcess(string apps, string users)
+        public ServerProcess(string apps, string users, params string[] options)
         {
-            _process = Programs.Launch("Server.dll", "--port", "0", "--apps", apps, "--users", users);
+            _process = Programs.Launch("Server.dll", new[] { "--port", "0", "--apps", apps, "--users", users }.Concat(options).ToArray());
             var listening = new TaskCompletionSource<string>();
             _process.OutputDataReceived += (s, e) => listening.TrySetResult(e.Data);
             _process.ErrorDataReceived += (s, e) => { };
@@ -57,9 +57,12 @@ namespace Smartphone.Provisioning.Tests
         /// One start of the app in the host runner (stubs/AndroidHost) in its own process, as a person starts it on <paramref name="data"/>
         /// and types <paramref name="commands"/>, then quit. Returns what the person sees: the first screen, then the screen after each command.
         /// </summary>
-        public static List<string> StartApp(string data, params string[] commands)
+        public static List<string> StartApp(string data, params string[] commands) => StartApp(new[] { "--data", data }, commands);
+
+        /// <summary>The same, with the host runner's <paramref name="options"/> (--data and the others).</summary>
+        public static List<string> StartApp(string[] options, params string[] commands)
         {
-            using (var host = Launch("AndroidHost.dll", "--data", data))
+            using (var host = Launch("AndroidHost.dll", options))
             {
                 var output = host.StandardOutput.ReadToEndAsync();
                 var errors = host.StandardError.ReadToEndAsync();

@@ -20,6 +20,10 @@ namespace AndroidHost
                 {
                     script = args[i + 1];
                 }
+                else if (args[i] == "--geotab")
+                {
+                    Host.UseGeotab(args[i + 1]);
+                }
                 else
                 {
                     understood = false;
@@ -27,7 +31,7 @@ namespace AndroidHost
             }
             if (data == null || !understood)
             {
-                Console.Error.WriteLine("usage: AndroidHost --data <folder> [--script <file>]   (the app keeps all its files in <folder>)");
+                Console.Error.WriteLine("usage: AndroidHost --data <folder> [--script <file>] [--geotab <url>]   (the app keeps all its files in <folder>)");
                 return 2;
             }
             var host = new Host(typeof(Smartphone.App.Android.Resource), data);

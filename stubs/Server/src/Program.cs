@@ -17,6 +17,7 @@ namespace Server
             int port = 0;
             string apps = null;
             string users = null;
+            string geotab = null;
             for (var i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -30,6 +31,9 @@ namespace Server
                     case "--users":
                         users = args[i + 1];
                         break;
+                    case "--geotab":
+                        geotab = args[i + 1];
+                        break;
                 }
             }
 
@@ -41,6 +45,11 @@ namespace Server
 
             var router = new Router();
             ProvisioningEndpoints.Map(router, new ApplicationStore(apps), Accounts.Load(users));
+            StripeEndpoints.Map(router);
+            if (geotab != null)
+            {
+                GeotabEndpoints.Map(router, GeotabDatabase.Load(geotab));
+            }
 
             var server = new HttpServer(port, router);
             server.Start();

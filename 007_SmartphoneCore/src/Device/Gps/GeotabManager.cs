@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
+using Smartphone.Core.Settings;
 
 namespace Smartphone.Core.Device.Gps
 {
@@ -36,7 +37,7 @@ namespace Smartphone.Core.Device.Gps
 
 	    public async Task<bool> Authenticate()
         {
-            string authenticationUrl = $"https://my.geotab.com/apiv1/Authenticate?userName={Uri.EscapeDataString(UserName ?? string.Empty)}&password={Uri.EscapeDataString(Password ?? string.Empty)}";
+            string authenticationUrl = $"{AppSettings.GeotabUrl}apiv1/Authenticate?userName={Uri.EscapeDataString(UserName ?? string.Empty)}&password={Uri.EscapeDataString(Password ?? string.Empty)}";
 
             IClientProvider provider = ServiceRegistry.RequestService<IClientProvider>();
             _client = provider != null ? provider.GetClient() : new HttpClient();
@@ -95,7 +96,7 @@ namespace Smartphone.Core.Device.Gps
 
 	    public async Task<JToken> AddData(string type, JObject newRecord, bool isUpdate = false)
         {
-            string logonPath = $"https://{Path}/apiv1";
+            string logonPath = $"{new Uri(AppSettings.GeotabUrl).Scheme}://{Path}/apiv1";
 
 
             JObject credentials = new JObject
@@ -129,7 +130,7 @@ namespace Smartphone.Core.Device.Gps
 
         public async Task<JObject> GetAddresses(JArray coordinates)
         {
-            string logonPath = $"https://{Path}/apiv1";
+            string logonPath = $"{new Uri(AppSettings.GeotabUrl).Scheme}://{Path}/apiv1";
 
 
             JObject credentials = new JObject
@@ -162,7 +163,7 @@ namespace Smartphone.Core.Device.Gps
 
         public async Task<JToken> GetData(string type, List<Tuple<string, string, object>> parameters)
         {
-            string logonPath = $"https://{Path}/apiv1";
+            string logonPath = $"{new Uri(AppSettings.GeotabUrl).Scheme}://{Path}/apiv1";
 
 
             JObject credentials = new JObject

@@ -12,6 +12,8 @@ namespace Smartphone.Core.Settings
 
         public static string ProvisioningUrl = "https://agent-service.example/api/";
 
+        public static string GeotabUrl = "https://my.geotab.com/";
+
         public static int ScaledPhotoHeight = 800;
 
     }

@@ -35,8 +35,8 @@ namespace Smartphone.Core.Business.Configuration.Handlers.NavigationHandlers
                 ServiceRegistry.RegisterService(typeof(GeotabManager), geotab, false);
             }
 
-            geotab.UserName = this.UserName;
-            geotab.Password = this.Password;
+            geotab.UserName = context.GetProperty(this.UserName)?.ToString();
+            geotab.Password = context.GetProperty(this.Password)?.ToString();
 
             await geotab.Authenticate().ConfigureAwait(false);
 

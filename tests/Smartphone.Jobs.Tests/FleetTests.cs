@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Linq;
+using Smartphone.Core.Framework;
+using Smartphone.Provisioning.Tests;
+using Stripe;
+using Xunit;
+
+namespace Smartphone.Jobs.Tests
+{
+    /// <summary>
+    /// The Fleet sample against the server stand-in playing MyGeotab (its data file stubs/Server/geotab.json) and Stripe:
+    /// the driver's Geotab page from the app's start, and a card token through the payment provider the started app registers.
+    /// </summary>
+    public sealed class FleetTests : IDisposable
+    {
+        private readonly string _folder = Directory.CreateTempSubdirectory("smartphone-fleet-").FullName;
+
+        private readonly string _server = Programs.ServerFolder();
+
+        private ServerProcess Server() =>
+            new ServerProcess(Path.Combine(_server, "apps"), Path.Combine(_server, "users.json"), "--geotab", Path.Combine(_server, "geotab.json"));
+
+        [Fact]
+        public void ADriverIsRefusedAWrongPasswordThenSignsInReadsTodaysLogsAndAddsAStatusThatIsReadBack()
+        {
+            using (var server = Server())
+            {
+                var screens = Programs.StartApp(new[] { "--data", Path.Combine(_folder, "data"), "--geotab", server.Url },
+                    "menu", "pick Configure", $"scan {{\"CompanyName\":\"Acme\",\"UserName\":\"dave\",\"MCSAgentURL\":\"{server.Url}\"}}",
+                    "type Driver dave", "type Password lorry", "type \"Vehicle serial\" G9000012", "tap Sign in",
+                    "type Password truck", "tap Sign in",
+                    "type \"New status\" SB", "type Comment Lunch", "tap Add status");
+
+                Assert.StartsWith("== MainActivity: GEOTAB SIGN-IN ==", screens[7]);
+                Assert.Contains("TextView \"Sign-in refused\"", screens[7]);
+
+                var today = screens[9];
+                Assert.StartsWith("== MainActivity: TODAY ==", today);
+                Assert.Contains("TextView \"Dave\"", today);
+                Assert.Contains("TextView \"Truck 12\"", today);
+                // yesterday's last status (OFF) carries over from midnight to today's first, ON at 06:00
+                Assert.Contains("TextView \"OFF\"\n                TextView \"6 h 00 m\"\n                TextView \"Truck stop, Riverton\"", today);
+                Assert.Contains("TextView \"ON\"\n                TextView \"0 h 15 m\"", today);
+                Assert.Contains("TextView \"11 hours of driving exceeded\"", today);
+                Assert.Contains("TextView \"312\"", today);
+                Assert.DoesNotContain("TextView \"SB\"", today);
+
+                Assert.Contains("TextView \"SB\"", screens[12]);
+                Assert.Contains("TextView \"Lunch\"", screens[12]);
+            }
+        }
+
+        [Fact]
+        public void TheStartedAppsPaymentProviderGetsATokenForAValidCardAndStripesErrorForAnExpiredOne()
+        {
+            using (var server = Server())
+            {
+                AndroidHost.Host.UseStripe(server.Url, "pk_test_fleet");
+                new AndroidHost.Host(typeof(Smartphone.App.Android.Resource), Path.Combine(_folder, "data")).Start();
+                var payments = ServiceRegistry.RequestService<IPaymentProvider>();
+
+                var token = payments.CreateToken("{'Number':'4242424242424242','ExpiryMonth':12,'ExpiryYear':2099,'Cvv':'123'}", false, "pk_test_fleet");
+                Assert.StartsWith("tok_", token);
+
+                var refusal = Assert.Throws<StripeException>(() => payments.CreateToken("{'Number':'4242424242424242','ExpiryMonth':1,'ExpiryYear':2020,'Cvv':'123'}", false, "pk_test_fleet"));
+                Assert.Equal("card_error", refusal.StripeError.Type);
+                Assert.Equal("invalid_expiry_year", refusal.StripeError.Code);
+            }
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(_folder, true);
+            }
+            catch (IOException)
+            {
+                // the app started in this process still writes its log there
+            }
+        }
+    }
+}

@@ -97,7 +97,7 @@ namespace Server
             lock (_entities)
             {
                 var entities = _entities.TryGetValue(type, out var list) ? list : _entities[type] = new List<JsonObject>();
-                var stored = isUpdate ? entities.FirstOrDefault(e => (string)e["id"] == (string)entity["id"]) : new JsonObject { ["id"] = "b" + (++_nextId).ToString("X", CultureInfo.InvariantCulture) };
+                var stored = isUpdate ? entities.FirstOrDefault(e => (string)e["id"] == (string)entity["id"]) : new JsonObject { ["id"] = NewId() };
                 if (stored == null)
                 {
                     return null;
@@ -116,6 +116,18 @@ namespace Server
                 }
                 return (string)stored["id"];
             }
+        }
+
+        /// <summary>"b" and a number in hex that no entity has as its id yet.</summary>
+        private string NewId()
+        {
+            string id;
+            do
+            {
+                id = "b" + (++_nextId).ToString("X", CultureInfo.InvariantCulture);
+            }
+            while (_entities.Values.Any(list => list.Any(e => (string)e["id"] == id)));
+            return id;
         }
 
         /// <summary>For each coordinate {"x": longitude, "y": latitude}, the address of the data file nearest to it.</summary>

@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | wait | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
+        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;
@@ -37,6 +37,18 @@ namespace AndroidHost
                     case "screen":
                         return Ui.Invoke(ScreenText);
                     case "wait":
+                        // that much time passes on the phone, the app running as it does (delayed work, timers, alarms)
+                        if (!double.TryParse(rest.Length == 0 ? "0" : rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double seconds))
+                        {
+                            return "wait takes a number of seconds" + Environment.NewLine;
+                        }
+                        System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
+                        break;
+                    case "home":
+                        Ui.Invoke(() => { MoveTo(_stack.Last(), 1); return 0; });
+                        break;
+                    case "resume":
+                        Ui.Invoke(() => { MoveTo(_stack.Last(), 3); return 0; });
                         break;
                     case "tap":
                         refused = Ui.Invoke(() => Tap(rest));
@@ -106,6 +118,10 @@ namespace AndroidHost
                 {
                     text.AppendLine("-- dialog --");
                     Screen.Print(text, dialog.Window.ContentView, 1);
+                }
+                if (Waiting != null)
+                {
+                    text.AppendLine($"-- the {Waiting.Program} is open over the app (back leaves it) --");
                 }
                 var drawer = Drawer();
                 if (drawer != null && !drawer.IsDrawerOpen(AndroidX.Core.View.GravityCompat.Start))
@@ -243,11 +259,15 @@ namespace AndroidHost
             return drawer.IsDrawerOpen(AndroidX.Core.View.GravityCompat.Start) ? null : "the menu did not open";
         }
 
-        /// <summary>The back key: the top dialog takes it, else the activity.</summary>
+        /// <summary>The back key: the program the app waits on is left (the app gets Canceled), else the top dialog takes it, else the activity.</summary>
         private void Back()
         {
             var dialog = OpenDialogs().LastOrDefault();
-            if (dialog != null)
+            if (Waiting != null)
+            {
+                Answer(Result.Canceled, null);
+            }
+            else if (dialog != null)
             {
                 dialog.OnBackPressed();
             }

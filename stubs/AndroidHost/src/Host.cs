@@ -34,6 +34,17 @@ namespace AndroidHost
 
         private int _toastsShown;
 
+        private int _soundsShown;
+
+        private int _spokenShown;
+
+        private readonly HashSet<Notification> _notificationsShown = new HashSet<Notification>();
+
+        /// <summary>The running services, one a class, and the last start id given.</summary>
+        private readonly Dictionary<Type, Service> _services = new Dictionary<Type, Service>();
+
+        private int _startId;
+
         /// <param name="resourceClass">The app's generated Resource class; its assembly is the app.</param>
         public Host(Type resourceClass, string dataDirectory)
         {
@@ -99,9 +110,51 @@ namespace AndroidHost
             Ui.Enqueue(() => Remove(activity));
         }
 
+        /// <summary>The request that waits on another program of the phone, or null.</summary>
+        internal ProgramRequest Waiting { get; private set; }
+
+        /// <summary>The intent's own component, else the app's activity whose intent filter takes it, else a program of the phone (no managed class), else null.</summary>
+        public override ComponentName ResolveActivity(Intent intent)
+        {
+            if (intent.Component != null)
+            {
+                return intent.Component;
+            }
+            var own = Marked<ActivityAttribute>(a => true).FirstOrDefault(t => t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)
+                && intent.Categories.All(c => f.Categories?.Contains(c) == true)
+                && (f.DataScheme == null ? intent.Data == null : f.DataScheme == intent.Data?.Scheme)));
+            var program = own == null ? Programs.Find(intent) : null;
+            return own != null ? new ComponentName(Application.Context, own) : program != null ? new ComponentName("phone", program) : null;
+        }
+
+        /// <summary>The program that had the request answers it (or the person left it: Canceled); the app comes back to the front with the result.</summary>
+        internal void Answer(Result result, Intent data)
+        {
+            var request = Waiting;
+            Waiting = null;
+            if (request != null && _states.ContainsKey(request.From))
+            {
+                MoveTo(request.From, 2);
+                request.From.OnActivityResult(request.RequestCode, result, data);
+                MoveTo(request.From, 3);
+            }
+        }
+
         private void Launch(Activity from, Intent intent, int requestCode)
         {
-            var type = intent.Component?.Type;
+            var component = ResolveActivity(intent);
+            var type = component?.Type;
+            if (component != null && type == null)
+            {
+                // another program of the phone: it comes to the front, and a request for a result waits on it
+                Note($"-> {component.ClassName}: {intent.Action} {intent.Data}".TrimEnd());
+                if (requestCode >= 0 && from != null)
+                {
+                    Waiting = new ProgramRequest(from, intent, requestCode, component.ClassName);
+                    MoveTo(from, 1);
+                }
+                return;
+            }
             if (type == null || !typeof(Activity).IsAssignableFrom(type))
             {
                 Note($"(the app asked the system for {intent}: nothing on this device answers)");
@@ -152,6 +205,61 @@ namespace AndroidHost
             }
         }
 
+        /// <summary>Android's part in a service start: the service is made once (OnCreate), then each start request goes to its OnStartCommand.</summary>
+        public override void StartService(Context from, Intent intent)
+        {
+            base.StartService(from, intent);
+            Ui.Enqueue(() =>
+            {
+                var type = intent.Component?.Type;
+                if (type == null || !typeof(Service).IsAssignableFrom(type))
+                {
+                    Note($"(the app asked the system for the service {intent}: nothing on this device answers)");
+                    return;
+                }
+                if (!_services.TryGetValue(type, out var service))
+                {
+                    service = (Service)Activator.CreateInstance(type, true);
+                    _services[type] = service;
+                    service.OnCreate();
+                }
+                service.OnStartCommand(intent, 0, ++_startId);
+            });
+        }
+
+        public override void StopService(Service service)
+        {
+            Ui.Enqueue(() =>
+            {
+                if (_services.TryGetValue(service.GetType(), out var running) && running == service)
+                {
+                    _services.Remove(service.GetType());
+                    service.OnDestroy();
+                }
+            });
+        }
+
+        /// <summary>
+        /// A broadcast reaches, on the UI thread, its explicit component, or else the receivers registered in code and those the app
+        /// declares ([BroadcastReceiver] with an [IntentFilter] that takes the action), a new one for each broadcast as on Android.
+        /// </summary>
+        public override void SendBroadcast(Context context, Intent intent)
+        {
+            Ui.Enqueue(() =>
+            {
+                var declared = intent.Component?.Type != null ? new[] { intent.Component.Type }
+                    : Marked<BroadcastReceiverAttribute>(a => true).Where(t => t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)));
+                if (intent.Component == null)
+                {
+                    base.SendBroadcast(context, intent);
+                }
+                foreach (var type in declared.Where(typeof(BroadcastReceiver).IsAssignableFrom))
+                {
+                    ((BroadcastReceiver)Activator.CreateInstance(type, true)).OnReceive(Application.Context, intent);
+                }
+            });
+        }
+
         /// <summary>Takes a finished activity off the stack; the one below gets its result and comes back.</summary>
         private void Remove(Activity activity)
         {
@@ -165,6 +273,8 @@ namespace AndroidHost
             var below = _stack.LastOrDefault();
             if (index == _stack.Count && below != null)
             {
+                // Android starts the caller again, hands it the result, then resumes it
+                MoveTo(below, 2);
                 if (activity.CallingActivity != null && _stack.Contains(activity.CallingActivity))
                 {
                     activity.CallingActivity.OnActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
@@ -273,6 +383,30 @@ namespace AndroidHost
                     text.AppendLine("toast: " + (toast.Text ?? Screen.TextsOf(toast.View)));
                 }
                 _toastsShown = Toasts.Count;
+            }
+            var notifications = (NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
+            lock (notifications.Notifications)
+            {
+                foreach (var notification in notifications.Notifications.Values.Where(_notificationsShown.Add))
+                {
+                    text.AppendLine($"notification: {notification.ContentTitle} | {notification.ContentText}");
+                }
+            }
+            lock (Android.Media.SoundPool.Played)
+            {
+                foreach (var sound in Android.Media.SoundPool.Played.Skip(_soundsShown))
+                {
+                    text.AppendLine("sound: " + Android.Content.Res.Resources.GetResourceEntryName(sound));
+                }
+                _soundsShown = Android.Media.SoundPool.Played.Count;
+            }
+            lock (Android.Speech.Tts.TextToSpeech.Spoken)
+            {
+                foreach (var phrase in Android.Speech.Tts.TextToSpeech.Spoken.Skip(_spokenShown))
+                {
+                    text.AppendLine("spoken: " + phrase);
+                }
+                _spokenShown = Android.Speech.Tts.TextToSpeech.Spoken.Count;
             }
         }
     }

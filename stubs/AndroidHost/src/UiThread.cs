@@ -75,11 +75,12 @@ namespace AndroidHost
             }
         }
 
+        /// <summary>Queues <paramref name="action"/> (Android's Handler.post), after <paramref name="delayMillis"/> when given.</summary>
         public void Post(Action action, long delayMillis)
         {
             if (delayMillis <= 0)
             {
-                Run(action);
+                Enqueue(action);
             }
             else
             {

@@ -90,6 +90,14 @@ namespace Android.App
             }
         }
 
+        /// <summary>The service stopped itself; the runner destroys it.</summary>
+        public virtual void StopService(Service service)
+        {
+        }
+
+        /// <summary>The activity that would take <paramref name="intent"/>: its own component here; the runner also resolves implicit intents.</summary>
+        public virtual ComponentName ResolveActivity(Intent intent) => intent.Component;
+
         public virtual void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
         {
             lock (Receivers)

@@ -342,6 +342,7 @@ namespace Android.App
         public void StopSelf()
         {
             IsStopped = true;
+            ActivityHost.Current.StopService(this);
         }
 
         public void StopSelf(int startId) => StopSelf();
@@ -377,6 +378,7 @@ namespace Android.App
                 {
                     OnHandleIntent(intent);
                 }
+                StopSelf(startId);
             });
             return StartCommandResult.NotSticky;
         }
@@ -441,7 +443,8 @@ namespace Android.App
             {
                 IsShowing = false;
                 ActivityHost.Current.DismissDialog(this);
-                DismissEvent?.Invoke(this, EventArgs.Empty);
+                // Android posts the dismiss listener to the dialog's handler: what the tap was doing runs first
+                ActivityHost.Current.Post(() => DismissEvent?.Invoke(this, EventArgs.Empty), 0);
             }
         }
 

@@ -51,7 +51,7 @@ namespace Android.App
         ElapsedRealtimeWakeup = 2,
     }
 
-    /// <summary>Keeps the alarms set; the runner fires those that are due (<see cref="Alarms"/>).</summary>
+    /// <summary>Keeps the alarms set (<see cref="Alarms"/>); each is sent on the UI thread when due, unless cancelled or set again first.</summary>
     public partial class AlarmManager : Java.Lang.Object
     {
         internal AlarmManager()
@@ -74,11 +74,24 @@ namespace Android.App
 
         private void Add(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
+            var alarm = new Alarm(type, triggerAtMillis, operation);
             lock (Alarms)
             {
-                Alarms.RemoveAll(alarm => alarm.Operation.Equals(operation));
-                Alarms.Add(new Alarm(type, triggerAtMillis, operation));
+                Alarms.RemoveAll(a => a.Operation.Equals(operation));
+                Alarms.Add(alarm);
             }
+            ActivityHost.Current.Post(() =>
+            {
+                bool due;
+                lock (Alarms)
+                {
+                    due = Alarms.Remove(alarm);
+                }
+                if (due)
+                {
+                    operation.Send();
+                }
+            }, Math.Max(0, triggerAtMillis - SystemClock.ElapsedRealtime()));
         }
 
         public sealed class Alarm
@@ -127,16 +140,20 @@ namespace Android.App
 
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(context, requestCode, intent, true);
 
-        /// <summary>Sends the intent: a broadcast to the registered receivers, or a start of the activity.</summary>
-        public void Send()
+        /// <summary>Sends the intent: a broadcast to its receivers, or a start of the activity.</summary>
+        public void Send() => Send(Context, 0, null);
+
+        /// <summary>Sends the intent with the extras of <paramref name="intent"/> filled in (what a location client or the system adds).</summary>
+        public void Send(Context context, int code, Intent intent)
         {
+            var filled = Intent.FilledIn(intent);
             if (IsBroadcast)
             {
-                ActivityHost.Current.SendBroadcast(Context, Intent);
+                ActivityHost.Current.SendBroadcast(Context, filled);
             }
             else
             {
-                ActivityHost.Current.StartActivity(Context, Intent, -1);
+                ActivityHost.Current.StartActivity(Context, filled, -1);
             }
         }
 

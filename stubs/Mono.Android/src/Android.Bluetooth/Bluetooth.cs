@@ -124,6 +124,9 @@ namespace Android.Bluetooth
 
         public BluetoothSocket CreateRfcommSocketToServiceRecord(Java.Util.UUID uuid) => new BluetoothSocket(this);
 
+        /// <summary>Java's setPin (hidden before API 19, reached by reflection): the pin for pairing; the devices here take any.</summary>
+        public bool SetPin(byte[] pin) => true;
+
         internal System.IO.Stream OpenAppEnd() => new PipeStream(_toApp, _fromApp);
     }
 

@@ -214,6 +214,13 @@ namespace Android.Content
             Type = type;
         }
 
+        /// <summary>A component of another package (a program of the phone): no managed class here.</summary>
+        public ComponentName(string pkg, string cls)
+        {
+            PackageName = pkg;
+            ClassName = cls;
+        }
+
         public string PackageName { get; }
 
         public string ClassName { get; }

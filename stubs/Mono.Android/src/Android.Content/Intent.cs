@@ -123,8 +123,26 @@ namespace Android.Content
 
         public bool HasCategory(string category) => _categories.Contains(category);
 
-        /// <summary>The component that would take this intent: its own component, or none (the host decides on actions).</summary>
-        public ComponentName ResolveActivity(Android.Content.PM.PackageManager pm) => Component;
+        /// <summary>The activity that would take this intent: its own component, else the one the system finds for it (null when none).</summary>
+        public ComponentName ResolveActivity(Android.Content.PM.PackageManager pm) => Android.App.ActivityHost.Current.ResolveActivity(this);
+
+        /// <summary>A copy of this intent with the extras of <paramref name="other"/> added (Java's fillIn, as a PendingIntent sends it).</summary>
+        internal Intent FilledIn(Intent other)
+        {
+            var copy = new Intent(Action, Data) { Type = Type, Flags = Flags, Component = Component, ClipData = ClipData };
+            copy._categories.AddRange(_categories);
+            foreach (var extras in new[] { _extras, other?._extras })
+            {
+                foreach (var key in extras?.Keys ?? Enumerable.Empty<string>())
+                {
+                    copy.Put(key, extras.GetValue(key));
+                }
+            }
+            return copy;
+        }
+
+        /// <summary>The categories it was given.</summary>
+        public ICollection<string> Categories => _categories;
 
         public Intent PutExtra(string name, string value) => Put(name, value);
 

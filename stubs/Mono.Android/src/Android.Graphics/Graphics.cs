@@ -101,7 +101,8 @@ namespace Android.Graphics
 
         public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
         {
-            using (var codec = SKCodec.Create(stream is MemoryStream ? stream : Copy(stream)))
+            // the codec owns the stream it reads and disposes it; Android leaves the caller's stream open
+            using (var codec = SKCodec.Create(Copy(stream)))
             {
                 if (codec == null)
                 {

@@ -22,6 +22,8 @@ namespace Android.OS
 
         public bool IsEmpty => _values.Count == 0;
 
+        internal IEnumerable<string> Keys => _values.Keys;
+
         public bool ContainsKey(string key) => _values.ContainsKey(key);
 
         /// <summary>The raw value under <paramref name="key"/>, of whatever type it was put with.</summary>

@@ -17,7 +17,8 @@ namespace Java.Lang
 
         protected abstract IConvertible Value { get; }
 
-        public int IntValue() => Value.ToInt32(null);
+        /// <summary>Java narrows as a cast does: a long keeps its low 32 bits, a floating value is cut to its whole part and held in range.</summary>
+        public int IntValue() => Value is double || Value is float ? (int)System.Math.Clamp(System.Math.Truncate(Value.ToDouble(null)), int.MinValue, int.MaxValue) : unchecked((int)Value.ToInt64(null));
 
         public long LongValue() => Value.ToInt64(null);
 

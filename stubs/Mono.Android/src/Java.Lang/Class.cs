@@ -39,6 +39,8 @@ namespace Java.Lang
 
         internal static Class Of(IJavaObject value)
         {
+            if (value is ArrayObject array)
+                return new Class(array.Value.GetType());
             var javaObject = JavaVM.FromHandle(value.Handle);
             return new Class(javaObject is IJavaObject || javaObject == null ? value.GetType() : javaObject.GetType());
         }
@@ -68,7 +70,9 @@ namespace Java.Lang
 
         Reflect.Method Find(string name, Class[] parameterTypes, BindingFlags flags)
         {
-            var method = Type.GetMethod(name, flags, null, parameterTypes.Select(c => c.Type).ToArray(), null);
+            // a Java method is bound under its name with a capital first letter (setPin -> SetPin)
+            var types = parameterTypes.Select(c => c.Type).ToArray();
+            var method = Type.GetMethod(name, flags, null, types, null) ?? Type.GetMethod(char.ToUpperInvariant(name[0]) + name.Substring(1), flags, null, types, null);
             return method == null ? throw new NoSuchMethodException(name) : new Reflect.Method(method);
         }
 

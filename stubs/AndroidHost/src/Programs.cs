@@ -1,0 +1,52 @@
+// Stand-in for the phone's other programs (camera, file picker, speech recognizer, browser...) as far as the app hands intents to them: which program takes an intent, and the app's request that waits on one until the person answers it or leaves it.
+using System.Linq;
+using Android.App;
+using Android.Content;
+
+namespace AndroidHost
+{
+    /// <summary>The programs of the phone that the runner plays, each by the actions (and data schemes) it takes.</summary>
+    internal static class Programs
+    {
+        /// <summary>Action, data scheme (null: any) and the program's name.</summary>
+        private static readonly (string Action, string Scheme, string Name)[] Table =
+        {
+            ("android.media.action.IMAGE_CAPTURE", null, "camera"),
+            (Intent.ActionOpenDocument, null, "file picker"),
+            (Intent.ActionPick, null, "file picker"),
+            ("android.speech.action.RECOGNIZE_SPEECH", null, "speech recognizer"),
+            (Intent.ActionView, "http", "browser"),
+            (Intent.ActionView, "https", "browser"),
+        };
+
+        /// <summary>The program that takes <paramref name="intent"/>, or null; a chooser is the program of the intent it offers.</summary>
+        public static string Find(Intent intent)
+        {
+            if (intent.Action == Intent.ActionChooser)
+            {
+                return intent.GetParcelableExtra(Intent.ExtraIntent) is Intent offered ? Find(offered) : null;
+            }
+            return Table.FirstOrDefault(p => p.Action == intent.Action && (p.Scheme == null || p.Scheme == intent.Data?.Scheme)).Name;
+        }
+    }
+
+    /// <summary>An intent the app started for a result in another program: it waits until the program answers (a runner command) or the person leaves it (back).</summary>
+    internal sealed class ProgramRequest
+    {
+        public ProgramRequest(Activity from, Intent intent, int requestCode, string program)
+        {
+            From = from;
+            Intent = intent;
+            RequestCode = requestCode;
+            Program = program;
+        }
+
+        public Activity From { get; }
+
+        public Intent Intent { get; }
+
+        public int RequestCode { get; }
+
+        public string Program { get; }
+    }
+}

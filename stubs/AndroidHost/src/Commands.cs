@@ -121,7 +121,7 @@ namespace AndroidHost
                 }
                 if (Waiting != null)
                 {
-                    text.AppendLine($"-- the {Waiting.Program} is open over the app (back leaves it) --");
+                    text.AppendLine($"-- the {ResolveActivity(Waiting.Intent).ClassName} is open over the app (back leaves it) --");
                 }
                 var drawer = Drawer();
                 if (drawer != null && !drawer.IsDrawerOpen(AndroidX.Core.View.GravityCompat.Start))

@@ -110,8 +110,8 @@ namespace AndroidHost
             Ui.Enqueue(() => Remove(activity));
         }
 
-        /// <summary>The request that waits on another program of the phone, or null.</summary>
-        internal ProgramRequest Waiting { get; private set; }
+        /// <summary>The request for a result that waits on another program of the phone (its name: <see cref="ResolveActivity"/>'s class name), or null.</summary>
+        internal ActivityRequest Waiting { get; private set; }
 
         /// <summary>The intent's own component, else the app's activity whose intent filter takes it, else a program of the phone (no managed class), else null.</summary>
         public override ComponentName ResolveActivity(Intent intent)
@@ -132,11 +132,11 @@ namespace AndroidHost
         {
             var request = Waiting;
             Waiting = null;
-            if (request != null && _states.ContainsKey(request.From))
+            if (request?.From is Activity from && _states.ContainsKey(from))
             {
-                MoveTo(request.From, 2);
-                request.From.OnActivityResult(request.RequestCode, result, data);
-                MoveTo(request.From, 3);
+                MoveTo(from, 2);
+                from.OnActivityResult(request.RequestCode, result, data);
+                MoveTo(from, 3);
             }
         }
 
@@ -150,7 +150,7 @@ namespace AndroidHost
                 Note($"-> {component.ClassName}: {intent.Action} {intent.Data}".TrimEnd());
                 if (requestCode >= 0 && from != null)
                 {
-                    Waiting = new ProgramRequest(from, intent, requestCode, component.ClassName);
+                    Waiting = new ActivityRequest(from, intent, requestCode);
                     MoveTo(from, 1);
                 }
                 return;

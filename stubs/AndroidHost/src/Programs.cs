@@ -1,6 +1,5 @@
-// Stand-in for the phone's other programs (camera, file picker, speech recognizer, browser...) as far as the app hands intents to them: which program takes an intent, and the app's request that waits on one until the person answers it or leaves it.
+// Stand-in for the phone's other programs (camera, file picker, speech recognizer, browser...) as far as the app hands intents to them: which program takes an intent.
 using System.Linq;
-using Android.App;
 using Android.Content;
 
 namespace AndroidHost
@@ -28,25 +27,5 @@ namespace AndroidHost
             }
             return Table.FirstOrDefault(p => p.Action == intent.Action && (p.Scheme == null || p.Scheme == intent.Data?.Scheme)).Name;
         }
-    }
-
-    /// <summary>An intent the app started for a result in another program: it waits until the program answers (a runner command) or the person leaves it (back).</summary>
-    internal sealed class ProgramRequest
-    {
-        public ProgramRequest(Activity from, Intent intent, int requestCode, string program)
-        {
-            From = from;
-            Intent = intent;
-            RequestCode = requestCode;
-            Program = program;
-        }
-
-        public Activity From { get; }
-
-        public Intent Intent { get; }
-
-        public int RequestCode { get; }
-
-        public string Program { get; }
     }
 }

@@ -36,12 +36,48 @@ namespace AndroidHost
         /// <summary>The threads other than this one that are in the app's work now.</summary>
         private readonly HashSet<Thread> _appThreads = new HashSet<Thread>();
 
+        /// <summary>The HTTP requests on their way (a thread that waits for an answer is not idle).</summary>
+        private int _requests;
+
         public UiThread(Action<Exception> crashed)
         {
             Crashed = crashed;
             _appWork = new AsyncLocal<bool>(OnAppWork);
             _thread = new Thread(Loop) { IsBackground = true, Name = "main" };
             _thread.Start();
+            DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                {
+                    listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
+                    {
+                        if (e.Key.EndsWith(".Start") || e.Key.EndsWith(".Stop"))
+                        {
+                            Interlocked.Add(ref _requests, e.Key.EndsWith(".Start") ? 1 : -1);
+                        }
+                    }), name => name.StartsWith("System.Net.Http.HttpRequestOut"));
+                }
+            }));
+        }
+
+        private sealed class Observer<T> : IObserver<T>
+        {
+            private readonly Action<T> _next;
+
+            public Observer(Action<T> next)
+            {
+                _next = next;
+            }
+
+            public void OnNext(T value) => _next(value);
+
+            public void OnCompleted()
+            {
+            }
+
+            public void OnError(Exception error)
+            {
+            }
         }
 
         /// <summary>Called with an exception that escaped a message (on Android: the app crashes).</summary>
@@ -111,7 +147,7 @@ namespace AndroidHost
         }
 
         /// <summary>
-        /// Waits until the app has settled: the queue is empty, the UI thread is free and no other thread runs the app's
+        /// Waits until the app has settled: the queue is empty, the UI thread is free, no HTTP request is on its way and no other thread runs the app's
         /// work (a thread of the app that waits, such as a queue's idle worker, does not count), for a short while. False when <paramref name="timeout"/> passed first (something still runs, or waits for
         /// an input).
         /// </summary>
@@ -124,7 +160,7 @@ namespace AndroidHost
                 bool moving;
                 lock (_gate)
                 {
-                    moving = _queue.Count > 0 || _busy || _appThreads.Any(t => (t.ThreadState & System.Threading.ThreadState.WaitSleepJoin) == 0);
+                    moving = _queue.Count > 0 || _busy || Volatile.Read(ref _requests) > 0 || _appThreads.Any(t => (t.ThreadState & System.Threading.ThreadState.WaitSleepJoin) == 0);
                 }
                 if (moving)
                 {

@@ -17,6 +17,9 @@ namespace Server
 
         public string User { get; set; }
 
+        /// <summary>The password of the messaging service's sign-in (api/auth/token); a user without one cannot sign in there.</summary>
+        public string Password { get; set; }
+
         public List<string> Applications { get; set; } = new List<string>();
 
         public bool MayUse(string application) => Applications.Contains(application, StringComparer.OrdinalIgnoreCase);
@@ -50,12 +53,23 @@ namespace Server
                 && string.Equals(a.User, user, StringComparison.OrdinalIgnoreCase));
         }
 
-        public string IssueToken(Account account)
+        /// <summary>The account of a user of any customer whose password is the one given (the messaging service's password grant).</summary>
+        public Account SignIn(string user, string password)
         {
-            var token = Guid.NewGuid().ToString("N");
+            return Users.FirstOrDefault(a => string.Equals(a.User, user, StringComparison.OrdinalIgnoreCase)
+                && a.Password != null && a.Password == password);
+        }
+
+        public string IssueToken(Account account) => Keep(Guid.NewGuid().ToString("N"), account);
+
+        /// <summary>Makes <paramref name="token"/> a bearer token of the account for <see cref="TokenLifetime"/>.</summary>
+        public string Keep(string token, Account account)
+        {
             _tokens[token] = (account, DateTimeOffset.UtcNow + TokenLifetime);
             return token;
         }
+
+        public void Revoke(string token) => _tokens.TryRemove(token, out _);
 
         /// <summary>
         /// The account whose bearer token the request carries, or null with the refusal to send: 401 with

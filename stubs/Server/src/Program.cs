@@ -40,7 +40,9 @@ namespace Server
             }
 
             var router = new Router();
-            ProvisioningEndpoints.Map(router, new ApplicationStore(apps), Accounts.Load(users));
+            var accounts = Accounts.Load(users);
+            ProvisioningEndpoints.Map(router, new ApplicationStore(apps), accounts);
+            SignInEndpoints.Map(router, accounts, new Tokens(accounts));
 
             var server = new HttpServer(port, router);
             server.Start();

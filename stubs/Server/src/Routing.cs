@@ -84,7 +84,8 @@ namespace Server
     }
 
     /// <summary>
-    /// Routes by method and path; a pattern segment in braces ("mobile/applications/{id}") takes any one segment.
+    /// Routes by method and path, in the order mapped; a pattern segment in braces ("mobile/applications/{id}") takes any one
+    /// segment, and a last segment "{*name}" takes the rest of the path (one segment or more, joined by '/').
     /// </summary>
     public sealed class Router
     {
@@ -98,14 +99,19 @@ namespace Server
         public Response Dispatch(string method, string path, Request request)
         {
             var segments = path.Trim('/').Split('/');
-            foreach (var route in _routes.Where(r => r.Method == method && r.Segments.Length == segments.Length))
+            foreach (var route in _routes.Where(r => r.Method == method && (r.Segments.Length == segments.Length
+                || (r.Segments[^1].StartsWith("{*") && r.Segments.Length < segments.Length))))
             {
                 var values = new Dictionary<string, string>();
                 var matched = true;
-                for (var i = 0; i < segments.Length && matched; i++)
+                for (var i = 0; i < route.Segments.Length && matched; i++)
                 {
                     var part = route.Segments[i];
-                    if (part.StartsWith("{") && part.EndsWith("}"))
+                    if (part.StartsWith("{*"))
+                    {
+                        values[part.Trim('{', '*', '}')] = string.Join("/", segments.Skip(i).Select(Uri.UnescapeDataString));
+                    }
+                    else if (part.StartsWith("{") && part.EndsWith("}"))
                     {
                         values[part.Trim('{', '}')] = Uri.UnescapeDataString(segments[i]);
                     }

@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
+        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | gps <latitude> <longitude> | motion <kind> [stop] | address <latitude> <longitude> <number, street, city, state, postcode, country> | nfc [blank | <text>] | say <words> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;
@@ -72,6 +72,21 @@ namespace AndroidHost
                         break;
                     case "scan":
                         refused = Scan(rest);
+                        break;
+                    case "gps":
+                        refused = Ui.Invoke(() => Gps(rest));
+                        break;
+                    case "motion":
+                        refused = Ui.Invoke(() => Motion(rest));
+                        break;
+                    case "address":
+                        refused = Address(rest);
+                        break;
+                    case "nfc":
+                        refused = Ui.Invoke(() => Nfc(rest));
+                        break;
+                    case "say":
+                        refused = Ui.Invoke(() => Say(rest));
                         break;
                     default:
                         return $"unknown command \"{verb}\"; {Usage}{Environment.NewLine}";
@@ -155,6 +170,13 @@ namespace AndroidHost
         private string Tap(string name, View within = null)
         {
             var view = Find(within == null ? Reachable() : Screen.Visible(within).ToList(), name);
+            var marker = view == null ? Reachable().OfType<Android.Gms.Maps.MapView>().SelectMany(m => m.Map.Markers.Select(k => (m.Map, k))).FirstOrDefault(m => m.k.Title == name) : default;
+            if (marker.k != null)
+            {
+                // a tap on the marker opens its info window; a tap on the window is what the app listens for
+                marker.Map.TapInfoWindow(marker.k);
+                return null;
+            }
             if (view == null)
             {
                 return $"nothing on screen is \"{name}\"";

@@ -25,12 +25,33 @@ namespace AndroidHost
                 text.Append(' ', depth * 2).AppendLine(line);
                 depth++;
             }
+            if (view is Android.Gms.Maps.MapView map)
+            {
+                PrintMap(text, map.Map, depth);
+            }
             if (group != null)
             {
                 foreach (var child in Children(group))
                 {
                     Print(text, child, depth);
                 }
+            }
+        }
+
+        /// <summary>A map's markers (title, snippet, position) and where its camera looks, a line each.</summary>
+        private static void PrintMap(StringBuilder text, Android.Gms.Maps.GoogleMap map, int depth)
+        {
+            foreach (var marker in map.Markers)
+            {
+                text.Append(' ', depth * 2).Append($"marker \"{marker.Title}\"").Append(string.IsNullOrEmpty(marker.Snippet) ? "" : $" ({marker.Snippet})")
+                    .AppendLine(FormattableString.Invariant($" at {marker.Position.Latitude:0.######},{marker.Position.Longitude:0.######}"));
+            }
+            var camera = map.Camera;
+            if (camera != null)
+            {
+                text.Append(' ', depth * 2).AppendLine(camera.Bounds == null
+                    ? FormattableString.Invariant($"camera on {camera.Target.Latitude:0.######},{camera.Target.Longitude:0.######} zoom {camera.Zoom}")
+                    : FormattableString.Invariant($"camera on {camera.Bounds.Southwest.Latitude:0.######},{camera.Bounds.Southwest.Longitude:0.######} .. {camera.Bounds.Northeast.Latitude:0.######},{camera.Bounds.Northeast.Longitude:0.######}"));
             }
         }
 

@@ -43,6 +43,7 @@ namespace Server
             var accounts = Accounts.Load(users);
             ProvisioningEndpoints.Map(router, new ApplicationStore(apps), accounts);
             SignInEndpoints.Map(router, accounts, new Tokens(accounts));
+            LocationEndpoints.Map(router, accounts);
 
             var server = new HttpServer(port, router);
             server.Start();

@@ -126,10 +126,10 @@ namespace Android.Content
         /// <summary>The activity that would take this intent: its own component, else the one the system finds for it (null when none).</summary>
         public ComponentName ResolveActivity(Android.Content.PM.PackageManager pm) => Android.App.ActivityHost.Current.ResolveActivity(this);
 
-        /// <summary>A copy of this intent with the extras of <paramref name="other"/> added (Java's fillIn, as a PendingIntent sends it).</summary>
+        /// <summary>A copy of this intent with the extras of <paramref name="other"/> added, and its action where this has none (Java's fillIn, as a PendingIntent sends it).</summary>
         internal Intent FilledIn(Intent other)
         {
-            var copy = new Intent(Action, Data) { Type = Type, Flags = Flags, Component = Component, ClipData = ClipData };
+            var copy = new Intent(Action ?? other?.Action, Data) { Type = Type, Flags = Flags, Component = Component, ClipData = ClipData };
             copy._categories.AddRange(_categories);
             foreach (var extras in new[] { _extras, other?._extras })
             {

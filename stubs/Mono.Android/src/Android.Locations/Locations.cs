@@ -22,6 +22,11 @@ namespace Android.Locations
         private float _bearing;
         private float _speed;
 
+        public Location(string provider)
+        {
+            Provider = provider;
+        }
+
         public Location(Location l)
         {
             Provider = l.Provider;

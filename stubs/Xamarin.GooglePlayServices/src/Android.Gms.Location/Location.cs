@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Android.App;
 using Android.Content;
 using Android.Gms.Tasks;
@@ -112,10 +111,10 @@ namespace Android.Gms.Location
         }
     }
 
-    /// <summary>Fixes delivered to a pending intent; they travel attached to the intent.</summary>
+    /// <summary>Fixes delivered to a pending intent; they travel as an extra of the intent.</summary>
     public sealed partial class LocationResult : Java.Lang.Object
     {
-        private static readonly ConditionalWeakTable<Intent, LocationResult> Attached = new ConditionalWeakTable<Intent, LocationResult>();
+        private const string Extra = "com.google.android.gms.location.EXTRA_LOCATION_RESULT";
 
         private LocationResult(IList<DeviceLocation> locations)
         {
@@ -128,15 +127,11 @@ namespace Android.Gms.Location
 
         public static LocationResult Create(IList<DeviceLocation> locations) => new LocationResult(locations);
 
-        public static bool HasResult(Intent intent) => intent != null && Attached.TryGetValue(intent, out _);
+        public static bool HasResult(Intent intent) => ExtractResult(intent) != null;
 
-        public static LocationResult ExtractResult(Intent intent) => intent != null && Attached.TryGetValue(intent, out var result) ? result : null;
+        public static LocationResult ExtractResult(Intent intent) => intent?.GetParcelableExtra(Extra) as LocationResult;
 
-        internal Intent AttachTo(Intent intent)
-        {
-            Attached.AddOrUpdate(intent, this);
-            return intent;
-        }
+        internal Intent AttachTo(Intent intent) => intent.PutExtra(Extra, (object)this);
     }
 
     public static partial class ActivityRecognition
@@ -272,9 +267,10 @@ namespace Android.Gms.Location
         public long ElapsedRealTimeNanos { get; }
     }
 
+    /// <summary>Transitions delivered to a pending intent; they travel as an extra of the intent.</summary>
     public partial class ActivityTransitionResult : Java.Lang.Object
     {
-        private static readonly ConditionalWeakTable<Intent, ActivityTransitionResult> Attached = new ConditionalWeakTable<Intent, ActivityTransitionResult>();
+        private const string Extra = "com.google.android.location.internal.EXTRA_ACTIVITY_TRANSITION_RESULT";
 
         public ActivityTransitionResult(IList<ActivityTransitionEvent> transitionEvents)
         {
@@ -283,14 +279,10 @@ namespace Android.Gms.Location
 
         public IList<ActivityTransitionEvent> TransitionEvents { get; }
 
-        public static bool HasResult(Intent intent) => intent != null && Attached.TryGetValue(intent, out _);
+        public static bool HasResult(Intent intent) => ExtractResult(intent) != null;
 
-        public static ActivityTransitionResult ExtractResult(Intent intent) => intent != null && Attached.TryGetValue(intent, out var result) ? result : null;
+        public static ActivityTransitionResult ExtractResult(Intent intent) => intent?.GetParcelableExtra(Extra) as ActivityTransitionResult;
 
-        internal Intent AttachTo(Intent intent)
-        {
-            Attached.AddOrUpdate(intent, this);
-            return intent;
-        }
+        internal Intent AttachTo(Intent intent) => intent.PutExtra(Extra, (object)this);
     }
 }

@@ -86,11 +86,22 @@ namespace Android.Gms.Maps
         }
 
         public virtual void GetMapAsync(IOnMapReadyCallback callback) => callback.OnMapReady(_map);
+
+        /// <summary>The fragment's view is a map view showing its map.</summary>
+        public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState) => new MapView(inflater.Context, _map);
     }
 
     public partial class MapView : Android.Widget.FrameLayout
     {
         private readonly GoogleMap _map = new GoogleMap();
+
+        internal MapView(Context context, GoogleMap map) : base(context)
+        {
+            _map = map;
+        }
+
+        /// <summary>Host output: the map the view shows, for the runner to print and tap.</summary>
+        public GoogleMap Map => _map;
 
         public MapView(Context context) : base(context)
         {

@@ -154,6 +154,7 @@ namespace Smartphone.Core.Business.Configuration
                 AllowableCharacterRegex = jConfigElement.Value<string>("AllowableCharacterRegex");
                 GoogleApiKey = jConfigElement.Value<string>("GoogleApiKey");
                 GoogleApiChannel = jConfigElement.Value<string>("GoogleApiChannel");
+                GoogleApiUrl = jConfigElement.Value<string>("GoogleApiUrl") ?? GoogleApiUrl;
                 var useOptionsIcon = jConfigElement.SelectToken("UseOptionsIcon");
                 UseOptionsIcon = useOptionsIcon != null && useOptionsIcon.Value<bool>();
                 var notificationOffInBackground = jConfigElement.SelectToken("NotificationOffInBackground");

@@ -124,6 +124,7 @@ namespace Smartphone.Core.Business.Configuration
         public string AllowableCharacterRegex { get; private set; }
         public string GoogleApiKey { get; private set; }
         public string GoogleApiChannel { get; private set; }
+        public string GoogleApiUrl { get; private set; } = "https://maps.googleapis.com/";
         public bool SuppressPushToast { get; private set; }
         public bool ParkFailedMessages { get; private set; }
         public bool AutoUnparkOnLogonSuccess { get; private set; }

@@ -166,6 +166,9 @@ namespace Smartphone.Core.Business.Configuration
 
         string GoogleApiChannel { get; }
 
+        /// <summary>The base of Google's web services (the Directions API), https://maps.googleapis.com/ unless the configuration names another.</summary>
+        string GoogleApiUrl { get; }
+
         void AutoProvision(string user, string company);
         Environment FindEnvironment(Uri baseUri);
         List<string> RTLLocales { get; set; }

@@ -35,13 +35,18 @@ namespace Smartphone.Core.Device.Gps
         /// </summary>
         NotSupported = 4,
 
-        // the names the Android services give the states above
-        NotInitialized = NotStarted,
+        /// <summary>
+        /// The service asks the device for positions.
+        /// </summary>
+        Active = 5,
+
+        // the names the Android services give the states above: a position service is made enabled, not yet asking
+        // (NotInitialized), asks while Active and is NotInitialized again once stopped
+        NotInitialized = Enabled,
         NotDetermined = Unknown,
         NotEnabled = Disabled,
         TurnedOff = Disabled,
         Unauthorized = Disabled,
-        Active = Enabled,
         Authorized = Enabled,
         AuthorizedWhileUsing = WhileInUse
     }

@@ -43,7 +43,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.GpsHandlers
 				var apiKey = cmgr.GoogleApiKey;
 				var channel = cmgr.GoogleApiChannel;
 				// Query google 
-				var request = $"https://maps.googleapis.com/maps/api/directions/json?origin={oLat},{oLong}&destination={dLat},{dLong}";
+				var request = $"{cmgr.GoogleApiUrl.TrimEnd('/')}/maps/api/directions/json?origin={oLat},{oLong}&destination={dLat},{dLong}";
 				request = AddParameter(request, TravelModeProperty, "mode", context);
 				request = AddParameter(request, TransitModeProperty, "transit_mode", context);
 				request = AddParameter(request, TransitPreferenceProperty, "transit_routing_preference", context);

@@ -117,7 +117,7 @@ namespace AndroidHost
         /// <summary>say WORDS: the open speech recognizer hears them and answers the app's request with them (RecognizerIntent.ExtraResults).</summary>
         private string Say(string words)
         {
-            if (Waiting?.Program != "speech recognizer")
+            if (Waiting == null || ResolveActivity(Waiting.Intent).ClassName != "speech recognizer")
             {
                 return "the speech recognizer is not open";
             }

@@ -13,15 +13,17 @@ namespace Server
     /// <list type="bullet">
     /// <item>Application.json: {"Id": n, "Replacements": {"[[Key]]": "value", …}, "UseProcessReplacements": bool};</item>
     /// <item>GlobalConfiguration.json: the global configuration ("InitialProcess" names the process configuration to start);</item>
-    /// <item>Processes/*.json: one process configuration file each (a ConfigFile: {"ProcessConfig": {…}, "Properties": […]}).</item>
+    /// <item>Processes/*.json: one process configuration file each (a ConfigFile: {"ProcessConfig": {…}, "Properties": […]});</item>
+    /// <item>ReferenceData/[location/]entity.json (if any): the reference data its users get (see <see cref="MessagingEndpoints"/>).</item>
     /// </list>
-    /// The folder's name is the application's name; the newest file's time is its LastModified.
+    /// The folder's name is the application's name; the newest file's time, reference data aside, is its LastModified.
     /// </summary>
     public sealed class StoredApplication
     {
         public const string ManifestFile = "Application.json";
         public const string GlobalConfigurationFile = "GlobalConfiguration.json";
         public const string ProcessesFolder = "Processes";
+        public const string ReferenceDataFolder = "ReferenceData";
 
         public int Id { get; set; }
 
@@ -47,7 +49,8 @@ namespace Server
             var processFiles = Directory.GetFiles(Path.Combine(folder, ProcessesFolder), "*.json").OrderBy(f => f, StringComparer.Ordinal).ToList();
             app.Processes = "[" + string.Join(",", processFiles.Select(ReadJson)) + "]";
 
-            var newest = Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Max(File.GetLastWriteTimeUtc);
+            var newest = Directory.GetFiles(folder, "*", SearchOption.AllDirectories)
+                .Where(f => !Path.GetRelativePath(folder, f).StartsWith(ReferenceDataFolder + Path.DirectorySeparatorChar)).Max(File.GetLastWriteTimeUtc);
             app.LastModified = new DateTimeOffset(newest, TimeSpan.Zero);
             return app;
         }
@@ -110,6 +113,14 @@ namespace Server
                 .Select(StoredApplication.Read)
                 .OrderBy(a => a.Id)
                 .ToList();
+        }
+
+        /// <summary>ReferenceData/{entity}.json of the first application the account may use that has it, or null.</summary>
+        public string ReferenceDataFile(Account account, string entity)
+        {
+            return All().Where(a => account.MayUse(a.Name))
+                .Select(a => Path.Combine(_folder, a.Name, StoredApplication.ReferenceDataFolder, entity + ".json"))
+                .FirstOrDefault(File.Exists);
         }
     }
 }

@@ -1,14 +1,16 @@
 // Stand-in for the app's backend server (provisioning / configuration service): the command line that starts it.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace Server
 {
     /// <summary>
-    /// Server --port N --apps FOLDER --users FILE
+    /// Server --port N --apps FOLDER --users FILE [--refuse PATH]...
     /// <para>Listens on http://127.0.0.1:N/ (N = 0 picks a free port) and prints that address on its first line.
     /// FOLDER holds one folder an application (see <see cref="StoredApplication"/>); FILE lists the client secrets
-    /// and the customers' users with the applications each may use (see <see cref="Accounts"/>).</para>
+    /// and the customers' users with the applications each may use (see <see cref="Accounts"/>); each PATH (e.g. api/refused)
+    /// is answered 500, with all under it, so that the app's retries and poison messages can be seen (see <see cref="MessagingEndpoints"/>).</para>
     /// </summary>
     public static class Program
     {
@@ -17,6 +19,7 @@ namespace Server
             int port = 0;
             string apps = null;
             string users = null;
+            var refused = new List<string>();
             for (var i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -30,19 +33,24 @@ namespace Server
                     case "--users":
                         users = args[i + 1];
                         break;
+                    case "--refuse":
+                        refused.Add(args[i + 1]);
+                        break;
                 }
             }
 
             if (apps == null || users == null || !Directory.Exists(apps) || !File.Exists(users))
             {
-                Console.Error.WriteLine("usage: Server --port N --apps <folder of application folders> --users <users.json>");
+                Console.Error.WriteLine("usage: Server --port N --apps <folder of application folders> --users <users.json> [--refuse <path>]...");
                 return 2;
             }
 
             var router = new Router();
             var accounts = Accounts.Load(users);
-            ProvisioningEndpoints.Map(router, new ApplicationStore(apps), accounts);
+            var store = new ApplicationStore(apps);
+            ProvisioningEndpoints.Map(router, store, accounts);
             SignInEndpoints.Map(router, accounts, new Tokens(accounts));
+            MessagingEndpoints.Map(router, store, accounts, refused);
 
             var server = new HttpServer(port, router);
             server.Start();

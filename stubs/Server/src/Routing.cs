@@ -90,14 +90,24 @@ namespace Server
     public sealed class Router
     {
         private readonly List<(string Method, string[] Segments, Func<Request, Response> Handler)> _routes = new List<(string, string[], Func<Request, Response>)>();
+        private readonly List<string> _refused = new List<string>();
 
         public void Map(string method, string pattern, Func<Request, Response> handler)
         {
             _routes.Add((method, pattern.Split('/'), handler));
         }
 
+        /// <summary>Every request to the path or under it is answered 500, as by a service that fails.</summary>
+        public void Refuse(string path) => _refused.Add(path.Trim('/'));
+
         public Response Dispatch(string method, string path, Request request)
         {
+            var refused = _refused.FirstOrDefault(r => path.Trim('/').Equals(r, StringComparison.OrdinalIgnoreCase) || path.Trim('/').StartsWith(r + "/", StringComparison.OrdinalIgnoreCase));
+            if (refused != null)
+            {
+                return Response.Error(500, "server_error", $"This server is told to refuse /{refused} (--refuse)");
+            }
+
             var segments = path.Trim('/').Split('/');
             foreach (var route in _routes.Where(r => r.Method == method && (r.Segments.Length == segments.Length
                 || (r.Segments[^1].StartsWith("{*") && r.Segments.Length < segments.Length))))
@@ -140,7 +150,7 @@ namespace Server
     /// </summary>
     public sealed class HttpServer
     {
-        private static readonly JsonSerializerOptions Readable = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        internal static readonly JsonSerializerOptions Readable = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         private readonly HttpListener _listener = new HttpListener();
         private readonly Router _router;

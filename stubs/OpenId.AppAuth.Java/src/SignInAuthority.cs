@@ -1,6 +1,7 @@
 // Stand-in for the identity provider behind AppAuth's browser sign-in: an in-process authority that the host runner answers.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 using net.openid.appauth;
@@ -53,19 +54,25 @@ namespace OpenIdSignIn
             }
         }
 
+        /// <summary>The sign-in page of the issuer, opened in the browser; the request waits for the person's answer.</summary>
         internal static Android.Content.Intent BeginAuthorization(AuthorizationRequest request)
         {
             lock (gate)
                 pending = request;
-            return new Android.Content.Intent();
+            return Browse(request.configuration.issuer, "authorize", ("response_type", ResponseTypeValues.CODE), ("client_id", request.clientId), ("redirect_uri", request.redirectUri), ("scope", request.scope));
         }
 
-        internal static Android.Content.Intent BeginEndSession()
+        /// <summary>The end-of-session page of the issuer, opened in the browser.</summary>
+        internal static Android.Content.Intent BeginEndSession(EndSessionRequest request)
         {
             lock (gate)
                 endSessionPending = true;
-            return new Android.Content.Intent();
+            return Browse(request.configuration.issuer, "endsession", ("id_token_hint", request.idTokenHint), ("post_logout_redirect_uri", request.postLogoutRedirectUri));
         }
+
+        static Android.Content.Intent Browse(string issuer, string page, params (string Name, string Value)[] query) =>
+            new Android.Content.Intent(Android.Content.Intent.ActionView, Android.Net.Uri.Parse(issuer.TrimEnd('/') + "/" + page + "?"
+                + string.Join("&", query.Where(q => q.Value != null).Select(q => q.Name + "=" + Uri.EscapeDataString(q.Value)))));
 
         internal static object ResultOf(Android.Content.Intent intent) => results.TryGetValue(intent, out var result) ? result : null;
 

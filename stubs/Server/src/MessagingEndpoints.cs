@@ -15,7 +15,7 @@ namespace Server
     /// file's time as Last-Modified; with If-Modified-Since no older than that, 304 and no body. Paged: ?lastUpdateId=N&amp;take=M gives the
     /// first M items whose "LastUpdateId" is over N, ?lastModified=yyyyMMddHHmmss.fffffffZ&amp;take=M those whose "LastModified" is later, in
     /// that order. GET api/locationreferencedata/{location}/{entity} (and api/referencedata/{location}/{entity}) read ReferenceData/{location}/{entity}.json.</item>
-    /// <item>POST Api/PoisonMessages: a message that failed its retries (PoisonIvy's HttpPoisonMessage) is printed and kept as an object (GET Api/PoisonMessages lists them).</item>
+    /// <item>POST Api/PoisonMessages: a message that failed its retries (PoisonIvy's HttpPoisonMessage) is printed and kept as an object (GET Api/PoisonMessages lists them); 201 and no body.</item>
     /// <item>Any other path: the objects of <see cref="ObjectStore"/> (api/surveycompletion keeps the survey responses so).</item>
     /// </list>
     /// A path the server is told to refuse (--refuse) answers 500 to every request under it, as a failing service does.
@@ -81,7 +81,10 @@ namespace Server
         {
             var message = JsonNode.Parse(request.Body);
             Console.WriteLine($"  poison message: {message["Request"]?["Method"]} {message["Request"]?["Url"]} answered {message["Response"]?["StatusCode"]}");
-            return objects.Handle("POST", "Api/PoisonMessages", request.Body);
+            var kept = objects.Handle("POST", "Api/PoisonMessages", request.Body);
+
+            // the app takes this answer for the failed request's, and a request that gave up has no body to read
+            return new Response(kept.Status, null);
         }
     }
 }

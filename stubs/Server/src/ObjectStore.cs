@@ -89,7 +89,8 @@ namespace Server
                 list[old] = copy;
             }
 
-            Console.WriteLine($"  kept {collection}/{id}: {copy.ToJsonString(HttpServer.Readable)}");
+            var json = copy.ToJsonString(HttpServer.Readable);
+            Console.WriteLine($"  kept {collection}/{id}: {(json.Length > 300 ? json.Substring(0, 300) + "…" : json)}");
             return new Response(status, copy.DeepClone());
         }
 

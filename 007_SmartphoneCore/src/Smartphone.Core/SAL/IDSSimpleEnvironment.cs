@@ -317,7 +317,7 @@ namespace Smartphone.Core.SAL
         {
             if (_token == null)
             {
-                return null;
+                return Task.FromResult<OAuth2Token>(null);
             }
 
             // Only 1 refresh required at a time.
@@ -357,7 +357,8 @@ namespace Smartphone.Core.SAL
                 }
             }
 
-            return _refreshTokenTask;
+            // no refresh: the callers await a token and go on without one
+            return _refreshTokenTask ?? Task.FromResult<OAuth2Token>(null);
         }
 
         private bool UpdateAuthToken(OAuth2Token tokenResponse)

@@ -151,8 +151,15 @@ namespace net.openid.appauth
 
     public sealed class EndSessionRequest
     {
+        internal readonly AuthorizationServiceConfiguration configuration;
+        internal readonly string idTokenHint;
+        internal readonly string postLogoutRedirectUri;
+
         public EndSessionRequest(AuthorizationServiceConfiguration configuration, string idTokenHint, Android.Net.Uri postLogoutRedirectUri)
         {
+            this.configuration = configuration;
+            this.idTokenHint = idTokenHint;
+            this.postLogoutRedirectUri = postLogoutRedirectUri?.ToString();
         }
     }
 
@@ -262,10 +269,10 @@ namespace net.openid.appauth
         {
         }
 
-        /// <summary>The intent that opens the sign-in page; the authority holds the request until the person answers.</summary>
+        /// <summary>The intent that opens the sign-in page in the browser; the authority holds the request until the person answers.</summary>
         public Android.Content.Intent getAuthorizationRequestIntent(AuthorizationRequest request) => SignInAuthority.BeginAuthorization(request);
 
-        public Android.Content.Intent getEndSessionRequestIntent(EndSessionRequest request) => SignInAuthority.BeginEndSession();
+        public Android.Content.Intent getEndSessionRequestIntent(EndSessionRequest request) => SignInAuthority.BeginEndSession(request);
 
         public void performTokenRequest(TokenRequest request, ClientAuthentication clientAuthentication, object callback)
         {

@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | gps <latitude> <longitude> | motion <kind> [stop] | address <latitude> <longitude> <number, street, city, state, postcode, country> | nfc [blank | <text>] | say <words> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
+        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | gps <latitude> <longitude> | motion <kind> [stop] | address <latitude> <longitude> <number, street, city, state, postcode, country> | nfc [blank | <text>] | say <words> | openid approve <user>|deny|end | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;
@@ -87,6 +87,9 @@ namespace AndroidHost
                         break;
                     case "say":
                         refused = Ui.Invoke(() => Say(rest));
+                        break;
+                    case "openid":
+                        refused = Ui.Invoke(() => OpenId(rest));
                         break;
                     default:
                         return $"unknown command \"{verb}\"; {Usage}{Environment.NewLine}";

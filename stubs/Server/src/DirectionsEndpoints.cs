@@ -1,34 +1,26 @@
-// Stand-in for the location services the app calls: Google's Directions API (the route between two points) and the messaging service's store of the positions a GPS tracker posts.
+// Stand-in for Google's Directions API, which the app's CalculateDistance handler asks for the route between two points.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace Server
 {
     /// <summary>
-    /// <list type="bullet">
-    /// <item>GET maps/api/directions/json?origin=LAT,LON&amp;destination=LAT,LON[&amp;mode=driving|walking|bicycling|transit]: one
+    /// GET maps/api/directions/json?origin=LAT,LON&amp;destination=LAT,LON[&amp;mode=driving|walking|bicycling|transit]: one
     /// route of one leg, as the Directions API answers it: its distance is the great-circle distance between the points, its
-    /// duration that distance at the mode's speed (<see cref="Speeds"/>, km/h; driving when no mode is given).</item>
-    /// <item>POST api/gpspositions with the bearer token: the positions a tracker sends (an array, or an object holding one) are
-    /// kept for the user and printed, a line each.</item>
-    /// </list>
+    /// duration that distance at the mode's speed (<see cref="Speeds"/>, km/h; driving when no mode is given).
     /// </summary>
-    public static class LocationEndpoints
+    public static class DirectionsEndpoints
     {
         public static readonly Dictionary<string, double> Speeds = new Dictionary<string, double>
         {
             ["driving"] = 50, ["walking"] = 5, ["bicycling"] = 15, ["transit"] = 30,
         };
 
-        private static readonly Dictionary<string, JsonArray> Positions = new Dictionary<string, JsonArray>();
-
-        public static void Map(Router router, Accounts accounts)
+        public static void Map(Router router)
         {
             router.Map("GET", "maps/api/directions/json", Directions);
-            router.Map("POST", "api/gpspositions", r => Keep(r, accounts));
         }
 
         private static Response Directions(Request request)
@@ -71,36 +63,6 @@ namespace Server
             return parts?.Length == 2 && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var latitude)
                 && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var longitude)
                 ? (latitude, longitude) : null;
-        }
-
-        private static Response Keep(Request request, Accounts accounts)
-        {
-            var account = accounts.Authorize(request, out var refusal);
-            if (account == null)
-            {
-                return refusal;
-            }
-
-            var sent = JsonNode.Parse(request.Body);
-            var positions = sent as JsonArray ?? (sent as JsonObject)?.Select(p => p.Value).OfType<JsonArray>().FirstOrDefault();
-            if (positions == null)
-            {
-                return Response.Error(400, "invalid_request", "An array of positions is expected");
-            }
-
-            lock (Positions)
-            {
-                if (!Positions.TryGetValue(account.User, out var kept))
-                {
-                    Positions[account.User] = kept = new JsonArray();
-                }
-                foreach (var position in positions)
-                {
-                    kept.Add(position?.DeepClone());
-                    Console.WriteLine($"gps position of {account.User}: {position?.ToJsonString()}");
-                }
-            }
-            return Response.Ok(new JsonObject());
         }
     }
 }

@@ -84,28 +84,44 @@ namespace Server
     }
 
     /// <summary>
-    /// Routes by method and path; a pattern segment in braces ("mobile/applications/{id}") takes any one segment.
+    /// Routes by method and path, in the order mapped; a pattern segment in braces ("mobile/applications/{id}") takes any one
+    /// segment, and a last segment "{*name}" takes the rest of the path (one segment or more, joined by '/').
     /// </summary>
     public sealed class Router
     {
         private readonly List<(string Method, string[] Segments, Func<Request, Response> Handler)> _routes = new List<(string, string[], Func<Request, Response>)>();
+        private readonly List<string> _refused = new List<string>();
 
         public void Map(string method, string pattern, Func<Request, Response> handler)
         {
             _routes.Add((method, pattern.Split('/'), handler));
         }
 
+        /// <summary>Every request to the path or under it is answered 500, as by a service that fails.</summary>
+        public void Refuse(string path) => _refused.Add(path.Trim('/'));
+
         public Response Dispatch(string method, string path, Request request)
         {
+            var refused = _refused.FirstOrDefault(r => path.Trim('/').Equals(r, StringComparison.OrdinalIgnoreCase) || path.Trim('/').StartsWith(r + "/", StringComparison.OrdinalIgnoreCase));
+            if (refused != null)
+            {
+                return Response.Error(500, "server_error", $"This server is told to refuse /{refused} (--refuse)");
+            }
+
             var segments = path.Trim('/').Split('/');
-            foreach (var route in _routes.Where(r => r.Method == method && r.Segments.Length == segments.Length))
+            foreach (var route in _routes.Where(r => r.Method == method && (r.Segments.Length == segments.Length
+                || (r.Segments[^1].StartsWith("{*") && r.Segments.Length < segments.Length))))
             {
                 var values = new Dictionary<string, string>();
                 var matched = true;
-                for (var i = 0; i < segments.Length && matched; i++)
+                for (var i = 0; i < route.Segments.Length && matched; i++)
                 {
                     var part = route.Segments[i];
-                    if (part.StartsWith("{") && part.EndsWith("}"))
+                    if (part.StartsWith("{*"))
+                    {
+                        values[part.Trim('{', '*', '}')] = string.Join("/", segments.Skip(i).Select(Uri.UnescapeDataString));
+                    }
+                    else if (part.StartsWith("{") && part.EndsWith("}"))
                     {
                         values[part.Trim('{', '}')] = Uri.UnescapeDataString(segments[i]);
                     }
@@ -134,7 +150,7 @@ namespace Server
     /// </summary>
     public sealed class HttpServer
     {
-        private static readonly JsonSerializerOptions Readable = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        internal static readonly JsonSerializerOptions Readable = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         private readonly HttpListener _listener = new HttpListener();
         private readonly Router _router;

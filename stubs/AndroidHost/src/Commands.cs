@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
+        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | photo <image file> | file <file> | draw <view> <x,y ...> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;
@@ -72,6 +72,16 @@ namespace AndroidHost
                         break;
                     case "scan":
                         refused = Scan(rest);
+                        break;
+                    case "photo":
+                        refused = Ui.Invoke(() => Photo(rest));
+                        break;
+                    case "file":
+                        refused = Ui.Invoke(() => PickFile(rest));
+                        break;
+                    case "draw":
+                        var canvas = Split(rest, out string points);
+                        refused = Ui.Invoke(() => Draw(canvas, points));
                         break;
                     default:
                         return $"unknown command \"{verb}\"; {Usage}{Environment.NewLine}";

@@ -56,6 +56,9 @@ namespace AndroidHost
             var files = Path.Combine(DataDirectory, "files");
             Directory.CreateDirectory(files);
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", files);
+            // AWS (the photo upload's STS and S3) is the server stand-in: AWSSDK's own settings, unless given, name its region and address
+            Environment.SetEnvironmentVariable("AWS_REGION", Environment.GetEnvironmentVariable("AWS_REGION") ?? "ap-southeast-2");
+            Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL", Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL") ?? "http://127.0.0.1:5080/");
             var printed = Path.Combine(DataDirectory, "printed");
             Brother.Sdk.Java.BrotherPrinters.OutputFolder = printed;
             LinkOS.Plugin.ConnectionBuilder.OutputFolder = printed;

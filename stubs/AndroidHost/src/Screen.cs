@@ -58,7 +58,7 @@ namespace AndroidHost
         /// <summary>The id name of the view ("mainToolbar"), or null.</summary>
         public static string IdName(View view) => view.Id > 0 ? Android.Content.Res.Resources.GetResourceEntryName(view.Id) : null;
 
-        /// <summary>What the view shows: a text view's text (dots for a password), a toolbar's title, a spinner's choice, an image's description.</summary>
+        /// <summary>What the view shows: a text view's text (dots for a password), a toolbar's title, a spinner's choice, an image's (or a drawing view group's) description.</summary>
         public static string Shown(View view)
         {
             switch (view)
@@ -71,8 +71,9 @@ namespace AndroidHost
                     return new string('•', textView.Text.Length);
                 case TextView textView:
                     return textView.Text;
-                case ViewGroup _:
-                    return null;
+                case ViewGroup group:
+                    // a view group that draws itself (an annotated image) is seen as a picture, by its description
+                    return group.WillNotDraw ? null : group.ContentDescription;
                 default:
                     return view.ContentDescription;
             }
@@ -111,6 +112,10 @@ namespace AndroidHost
             if (view is Google.Android.Material.TextField.TextInputLayout layout && !string.IsNullOrEmpty(layout.Error))
             {
                 line.Append(" error \"").Append(layout.Error).Append('"');
+            }
+            if (view is ImageView image && image.Drawable is Android.Graphics.Drawables.BitmapDrawable drawable && drawable.Bitmap != null)
+            {
+                line.Append($" image {drawable.Bitmap.Width}x{drawable.Bitmap.Height}");
             }
             if (view is ICheckable checkable)
             {

@@ -36,11 +36,14 @@ namespace Android.Views
         public View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
             Context = Application.Context;
+            WillNotDraw = this is ViewGroup;
         }
 
         public View(Android.Content.Context context)
         {
             Context = context;
+            // as on Android, a view group draws nothing of its own until it says otherwise (SetWillNotDraw(false))
+            WillNotDraw = this is ViewGroup;
         }
 
         public View(Android.Content.Context context, Android.Util.IAttributeSet attrs) : this(context)
@@ -515,6 +518,17 @@ namespace Android.Views
 
         protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh)
         {
+        }
+
+        /// <summary>Paints the view (its background, then OnDraw) onto <paramref name="canvas"/>.</summary>
+        public void Draw(Canvas canvas)
+        {
+            if (Background != null)
+            {
+                Background.SetBounds(0, 0, Width, Height);
+                Background.Draw(canvas);
+            }
+            OnDraw(canvas);
         }
 
         protected virtual void OnDraw(Canvas canvas)

@@ -5,10 +5,11 @@ using System.IO;
 namespace Server
 {
     /// <summary>
-    /// Server --port N --apps FOLDER --users FILE
+    /// Server --port N --apps FOLDER --users FILE [--s3 STORE]
     /// <para>Listens on http://127.0.0.1:N/ (N = 0 picks a free port) and prints that address on its first line.
     /// FOLDER holds one folder an application (see <see cref="StoredApplication"/>); FILE lists the client secrets
-    /// and the customers' users with the applications each may use (see <see cref="Accounts"/>).</para>
+    /// and the customers' users with the applications each may use (see <see cref="Accounts"/>); STORE (by default
+    /// smartphone-s3 in the temporary folder) keeps the objects put to its S3 (see <see cref="AwsEndpoints"/>).</para>
     /// </summary>
     public static class Program
     {
@@ -17,6 +18,7 @@ namespace Server
             int port = 0;
             string apps = null;
             string users = null;
+            string s3 = Path.Combine(Path.GetTempPath(), "smartphone-s3");
             for (var i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -30,19 +32,25 @@ namespace Server
                     case "--users":
                         users = args[i + 1];
                         break;
+                    case "--s3":
+                        s3 = args[i + 1];
+                        break;
                 }
             }
 
             if (apps == null || users == null || !Directory.Exists(apps) || !File.Exists(users))
             {
-                Console.Error.WriteLine("usage: Server --port N --apps <folder of application folders> --users <users.json>");
+                Console.Error.WriteLine("usage: Server --port N --apps <folder of application folders> --users <users.json> [--s3 <folder the S3 objects are kept in>]");
                 return 2;
             }
 
             var router = new Router();
             var accounts = Accounts.Load(users);
             ProvisioningEndpoints.Map(router, new ApplicationStore(apps), accounts);
-            SignInEndpoints.Map(router, accounts, new Tokens(accounts));
+            var tokens = new Tokens(accounts);
+            SignInEndpoints.Map(router, accounts, tokens);
+            ImageEndpoints.Map(router, apps);
+            AwsEndpoints.Map(router, tokens, s3);
 
             var server = new HttpServer(port, router);
             server.Start();

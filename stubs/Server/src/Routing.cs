@@ -22,14 +22,18 @@ namespace Server
     {
         private readonly HttpListenerRequest _inner;
 
-        public Request(HttpListenerRequest inner, string body)
+        public Request(HttpListenerRequest inner, byte[] content)
         {
             _inner = inner;
-            Body = body;
+            Content = content;
+            Body = Encoding.UTF8.GetString(content);
             RouteValues = new Dictionary<string, string>();
         }
 
         public string Body { get; }
+
+        /// <summary>The body as sent (ungzipped), for the routes that take bytes.</summary>
+        public byte[] Content { get; }
 
         public NameValueCollection Query => _inner.QueryString;
 
@@ -74,7 +78,14 @@ namespace Server
 
         public Dictionary<string, string> Headers { get; } = new Dictionary<string, string>();
 
+        /// <summary>A body sent as it is, in <see cref="ContentType"/>, in place of the JSON.</summary>
+        public byte[] Bytes { get; set; }
+
+        public string ContentType { get; set; }
+
         public static Response Ok(JsonNode json) => new Response(200, json);
+
+        public static Response Raw(int status, byte[] bytes, string contentType) => new Response(status, null) { Bytes = bytes, ContentType = contentType };
 
         /// <summary>A refusal with an OAuth 2 style body: {"error": ..., "error_description": ...}.</summary>
         public static Response Error(int status, string error, string description)
@@ -187,8 +198,8 @@ namespace Server
                     output.Headers[header.Key] = header.Value;
                 }
 
-                var bytes = Encoding.UTF8.GetBytes(response.Json?.ToJsonString(Readable) ?? string.Empty);
-                output.ContentType = JsonMediaType(context.Request) + "; charset=utf-8";
+                var bytes = response.Bytes ?? Encoding.UTF8.GetBytes(response.Json?.ToJsonString(Readable) ?? string.Empty);
+                output.ContentType = response.ContentType ?? JsonMediaType(context.Request) + "; charset=utf-8";
                 output.ContentLength64 = bytes.Length;
                 output.OutputStream.Write(bytes, 0, bytes.Length);
                 output.Close();
@@ -199,12 +210,12 @@ namespace Server
             }
         }
 
-        /// <summary>The request body as text; the app gzips the bodies it posts unless told not to (Content-Encoding: gzip).</summary>
-        private static string ReadBody(HttpListenerRequest request)
+        /// <summary>The request body; the app gzips the bodies it posts unless told not to (Content-Encoding: gzip).</summary>
+        private static byte[] ReadBody(HttpListenerRequest request)
         {
             if (!request.HasEntityBody)
             {
-                return string.Empty;
+                return Array.Empty<byte>();
             }
 
             Stream body = request.InputStream;
@@ -213,9 +224,10 @@ namespace Server
                 body = new GZipStream(body, CompressionMode.Decompress);
             }
 
-            using (var reader = new StreamReader(body, Encoding.UTF8))
+            using (var content = new MemoryStream())
             {
-                return reader.ReadToEnd();
+                body.CopyTo(content);
+                return content.ToArray();
             }
         }
 

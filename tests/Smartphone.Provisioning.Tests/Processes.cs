@@ -13,9 +13,9 @@ namespace Smartphone.Provisioning.Tests
     {
         private readonly Process _process;
 
-        public ServerProcess(string apps, string users)
+        public ServerProcess(string apps, string users, params string[] options)
         {
-            _process = Programs.Launch("Server.dll", "--port", "0", "--apps", apps, "--users", users);
+            _process = Programs.Launch("Server.dll", new[] { "--port", "0", "--apps", apps, "--users", users }.Concat(options).ToArray());
             var listening = new TaskCompletionSource<string>();
             _process.OutputDataReceived += (s, e) => listening.TrySetResult(e.Data);
             _process.ErrorDataReceived += (s, e) => { };

@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | photo <image file> | file <file> | draw <view> <x,y ...> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
+        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | sign <id or description> | photo <image file> | file <file> | draw <view> <x,y ...> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;
@@ -83,6 +83,9 @@ namespace AndroidHost
                         var canvas = Split(rest, out string points);
                         refused = Ui.Invoke(() => Draw(canvas, points));
                         break;
+                    case "sign":
+                        refused = Ui.Invoke(() => Sign(rest));
+                        break;
                     default:
                         return $"unknown command \"{verb}\"; {Usage}{Environment.NewLine}";
                 }
@@ -131,7 +134,7 @@ namespace AndroidHost
                 }
                 if (Waiting != null)
                 {
-                    text.AppendLine($"-- the {Waiting.Program} is open over the app (back leaves it) --");
+                    text.AppendLine($"-- the {ResolveActivity(Waiting.Intent).ClassName} is open over the app (back leaves it) --");
                 }
                 var drawer = Drawer();
                 if (drawer != null && !drawer.IsDrawerOpen(AndroidX.Core.View.GravityCompat.Start))

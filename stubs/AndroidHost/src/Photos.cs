@@ -22,7 +22,7 @@ namespace AndroidHost
             {
                 return $"no image file \"{file}\"";
             }
-            if (Waiting?.Program == "camera")
+            if (Waiting != null && Programs.Find(Waiting.Intent) == "camera")
             {
                 var output = AndroidX.Core.Content.FileProvider.GetFileForUri(Waiting.Intent.GetParcelableExtra(MediaStore.ExtraOutput) as Android.Net.Uri);
                 if (output == null)
@@ -44,7 +44,7 @@ namespace AndroidHost
         /// <summary>The file picker the app waits on picks <paramref name="file"/>: it is put on the phone (sdcard/Pictures) and its URI answered.</summary>
         private string PickFile(string file)
         {
-            if (Waiting?.Program != "file picker")
+            if (Waiting == null || Programs.Find(Waiting.Intent) != "file picker")
             {
                 return "no file picker is open";
             }

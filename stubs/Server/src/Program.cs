@@ -19,6 +19,7 @@ namespace Server
             string apps = null;
             string users = null;
             string s3 = Path.Combine(Path.GetTempPath(), "smartphone-s3");
+            string geotab = null;
             for (var i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -35,6 +36,9 @@ namespace Server
                     case "--s3":
                         s3 = args[i + 1];
                         break;
+                    case "--geotab":
+                        geotab = args[i + 1];
+                        break;
                 }
             }
 
@@ -50,6 +54,11 @@ namespace Server
             var tokens = new Tokens(accounts);
             SignInEndpoints.Map(router, accounts, tokens);
             ImageEndpoints.Map(router, apps);
+            StripeEndpoints.Map(router);
+            if (geotab != null)
+            {
+                GeotabEndpoints.Map(router, GeotabDatabase.Load(geotab));
+            }
             AwsEndpoints.Map(router, tokens, s3);
 
             var server = new HttpServer(port, router);

@@ -6,11 +6,12 @@ using System.IO;
 namespace Server
 {
     /// <summary>
-    /// Server --port N --apps FOLDER --users FILE [--refuse PATH]...
+    /// Server --port N --apps FOLDER --users FILE [--refuse PATH]... [--s3 STORE] [--geotab FILE]
     /// <para>Listens on http://127.0.0.1:N/ (N = 0 picks a free port) and prints that address on its first line.
     /// FOLDER holds one folder an application (see <see cref="StoredApplication"/>); FILE lists the client secrets
     /// and the customers' users with the applications each may use (see <see cref="Accounts"/>); each PATH (e.g. api/refused)
-    /// is answered 500, with all under it, so that the app's retries and poison messages can be seen (see <see cref="MessagingEndpoints"/>).</para>
+    /// is answered 500, with all under it, so that the app's retries and poison messages can be seen (see <see cref="MessagingEndpoints"/>);
+    /// STORE (by default smartphone-s3 in the temporary folder) keeps the objects put to its S3 (see <see cref="AwsEndpoints"/>).</para>
     /// </summary>
     public static class Program
     {
@@ -19,6 +20,7 @@ namespace Server
             int port = 0;
             string apps = null;
             string users = null;
+            string s3 = Path.Combine(Path.GetTempPath(), "smartphone-s3");
             string geotab = null;
             var refused = new List<string>();
             for (var i = 0; i + 1 < args.Length; i += 2)
@@ -34,6 +36,9 @@ namespace Server
                     case "--users":
                         users = args[i + 1];
                         break;
+                    case "--s3":
+                        s3 = args[i + 1];
+                        break;
                     case "--geotab":
                         geotab = args[i + 1];
                         break;
@@ -45,7 +50,7 @@ namespace Server
 
             if (apps == null || users == null || !Directory.Exists(apps) || !File.Exists(users))
             {
-                Console.Error.WriteLine("usage: Server --port N --apps <folder of application folders> --users <users.json> [--refuse <path>]... [--geotab <data file>]");
+                Console.Error.WriteLine("usage: Server --port N --apps <folder of application folders> --users <users.json> [--refuse <path>]... [--s3 <folder the S3 objects are kept in>] [--geotab <data file>]");
                 return 2;
             }
 
@@ -53,14 +58,17 @@ namespace Server
             var accounts = Accounts.Load(users);
             var store = new ApplicationStore(apps);
             ProvisioningEndpoints.Map(router, store, accounts);
+            var tokens = new Tokens(accounts);
+            SignInEndpoints.Map(router, accounts, tokens);
+            ImageEndpoints.Map(router, apps);
             StripeEndpoints.Map(router);
             if (geotab != null)
             {
                 GeotabEndpoints.Map(router, GeotabDatabase.Load(geotab));
             }
-            SignInEndpoints.Map(router, accounts, new Tokens(accounts));
             DirectionsEndpoints.Map(router);
             MessagingEndpoints.Map(router, store, accounts, refused);
+            AwsEndpoints.Map(router, tokens, s3);
 
             var server = new HttpServer(port, router);
             server.Start();

@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | wait | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
+        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | bluetooth <name> <address> [bonded] | printer <address> | wait | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;
@@ -60,6 +60,12 @@ namespace AndroidHost
                         break;
                     case "scan":
                         refused = Scan(rest);
+                        break;
+                    case "bluetooth":
+                        refused = Bluetooth(rest);
+                        break;
+                    case "printer":
+                        refused = Printer(rest);
                         break;
                     default:
                         return $"unknown command \"{verb}\"; {Usage}{Environment.NewLine}";

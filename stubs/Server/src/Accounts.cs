@@ -19,6 +19,9 @@ namespace Server
 
         public List<string> Applications { get; set; } = new List<string>();
 
+        /// <summary>The user's own replacements (a printer's name, say), made over the application's in the configuration the user gets.</summary>
+        public Dictionary<string, string> Replacements { get; set; } = new Dictionary<string, string>();
+
         public bool MayUse(string application) => Applications.Contains(application, StringComparer.OrdinalIgnoreCase);
     }
 

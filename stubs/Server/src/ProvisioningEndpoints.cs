@@ -76,7 +76,7 @@ namespace Server
             }
 
             var list = new JsonArray();
-            foreach (var app in store.All().Where(a => account.MayUse(a.Name) && (since == null || a.LastModified > since)))
+            foreach (var app in Usable(store, account).Where(a => since == null || a.LastModified > since))
             {
                 list.Add(describe(app, request, true));
             }
@@ -97,13 +97,26 @@ namespace Server
             }
 
             var id = request.RouteValues["id"];
-            var app = store.All().FirstOrDefault(a => a.Id.ToString(CultureInfo.InvariantCulture) == id && account.MayUse(a.Name));
+            var app = Usable(store, account).FirstOrDefault(a => a.Id.ToString(CultureInfo.InvariantCulture) == id);
             if (app == null)
             {
                 return Response.Error(404, "not_found", $"No application {id} for this user");
             }
 
             return Response.Ok(describe(app, request, since == null || app.LastModified > since));
+        }
+
+        /// <summary>The applications the user may use, each with the user's replacements over its own.</summary>
+        private static IEnumerable<StoredApplication> Usable(ApplicationStore store, Account account)
+        {
+            foreach (var app in store.All().Where(a => account.MayUse(a.Name)))
+            {
+                foreach (var replacement in account.Replacements)
+                {
+                    app.Replacements[replacement.Key] = replacement.Value;
+                }
+                yield return app;
+            }
         }
 
         /// <summary>

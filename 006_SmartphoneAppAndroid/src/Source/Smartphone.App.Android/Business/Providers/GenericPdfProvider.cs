@@ -506,7 +506,7 @@ namespace Smartphone.App.Android.Business.Providers
 
         private ControlRender DrawFlexiBarcode(FlexiPrintBarcode entity, PageOptions options, IConditionValueSelector cvs, IDynamicFormViewModelShared vm)
         {
-            var data = EvaluationContext.Default().GetValue(entity.Generator);
+            var data = EvaluationContext.Default().GetValue(entity.Generator, (cvs as JObjectConditionValueSelector)?.Token);
 
             var barcode = data == null ? entity.Barcode : data.ToString();
 
@@ -530,7 +530,7 @@ namespace Smartphone.App.Android.Business.Providers
 
             var currentFontSize = entity.FontSize ?? DefaultFontSize;
 
-            var value = EvaluationContext.Default().GetValue(entity.Generator);
+            var value = EvaluationContext.Default().GetValue(entity.Generator, (cvs as JObjectConditionValueSelector)?.Token);
 
             var text = value == null ? string.Empty : value.ToString();
 

@@ -32,6 +32,7 @@ namespace Brother.Sdk.Java
         {
             lock (pages)
             {
+                Directory.CreateDirectory(BrotherPrinters.OutputFolder);
                 var path = Path.Combine(BrotherPrinters.OutputFolder, $"brother-{MacAddress.Replace(":", "")}-{pages.Count + 1}.png");
                 pages.Add(path);
                 return path;

@@ -178,6 +178,7 @@ namespace Android.Print
                 job.IsFailed = true;
             }
             job.IsCompleted = !job.IsFailed;
+            Console.WriteLine(job.IsFailed ? $"print dialog: {job.Name} failed" : $"print dialog: printed {job.Name} to {job.Path}");
             adapter.OnFinish();
         }
     }

@@ -70,10 +70,8 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void AMobilePrintReachesThePrinterOfTheUsersConfiguration()
         {
-            var refused = Run("zoe", "tap Mobile print");
-            Assert.Contains("toast: Bluetooth printer is not connected.", refused[0]);
-
-            Run("zoe", Zebra, "tap Set printer", "tap Mobile print");
+            var zebra = Run("zoe", "tap Mobile print", Zebra, "tap Set printer", "tap Mobile print");
+            Assert.Contains("toast: Bluetooth printer is not connected.", zebra[0]);
             Assert.EndsWith(".png", Printed("zebra-AC3FA4000001-*"));
 
             Run("bruno", "bluetooth RJ-4250WB 00:80:77:00:00:03 bonded", "printer 00:80:77:00:00:03", "tap Mobile print");

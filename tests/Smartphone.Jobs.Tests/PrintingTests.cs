@@ -57,7 +57,7 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void ABuiltPdfHoldsTheTypedValuesAndTheFlexiPdfARowForEachLine()
         {
-            Run("zoe", "tap Signature", "type \"File name\" delivery.pdf", "tap Build PDF", "type \"File name\" flexi.pdf", "tap Flexi PDF");
+            Run("zoe", "sign Signature", "type \"File name\" delivery.pdf", "tap Build PDF", "type \"File name\" flexi.pdf", "tap Flexi PDF");
 
             var documents = Path.Combine(_data, "external", "Documents");
             var pdf = string.Join(" ", Words(Path.Combine(documents, "delivery.pdf")));

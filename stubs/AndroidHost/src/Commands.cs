@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | gps <latitude> <longitude> | motion <kind> [stop] | address <latitude> <longitude> <number, street, city, state, postcode, country> | nfc [blank | <text>] | say <words> | openid approve <user>|deny|end | sign <id or description> | photo <image file> | file <file> | draw <view> <x,y ...> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
+        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | gps <latitude> <longitude> | motion <kind> [stop] | address <latitude> <longitude> <number, street, city, state, postcode, country> | nfc [blank | <text>] | say <words> | openid approve <user>|deny|end | sign <id or description> | photo <image file> | file <file> | draw <view> <x,y ...> | bluetooth <name> <address> [bonded] | printer <address> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;
@@ -82,6 +82,12 @@ namespace AndroidHost
                     case "draw":
                         var canvas = Split(rest, out string points);
                         refused = Ui.Invoke(() => Draw(canvas, points));
+                        break;
+                    case "bluetooth":
+                        refused = Bluetooth(rest);
+                        break;
+                    case "printer":
+                        refused = Printer(rest);
                         break;
                     case "sign":
                         refused = Ui.Invoke(() => Sign(rest));

@@ -245,6 +245,7 @@ namespace Smartphone.App.Android.Business.Tasks.Scanning
 
         public Task<Newtonsoft.Json.Linq.JToken> ScanQRCode()
         {
+            _validator = null;
 
             var overlay = new SaveableOverlayView(_activity)
             {

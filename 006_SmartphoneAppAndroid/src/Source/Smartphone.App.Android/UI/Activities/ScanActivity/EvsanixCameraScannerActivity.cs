@@ -272,7 +272,7 @@ namespace Smartphone.App.Android.UI.Activities.ScanActivity
             {
                 var scannerLogic = ServiceRegistry.RequestService<IScannerLogic>();
                 _evsanixInvalid = true;
-                scannerLogic.InvalidateScannerType(ScannerType.BarcodeCSC);
+                scannerLogic.InvalidateScannerType(ScannerType.Evsanix);
                 ServiceRegistry.RequestService<ILoggingHandler>()?
                     .LogMessage(LoggingLevel.Fatal, string.Format("Evsanix failed to launch correctly {0} {1}", status.Code, status.Message));
                 Close();

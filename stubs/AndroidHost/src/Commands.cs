@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | wait | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
+        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan [symbology] <text> | reader [name] | trigger <barcode> | bluetooth <name> <address> [bonded] | connect <address> | card <number> <MM/YY> <cvv> [name] | save <view> <file> | wait | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;
@@ -60,6 +60,24 @@ namespace AndroidHost
                         break;
                     case "scan":
                         refused = Scan(rest);
+                        break;
+                    case "reader":
+                        refused = Reader(rest);
+                        break;
+                    case "trigger":
+                        refused = Trigger(rest);
+                        break;
+                    case "bluetooth":
+                        refused = Bluetooth(rest);
+                        break;
+                    case "connect":
+                        refused = Connect(rest);
+                        break;
+                    case "card":
+                        refused = Card(rest);
+                        break;
+                    case "save":
+                        refused = Ui.Invoke(() => Save(rest));
                         break;
                     default:
                         return $"unknown command \"{verb}\"; {Usage}{Environment.NewLine}";
@@ -257,12 +275,38 @@ namespace AndroidHost
             }
         }
 
-        /// <summary>A barcode or QR code held before the camera: the open camera scanner (Play services vision) reads it, off the UI thread as a camera does.</summary>
-        private static string Scan(string text)
+        /// <summary>The symbologies a camera scanner tells apart, by the names the app's configuration gives them, QR code first.</summary>
+        private static readonly (string Name, Android.Gms.Vision.Barcodes.BarcodeFormat Vision, ZXing.BarcodeFormat ZXing)[] Symbologies =
         {
-            var formats = new[] { Android.Gms.Vision.Barcodes.BarcodeFormat.QrCode }
-                .Concat(Enum.GetValues<Android.Gms.Vision.Barcodes.BarcodeFormat>().Where(f => f != Android.Gms.Vision.Barcodes.BarcodeFormat.AllFormats));
-            return formats.Any(format => Android.Gms.Vision.CameraSource.Scan(text, format)) ? null : "no camera scanner is open";
+            ("QR", Android.Gms.Vision.Barcodes.BarcodeFormat.QrCode, ZXing.BarcodeFormat.QR_CODE),
+            ("Code128", Android.Gms.Vision.Barcodes.BarcodeFormat.Code128, ZXing.BarcodeFormat.CODE_128),
+            ("Code39", Android.Gms.Vision.Barcodes.BarcodeFormat.Code39, ZXing.BarcodeFormat.CODE_39),
+            ("Code93", Android.Gms.Vision.Barcodes.BarcodeFormat.Code93, ZXing.BarcodeFormat.CODE_93),
+            ("DataMatrix", Android.Gms.Vision.Barcodes.BarcodeFormat.DataMatrix, ZXing.BarcodeFormat.DATA_MATRIX),
+            ("EAN13", Android.Gms.Vision.Barcodes.BarcodeFormat.Ean13, ZXing.BarcodeFormat.EAN_13),
+            ("EAN8", Android.Gms.Vision.Barcodes.BarcodeFormat.Ean8, ZXing.BarcodeFormat.EAN_8),
+            ("I2Of5", Android.Gms.Vision.Barcodes.BarcodeFormat.Itf, ZXing.BarcodeFormat.ITF),
+            ("UPCE", Android.Gms.Vision.Barcodes.BarcodeFormat.UpcE, ZXing.BarcodeFormat.UPC_E),
+            ("PDF417", Android.Gms.Vision.Barcodes.BarcodeFormat.Pdf417, ZXing.BarcodeFormat.PDF_417),
+            ("Aztec", Android.Gms.Vision.Barcodes.BarcodeFormat.Aztec, ZXing.BarcodeFormat.AZTEC),
+        };
+
+        /// <summary>
+        /// A barcode or QR code held before the camera, <c>scan [symbology] text</c>: the camera scanner the app has open (Play
+        /// services vision, ZXing's scanner screen or a page's ZXing view) reads it, off the UI thread as a camera does, when it
+        /// reads that symbology. Without one, the barcode is shown as each symbology in turn until a scanner takes it.
+        /// </summary>
+        private static string Scan(string line)
+        {
+            var name = Split(line, out string text);
+            var named = Symbologies.Where(s => text.Length > 0 && string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
+            var tried = named.Count > 0 ? named : Symbologies.ToList();
+            text = named.Count > 0 ? text : line;
+            if (tried.Any(s => Android.Gms.Vision.CameraSource.Scan(text, s.Vision) || ZXing.Mobile.MobileBarcodeScanner.Input(text, s.ZXing)))
+            {
+                return null;
+            }
+            return named.Count > 0 ? $"no open camera scanner reads {named[0].Name}" : "no camera scanner is open";
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the ZXing.Net.Mobile scanners (ZXing.Net.Mobile): MobileBarcodeScanner, ZxingActivity, ZXingSurfaceView and the overlay; the host runner shows them a barcode through MobileBarcodeScanner.Input.
+// Stand-in for the ZXing.Net.Mobile scanners (ZXing.Net.Mobile): MobileBarcodeScanner, the scanner screen ZxingActivity, ZXingSurfaceView and the overlay; the host runner shows the camera views on screen a barcode through MobileBarcodeScanner.Input.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Android.Content;
 using Android.Runtime;
 using Android.Views;
+using Android.Widget;
 
 namespace ZXing.Mobile
 {
@@ -35,23 +36,17 @@ namespace ZXing.Mobile
 
         public static void Uninitialize(Android.App.Application app) => _application = null;
 
-        /// <summary>Host input: the person holds a barcode to the camera (text null: backs out of the scanner). It goes to the scanner activity's handlers and to every scanning surface view that reads the format; false when nothing was scanning.</summary>
+        /// <summary>Host input: the person holds a barcode to the camera. Every scanning surface view on screen that reads the format (the scanner screen's, or one in a page) takes it; false when none did.</summary>
         public static bool Input(string text, BarcodeFormat format)
         {
-            if (text == null)
-            {
-                return ZxingActivity.RequestCancel();
-            }
-
             var result = new Result(text, System.Text.Encoding.UTF8.GetBytes(text), null, format);
-            var taken = ZxingActivity.Scanned(result);
-            foreach (var view in ZXingSurfaceView.Scanning(format))
+            var views = ZXingSurfaceView.Scanning(format);
+            foreach (var view in views)
             {
                 view.Deliver(result);
-                taken = true;
             }
 
-            return taken;
+            return views.Count > 0;
         }
 
         /// <summary>Scans one barcode in the scanner activity; null when the person backs out.</summary>
@@ -83,15 +78,24 @@ namespace ZXing.Mobile
             ZxingActivity.ScanContinuously = false;
             ZxingActivity.CanceledHandler += canceled;
             ZxingActivity.ScanCompletedHandler += scanned;
+            _application.StartActivity(new Intent(_application, typeof(ZxingActivity)).AddFlags(ActivityFlags.NewTask));
             return completion.Task;
         }
 
         public void ToggleTorch() => ZxingActivity.RequestTorch(!ZxingActivity.TorchOn);
     }
 
-    /// <summary>The full-screen scanner: its settings and handlers are static, as the app sets them before starting it.</summary>
+    /// <summary>
+    /// The full-screen scanner: its settings and handlers are static, as the app sets them before starting it. It shows its
+    /// camera view under the custom overlay, hands each barcode read to ScanCompletedHandler (and closes after the first one
+    /// unless it scans continuously), and closes on a cancel request or the back key, telling CanceledHandler.
+    /// </summary>
     public class ZxingActivity : Android.App.Activity
     {
+        private static ZxingActivity _open;
+
+        private ZXingSurfaceView _camera;
+
         public ZxingActivity()
         {
         }
@@ -114,25 +118,75 @@ namespace ZXing.Mobile
 
         public static bool TorchOn { get; private set; }
 
+        /// <summary>Closes the scanner on screen, as if the person backed out; false when none is open.</summary>
         public static bool RequestCancel()
         {
-            var handler = CanceledHandler;
-            handler?.Invoke();
-            return handler != null;
-        }
-
-        public static void RequestTorch(bool torchOn) => TorchOn = torchOn;
-
-        internal static bool Scanned(Result result)
-        {
-            var handler = ScanCompletedHandler;
-            if (handler == null || !ScanningOptions.Reads(result.BarcodeFormat))
+            var open = _open;
+            if (open == null)
             {
                 return false;
             }
 
-            handler(result);
+            open.RunOnUiThread(open.Cancel);
             return true;
+        }
+
+        public static void RequestTorch(bool torchOn) => TorchOn = torchOn;
+
+        protected internal override void OnCreate(Android.OS.Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            _open = this;
+            _camera = new ZXingSurfaceView(this, ScanningOptions);
+            var layout = new FrameLayout(this);
+            layout.AddView(_camera);
+            if (UseCustomOverlayView && CustomOverlayView != null)
+            {
+                (CustomOverlayView.Parent as ViewGroup)?.RemoveView(CustomOverlayView);
+                layout.AddView(CustomOverlayView);
+            }
+
+            SetContentView(layout);
+        }
+
+        protected internal override void OnResume()
+        {
+            base.OnResume();
+            _camera.StartScanning(Scanned, ScanningOptions);
+        }
+
+        protected internal override void OnPause()
+        {
+            _camera.PauseAnalysis();
+            base.OnPause();
+        }
+
+        public override void OnBackPressed() => Cancel();
+
+        private void Scanned(Result result)
+        {
+            if (!ScanContinuously)
+            {
+                Close();
+            }
+
+            ScanCompletedHandler?.Invoke(result);
+        }
+
+        private void Cancel()
+        {
+            if (_open == this)
+            {
+                Close();
+                CanceledHandler?.Invoke();
+            }
+        }
+
+        private void Close()
+        {
+            _open = null;
+            _camera.PauseAnalysis();
+            Finish();
         }
     }
 
@@ -175,12 +229,12 @@ namespace ZXing.Mobile
 
         public void Torch(bool on) => IsTorchOn = on;
 
-        internal static IEnumerable<ZXingSurfaceView> Scanning(BarcodeFormat format)
+        internal static List<ZXingSurfaceView> Scanning(BarcodeFormat format)
         {
             lock (Views)
             {
                 return Views.Select(w => w.TryGetTarget(out var v) ? v : null)
-                    .Where(v => v != null && v.IsAnalyzing && v._options.Reads(format))
+                    .Where(v => v != null && v.IsAnalyzing && v.IsAttachedToWindow && v.IsShown && v._options.Reads(format))
                     .ToList();
             }
         }

@@ -9,7 +9,7 @@ using System.Text.Json;
 namespace Server
 {
     /// <summary>
-    /// A customer's user and the applications (by name) that the user may use.
+    /// A customer's user, the applications (by name) that the user may use, and the user's replacement values.
     /// </summary>
     public sealed class Account
     {
@@ -19,7 +19,20 @@ namespace Server
 
         public List<string> Applications { get; set; } = new List<string>();
 
+        /// <summary>The user's own replacement values ({"[[Key]]": "value", …}), over those of the application.</summary>
+        public Dictionary<string, string> Replacements { get; set; } = new Dictionary<string, string>();
+
         public bool MayUse(string application) => Applications.Contains(application, StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The application as this user gets it: with the user's replacement values.</summary>
+        public StoredApplication Fit(StoredApplication application)
+        {
+            foreach (var replacement in Replacements)
+            {
+                application.Replacements[replacement.Key] = replacement.Value;
+            }
+            return application;
+        }
     }
 
     /// <summary>

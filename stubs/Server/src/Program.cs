@@ -8,7 +8,7 @@ namespace Server
     /// Server --port N --apps FOLDER --users FILE
     /// <para>Listens on http://127.0.0.1:N/ (N = 0 picks a free port) and prints that address on its first line.
     /// FOLDER holds one folder an application (see <see cref="StoredApplication"/>); FILE lists the client secrets
-    /// and the customers' users with the applications each may use (see <see cref="Accounts"/>).</para>
+    /// and the customers' users with the applications each may use and their own replacement values (see <see cref="Accounts"/>).</para>
     /// </summary>
     public static class Program
     {

@@ -78,7 +78,7 @@ namespace Server
             var list = new JsonArray();
             foreach (var app in store.All().Where(a => account.MayUse(a.Name) && (since == null || a.LastModified > since)))
             {
-                list.Add(describe(app, request, true));
+                list.Add(describe(account.Fit(app), request, true));
             }
             return Response.Ok(list);
         }
@@ -103,7 +103,7 @@ namespace Server
                 return Response.Error(404, "not_found", $"No application {id} for this user");
             }
 
-            return Response.Ok(describe(app, request, since == null || app.LastModified > since));
+            return Response.Ok(describe(account.Fit(app), request, since == null || app.LastModified > since));
         }
 
         /// <summary>

@@ -165,6 +165,7 @@ namespace Smartphone.App.Android
 			ServiceRegistry.RegisterService<IMessegeSender>(new MessageSender());
 			ServiceRegistry.RegisterService<IServerApi>(new ServerApi(deviceInfoService, new NetworkInformation(BaseContext)));
 			ServiceRegistry.RegisterService<IBluetoothProvider>(new AndroidBluetoothProvider());
+			ServiceRegistry.RegisterService<IMultipleScannerProvider>(new AndroidMultipleScannerProvider());
 			ServiceRegistry.RegisterService<ISpeechProvider>(new AndroidSpeechProvider());
 			ServiceRegistry.RegisterService<ICryptoProvider>(new CryptoProvider());
 			ServiceRegistry.RegisterService<ISoundManager>(new SoundPlayer());

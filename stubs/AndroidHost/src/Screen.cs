@@ -1,7 +1,8 @@
-// Stand-in for the phone's screen: what a person sees of a window's views, as indented text, and how the runner finds a view by what it shows.
+// Stand-in for the phone's screen: what a person sees of a window's views, as indented text (a picture by its size), and how the runner finds a view by what it shows.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using Android.Text;
 using Android.Views;
@@ -78,6 +79,11 @@ namespace AndroidHost
             }
         }
 
+        /// <summary>True for a view of the app that draws a picture itself (it overrides OnDraw), as a barcode does.</summary>
+        public static bool Drawn(View view) =>
+            !(view is ViewGroup || view is TextView || view is ImageView) && view.Width > 0 && view.Height > 0
+            && view.GetType().GetMethod("OnDraw", BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(Android.Graphics.Canvas) }).DeclaringType.Assembly != typeof(View).Assembly;
+
         /// <summary>The visible children; a drawer (a drawer layout's child after the first) only while it is open.</summary>
         private static IEnumerable<View> Children(ViewGroup group)
         {
@@ -115,6 +121,14 @@ namespace AndroidHost
             if (view is ICheckable checkable)
             {
                 line.Append(checkable.Checked ? " [x]" : " [ ]");
+            }
+            if ((view as ImageView)?.Drawable is Android.Graphics.Drawables.BitmapDrawable image)
+            {
+                line.Append($" image {image.Bitmap.Width}x{image.Bitmap.Height}");
+            }
+            else if (Drawn(view))
+            {
+                line.Append($" image {view.Width}x{view.Height}");
             }
             if (!view.Enabled)
             {

@@ -1,10 +1,11 @@
-// Stand-in for card.io (Card.IO): the scan activity the app starts with its option extras, and the credit card it returns under ExtraScanResult (the host runner plays the camera and puts the card in the result).
+// Stand-in for card.io (Card.IO): the scan activity the app starts with its option extras, and the credit card it returns under ExtraScanResult (the host runner plays the camera: CardIOActivity.Scan).
 using System;
 using System.Linq;
 using Android.Runtime;
 
 namespace Card.IO
 {
+    /// <summary>The card scanner screen: the camera looks for a card, and the first one shown ends it with the card under ExtraScanResult; back cancels it.</summary>
     public partial class CardIOActivity : Android.App.Activity
     {
         public const string ExtraRequireExpiry = "io.card.payment.requireExpiry";
@@ -12,12 +13,46 @@ namespace Card.IO
         public const string ExtraHideCardioLogo = "io.card.payment.hideLogo";
         public const string ExtraScanResult = "io.card.payment.scanResult";
 
+        private static CardIOActivity _open;
+
         public CardIOActivity()
         {
         }
 
         protected CardIOActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
+        }
+
+        /// <summary>Host input: the person holds a card before the camera of the open card scanner; false when none is open.</summary>
+        public static bool Scan(CreditCard card)
+        {
+            var open = _open;
+            if (open == null)
+            {
+                return false;
+            }
+
+            _open = null;
+            open.SetResult(Android.App.Result.Ok, new Android.Content.Intent().PutExtra(ExtraScanResult, card));
+            open.Finish();
+            return true;
+        }
+
+        protected override void OnCreate(Android.OS.Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            _open = this;
+            SetContentView(new Android.Views.SurfaceView(this));
+        }
+
+        protected override void OnDestroy()
+        {
+            if (_open == this)
+            {
+                _open = null;
+            }
+
+            base.OnDestroy();
         }
     }
 

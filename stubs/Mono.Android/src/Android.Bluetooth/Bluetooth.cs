@@ -1,4 +1,4 @@
-// Stand-in for Android.Bluetooth (Mono.Android): the phone's Bluetooth adapter, the devices the host runner puts in range, and RFCOMM sockets whose far end the runner holds.
+// Stand-in for Android.Bluetooth (Mono.Android): the phone's Bluetooth adapter, the devices the host runner puts in range (found by a discovery), and RFCOMM sockets whose far end the runner holds.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -72,10 +72,26 @@ namespace Android.Bluetooth
             return true;
         }
 
+        /// <summary>Looks for devices: each device in range is found, then the discovery finishes, both told by broadcasts as Android tells them.</summary>
         public bool StartDiscovery()
         {
             IsDiscovering = IsEnabled;
+            if (IsEnabled)
+            {
+                Android.App.ActivityHost.Current.Post(Discover, 0);
+            }
             return IsEnabled;
+        }
+
+        private void Discover()
+        {
+            var context = Android.App.Application.Context;
+            foreach (var device in DevicesInRange)
+            {
+                Android.App.ActivityHost.Current.SendBroadcast(context, new Android.Content.Intent(BluetoothDevice.ActionFound).PutExtra(BluetoothDevice.ExtraDevice, device));
+            }
+            IsDiscovering = false;
+            Android.App.ActivityHost.Current.SendBroadcast(context, new Android.Content.Intent(ActionDiscoveryFinished));
         }
 
         public bool CancelDiscovery()

@@ -521,6 +521,14 @@ namespace Android.Views
         {
         }
 
+        /// <summary>Paints the view onto the canvas at its size: its background, then what it draws itself.</summary>
+        public void Draw(Canvas canvas)
+        {
+            Background?.SetBounds(0, 0, Width, Height);
+            Background?.Draw(canvas);
+            OnDraw(canvas);
+        }
+
         protected internal virtual void OnAttachedToWindow()
         {
         }

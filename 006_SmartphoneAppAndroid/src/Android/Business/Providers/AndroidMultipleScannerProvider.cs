@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Bluetooth;
@@ -38,35 +39,49 @@ namespace Smartphone.App.Android.Business.Providers
 
         public ScannerOperationResult SetSelected(ScannerDetails details)
         {
-            IScanner scanner = null;
-            if (details.Id == InBuiltScannerId)
+            var result = new ScannerOperationResult();
+            try
             {
-                (ApplicationState.Instance.CurrentActivity as ScanActivity)?.CallScanner(s => scanner = s);
+                // The scanner in use lets go of its connection before another one takes it
+                DynamicFormViewModelShared.ClearActiveScanner();
+                var scanner = details.Id == InBuiltScannerId ? InBuiltScanner() : BluetoothScanner(details);
+                result.Success = scanner != null && DynamicFormViewModelShared.SetActiveScanner(scanner);
             }
-            else
+            catch (InvalidOperationException)
             {
-                var bluetoothProvider = ServiceRegistry.RequestService<IBluetoothProvider>();
-                var device = new BluetoothDevice(details.Name, details.Id);
-                if (bluetoothProvider != null && bluetoothProvider.SetActiveDevice(device))
-                {
-                    if (device.Model == BluetoothModel.RS507)
-                    {
-                        scanner = new BluetoothReaderRs507(bluetoothProvider);
-                    }
-                    else if (device.Model == BluetoothModel.SecretCode)
-                    {
-                        scanner = new BluetoothReaderSecretCode(bluetoothProvider);
-                    }
-                }
+                // The scanner in use is enabled, and so cannot be swapped
             }
 
-            var result = new ScannerOperationResult { Success = scanner != null && DynamicFormViewModelShared.SetActiveScanner(scanner) };
             if (!result.Success)
             {
                 result.ErrorMessages.Add(new DynamicControlMessage { LCID = "*", Caption = "Error", Message = $"The scanner {details.Name} could not be selected" });
             }
 
             return result;
+        }
+
+        private static IScanner InBuiltScanner()
+        {
+            IScanner scanner = null;
+            (ApplicationState.Instance.CurrentActivity as ScanActivity)?.CallScanner(s => scanner = s);
+            return scanner;
+        }
+
+        private static IScanner BluetoothScanner(ScannerDetails details)
+        {
+            var bluetoothProvider = ServiceRegistry.RequestService<IBluetoothProvider>();
+            var device = new BluetoothDevice(details.Name, details.Id);
+            if (bluetoothProvider == null || !bluetoothProvider.SetActiveDevice(device))
+            {
+                return null;
+            }
+
+            if (device.Model == BluetoothModel.RS507)
+            {
+                return new BluetoothReaderRs507(bluetoothProvider);
+            }
+
+            return device.Model == BluetoothModel.SecretCode ? new BluetoothReaderSecretCode(bluetoothProvider) : null;
         }
     }
 }

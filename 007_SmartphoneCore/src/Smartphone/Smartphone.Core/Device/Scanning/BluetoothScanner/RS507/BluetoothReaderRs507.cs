@@ -235,7 +235,7 @@ namespace Smartphone.Core.Device.BluetoothScanner.RS507
                     lock (_writeLock)
                         _serialStream.Write(buf, 0, buf.Length);
                 }
-                catch (TaskCanceledException)
+                catch (OperationCanceledException)
                 {
                     break;
                 }

@@ -60,7 +60,7 @@ namespace AndroidHost
         /// <summary>The Bluetooth device in range connects to the phone, which takes it as its scanner (the app's IBluetoothProvider.Listen).</summary>
         private string Connect(string address)
         {
-            if (!Android.Bluetooth.BluetoothAdapter.DefaultAdapter.BondedDevices.Concat(Android.Bluetooth.BluetoothAdapter.DevicesInRange).Any(d => string.Equals(d.Address, address, StringComparison.OrdinalIgnoreCase)))
+            if (!Android.Bluetooth.BluetoothAdapter.DevicesInRange.Any(d => string.Equals(d.Address, address, StringComparison.OrdinalIgnoreCase)))
             {
                 return $"no Bluetooth device {address} is in range";
             }

@@ -9,7 +9,8 @@ namespace AndroidHost
     {
         /// <summary>
         /// "bluetooth &lt;name&gt; &lt;address&gt; [bonded]": a Bluetooth device comes into range of the phone (paired with it when bonded).
-        /// What the app sends it (a Woosim printer's ESC/POS bytes) lands in printed/bluetooth-&lt;address&gt;.bin in the data folder.
+        /// A barcode scanner (RS507, Secret Code, by its name) waits for the trigger; what the app sends any other device (a Woosim
+        /// printer's ESC/POS bytes) lands in printed/bluetooth-&lt;address&gt;.bin in the data folder.
         /// </summary>
         private string Bluetooth(string rest)
         {
@@ -20,6 +21,12 @@ namespace AndroidHost
                 return "bluetooth <name> <address> [bonded]";
             }
             var device = BluetoothAdapter.AddDevice(name, address, rest == "bonded");
+            var model = new Smartphone.Core.Device.Scanning.Bluetooth.BluetoothDevice(name, address).Model;
+            if (model == Smartphone.Core.Device.Scanning.Bluetooth.BluetoothModel.RS507 || model == Smartphone.Core.Device.Scanning.Bluetooth.BluetoothModel.SecretCode)
+            {
+                _bluetoothScanners[address] = new BluetoothScanner(device, model == Smartphone.Core.Device.Scanning.Bluetooth.BluetoothModel.RS507);
+                return null;
+            }
             var output = Path.Combine(DataDirectory, "printed", $"bluetooth-{address.Replace(":", string.Empty)}.bin");
             new Thread(() =>
             {

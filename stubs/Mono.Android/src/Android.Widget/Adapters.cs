@@ -549,6 +549,9 @@ namespace Android.Widget
     {
         private int _selected = InvalidPosition;
 
+        /// <summary>The selection last reported to ItemSelected / NothingSelected.</summary>
+        private int _reported = InvalidPosition;
+
         protected AbsSpinner(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
@@ -563,19 +566,35 @@ namespace Android.Widget
 
         public View SelectedView => GetChildAt(0);
 
-        /// <summary>Chooses an item: the spinner shows it and fires ItemSelected (when it changed).</summary>
+        /// <summary>Chooses an item: the spinner shows it, and reports it once laid out (when it changed).</summary>
         public virtual void SetSelection(int position)
         {
             if (Adapter == null || position < 0 || position >= Adapter.Count)
             {
                 return;
             }
-            bool changed = position != _selected;
             _selected = position;
             ShowSelected();
-            if (changed)
+        }
+
+        /// <summary>As Android, a selection (the first one an adapter brings too) reaches ItemSelected after the layout that shows it.</summary>
+        protected override void OnLayout(bool changed, int l, int t, int r, int b)
+        {
+            base.OnLayout(changed, l, t, r, b);
+            if (_selected != _reported)
             {
-                OnItemSelected(SelectedView, position, Adapter.GetItemId(position));
+                _reported = _selected;
+                Post(() =>
+                {
+                    if (_selected < 0)
+                    {
+                        OnNothingSelected();
+                    }
+                    else
+                    {
+                        OnItemSelected(SelectedView, _selected, Adapter.GetItemId(_selected));
+                    }
+                });
             }
         }
 
@@ -585,11 +604,7 @@ namespace Android.Widget
             if (Adapter == null || Adapter.Count == 0)
             {
                 RemoveAllViews();
-                if (_selected != InvalidPosition)
-                {
-                    _selected = InvalidPosition;
-                    OnNothingSelected();
-                }
+                _selected = InvalidPosition;
                 return;
             }
             if (_selected >= Adapter.Count || _selected < 0)

@@ -55,7 +55,14 @@ namespace Android.Views
 
         public Android.Content.Res.Resources Resources => Context?.Resources ?? Android.Content.Res.Resources.Shared;
 
-        public int Id { get; set; } = -1;
+        public int Id { get; set; } = NoId;
+
+        public const int NoId = -1;
+
+        private static int _nextGeneratedId = 1;
+
+        /// <summary>An id for a view made in code: as Android's, below the range of the resource ids (0x00FFFFFF).</summary>
+        public static int GenerateViewId() => System.Threading.Interlocked.Increment(ref _nextGeneratedId) & 0x00FFFFFF;
 
         public Java.Lang.Object Tag { get; set; }
 

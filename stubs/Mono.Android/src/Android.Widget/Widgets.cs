@@ -382,6 +382,11 @@ namespace Android.Widget
             base.AddView(child, index, @params);
             if (child is RadioButton button)
             {
+                // as Android, a child without an id gets a generated one, by which Check finds it
+                if (button.Id == NoId)
+                {
+                    button.Id = GenerateViewId();
+                }
                 button.CheckedChange += (sender, args) =>
                 {
                     if (args.IsChecked && !_checking)

@@ -74,7 +74,7 @@ namespace Smartphone.Core.Business.DynamicForms
         PropertyBag _scopedBag = null;
 
         /// <summary>
-        /// Gets the scoped bag.
+        /// Gets the scoped bag: the bag of the process this context belongs to, or a bag of its own when it has none.
         /// </summary>
         /// <value>
         /// The scoped bag.
@@ -83,7 +83,7 @@ namespace Smartphone.Core.Business.DynamicForms
         {
             get
             {
-                _scopedBag = _scopedBag ?? new PropertyBag();
+                _scopedBag = _scopedBag ?? PropertyBag ?? new PropertyBag();
                 return _scopedBag;
             }
         }

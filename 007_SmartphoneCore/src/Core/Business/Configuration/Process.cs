@@ -739,7 +739,7 @@ namespace Smartphone.Core.Business.Configuration
             var finallyHandlers = orderedHandlers.Where(h => h.IsFinallyHandler).ToList();
 
             // rest of the handlers will be invoked below, but this is used for evaluation and setup
-            EvaluationContext context = EvaluationContext.Create(this, data: action.Data as JToken);
+            EvaluationContext context = EvaluationContext.Create(this, ParentViewModel?.GetParentProcess(this), action.Data as JToken);
 
             // call handlers, if any
             foreach (var handler in orderedHandlers)

@@ -818,6 +818,14 @@ namespace Smartphone.Core.Business.DynamicForms
             return moveBackResult.Result;
         }
 
+        /// <summary>
+        /// The process below the specified one on the stack (the one it was pushed from), or null.
+        /// </summary>
+        internal IProcess GetParentProcess(IProcess process)
+        {
+            return _procesStack?.SkipWhile(p => p != process).Skip(1).FirstOrDefault();
+        }
+
         private IProcess GetParentProcess()
         {
             if (_procesStack == null)

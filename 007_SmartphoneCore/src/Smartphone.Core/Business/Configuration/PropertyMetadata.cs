@@ -95,6 +95,7 @@ namespace Smartphone.Core.Business.Configuration
                         return dtt.ToString();
                     }
                     else if (value is DateTimeOffset) return ((DateTimeOffset) value).ToString();
+                    else if (value is DateTime) return new DateTimeOffset((DateTime) value).ToString();
                     return "Unknown type";
                 default:
                     return value?.ToString() ?? string.Empty;

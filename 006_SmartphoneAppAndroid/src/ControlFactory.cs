@@ -108,6 +108,20 @@ namespace Smartphone.App.Android.Business.Controls
                     yield return new PelsaroEditText(control);
                     break;
 
+                case DynamicControlType.TextBoxWithButton:
+                    yield return new PelsaroEditText(control);
+                    break;
+
+                case DynamicControlType.ConditionalButton:
+                    // a strip of its own shows the option whose condition holds, and swaps it when the condition changes
+                    yield return new PelsaroButtonStrip(new DynamicButtonStripControl
+                    {
+                        ControlName = control.ControlName,
+                        PanelLocation = control.PanelLocation,
+                        InnerControls = { control }
+                    });
+                    break;
+
                 case DynamicControlType.ReadOnly:
                     yield return new PelsaroEditText(control, readOnly: true);
                     break;

@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | wait | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
+        private const string Usage = "commands: screen | tap <id, text or label> [n] | type <id, hint or label> <text> | choose <id or label> <item> | set <id, label or type> <value> | menu | pick <option> | back | scan <text> | wait | quit   (quote a name with spaces: type \"Customer Name\" Acme; type Name \"\" empties the field)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;
@@ -43,7 +43,11 @@ namespace AndroidHost
                         break;
                     case "type":
                         var field = Split(rest, out string text);
-                        refused = Ui.Invoke(() => Type(field, text));
+                        refused = Ui.Invoke(() => Type(field, Unquote(text)));
+                        break;
+                    case "set":
+                        var control = Split(rest, out string value);
+                        refused = Ui.Invoke(() => Set(control, value));
                         break;
                     case "choose":
                         var list = Split(rest, out string item);
@@ -85,6 +89,9 @@ namespace AndroidHost
             rest = end < 0 ? string.Empty : line.Substring(end + 1).Trim();
             return first;
         }
+
+        /// <summary>The text without the quotes around it ("" is the empty text).</summary>
+        private static string Unquote(string text) => text.Length >= 2 && text.StartsWith("\"") && text.EndsWith("\"") ? text.Substring(1, text.Length - 2) : text;
 
         private string ScreenText()
         {
@@ -130,18 +137,35 @@ namespace AndroidHost
             return Screen.Visible(root).ToList();
         }
 
-        /// <summary>The first view named by its id, else by the text it shows (exactly, then in any case).</summary>
-        private static View Find(List<View> views, string name) =>
-            views.FirstOrDefault(v => Screen.IdName(v) == name)
-            ?? views.FirstOrDefault(v => Screen.Shown(v)?.Trim() == name)
-            ?? views.FirstOrDefault(v => string.Equals(Screen.Shown(v)?.Trim(), name, StringComparison.OrdinalIgnoreCase));
+        /// <summary>
+        /// The first view named by its id, else by the text it shows (exactly, then in any case), else by its description.
+        /// A label names the <paramref name="position"/>th control that stands beside it (in its row: a group of three views at most).
+        /// </summary>
+        private static View Find(List<View> views, string name, int position = 1)
+        {
+            var view = views.FirstOrDefault(v => Screen.IdName(v) == name)
+                ?? views.FirstOrDefault(v => Screen.Shown(v)?.Trim() == name)
+                ?? views.FirstOrDefault(v => string.Equals(Screen.Shown(v)?.Trim(), name, StringComparison.OrdinalIgnoreCase))
+                ?? views.FirstOrDefault(v => v.ContentDescription == name);
+            var beside = IsLabel(view) && view.Parent is ViewGroup row && row.ChildCount <= 3
+                ? Enumerable.Range(0, row.ChildCount).Select(row.GetChildAt).Where(v => v.Visibility == ViewStates.Visible && !IsLabel(v)).ElementAtOrDefault(position - 1)
+                : null;
+            return beside ?? (position == 1 ? view : null);
+        }
 
+        /// <summary>A text that takes no tap itself.</summary>
+        private static bool IsLabel(View view) => view is TextView && !(view is EditText) && !(view is Button) && !view.Clickable;
+
+        /// <summary>Taps a view by its name, or (tap "row text" n) the nth control beside a label, as the answers of a checklist row.</summary>
         private string Tap(string name, View within = null)
         {
-            var view = Find(within == null ? Reachable() : Screen.Visible(within).ToList(), name);
+            var numbered = System.Text.RegularExpressions.Regex.Match(name, "^\"(.+)\" +([0-9]+)$");
+            int position = numbered.Success ? int.Parse(numbered.Groups[2].Value) : 1;
+            name = numbered.Success ? numbered.Groups[1].Value : name;
+            var view = Find(within == null ? Reachable() : Screen.Visible(within).ToList(), name, position);
             if (view == null)
             {
-                return $"nothing on screen is \"{name}\"";
+                return $"nothing on screen is \"{name}\"" + (position > 1 ? $" with {position} controls beside it" : string.Empty);
             }
             Tap(view);
             return null;
@@ -213,8 +237,9 @@ namespace AndroidHost
             }
             if (target is AbsSpinner spinner && spinner.Adapter != null)
             {
-                int position = Enumerable.Range(0, spinner.Adapter.Count).FirstOrDefault(i => string.Equals(Screen.TextsOf(spinner.Adapter.GetView(i, null, spinner)), item, StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(spinner.Adapter.GetItem(i)?.ToString(), item, StringComparison.OrdinalIgnoreCase), -1);
+                // the rows of its drop-down list, as the spinner opens it
+                int position = Enumerable.Range(0, spinner.Adapter.Count).FirstOrDefault(i => string.Equals(Screen.TextsOf(spinner.Adapter is ISpinnerAdapter rows
+                    ? rows.GetDropDownView(i, null, spinner) : spinner.Adapter.GetView(i, null, spinner)), item, StringComparison.OrdinalIgnoreCase), -1);
                 if (position < 0)
                 {
                     return $"\"{name}\" has no item \"{item}\"";
@@ -224,6 +249,30 @@ namespace AndroidHost
                 return null;
             }
             return Tap(item, target) == null ? null : $"\"{name}\" has no item \"{item}\"";
+        }
+
+        /// <summary>Sets a date picker (yyyy-MM-dd), a time picker (HH:mm) or a slider (a number), named as tap names a view or by its type.</summary>
+        private string Set(string name, string value)
+        {
+            var views = Reachable();
+            var target = Find(views, name) ?? views.FirstOrDefault(v => v.GetType().Name == name);
+            switch (target)
+            {
+                case null:
+                    return $"nothing on screen is \"{name}\"";
+                case DatePicker date when DateTime.TryParseExact(value, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out var day):
+                    date.UpdateDate(day.Year, day.Month - 1, day.Day);
+                    return null;
+                case TimePicker time when DateTime.TryParseExact(value, "HH:mm", null, System.Globalization.DateTimeStyles.None, out var at):
+                    time.Hour = at.Hour;
+                    time.Minute = at.Minute;
+                    return null;
+                case SeekBar slider when int.TryParse(value, out int progress):
+                    slider.SetProgress(progress, true);
+                    return null;
+                default:
+                    return $"\"{name}\" is not a date picker (yyyy-MM-dd), time picker (HH:mm) or slider (a number) that takes \"{value}\"";
+            }
         }
 
         private DrawerLayout Drawer() => Screen.Visible(_stack.LastOrDefault()?.Window.ContentView).OfType<DrawerLayout>().FirstOrDefault();

@@ -58,13 +58,19 @@ namespace AndroidHost
         /// <summary>The id name of the view ("mainToolbar"), or null.</summary>
         public static string IdName(View view) => view.Id > 0 ? Android.Content.Res.Resources.GetResourceEntryName(view.Id) : null;
 
-        /// <summary>What the view shows: a text view's text (dots for a password), a toolbar's title, a spinner's choice, an image's description.</summary>
+        /// <summary>What the view shows: a text view's text (dots for a password), a toolbar's title, a spinner's choice, a picker's date or time, a slider's position, an image's description.</summary>
         public static string Shown(View view)
         {
             switch (view)
             {
                 case AbsSpinner spinner:
-                    return spinner.SelectedView == null ? spinner.SelectedItem?.ToString() : TextsOf(spinner.SelectedView);
+                    return spinner.SelectedView == null ? null : TextsOf(spinner.SelectedView);
+                case DatePicker date:
+                    return date.DateTime.ToString("yyyy-MM-dd");
+                case TimePicker time:
+                    return $"{time.Hour:00}:{time.Minute:00}";
+                case SeekBar slider:
+                    return slider.Progress.ToString();
                 case AndroidX.AppCompat.Widget.Toolbar toolbar:
                     return toolbar.Title;
                 case TextView textView when (textView.InputType & InputTypes.TextVariationPassword) == InputTypes.TextVariationPassword:
@@ -102,7 +108,7 @@ namespace AndroidHost
             var shown = Shown(view);
             if (!string.IsNullOrEmpty(shown))
             {
-                line.Append(view is AbsSpinner ? " value " : " ").Append('"').Append(shown).Append('"');
+                line.Append(view is AbsSpinner || view is DatePicker || view is TimePicker || view is SeekBar ? " value " : " ").Append('"').Append(shown).Append('"');
             }
             if (view is TextView field && !string.IsNullOrEmpty(field.Hint) && (view is EditText || string.IsNullOrEmpty(shown)))
             {

@@ -1,14 +1,16 @@
 // Stand-in for the app's backend server (provisioning / configuration service): the command line that starts it.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace Server
 {
     /// <summary>
-    /// Server --port N --apps FOLDER --users FILE
+    /// Server --port N --apps FOLDER --users FILE [--refuse PATH]...
     /// <para>Listens on http://127.0.0.1:N/ (N = 0 picks a free port) and prints that address on its first line.
     /// FOLDER holds one folder an application (see <see cref="StoredApplication"/>); FILE lists the client secrets
-    /// and the customers' users with the applications each may use (see <see cref="Accounts"/>).</para>
+    /// and the customers' users with the applications each may use (see <see cref="Accounts"/>); each PATH (e.g. api/refused)
+    /// is answered 500, with all under it, so that the app's retries and poison messages can be seen (see <see cref="MessagingEndpoints"/>).</para>
     /// </summary>
     public static class Program
     {
@@ -18,6 +20,7 @@ namespace Server
             string apps = null;
             string users = null;
             string geotab = null;
+            var refused = new List<string>();
             for (var i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -34,22 +37,30 @@ namespace Server
                     case "--geotab":
                         geotab = args[i + 1];
                         break;
+                    case "--refuse":
+                        refused.Add(args[i + 1]);
+                        break;
                 }
             }
 
             if (apps == null || users == null || !Directory.Exists(apps) || !File.Exists(users))
             {
-                Console.Error.WriteLine("usage: Server --port N --apps <folder of application folders> --users <users.json>");
+                Console.Error.WriteLine("usage: Server --port N --apps <folder of application folders> --users <users.json> [--refuse <path>]... [--geotab <data file>]");
                 return 2;
             }
 
             var router = new Router();
-            ProvisioningEndpoints.Map(router, new ApplicationStore(apps), Accounts.Load(users));
+            var accounts = Accounts.Load(users);
+            var store = new ApplicationStore(apps);
+            ProvisioningEndpoints.Map(router, store, accounts);
             StripeEndpoints.Map(router);
             if (geotab != null)
             {
                 GeotabEndpoints.Map(router, GeotabDatabase.Load(geotab));
             }
+            SignInEndpoints.Map(router, accounts, new Tokens(accounts));
+            DirectionsEndpoints.Map(router);
+            MessagingEndpoints.Map(router, store, accounts, refused);
 
             var server = new HttpServer(port, router);
             server.Start();

@@ -158,6 +158,7 @@ namespace Smartphone.App.Android
 			ServiceRegistry.RegisterService<IPermissionProvider>(new PermissionProvider());
 			ServiceRegistry.RegisterService<IAlarmManagerProvider>(new AndroidAlarmManagerProvider());
 			ServiceRegistry.RegisterService<IHapticProvider>(new AndroidHapticProvider());
+			ServiceRegistry.RegisterService<ISmsProvider>(new AndroidSmsProvider());
 			ServiceRegistry.RegisterService<ILocalLogger>(new LocalLogger());
 			ServiceRegistry.RegisterService<IConfigurationDatabase>(new ConfigurationDatabase(new Database(() => new SQLiteDatabaseImplementation(Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "config.db3")))));
 			ServiceRegistry.RegisterService<IDeviceInfoService>(deviceInfoService);

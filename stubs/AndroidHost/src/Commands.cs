@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | sign <id or description> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
+        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | sign <id or description> | open <link> | launch <activity> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;
@@ -76,6 +76,12 @@ namespace AndroidHost
                     case "sign":
                         refused = Ui.Invoke(() => Sign(rest));
                         break;
+                    case "open":
+                        Ui.Invoke(() => { StartActivity(Application.Context, Link(rest), -1); return 0; });
+                        break;
+                    case "launch":
+                        refused = Ui.Invoke(() => LaunchExported(rest));
+                        break;
                     default:
                         return $"unknown command \"{verb}\"; {Usage}{Environment.NewLine}";
                 }
@@ -112,7 +118,9 @@ namespace AndroidHost
             else
             {
                 var title = top is AndroidX.AppCompat.App.AppCompatActivity compat && compat.SupportActionBar != null ? compat.SupportActionBar.Title : top.Title;
-                text.AppendLine($"== {top.GetType().Name}: {title} ==");
+                // the window's background: the theme's colour, as the app paints it
+                var background = top.Window.Background is Android.Graphics.Drawables.ColorDrawable paint ? $" background #{paint.Color.ToArgb() & 0xFFFFFF:X6}" : string.Empty;
+                text.AppendLine($"== {top.GetType().Name}: {title} =={background}");
                 if (top.Window.ContentView != null)
                 {
                     Screen.Print(text, top.Window.ContentView, 1);

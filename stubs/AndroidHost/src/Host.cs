@@ -65,8 +65,11 @@ namespace AndroidHost
 
         private UiThread Ui { get; }
 
-        /// <summary>Android's start of the app: its providers, its application, then its launcher activity; returns the first screen.</summary>
-        public string Start()
+        /// <summary>
+        /// Android's start of the app: its providers, its application, then its launcher activity, or the activity that takes
+        /// <paramref name="link"/> when a link opened in another app or the browser starts the app; returns the first screen.
+        /// </summary>
+        public string Start(string link = null)
         {
             Ui.Invoke(() =>
             {
@@ -83,7 +86,7 @@ namespace AndroidHost
                 application.OnCreate();
                 var launcher = new Intent(Intent.ActionMain).AddCategory(Intent.CategoryLauncher);
                 launcher.Component = new ComponentName(application, Marked<ActivityAttribute>(a => a.MainLauncher).Single());
-                StartActivity(application, launcher, -1);
+                StartActivity(application, link != null ? Link(link) : launcher, -1);
                 return 0;
             });
             return Run("wait");
@@ -147,7 +150,8 @@ namespace AndroidHost
             if (component != null && type == null)
             {
                 // another program of the phone: it comes to the front, and a request for a result waits on it
-                Note($"-> {component.ClassName}: {intent.Action} {intent.Data}".TrimEnd());
+                var offered = intent.Action == Intent.ActionChooser ? (Intent)intent.GetParcelableExtra(Intent.ExtraIntent) : intent;
+                Note($"-> {component.ClassName}: {offered.Action} {offered.Data}".TrimEnd());
                 if (requestCode >= 0 && from != null)
                 {
                     Waiting = new ActivityRequest(from, intent, requestCode);
@@ -408,6 +412,7 @@ namespace AndroidHost
                 }
                 _spokenShown = Android.Speech.Tts.TextToSpeech.Spoken.Count;
             }
+            TakeOutsideNews(text);
         }
     }
 }

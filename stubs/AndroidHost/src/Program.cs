@@ -8,7 +8,7 @@ namespace AndroidHost
     {
         public static int Main(string[] args)
         {
-            string data = null, script = null;
+            string data = null, script = null, link = null;
             bool understood = args.Length % 2 == 0;
             for (int i = 0; understood && i < args.Length; i += 2)
             {
@@ -24,6 +24,18 @@ namespace AndroidHost
                 {
                     Host.UseGeotab(args[i + 1]);
                 }
+                else if (args[i] == "--config-service")
+                {
+                    Host.UseConfigService(args[i + 1]);
+                }
+                else if (args[i] == "--open")
+                {
+                    link = args[i + 1];
+                }
+                else if (args[i] == "--previous-app")
+                {
+                    Host.UsePreviousApp(args[i + 1]);
+                }
                 else
                 {
                     understood = false;
@@ -31,11 +43,11 @@ namespace AndroidHost
             }
             if (data == null || !understood)
             {
-                Console.Error.WriteLine("usage: AndroidHost --data <folder> [--script <file>] [--geotab <url>]   (the app keeps all its files in <folder>)");
+                Console.Error.WriteLine("usage: AndroidHost --data <folder> [--script <file>] [--geotab <url>] [--config-service <url>] [--open <link>] [--previous-app <folder>]   (the app keeps all its files in <folder>)");
                 return 2;
             }
             var host = new Host(typeof(Smartphone.App.Android.Resource), data);
-            Console.Write(host.Start());
+            Console.Write(host.Start(link));
             var input = script != null ? File.OpenText(script) : Console.In;
             bool echo = script != null || Console.IsInputRedirected;
             string line;

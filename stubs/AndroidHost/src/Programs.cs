@@ -16,6 +16,11 @@ namespace AndroidHost
             ("android.speech.action.RECOGNIZE_SPEECH", null, "speech recognizer"),
             (Intent.ActionView, "http", "browser"),
             (Intent.ActionView, "https", "browser"),
+            (Intent.ActionView, "geo", "maps"),
+            (Intent.ActionDial, "tel", "dialer"),
+            (Intent.ActionSendMultiple, null, "mail"),
+            (Android.Provider.Settings.ActionSettings, null, "settings"),
+            (Android.Provider.Settings.ActionApplicationDetailsSettings, null, "settings"),
         };
 
         /// <summary>The program that takes <paramref name="intent"/>, or null; a chooser is the program of the intent it offers.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the network that takes the phone to the outside services the app calls at fixed addresses (Stripe, MyGeotab): the runner points their settings at the server stand-in.
+// Stand-in for the network that takes the phone to the outside services the app calls at fixed addresses (the configuration service, Stripe, MyGeotab): the runner points their settings at the server stand-in.
 using Stripe;
 
 namespace AndroidHost
@@ -9,6 +9,12 @@ namespace AndroidHost
         public static void UseGeotab(string url)
         {
             Smartphone.Core.Settings.AppSettings.GeotabUrl = url;
+        }
+
+        /// <summary>The app's configuration service at <paramref name="url"/> before the provisioning page names one: the app's setting for it, by default today's address.</summary>
+        public static void UseConfigService(string url)
+        {
+            Smartphone.Core.Settings.AppSettings.MCSProvisioningUrl = url;
         }
 
         /// <summary>

@@ -25,12 +25,33 @@ namespace AndroidHost
                 text.Append(' ', depth * 2).AppendLine(line);
                 depth++;
             }
+            if (view is Android.Gms.Maps.MapView map)
+            {
+                PrintMap(text, map.Map, depth);
+            }
             if (group != null)
             {
                 foreach (var child in Children(group))
                 {
                     Print(text, child, depth);
                 }
+            }
+        }
+
+        /// <summary>A map's markers (title, snippet, position) and where its camera looks, a line each.</summary>
+        private static void PrintMap(StringBuilder text, Android.Gms.Maps.GoogleMap map, int depth)
+        {
+            foreach (var marker in map.Markers)
+            {
+                text.Append(' ', depth * 2).Append($"marker \"{marker.Title}\"").Append(string.IsNullOrEmpty(marker.Snippet) ? "" : $" ({marker.Snippet})")
+                    .AppendLine(FormattableString.Invariant($" at {marker.Position.Latitude:0.######},{marker.Position.Longitude:0.######}"));
+            }
+            var camera = map.Camera;
+            if (camera != null)
+            {
+                text.Append(' ', depth * 2).AppendLine(camera.Bounds == null
+                    ? FormattableString.Invariant($"camera on {camera.Target.Latitude:0.######},{camera.Target.Longitude:0.######} zoom {camera.Zoom}")
+                    : FormattableString.Invariant($"camera on {camera.Bounds.Southwest.Latitude:0.######},{camera.Bounds.Southwest.Longitude:0.######} .. {camera.Bounds.Northeast.Latitude:0.######},{camera.Bounds.Northeast.Longitude:0.######}"));
             }
         }
 
@@ -58,7 +79,7 @@ namespace AndroidHost
         /// <summary>The id name of the view ("mainToolbar"), or null.</summary>
         public static string IdName(View view) => view.Id > 0 ? Android.Content.Res.Resources.GetResourceEntryName(view.Id) : null;
 
-        /// <summary>What the view shows: a text view's text (dots for a password), a toolbar's title, a spinner's choice, an image's description.</summary>
+        /// <summary>What the view shows: a text view's text (dots for a password), a toolbar's title, a spinner's choice, an image's (or a drawing view group's) description.</summary>
         public static string Shown(View view)
         {
             switch (view)
@@ -71,8 +92,9 @@ namespace AndroidHost
                     return new string('•', textView.Text.Length);
                 case TextView textView:
                     return textView.Text;
-                case ViewGroup _:
-                    return null;
+                case ViewGroup group:
+                    // a view group that draws itself (an annotated image) is seen as a picture, by its description
+                    return group.WillNotDraw ? null : group.ContentDescription;
                 default:
                     return view.ContentDescription;
             }
@@ -111,6 +133,10 @@ namespace AndroidHost
             if (view is Google.Android.Material.TextField.TextInputLayout layout && !string.IsNullOrEmpty(layout.Error))
             {
                 line.Append(" error \"").Append(layout.Error).Append('"');
+            }
+            if (view is ImageView image && image.Drawable is Android.Graphics.Drawables.BitmapDrawable drawable && drawable.Bitmap != null)
+            {
+                line.Append($" image {drawable.Bitmap.Width}x{drawable.Bitmap.Height}");
             }
             if (view is ICheckable checkable)
             {

@@ -22,14 +22,18 @@ namespace Server
     {
         private readonly HttpListenerRequest _inner;
 
-        public Request(HttpListenerRequest inner, string body)
+        public Request(HttpListenerRequest inner, byte[] content)
         {
             _inner = inner;
-            Body = body;
+            Content = content;
+            Body = Encoding.UTF8.GetString(content);
             RouteValues = new Dictionary<string, string>();
         }
 
         public string Body { get; }
+
+        /// <summary>The body as sent (ungzipped), for the routes that take bytes.</summary>
+        public byte[] Content { get; }
 
         public NameValueCollection Query => _inner.QueryString;
 
@@ -74,7 +78,14 @@ namespace Server
 
         public Dictionary<string, string> Headers { get; } = new Dictionary<string, string>();
 
+        /// <summary>A body sent as it is, in <see cref="ContentType"/>, in place of the JSON.</summary>
+        public byte[] Bytes { get; set; }
+
+        public string ContentType { get; set; }
+
         public static Response Ok(JsonNode json) => new Response(200, json);
+
+        public static Response Raw(int status, byte[] bytes, string contentType) => new Response(status, null) { Bytes = bytes, ContentType = contentType };
 
         /// <summary>A refusal with an OAuth 2 style body: {"error": ..., "error_description": ...}.</summary>
         public static Response Error(int status, string error, string description)
@@ -84,28 +95,44 @@ namespace Server
     }
 
     /// <summary>
-    /// Routes by method and path; a pattern segment in braces ("mobile/applications/{id}") takes any one segment.
+    /// Routes by method and path, in the order mapped; a pattern segment in braces ("mobile/applications/{id}") takes any one
+    /// segment, and a last segment "{*name}" takes the rest of the path (one segment or more, joined by '/').
     /// </summary>
     public sealed class Router
     {
         private readonly List<(string Method, string[] Segments, Func<Request, Response> Handler)> _routes = new List<(string, string[], Func<Request, Response>)>();
+        private readonly List<string> _refused = new List<string>();
 
         public void Map(string method, string pattern, Func<Request, Response> handler)
         {
             _routes.Add((method, pattern.Split('/'), handler));
         }
 
+        /// <summary>Every request to the path or under it is answered 500, as by a service that fails.</summary>
+        public void Refuse(string path) => _refused.Add(path.Trim('/'));
+
         public Response Dispatch(string method, string path, Request request)
         {
+            var refused = _refused.FirstOrDefault(r => path.Trim('/').Equals(r, StringComparison.OrdinalIgnoreCase) || path.Trim('/').StartsWith(r + "/", StringComparison.OrdinalIgnoreCase));
+            if (refused != null)
+            {
+                return Response.Error(500, "server_error", $"This server is told to refuse /{refused} (--refuse)");
+            }
+
             var segments = path.Trim('/').Split('/');
-            foreach (var route in _routes.Where(r => r.Method == method && r.Segments.Length == segments.Length))
+            foreach (var route in _routes.Where(r => r.Method == method && (r.Segments.Length == segments.Length
+                || (r.Segments[^1].StartsWith("{*") && r.Segments.Length < segments.Length))))
             {
                 var values = new Dictionary<string, string>();
                 var matched = true;
-                for (var i = 0; i < segments.Length && matched; i++)
+                for (var i = 0; i < route.Segments.Length && matched; i++)
                 {
                     var part = route.Segments[i];
-                    if (part.StartsWith("{") && part.EndsWith("}"))
+                    if (part.StartsWith("{*"))
+                    {
+                        values[part.Trim('{', '*', '}')] = string.Join("/", segments.Skip(i).Select(Uri.UnescapeDataString));
+                    }
+                    else if (part.StartsWith("{") && part.EndsWith("}"))
                     {
                         values[part.Trim('{', '}')] = Uri.UnescapeDataString(segments[i]);
                     }
@@ -134,7 +161,7 @@ namespace Server
     /// </summary>
     public sealed class HttpServer
     {
-        private static readonly JsonSerializerOptions Readable = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        internal static readonly JsonSerializerOptions Readable = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         private readonly HttpListener _listener = new HttpListener();
         private readonly Router _router;
@@ -181,8 +208,8 @@ namespace Server
                     output.Headers[header.Key] = header.Value;
                 }
 
-                var bytes = Encoding.UTF8.GetBytes(response.Json?.ToJsonString(Readable) ?? string.Empty);
-                output.ContentType = JsonMediaType(context.Request) + "; charset=utf-8";
+                var bytes = response.Bytes ?? Encoding.UTF8.GetBytes(response.Json?.ToJsonString(Readable) ?? string.Empty);
+                output.ContentType = response.ContentType ?? JsonMediaType(context.Request) + "; charset=utf-8";
                 output.ContentLength64 = bytes.Length;
                 output.OutputStream.Write(bytes, 0, bytes.Length);
                 output.Close();
@@ -193,12 +220,12 @@ namespace Server
             }
         }
 
-        /// <summary>The request body as text; the app gzips the bodies it posts unless told not to (Content-Encoding: gzip).</summary>
-        private static string ReadBody(HttpListenerRequest request)
+        /// <summary>The request body; the app gzips the bodies it posts unless told not to (Content-Encoding: gzip).</summary>
+        private static byte[] ReadBody(HttpListenerRequest request)
         {
             if (!request.HasEntityBody)
             {
-                return string.Empty;
+                return Array.Empty<byte>();
             }
 
             Stream body = request.InputStream;
@@ -207,9 +234,10 @@ namespace Server
                 body = new GZipStream(body, CompressionMode.Decompress);
             }
 
-            using (var reader = new StreamReader(body, Encoding.UTF8))
+            using (var content = new MemoryStream())
             {
-                return reader.ReadToEnd();
+                body.CopyTo(content);
+                return content.ToArray();
             }
         }
 

@@ -17,7 +17,7 @@ namespace AndroidHost
             + "  printer <address>\n"
             + "  photo <image file> | file <file> | draw <view> <x,y ...> | sign <id or description>\n"
             + "  gps <latitude> <longitude> | motion <kind> [stop] | address <latitude> <longitude> <number, street, city, state, postcode, country> | nfc [blank | <text>] | say <words>\n"
-            + "  openid approve <user>|deny|end\n"
+            + "  openid approve <user>|deny|end | open <link> | launch <activity>\n"
             + "(quote a name with spaces: type \"Customer Name\" Acme; type Name \"\" empties the field)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
@@ -135,6 +135,12 @@ namespace AndroidHost
                     case "openid":
                         refused = Ui.Invoke(() => OpenId(rest));
                         break;
+                    case "open":
+                        Ui.Invoke(() => { StartActivity(Application.Context, Link(rest), -1); return 0; });
+                        break;
+                    case "launch":
+                        refused = Ui.Invoke(() => LaunchExported(rest));
+                        break;
                     default:
                         return $"unknown command \"{verb}\"; {Usage}{Environment.NewLine}";
                 }
@@ -174,7 +180,9 @@ namespace AndroidHost
             else
             {
                 var title = top is AndroidX.AppCompat.App.AppCompatActivity compat && compat.SupportActionBar != null ? compat.SupportActionBar.Title : top.Title;
-                text.AppendLine($"== {top.GetType().Name}: {title} ==");
+                // the window's background: the theme's colour, as the app paints it
+                var background = top.Window.Background is Android.Graphics.Drawables.ColorDrawable paint ? $" background #{paint.Color.ToArgb() & 0xFFFFFF:X6}" : string.Empty;
+                text.AppendLine($"== {top.GetType().Name}: {title} =={background}");
                 if (top.Window.ContentView != null)
                 {
                     Screen.Print(text, top.Window.ContentView, 1);

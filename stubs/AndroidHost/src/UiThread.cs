@@ -43,6 +43,8 @@ namespace AndroidHost
         {
             Crashed = crashed;
             _appWork = new AsyncLocal<bool>(OnAppWork);
+            // the app waits on tasks from pool threads (.Result) a good deal: enough threads that its queued work starts at once
+            ThreadPool.SetMinThreads(Math.Max(64, Environment.ProcessorCount), Math.Max(64, Environment.ProcessorCount));
             _thread = new Thread(Loop) { IsBackground = true, Name = "main" };
             _thread.Start();
             DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
@@ -147,7 +149,7 @@ namespace AndroidHost
         }
 
         /// <summary>
-        /// Waits until the app has settled: the queue is empty, the UI thread is free, no HTTP request is on its way and no other thread runs the app's
+        /// Waits until the app has settled: the queue is empty, the UI thread is free, no HTTP request is on its way, no work waits for a pool thread and no other thread runs the app's
         /// work (a thread of the app that waits, such as a queue's idle worker, does not count), for a short while. False when <paramref name="timeout"/> passed first (something still runs, or waits for
         /// an input).
         /// </summary>
@@ -160,7 +162,7 @@ namespace AndroidHost
                 bool moving;
                 lock (_gate)
                 {
-                    moving = _queue.Count > 0 || _busy || Volatile.Read(ref _requests) > 0 || _appThreads.Any(t => (t.ThreadState & System.Threading.ThreadState.WaitSleepJoin) == 0);
+                    moving = _queue.Count > 0 || _busy || Volatile.Read(ref _requests) > 0 || ThreadPool.PendingWorkItemCount > 0 || _appThreads.Any(t => (t.ThreadState & System.Threading.ThreadState.WaitSleepJoin) == 0);
                 }
                 if (moving)
                 {

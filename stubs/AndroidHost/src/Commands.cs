@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
+        private const string Usage = "commands: screen | tap <id or text> | type <id, hint or label> <text> | choose <id> <item> | menu | pick <option> | back | scan <text> | push <type> <text> [<actionData>] | push token | network wifi|mobile|none [proxy <host>:<port>] | home | resume | wait [seconds] | quit   (quote a name with spaces: type \"Customer Name\" Acme)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
         private const int HomeItemId = 16908332;
@@ -72,6 +72,12 @@ namespace AndroidHost
                         break;
                     case "scan":
                         refused = Scan(rest);
+                        break;
+                    case "push":
+                        refused = Push(rest);
+                        break;
+                    case "network":
+                        refused = Ui.Invoke(() => Network(rest));
                         break;
                     default:
                         return $"unknown command \"{verb}\"; {Usage}{Environment.NewLine}";

@@ -43,6 +43,8 @@ namespace Server
             var accounts = Accounts.Load(users);
             ProvisioningEndpoints.Map(router, new ApplicationStore(apps), accounts);
             SignInEndpoints.Map(router, accounts, new Tokens(accounts));
+            NotificationEndpoints.Map(router, accounts);
+            LogEndpoints.Map(router);
 
             var server = new HttpServer(port, router);
             server.Start();

@@ -13,8 +13,13 @@ namespace Firebase.Iid
 
         public static FirebaseInstanceId Instance { get; } = new FirebaseInstanceId();
 
-        /// <summary>The registration token of this app instance, made once per run.</summary>
-        public virtual string Token { get; } = Guid.NewGuid().ToString("N") + ":" + Guid.NewGuid().ToString("N");
+        /// <summary>The registration token of this app instance, made once per run and again on each refresh.</summary>
+        public virtual string Token { get; private set; } = NewToken();
+
+        /// <summary>Host input: Firebase gives this app instance a new token (the runner then calls OnTokenRefresh).</summary>
+        public void Refresh() => Token = NewToken();
+
+        private static string NewToken() => Guid.NewGuid().ToString("N") + ":" + Guid.NewGuid().ToString("N");
     }
 
     /// <summary>The runner creates the app's subclass and calls OnTokenRefresh when the token changes.</summary>

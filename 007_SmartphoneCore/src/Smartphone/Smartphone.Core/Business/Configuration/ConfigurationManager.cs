@@ -8,9 +8,12 @@ using Smartphone.Core.Business.Configuration.Conditions;
 using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.Generators;
 using Smartphone.Core.Business.Configuration.Handlers;
+using Smartphone.Core.Business.Configuration.Handlers.ConditionalHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.NavigationHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.ProcessHandlers;
+using Smartphone.Core.Business.Configuration.Handlers.ProvisioningHandlers;
+using Smartphone.Core.Business.Configuration.Handlers.UIHandlers;
 using Smartphone.Core.Business.Configuration.Templating;
 using Smartphone.Core.Business.Configuration.Validators;
 using Smartphone.Core.Business.DataObjects;
@@ -313,10 +316,14 @@ namespace Smartphone.Core.Business.Configuration
         private const string DebugProcessListProperty = "Default_Debug_Process_List";
         private const string DebugProfilerReportProperty = "Default_Debug_Profiler_Report";
         private const string DebugProfilerButton = "Default_Debug_Profiler_Button";
+        private const string ProvisioningPasswordProcessId = "Default_Provisioning_Password_Process";
+        private const string ProvisioningPasswordProperty = "Default_Provisioning_Password";
+        private const string ProvisioningPasswordButton = "Default_Provisioning_Password_Button";
 
         /// <summary>
-        /// Adds the built-in debug page (opened from the debug menu) and the profiler report page (opened from the
-        /// profiler menu), unless the application brings its own processes of the same ids.
+        /// Adds the built-in debug page (opened from the debug menu), the profiler report page (opened from the
+        /// profiler menu) and the provisioning password page (opened from the Provisioning menu when the debug settings
+        /// give a provisioning password), unless the application brings its own processes of the same ids.
         /// </summary>
         private void GetDebugPageConfig()
         {
@@ -357,6 +364,52 @@ namespace Smartphone.Core.Business.Configuration
                 }
                 AddProperty(new PropertyMetadata { PropertyName = DebugProfilerReportProperty, PropertyType = MetadataType.List });
             }
+
+            if (GetProcessConfig(ProvisioningPasswordProcessId) == null)
+            {
+                var pressed = new DynamicFormAction(ActionType.ButtonPress) { Identifier = ProvisioningPasswordButton };
+                lock (syncObject)
+                {
+                    _configuration.Add(CreateDebugPageProcess(ProvisioningPasswordProcessId, "Default_Provisioning_Password_Page", "Provisioning", new List<IDynamicFormActionHandler>
+                    {
+                        new LoadDebugSettingsHandler { ActionInfo = new DynamicFormAction(ActionType.PageLoad) },
+                        new BasicConditionHandler
+                        {
+                            ActionInfo = pressed,
+                            Condition = ProvisioningPasswordCondition(true),
+                            Handler = new DynamicFormNotificationHandler { NotificationMessages = new List<DynamicControlMessage> { new DynamicControlMessage { LCID = "*", Message = "Incorrect password" } } }
+                        },
+                        new BasicConditionHandler { ActionInfo = pressed, Condition = ProvisioningPasswordCondition(false), Handler = new CancelApplicationHandler { ResetToFluidAgentLogin = true } }
+                    }, new List<DynamicControl>
+                    {
+                        new DynamicTextControl
+                        {
+                            ControlName = ProvisioningPasswordProperty,
+                            MetadataProperty = ProvisioningPasswordProperty,
+                            Secure = true,
+                            Labels = new List<DynamicControlLabel> { new DynamicControlLabel { LCID = "*", LabelText = "Password" } }
+                        },
+                        new DynamicButtonControl
+                        {
+                            ControlName = ProvisioningPasswordButton,
+                            Labels = new List<DynamicControlLabel> { new DynamicControlLabel { LCID = "*", LabelText = "OK" } }
+                        }
+                    }));
+                }
+                AddProperty(new PropertyMetadata { PropertyName = ProvisioningPasswordProperty, PropertyType = MetadataType.String });
+            }
+        }
+
+        /// <summary>Whether the password typed is (or, <paramref name="not"/>, is not) the provisioning password of the debug settings, to the letter.</summary>
+        private static EqualityCondition ProvisioningPasswordCondition(bool not)
+        {
+            return new EqualityCondition
+            {
+                PropertyName = ProvisioningPasswordProperty,
+                PropertyBagComparisonValue = "DebugSettings_ProvisioningPassword",
+                Transforms = new List<IValueTransform>(),
+                NotCondition = not
+            };
         }
 
         private static DynamicProcessConfig CreateDebugPageProcess(string processId, string pageId, string title, List<IDynamicFormActionHandler> handlers, List<DynamicControl> controls)

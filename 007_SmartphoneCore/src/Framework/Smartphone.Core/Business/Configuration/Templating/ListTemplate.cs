@@ -17,13 +17,14 @@ namespace Smartphone.Core.Business.Configuration.Templating
         /// </summary>
         public ListTemplate()
         {
+            Name = string.Empty;
             Rows = new List<Row>();
             OrientationMode = OrientationMode.Agnostic;
         }
 
 
         /// <summary>
-        /// Gets or sets the name of the template.
+        /// Gets or sets the name of the template; a template given none is named by the empty string.
         /// </summary>
         public string Name
         {

@@ -48,6 +48,12 @@ namespace Server
                 return Response.Error(400, "invalid_request", "A registration is {User, Location, Platform, SerialNumber, NotificationToken}");
             }
 
+            // a device has one registration: its newest token
+            foreach (var earlier in registrations.Where(r => r.Value.Item1 == account && (string)r.Value.Item2["SerialNumber"] == (string)registration["SerialNumber"]))
+            {
+                registrations.TryRemove(earlier.Key, out _);
+            }
+
             var id = Guid.NewGuid().ToString("N");
             registration["RegistrationId"] = id;
             registrations[id] = (account, registration);

@@ -64,7 +64,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.DiagnosticsHandlers {
         public string ResultProperty { get; set; }
 
         public override Task<HandlerResult> Handle(DynamicFormAction action, EvaluationContext context) {
-            List<string> hiddenProcesses = new List<string> { "Default_Debug_Process", "Default_System_Message_Process", "Default_Provisioning_Process", "Default_App_Selector_Process", "Default_Debug_Profiler_View_Process" };
+            List<string> hiddenProcesses = new List<string> { "Default_Debug_Process", "Default_System_Message_Process", "Default_Provisioning_Process", "Default_App_Selector_Process", "Default_Debug_Profiler_View_Process", "Default_Provisioning_Password_Process" };
             IConfigurationManager cm = ServiceRegistry.RequestService<IConfigurationManager>();
 
             if (cm != null) {

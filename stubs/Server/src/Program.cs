@@ -19,6 +19,7 @@ namespace Server
             int port = 0;
             string apps = null;
             string users = null;
+            string geotab = null;
             var refused = new List<string>();
             for (var i = 0; i + 1 < args.Length; i += 2)
             {
@@ -33,6 +34,9 @@ namespace Server
                     case "--users":
                         users = args[i + 1];
                         break;
+                    case "--geotab":
+                        geotab = args[i + 1];
+                        break;
                     case "--refuse":
                         refused.Add(args[i + 1]);
                         break;
@@ -41,7 +45,7 @@ namespace Server
 
             if (apps == null || users == null || !Directory.Exists(apps) || !File.Exists(users))
             {
-                Console.Error.WriteLine("usage: Server --port N --apps <folder of application folders> --users <users.json> [--refuse <path>]...");
+                Console.Error.WriteLine("usage: Server --port N --apps <folder of application folders> --users <users.json> [--refuse <path>]... [--geotab <data file>]");
                 return 2;
             }
 
@@ -49,9 +53,15 @@ namespace Server
             var accounts = Accounts.Load(users);
             var store = new ApplicationStore(apps);
             ProvisioningEndpoints.Map(router, store, accounts);
+            StripeEndpoints.Map(router);
+            if (geotab != null)
+            {
+                GeotabEndpoints.Map(router, GeotabDatabase.Load(geotab));
+            }
             SignInEndpoints.Map(router, accounts, new Tokens(accounts));
             NotificationEndpoints.Map(router, accounts);
             LogEndpoints.Map(router);
+            DirectionsEndpoints.Map(router);
             MessagingEndpoints.Map(router, store, accounts, refused);
 
             var server = new HttpServer(port, router);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -13,11 +14,16 @@ namespace Smartphone.Provisioning.Tests
     {
         private readonly Process _process;
 
-        public ServerProcess(string apps, string users)
+        /// <param name="options">more of the server's options (--refuse PATH)</param>
+        public ServerProcess(string apps, string users, params string[] options)
         {
-            _process = Programs.Launch("Server.dll", "--port", "0", "--apps", apps, "--users", users);
+            _process = Programs.Launch("Server.dll", new[] { "--port", "0", "--apps", apps, "--users", users }.Concat(options).ToArray());
             var listening = new TaskCompletionSource<string>();
-            _process.OutputDataReceived += (s, e) => listening.TrySetResult(e.Data);
+            _process.OutputDataReceived += (s, e) =>
+            {
+                listening.TrySetResult(e.Data);
+                Output.Enqueue(e.Data);
+            };
             _process.ErrorDataReceived += (s, e) => { };
             _process.BeginOutputReadLine();
             _process.BeginErrorReadLine();
@@ -31,6 +37,9 @@ namespace Smartphone.Provisioning.Tests
 
         /// <summary>http://127.0.0.1:N/</summary>
         public string Url { get; }
+
+        /// <summary>The lines the server printed: one a request it answered, and what it kept.</summary>
+        public ConcurrentQueue<string> Output { get; } = new ConcurrentQueue<string>();
 
         public void Dispose()
         {

@@ -113,6 +113,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers {
                             }
                             else {
                                 lastModifiedTracker.SaveLastModified(this.PersistenceInfo.EntityName,response.ResponseMessage.Content.Headers.LastModified);
+                                downloadedAny = true;
                                 downloadData = false;
                             }
                         }

@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using System.Linq;
+using Smartphone.Provisioning.Tests;
+using Xunit;
+
+namespace Smartphone.Jobs.Tests
+{
+    /// <summary>The server stand-in with the samples of stubs/Server, told to refuse api/refused, once for the test class.</summary>
+    public sealed class MessagingServer : IDisposable
+    {
+        public MessagingServer()
+        {
+            var folder = Programs.ServerFolder();
+            Server = new ServerProcess(Path.Combine(folder, "apps"), Path.Combine(folder, "users.json"), "--refuse", "api/refused");
+        }
+
+        public ServerProcess Server { get; }
+
+        /// <summary>The app on a new data folder, provisioned for carol (the Messaging sample), then <paramref name="commands"/>: the screens after them.</summary>
+        public string[] Run(params string[] commands)
+        {
+            var data = Directory.CreateTempSubdirectory("smartphone-messaging-").FullName;
+            var login = new[] { "menu", "pick Configure", $"scan {{\"CompanyName\":\"Acme\",\"UserName\":\"carol\",\"MCSAgentURL\":\"{Server.Url}\"}}" };
+            return Programs.StartApp(data, login.Concat(commands).ToArray()).Skip(login.Length + 1).ToArray();
+        }
+
+        public void Dispose() => Server.Dispose();
+    }
+
+    /// <summary>The jobs of the Messaging sample: local data, server messaging and sign-in, as carol does them.</summary>
+    public class MessagingTests : IClassFixture<MessagingServer>
+    {
+        private static readonly string[] LogOn = { "tap Server messaging", "type User carol", "type Password carol-pw", "type Location Depot1", "tap Log on" };
+
+        private readonly MessagingServer _server;
+
+        public MessagingTests(MessagingServer server)
+        {
+            _server = server;
+        }
+
+        /// <summary>The value a label shows: the line after its caption.</summary>
+        private static string Label(string screen, string caption)
+        {
+            var lines = screen.Split('\n');
+            return lines[Array.FindIndex(lines, l => l.Trim() == $"TextView \"{caption}\"") + 1].Trim();
+        }
+
+        [Fact]
+        public void LocalDataSavedIsListedAndDeletedItemsLeaveTheList()
+        {
+            var screens = _server.Run("tap Local data", "type Name Alpha", "tap Save", "type Name Beta", "tap Save", "type Name Alpha", "tap Delete");
+
+            Assert.Contains("DragDropListView\n              TextView \"Alpha\"\n              TextView \"Beta\"", screens[4]);
+            Assert.DoesNotContain("TextView \"Alpha\"", screens[6]);
+            Assert.Contains("TextView \"Beta\"", screens[6]);
+        }
+
+        [Fact]
+        public void ASubmittedItemIsStoredOnTheServerAndARefusedOneEndsAsAPoisonMessage()
+        {
+            var screens = _server.Run(LogOn.Concat(new[] { "type Item Bolts", "tap Submit now", "tap Fetch", "tap Enqueue refused", "wait 18", "tap Queue count" }).ToArray());
+
+            Assert.Contains("TextView \"Logged on\"", screens[4]);
+            Assert.Equal("TextView \"Submitted\"", Label(screens[6], "Status"));
+            Assert.Contains("\"Item\": \"Bolts\"", screens[7]);
+            Assert.Contains(_server.Server.Output, l => l.Contains("kept api/orders/") && l.Contains("\"Item\":\"Bolts\""));
+
+            // retried three times, then handed to the poison message service, and gone from the queue without being parked
+            Assert.Contains(_server.Server.Output, l => l.Contains("poison message: POST " + _server.Server.Url + "api/refused answered 500"));
+            Assert.True(_server.Server.Output.Count(l => l == "POST /api/refused 500") >= 4);
+            Assert.Equal("TextView \"0\"", Label(screens[10], "Queued"));
+            Assert.Equal("TextView \"0\"", Label(screens[10], "Parked"));
+        }
+
+        [Fact]
+        public void OpenIdSignInApprovedSignsInAndDeniedIsRefused()
+        {
+            var screens = _server.Run("tap Sign-in", "tap Sign in with OpenId", "openid approve dave", "tap Sign out", "openid end",
+                "tap Sign in with OpenId", "openid deny", "tap OK");
+
+            Assert.Contains("-> browser: android.intent.action.VIEW " + _server.Server.Url + "identity/authorize?response_type=code&client_id=mobilestar", screens[1]);
+            Assert.Equal("TextView \"Signed in\"", Label(screens[2], "Status"));
+            Assert.Contains("identity/endsession?id_token_hint=", screens[3]);
+            Assert.StartsWith("== MainActivity: SIGN-IN ==", screens[4]);
+            Assert.Contains("TextView #dialogMessage \"Logon failed\"", screens[6]);
+            Assert.StartsWith("== MainActivity: MESSAGING ==", screens[7]);
+        }
+
+        [Fact]
+        public void AWrongPasswordIsRefusedAndTheRefusalTakesTheUserBackToTheStart()
+        {
+            var screens = _server.Run("tap Server messaging", "type User carol", "type Password wrong", "tap Log on", "tap OK", "tap Server messaging");
+
+            Assert.Contains("TextView #dialogMessage \"Logon failed\"", screens[3]);
+            Assert.Contains("TextView \"Logged off\"", screens[3]);
+            Assert.StartsWith("== MainActivity: MESSAGING ==", screens[4]);
+            Assert.StartsWith("== MainActivity: SERVER MESSAGING ==", screens[5]);
+        }
+
+        [Fact]
+        public void ReferenceDataIsDownloadedOnceAndThenAskedForOnlyIfModifiedSince()
+        {
+            var screens = _server.Run(LogOn.Concat(new[] { "tap Reference data", "tap Reference data" }).ToArray());
+
+            Assert.Equal("TextView \"Reference data downloaded\"", Label(screens[5], "Status"));
+            Assert.Contains("TextView \"Bolt\"\n              TextView \"Nut\"\n              TextView \"Washer\"", screens[5]);
+            Assert.Equal("TextView \"Reference data unchanged\"", Label(screens[6], "Status"));
+            Assert.Contains("TextView \"Washer\"", screens[6]);
+            Assert.Contains("GET /api/referencedata/Products 304", _server.Server.Output);
+        }
+    }
+}

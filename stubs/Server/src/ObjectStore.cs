@@ -80,6 +80,10 @@ namespace Server
 
             var old = list.FindIndex(o => IdOf(o) == id);
             var copy = item.DeepClone().AsObject();
+            if (IdOf(copy) == null)
+            {
+                copy["Id"] = id;
+            }
             if (old < 0)
             {
                 list.Add(copy);

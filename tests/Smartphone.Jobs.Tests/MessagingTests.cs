@@ -77,7 +77,7 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void OpenIdSignInApprovedSignsInAndDeniedIsRefused()
         {
-            var screens = _server.Run("tap Sign-in", "tap Sign in with OpenId", "openid approve dave", "tap Sign out", "openid end",
+            var screens = _server.Run("tap Sign-in", "tap Sign in with OpenId", "openid approve carol", "tap Sign out", "openid end",
                 "tap Sign in with OpenId", "openid deny", "tap OK");
 
             Assert.Contains("-> browser: android.intent.action.VIEW " + _server.Server.Url + "identity/authorize?response_type=code&client_id=mobilestar", screens[1]);

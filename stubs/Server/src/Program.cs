@@ -53,15 +53,17 @@ namespace Server
             var accounts = Accounts.Load(users);
             var store = new ApplicationStore(apps);
             ProvisioningEndpoints.Map(router, store, accounts);
+            SignInEndpoints.Map(router, accounts, new Tokens(accounts));
             StripeEndpoints.Map(router);
             if (geotab != null)
             {
                 GeotabEndpoints.Map(router, GeotabDatabase.Load(geotab));
             }
-            SignInEndpoints.Map(router, accounts, new Tokens(accounts));
             NotificationEndpoints.Map(router, accounts);
             LogEndpoints.Map(router);
             DirectionsEndpoints.Map(router);
+
+            // last: every other path is an endpoint of the messaging service's
             MessagingEndpoints.Map(router, store, accounts, refused);
 
             var server = new HttpServer(port, router);

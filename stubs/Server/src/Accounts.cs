@@ -9,7 +9,7 @@ using System.Text.Json;
 namespace Server
 {
     /// <summary>
-    /// A customer's user and the applications (by name) that the user may use.
+    /// A customer's user, the applications (by name) that the user may use, and the user's replacement values.
     /// </summary>
     public sealed class Account
     {
@@ -21,6 +21,9 @@ namespace Server
         public string Password { get; set; }
 
         public List<string> Applications { get; set; } = new List<string>();
+
+        /// <summary>The user's own replacements (a printer's name, say), made over the application's in the configuration the user gets.</summary>
+        public Dictionary<string, string> Replacements { get; set; } = new Dictionary<string, string>();
 
         public bool MayUse(string application) => Applications.Contains(application, StringComparer.OrdinalIgnoreCase);
     }

@@ -53,12 +53,13 @@ namespace Server
             var accounts = Accounts.Load(users);
             var store = new ApplicationStore(apps);
             ProvisioningEndpoints.Map(router, store, accounts);
-            SignInEndpoints.Map(router, accounts, new Tokens(accounts));
             StripeEndpoints.Map(router);
             if (geotab != null)
             {
                 GeotabEndpoints.Map(router, GeotabDatabase.Load(geotab));
             }
+            SignInEndpoints.Map(router, accounts, new Tokens(accounts));
+            DirectionsEndpoints.Map(router);
 
             // last: every other path is an endpoint of the messaging service's
             MessagingEndpoints.Map(router, store, accounts, refused);

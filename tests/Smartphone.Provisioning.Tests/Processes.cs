@@ -22,7 +22,10 @@ namespace Smartphone.Provisioning.Tests
             _process.OutputDataReceived += (s, e) =>
             {
                 listening.TrySetResult(e.Data);
-                Output.Enqueue(e.Data);
+                if (e.Data != null)
+                {
+                    Output.Enqueue(e.Data);
+                }
             };
             _process.ErrorDataReceived += (s, e) => { };
             _process.BeginOutputReadLine();

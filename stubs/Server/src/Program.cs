@@ -67,10 +67,10 @@ namespace Server
                 GeotabEndpoints.Map(router, GeotabDatabase.Load(geotab));
             }
             DirectionsEndpoints.Map(router);
+            AwsEndpoints.Map(router, tokens, s3);
 
             // last: every other path is an endpoint of the messaging service's
             MessagingEndpoints.Map(router, store, accounts, refused);
-            AwsEndpoints.Map(router, tokens, s3);
 
             var server = new HttpServer(port, router);
             server.Start();

@@ -9,7 +9,7 @@ using System.Text.Json;
 namespace Server
 {
     /// <summary>
-    /// A customer's user and the applications (by name) that the user may use.
+    /// A customer's user, the applications (by name) that the user may use, and the user's replacement values.
     /// </summary>
     public sealed class Account
     {

@@ -9,7 +9,7 @@ namespace Server
     /// Server --port N --apps FOLDER --users FILE [--refuse PATH]... [--s3 STORE] [--geotab FILE]
     /// <para>Listens on http://127.0.0.1:N/ (N = 0 picks a free port) and prints that address on its first line.
     /// FOLDER holds one folder an application (see <see cref="StoredApplication"/>); FILE lists the client secrets
-    /// and the customers' users with the applications each may use (see <see cref="Accounts"/>); each PATH (e.g. api/refused)
+    /// and the customers' users with the applications each may use and their own replacement values (see <see cref="Accounts"/>); each PATH (e.g. api/refused)
     /// is answered 500, with all under it, so that the app's retries and poison messages can be seen (see <see cref="MessagingEndpoints"/>);
     /// STORE (by default smartphone-s3 in the temporary folder) keeps the objects put to its S3 (see <see cref="AwsEndpoints"/>).</para>
     /// </summary>

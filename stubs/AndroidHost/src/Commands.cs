@@ -18,6 +18,7 @@ namespace AndroidHost
             + "  photo <image file> | file <file> | draw <view> <x,y ...> | sign <id or description>\n"
             + "  gps <latitude> <longitude> | motion <kind> [stop] | address <latitude> <longitude> <number, street, city, state, postcode, country> | nfc [blank | <text>] | say <words>\n"
             + "  openid approve <user>|deny|end | open <link> | launch <activity>\n"
+            + "  push <type> <text> [<actionData>] | push token | network wifi|mobile|none [proxy <host>:<port>]\n"
             + "(quote a name with spaces: type \"Customer Name\" Acme; type Name \"\" empties the field)";
 
         /// <summary>android.R.id.home: the toolbar's menu (drawer) button.</summary>
@@ -140,6 +141,12 @@ namespace AndroidHost
                         break;
                     case "launch":
                         refused = Ui.Invoke(() => LaunchExported(rest));
+                        break;
+                    case "push":
+                        refused = Push(rest);
+                        break;
+                    case "network":
+                        refused = Ui.Invoke(() => Network(rest));
                         break;
                     default:
                         return $"unknown command \"{verb}\"; {Usage}{Environment.NewLine}";

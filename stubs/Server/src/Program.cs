@@ -66,6 +66,8 @@ namespace Server
             {
                 GeotabEndpoints.Map(router, GeotabDatabase.Load(geotab));
             }
+            NotificationEndpoints.Map(router, accounts);
+            LogEndpoints.Map(router);
             DirectionsEndpoints.Map(router);
             AwsEndpoints.Map(router, tokens, s3);
 

@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using System.Linq;
-using Smartphone.Provisioning.Tests;
 using Xunit;
 
 namespace Smartphone.Jobs.Tests
@@ -11,20 +8,16 @@ namespace Smartphone.Jobs.Tests
     /// and accept, pages of choices and of every other control, a sub-process that answers the summary, and a logic page whose
     /// buttons chain the handler families.
     /// </summary>
-    public sealed class FormsTests : IDisposable
+    public sealed class FormsTests : IClassFixture<SampleServer>
     {
-        private readonly string _folder = Directory.CreateTempSubdirectory("smartphone-forms-").FullName;
+        private readonly SampleServer _server;
 
-        private readonly string _server = Programs.ServerFolder();
-
-        private string[] Start(params string[] commands)
+        public FormsTests(SampleServer server)
         {
-            using (var server = new ServerProcess(Path.Combine(_server, "apps"), Path.Combine(_server, "users.json")))
-            {
-                var login = new[] { "menu", "pick Configure", $"scan {{\"CompanyName\":\"Acme\",\"UserName\":\"fiona\",\"MCSAgentURL\":\"{server.Url}\"}}" };
-                return Programs.StartApp(Path.Combine(_folder, "data"), login.Concat(commands).ToArray()).Skip(login.Length + 1).ToArray();
-            }
+            _server = server;
         }
+
+        private string[] Start(params string[] commands) => _server.Run("fiona", commands);
 
         [Fact]
         public void TheFormRefusesWhatItsValidatorsRefuseAndCarriesEachChoiceToTheSummaryAndTheSubProcessAnswerBack()
@@ -76,11 +69,6 @@ namespace Smartphone.Jobs.Tests
             Assert.Contains("TextView #dialogMessage \"Clear all 3 lines?\"", screens[10]);
             Assert.Contains("TextView #dialogMessage \"The 3 lines stay\"", screens[11]);
             Assert.Equal(("TextView \"0\"", "TextView \"0\"", "TextView \"3\""), (Label(14, "Lines"), Label(14, "Total"), Label(14, "Added")));
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
         }
     }
 }

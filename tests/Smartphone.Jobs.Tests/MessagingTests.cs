@@ -1,31 +1,15 @@
 using System;
-using System.IO;
 using System.Linq;
-using Smartphone.Provisioning.Tests;
 using Xunit;
 
 namespace Smartphone.Jobs.Tests
 {
     /// <summary>The server stand-in with the samples of stubs/Server, told to refuse api/refused, once for the test class.</summary>
-    public sealed class MessagingServer : IDisposable
+    public sealed class MessagingServer : SampleServer
     {
-        public MessagingServer()
+        public MessagingServer() : base("--refuse", "api/refused")
         {
-            var folder = Programs.ServerFolder();
-            Server = new ServerProcess(Path.Combine(folder, "apps"), Path.Combine(folder, "users.json"), "--refuse", "api/refused");
         }
-
-        public ServerProcess Server { get; }
-
-        /// <summary>The app on a new data folder, provisioned for carol (the Messaging sample), then <paramref name="commands"/>: the screens after them.</summary>
-        public string[] Run(params string[] commands)
-        {
-            var data = Directory.CreateTempSubdirectory("smartphone-messaging-").FullName;
-            var login = new[] { "menu", "pick Configure", $"scan {{\"CompanyName\":\"Acme\",\"UserName\":\"carol\",\"MCSAgentURL\":\"{Server.Url}\"}}" };
-            return Programs.StartApp(data, login.Concat(commands).ToArray()).Skip(login.Length + 1).ToArray();
-        }
-
-        public void Dispose() => Server.Dispose();
     }
 
     /// <summary>The jobs of the Messaging sample: local data, server messaging and sign-in, as carol does them.</summary>
@@ -50,7 +34,7 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void LocalDataSavedIsListedAndDeletedItemsLeaveTheList()
         {
-            var screens = _server.Run("tap Local data", "type Name Alpha", "tap Save", "type Name Beta", "tap Save", "type Name Alpha", "tap Delete");
+            var screens = _server.Run("carol", "tap Local data", "type Name Alpha", "tap Save", "type Name Beta", "tap Save", "type Name Alpha", "tap Delete");
 
             Assert.Contains("DragDropListView\n              TextView \"Alpha\"\n              TextView \"Beta\"", screens[4]);
             Assert.DoesNotContain("TextView \"Alpha\"", screens[6]);
@@ -60,7 +44,7 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void ASubmittedItemIsStoredOnTheServerAndARefusedOneEndsAsAPoisonMessage()
         {
-            var screens = _server.Run(LogOn.Concat(new[] { "type Item Bolts", "tap Submit now", "tap Fetch", "tap Enqueue refused", "wait 18", "tap Queue count" }).ToArray());
+            var screens = _server.Run("carol", LogOn.Concat(new[] { "type Item Bolts", "tap Submit now", "tap Fetch", "tap Enqueue refused", "wait 18", "tap Queue count" }).ToArray());
 
             Assert.Contains("TextView \"Logged on\"", screens[4]);
             Assert.Equal("TextView \"Submitted\"", Label(screens[6], "Status"));
@@ -77,7 +61,7 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void OpenIdSignInApprovedSignsInAndDeniedIsRefused()
         {
-            var screens = _server.Run("tap Sign-in", "tap Sign in with OpenId", "openid approve carol", "tap Sign out", "openid end",
+            var screens = _server.Run("carol", "tap Sign-in", "tap Sign in with OpenId", "openid approve carol", "tap Sign out", "openid end",
                 "tap Sign in with OpenId", "openid deny", "tap OK");
 
             Assert.Contains("-> browser: android.intent.action.VIEW " + _server.Server.Url + "identity/authorize?response_type=code&client_id=mobilestar", screens[1]);
@@ -91,7 +75,7 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void AWrongPasswordIsRefusedAndTheRefusalTakesTheUserBackToTheStart()
         {
-            var screens = _server.Run("tap Server messaging", "type User carol", "type Password wrong", "tap Log on", "tap OK", "tap Server messaging");
+            var screens = _server.Run("carol", "tap Server messaging", "type User carol", "type Password wrong", "tap Log on", "tap OK", "tap Server messaging");
 
             Assert.Contains("TextView #dialogMessage \"Logon failed\"", screens[3]);
             Assert.Contains("TextView \"Logged off\"", screens[3]);
@@ -102,7 +86,7 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void ReferenceDataIsDownloadedOnceAndThenAskedForOnlyIfModifiedSince()
         {
-            var screens = _server.Run(LogOn.Concat(new[] { "tap Reference data", "tap Reference data" }).ToArray());
+            var screens = _server.Run("carol", LogOn.Concat(new[] { "tap Reference data", "tap Reference data" }).ToArray());
 
             Assert.Equal("TextView \"Reference data downloaded\"", Label(screens[5], "Status"));
             Assert.Contains("TextView \"Bolt\"\n              TextView \"Nut\"\n              TextView \"Washer\"", screens[5]);

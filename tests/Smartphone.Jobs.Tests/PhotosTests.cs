@@ -1,40 +1,31 @@
 using System;
 using System.IO;
-using System.Linq;
 using Smartphone.Provisioning.Tests;
 using Xunit;
 
 namespace Smartphone.Jobs.Tests
 {
     /// <summary>The server stand-in keeping its S3 objects in a folder of its own, and AWSSDK in the app pointed at it by its own setting.</summary>
-    public sealed class PhotosServer : IDisposable
+    public sealed class PhotosServer : SampleServer
     {
-        public PhotosServer()
+        public PhotosServer() : this(Directory.CreateTempSubdirectory("smartphone-s3-").FullName)
         {
-            var folder = Programs.ServerFolder();
-            S3 = Directory.CreateTempSubdirectory("smartphone-s3-").FullName;
-            Server = new ServerProcess(Path.Combine(folder, "apps"), Path.Combine(folder, "users.json"), "--s3", S3);
-            Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL", Server.Url);
         }
 
-        public ServerProcess Server { get; }
+        private PhotosServer(string s3) : base("--s3", s3)
+        {
+            S3 = s3;
+            Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL", Server.Url);
+        }
 
         public string S3 { get; }
 
         /// <summary>A sample image of the Photos application.</summary>
         public static string Image(string name) => Path.Combine(Programs.ServerFolder(), "apps", "Photos", "Images", name);
 
-        /// <summary>The app on a new data folder, provisioned for petra (the Photos sample), then <paramref name="commands"/>: the screens after them.</summary>
-        public string[] Run(out string data, params string[] commands)
+        public override void Dispose()
         {
-            data = Directory.CreateTempSubdirectory("smartphone-job-").FullName;
-            var login = new[] { "menu", "pick Configure", $"scan {{\"CompanyName\":\"Acme\",\"UserName\":\"petra\",\"MCSAgentURL\":\"{Server.Url}\"}}" };
-            return Programs.StartApp(data, login.Concat(commands).ToArray()).Skip(login.Length + 1).ToArray();
-        }
-
-        public void Dispose()
-        {
-            Server.Dispose();
+            base.Dispose();
             Directory.Delete(S3, true);
         }
     }
@@ -52,7 +43,7 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void APhotoTakenPickedOrScannedLandsInItsImageAndTheTakenOneTakesAnAnnotation()
         {
-            var screens = _server.Run(out _, "tap Photos and documents", "tap Take photo", $"photo {PhotosServer.Image("site.jpg")}",
+            var screens = _server.Run("petra", out _, "tap Photos and documents", "tap Take photo", $"photo {PhotosServer.Image("site.jpg")}",
                 "tap Annotate photo", "draw Annotation 470,60", "draw Annotation 200,400 400,600 600,400", "draw Annotation 1000,60", "tap OK",
                 "tap Pick photo", $"file {PhotosServer.Image("logo.png")}", "tap Scan document", $"photo {PhotosServer.Image("receipt.png")}");
             Assert.Contains("-> camera: android.media.action.IMAGE_CAPTURE", screens[1]);
@@ -66,7 +57,7 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void ADrawnSignatureKeepsItsStrokeAndTheFullScreenOneGoesIntoAPdf()
         {
-            var screens = _server.Run(out string data, "tap Sign", "draw Signature 100,100 200,150 300,100", "back",
+            var screens = _server.Run("petra", out string data, "tap Sign", "draw Signature 100,100 200,150 300,100", "back",
                 "tap Sign full screen", "draw FullSignature 100,300 300,500 500,300", "draw FullSignature 990,1850");
             Assert.Contains("TextView \"23,29;47,43;71,29;-1,-1;\"", screens[1]);
             Assert.StartsWith("== MainActivity: SIGNED ==", screens[5]);
@@ -77,7 +68,7 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void AnEnqueuedPhotoWaitsForTheLogOnThenTheServersS3StoresIt()
         {
-            var screens = _server.Run(out _, "tap Photos and documents", "tap Take photo", $"photo {PhotosServer.Image("site.jpg")}", "back",
+            var screens = _server.Run("petra", out _, "tap Photos and documents", "tap Take photo", $"photo {PhotosServer.Image("site.jpg")}", "back",
                 "tap Upload", "tap Upload photo", "tap Show queue", "type User petra", "type Password petra-pw", "tap Log on", "tap Show queue");
             Assert.Contains("\"KeyName\": \"site.jpg\"", screens[6]);
             Assert.DoesNotContain("KeyName", screens[10]);

@@ -215,7 +215,6 @@ namespace AndroidHost
         /// <summary>Android's part in a service start: the service is made once (OnCreate), then each start request goes to its OnStartCommand.</summary>
         public override void StartService(Context from, Intent intent)
         {
-            base.StartService(from, intent);
             Ui.Enqueue(() =>
             {
                 var type = intent.Component?.Type;

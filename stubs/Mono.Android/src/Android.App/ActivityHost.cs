@@ -13,7 +13,7 @@ namespace Android.App
     /// <summary>
     /// What Android's system does for the app: the UI thread, starting activities and services, showing toasts and dialogs.
     /// The runner derives from it, overrides what it drives (its UI-thread loop, the activity stack) and sets <see cref="Current"/>.
-    /// The defaults are plain: UI work runs inline, start requests, toasts and dialogs are recorded in the lists below.
+    /// The defaults are plain: UI work runs inline, activity start requests, toasts and dialogs are recorded in the lists below, service starts are dropped.
     /// The app's files all live under <see cref="DataDirectory"/>, which the runner sets from its command line.
     /// Lifecycle methods that Android calls (Activity.OnCreate, OnResume, OnActivityResult...) are protected internal:
     /// the runner, assembly "AndroidHost", calls them directly. Other set-up the runner does: the app's resources
@@ -33,9 +33,6 @@ namespace Android.App
 
         /// <summary>Requests to start an activity, in order (the default host only records them).</summary>
         public List<ActivityRequest> ActivityRequests { get; } = new List<ActivityRequest>();
-
-        /// <summary>Intents sent to StartService / StartForegroundService.</summary>
-        public List<Intent> ServiceRequests { get; } = new List<Intent>();
 
         /// <summary>Receivers registered in code, with their filters.</summary>
         public List<KeyValuePair<BroadcastReceiver, IntentFilter>> Receivers { get; } = new List<KeyValuePair<BroadcastReceiver, IntentFilter>>();
@@ -82,12 +79,9 @@ namespace Android.App
         {
         }
 
+        /// <summary>StartService / StartForegroundService: the runner makes the service and hands it the intent.</summary>
         public virtual void StartService(Context from, Intent intent)
         {
-            lock (ServiceRequests)
-            {
-                ServiceRequests.Add(intent);
-            }
         }
 
         /// <summary>The service stopped itself; the runner destroys it.</summary>

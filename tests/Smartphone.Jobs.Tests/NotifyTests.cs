@@ -43,8 +43,9 @@ namespace Smartphone.Jobs.Tests
         {
             var screens = _server.Run("nora", LogOn.Concat(new[] { "push NewJob \"Job 42 is ready\" {\"JobId\":42}", "wait 5", "home", "wait 3", "push NewJob \"Job 43 is ready\"" }).ToArray());
 
-            Assert.Contains("toast: Job 42 is ready", screens[5]);
-            Assert.Contains("toast: Jobs refreshed", screens[6]);
+            // the message's toast and its handler's come from two threads at once, in either order: the app shows the second 4 s after the first
+            Assert.Contains("toast: Job 42 is ready", screens[5] + screens[6]);
+            Assert.Contains("toast: Jobs refreshed", screens[5] + screens[6]);
             Assert.Contains("notification: Smartphone | Job 43 is ready", screens[9]);
             Assert.Contains(Kept("api/notificationregistrations"), r => (string)r["User"] == "nora" && ((string)r["NotificationToken"]).Length > 0);
         }

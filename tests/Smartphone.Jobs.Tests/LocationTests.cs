@@ -21,6 +21,14 @@ namespace Smartphone.Jobs.Tests
         }
 
         [Fact]
+        public void AFullAddressFindsItsOwnPlaceAmongThoseKnown()
+        {
+            var screens = _server.Run("lena", "address 51.5034 -0.1276 10, Downing Street, London, England, SW1A 2AA, United Kingdom",
+                "address 51.5155 -0.0922 1, Guildhall Yard, London, England, EC2V 7HH, United Kingdom", "type \"Find address\" 1 Guildhall Yard, London", "tap Find");
+            Assert.Contains("TextView \"Found latitude\"\n              TextView \"51.5155\"", screens[3]);
+        }
+
+        [Fact]
         public void ATagWrittenIsReadBack()
         {
             var screens = _server.Run("lena", "tap NFC", "type \"Text for the tag\" Gate 4", "tap Write tag", "nfc", "tap Read tag", "nfc");

@@ -6,8 +6,8 @@ using Xunit;
 namespace Smartphone.Jobs.Tests
 {
     /// <summary>
-    /// The Outside sample and the phone's other programs: links opened in another app, the previous app's files, a text message,
-    /// a calendar event and a web page, each from the app's start in the host runner.
+    /// The Outside sample and the phone's other programs: links opened in another app, the previous app's files, text messages,
+    /// a calendar event, mail and a web page, each from the app's start in the host runner.
     /// </summary>
     public class OutsideTests : IClassFixture<SampleServer>
     {
@@ -44,10 +44,12 @@ namespace Smartphone.Jobs.Tests
         }
 
         [Fact]
-        public void ATextMessageGoesOutThroughThePhone()
+        public void ATextMessageGoesOutThroughThePhoneWithWhatIsTypedAfterComingBackToThePage()
         {
-            var screens = _server.Run("otto", "type \"Phone number\" 5550100", "type Message On my way", "tap Send SMS");
+            var screens = _server.Run("otto", "type \"Phone number\" 5550100", "type Message On my way", "tap Send SMS",
+                "tap Calendar", "back", "type \"Phone number\" 5550199", "type Message Running late", "tap \"Send SMS\"");
             Assert.Contains("sms: 5550100 | On my way", screens[2]);
+            Assert.Contains("sms: 5550199 | Running late", screens[7]);
         }
 
         [Fact]
@@ -60,11 +62,12 @@ namespace Smartphone.Jobs.Tests
         }
 
         [Fact]
-        public void AWebPageGoesToTheBrowserAndAnAppNothingTakesRunsTheFallback()
+        public void MailAndAWebPageGoToTheirProgramsAndAnAppNothingTakesRunsTheFallback()
         {
-            var screens = _server.Run("otto", "tap Web page", "tap Missing app");
-            Assert.Contains("-> browser: android.intent.action.VIEW https://www.acme.example/", screens[0]);
-            Assert.Contains("TextView \"Cannot launch: fallback ran\"", screens[1]);
+            var screens = _server.Run("otto", "tap Email", "tap Web page", "tap Missing app");
+            Assert.Contains("-> mail: android.intent.action.SEND_MULTIPLE to office@acme.example | subject Hello", screens[0]);
+            Assert.Contains("-> browser: android.intent.action.VIEW https://www.acme.example/", screens[1]);
+            Assert.Contains("TextView \"Cannot launch: fallback ran\"", screens[2]);
         }
     }
 }

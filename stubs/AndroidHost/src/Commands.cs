@@ -70,7 +70,7 @@ namespace AndroidHost
                         break;
                     case "choose":
                         var list = Split(rest, out string item);
-                        refused = Ui.Invoke(() => Choose(list, item));
+                        refused = Ui.Invoke(() => Choose(list, Unquote(item)));
                         break;
                     case "menu":
                         refused = Ui.Invoke(OpenMenu);
@@ -116,7 +116,7 @@ namespace AndroidHost
                         refused = Ui.Invoke(() => Save(rest));
                         break;
                     case "sign":
-                        refused = Ui.Invoke(() => Sign(rest));
+                        refused = Ui.Invoke(() => Sign(Unquote(rest)));
                         break;
                     case "gps":
                         refused = Ui.Invoke(() => Gps(rest));
@@ -250,7 +250,7 @@ namespace AndroidHost
         {
             var numbered = System.Text.RegularExpressions.Regex.Match(name, "^\"(.+)\" +([0-9]+)$");
             int position = numbered.Success ? int.Parse(numbered.Groups[2].Value) : 1;
-            name = numbered.Success ? numbered.Groups[1].Value : name;
+            name = numbered.Success ? numbered.Groups[1].Value : Unquote(name);
             var view = Find(within == null ? Reachable() : Screen.Visible(within).ToList(), name, position);
             var marker = view == null ? Reachable().OfType<Android.Gms.Maps.MapView>().SelectMany(m => m.Map.Markers.Select(k => (m.Map, k))).FirstOrDefault(m => m.k.Title == name) : default;
             if (marker.k != null)

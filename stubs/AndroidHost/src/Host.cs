@@ -56,6 +56,13 @@ namespace AndroidHost
             var files = Path.Combine(DataDirectory, "files");
             Directory.CreateDirectory(files);
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", files);
+            // the phone's ANDROID_ID: a random 64-bit number made once and kept, so each start on the folder is the same device
+            var androidId = Path.Combine(DataDirectory, "android_id");
+            if (!File.Exists(androidId))
+            {
+                File.WriteAllText(androidId, Convert.ToHexString(System.Security.Cryptography.RandomNumberGenerator.GetBytes(8)).ToLowerInvariant());
+            }
+            Android.Provider.Settings.Store[Android.Provider.Settings.Secure.AndroidId] = File.ReadAllText(androidId);
             // AWS (the photo upload's STS and S3) is the server stand-in: AWSSDK's own settings, unless given, name its region and address
             Environment.SetEnvironmentVariable("AWS_REGION", Environment.GetEnvironmentVariable("AWS_REGION") ?? "ap-southeast-2");
             Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL", Environment.GetEnvironmentVariable("AWS_ENDPOINT_URL") ?? "http://127.0.0.1:5080/");
@@ -154,7 +161,11 @@ namespace AndroidHost
             {
                 // another program of the phone: it comes to the front, and a request for a result waits on it
                 var offered = intent.Action == Intent.ActionChooser ? (Intent)intent.GetParcelableExtra(Intent.ExtraIntent) : intent;
-                Note($"-> {component.ClassName}: {offered.Action} {offered.Data}".TrimEnd());
+                // the mail program shows the message the app put in the intent: its recipients, subject, text and attachments
+                var attached = offered.GetParcelableArrayListExtra(Intent.ExtraStream);
+                var mail = component.ClassName != "mail" ? string.Empty : $" to {string.Join(", ", offered.Extras?.GetValue(Intent.ExtraEmail) as string[] ?? new string[0])}"
+                    + $" | subject {offered.GetStringExtra(Intent.ExtraSubject)} | text {offered.Extras?.GetValue(Intent.ExtraText)} | attached {(attached == null ? "nothing" : string.Join(", ", attached))}";
+                Note($"-> {component.ClassName}: {offered.Action} {offered.Data}".TrimEnd() + mail);
                 if (requestCode >= 0 && from != null)
                 {
                     Waiting = new ActivityRequest(from, intent, requestCode);

@@ -10,7 +10,7 @@ namespace Server
     /// <summary>
     /// Collections of JSON objects by URL path (without regard to case), in memory until the server stops:
     /// <list type="bullet">
-    /// <item>POST {Url}: keeps the object in the collection {Url} under its "Id" (any case), or under a new number put in "Id"; answers 201 with it.</item>
+    /// <item>POST {Url}: keeps the object in the collection {Url} under its "Id" (any case), or under a new number (counted per collection) put in "Id"; answers 201 with it.</item>
     /// <item>GET {Url}: the collection as an array; GET {Url}/{id}: the object kept under id.</item>
     /// <item>PUT {Url}/{id} (or PUT {Url} with the id in the body): keeps the object in place of the one under id;
     /// PATCH the same way puts the properties sent into the kept object; DELETE {Url}/{id} (or with the id in the body) drops it.</item>
@@ -20,7 +20,7 @@ namespace Server
     public sealed class ObjectStore
     {
         private readonly Dictionary<string, List<JsonObject>> _collections = new Dictionary<string, List<JsonObject>>(StringComparer.OrdinalIgnoreCase);
-        private int _lastId;
+        private readonly Dictionary<string, int> _lastIds = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 
         public Response Handle(string method, string path, string body)
         {
@@ -45,7 +45,7 @@ namespace Server
 
                 if (method == "POST")
                 {
-                    var id = IdOf(sent) ?? (sent["Id"] = ++_lastId).ToString();
+                    var id = IdOf(sent) ?? (sent["Id"] = _lastIds[path] = _lastIds.GetValueOrDefault(path) + 1).ToString();
                     return Keep(path, id, sent, 201);
                 }
 

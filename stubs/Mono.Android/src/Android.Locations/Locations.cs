@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Runtime;
@@ -252,13 +253,26 @@ namespace Android.Locations
             lock (KnownAddresses)
             {
                 found = KnownAddresses
-                    .Where(a => new[] { a.SubThoroughfare, a.Thoroughfare, a.Locality, a.PostalCode, a.AdminArea, a.CountryName }
-                        .Any(part => !string.IsNullOrEmpty(part) && locationName.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0))
+                    .Select(a => (Address: a, Score: Named(locationName, a)))
+                    .Where(m => m.Score > 0)
+                    .OrderByDescending(m => m.Score)
                     .Take(maxResults)
+                    .Select(m => m.Address)
                     .ToList();
             }
 
             return Task.FromResult(found);
         }
+
+        /// <summary>How well the text names the place: its street (with its number) before its city, postcode, state and country; 0 when it names none.</summary>
+        private static int Named(string text, Address a)
+        {
+            int street = Names(text, a.Thoroughfare) ? (Names(text, a.SubThoroughfare) ? 20 : 10) : 0;
+            return street + new[] { a.Locality, a.PostalCode, a.AdminArea, a.CountryName }.Count(part => Names(text, part));
+        }
+
+        /// <summary>The part stands in the text as whole words (in any case).</summary>
+        private static bool Names(string text, string part) =>
+            !string.IsNullOrEmpty(part) && Regex.IsMatch(text, $@"(?<!\w){Regex.Escape(part)}(?!\w)", RegexOptions.IgnoreCase);
     }
 }

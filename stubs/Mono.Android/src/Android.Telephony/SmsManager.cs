@@ -24,6 +24,14 @@ namespace Android.Telephony
 
         public void SendMultipartTextMessage(string destinationAddress, string scAddress, IList<string> parts, IList<PendingIntent> sentIntents, IList<PendingIntent> deliveryIntents)
         {
+            if (string.IsNullOrEmpty(destinationAddress))
+            {
+                throw new Java.Lang.IllegalArgumentException("Invalid destinationAddress");
+            }
+            if (parts == null || parts.Count < 1)
+            {
+                throw new Java.Lang.IllegalArgumentException("Invalid message body");
+            }
             lock (Sent)
             {
                 Sent.Add(destinationAddress + " | " + string.Concat(parts));

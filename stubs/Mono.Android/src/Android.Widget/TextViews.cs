@@ -121,14 +121,10 @@ namespace Android.Widget
 
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
-        /// <summary>Sets the text as typed: through the input filters, then TextChanged with the new text.</summary>
+        /// <summary>Sets the text as typed: through the input filters, then TextChanged with the new text (the same text too, as on Android).</summary>
         public void SetText(string text)
         {
             var value = ApplyFilters(text);
-            if (value == _text)
-            {
-                return;
-            }
             var old = _text;
             BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, old.Length, value.Length));
             _text = value;

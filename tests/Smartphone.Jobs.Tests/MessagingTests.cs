@@ -59,13 +59,15 @@ namespace Smartphone.Jobs.Tests
         }
 
         [Fact]
-        public void OpenIdSignInApprovedSignsInAndDeniedIsRefused()
+        public void OpenIdSignInOfAUserOfTheServerIsTakenByTheServiceAndAnotherUserIsRefused()
         {
+            var before = _server.Server.Output.Count;
             var screens = _server.Run("carol", "tap Sign-in", "tap Sign in with OpenId", "openid approve carol", "tap Sign out", "openid end",
-                "tap Sign in with OpenId", "openid deny", "tap OK");
+                "tap Sign in with OpenId", "openid approve mallory", "tap OK");
 
             Assert.Contains("-> browser: android.intent.action.VIEW " + _server.Server.Url + "identity/authorize?response_type=code&client_id=mobilestar", screens[1]);
             Assert.Equal("TextView \"Signed in\"", Label(screens[2], "Status"));
+            Assert.Contains("POST /api/auth/exit 200", _server.Server.Output.Skip(before));
             Assert.Contains("identity/endsession?id_token_hint=", screens[3]);
             Assert.StartsWith("== MainActivity: SIGN-IN ==", screens[4]);
             Assert.Contains("TextView #dialogMessage \"Logon failed\"", screens[6]);

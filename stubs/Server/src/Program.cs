@@ -60,6 +60,7 @@ namespace Server
             ProvisioningEndpoints.Map(router, store, accounts);
             var tokens = new Tokens(accounts);
             SignInEndpoints.Map(router, accounts, tokens);
+            IdentityEndpoints.Map(router, accounts, tokens);
             ImageEndpoints.Map(router, apps);
             StripeEndpoints.Map(router);
             if (geotab != null)

@@ -9,7 +9,7 @@ using System.Text.Json.Nodes;
 namespace Server
 {
     /// <summary>
-    /// The tokens that POST api/auth/token issues ({access_token, refresh_token, id_token, token_type, expires_in}):
+    /// The tokens that POST api/auth/token and identity/token issue ({access_token, refresh_token, id_token, token_type, expires_in}):
     /// <list type="bullet">
     /// <item>access_token: a JSON web token with iss, sub and name (the user), aud (the client_id), location, user_session_id (a GUID),
     /// iat and exp; it is the bearer token of every other request (<see cref="Accounts.Authorize"/>) until it expires or the user logs off.</item>

@@ -1,12 +1,16 @@
-// Stand-in for the Java classes of net.openid.appauth (OpenId AppAuth): configuration, requests, responses and the service, handing sign-in to the authority.
+// Stand-in for the Java classes of net.openid.appauth (OpenId AppAuth): configuration, requests, responses and the service, over HTTP to the identity provider and its pages in the browser.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Text;
+using System.Text.Json.Nodes;
+using System.Web;
 using Java.Interop.StandIn;
 using net.openid.appauth.browser;
-using OpenIdSignIn;
+
+[assembly: JavaLibrary]
 
 namespace net.openid.appauth.browser
 {
@@ -90,17 +94,34 @@ namespace net.openid.appauth
         const string Fetched = "(Lnet/openid/appauth/AuthorizationServiceConfiguration;Lnet/openid/appauth/AuthorizationException;)V";
 
         public readonly AuthorizationServiceDiscovery discoveryDoc;
-        internal readonly string issuer;
+        internal readonly string authorizationEndpoint;
+        internal readonly string tokenEndpoint;
+        internal readonly string endSessionEndpoint;
 
-        AuthorizationServiceConfiguration(string issuer)
+        AuthorizationServiceConfiguration(JsonNode discovery)
         {
-            this.issuer = issuer;
-            discoveryDoc = new AuthorizationServiceDiscovery(issuer);
+            discoveryDoc = new AuthorizationServiceDiscovery((string)discovery["issuer"]);
+            authorizationEndpoint = (string)discovery["authorization_endpoint"];
+            tokenEndpoint = (string)discovery["token_endpoint"];
+            endSessionEndpoint = (string)discovery["end_session_endpoint"];
         }
 
-        /// <summary>The discovery of the issuer at the URL: the in-process authority serves every issuer.</summary>
-        public static void fetchFromUrl(Android.Net.Uri openIdConnectDiscoveryUri, object callback) =>
-            JavaVM.Call(callback, "onFetchConfigurationCompleted", Fetched, new AuthorizationServiceConfiguration(openIdConnectDiscoveryUri.ToString()), null);
+        /// <summary>The discovery document at the URL, fetched from the identity provider; a failed fetch completes with a network error.</summary>
+        public static void fetchFromUrl(Android.Net.Uri openIdConnectDiscoveryUri, object callback)
+        {
+            AuthorizationServiceConfiguration configuration = null;
+            AuthorizationException error = null;
+            try
+            {
+                var response = AuthorizationService.http.Send(new HttpRequestMessage(HttpMethod.Get, openIdConnectDiscoveryUri.ToString())).EnsureSuccessStatusCode();
+                configuration = new AuthorizationServiceConfiguration(JsonNode.Parse(response.Content.ReadAsStream()));
+            }
+            catch (HttpRequestException e)
+            {
+                error = new AuthorizationException(AuthorizationException.TYPE_GENERAL_ERROR, 3, "network_error", e.Message);
+            }
+            JavaVM.Call(callback, "onFetchConfigurationCompleted", Fetched, configuration, error);
+        }
     }
 
     public static class ResponseTypeValues
@@ -165,6 +186,7 @@ namespace net.openid.appauth
 
     public sealed class AuthorizationException : Exception
     {
+        public const int TYPE_GENERAL_ERROR = 0;
         public const int TYPE_OAUTH_AUTHORIZATION_ERROR = 1;
         public const int TYPE_OAUTH_TOKEN_ERROR = 2;
 
@@ -182,7 +204,12 @@ namespace net.openid.appauth
             this.errorDescription = errorDescription;
         }
 
-        public static AuthorizationException fromIntent(Android.Content.Intent data) => SignInAuthority.ResultOf(data) as AuthorizationException;
+        /// <summary>The error of the redirect the browser returned (its error and error_description), or null.</summary>
+        public static AuthorizationException fromIntent(Android.Content.Intent data)
+        {
+            var query = AuthorizationService.Query(data);
+            return query["error"] == null ? null : new AuthorizationException(TYPE_OAUTH_AUTHORIZATION_ERROR, 1001, query["error"], query["error_description"]);
+        }
     }
 
     public sealed class AuthorizationResponse
@@ -196,20 +223,29 @@ namespace net.openid.appauth
             this.authorizationCode = authorizationCode;
         }
 
-        public static AuthorizationResponse fromIntent(Android.Content.Intent dataIntent) => SignInAuthority.ResultOf(dataIntent) as AuthorizationResponse;
+        /// <summary>The code of the redirect the browser returned, for the request waiting in the browser, or null.</summary>
+        public static AuthorizationResponse fromIntent(Android.Content.Intent dataIntent)
+        {
+            var code = AuthorizationService.Query(dataIntent)["code"];
+            return code == null || AuthorizationService.pending == null ? null : new AuthorizationResponse(AuthorizationService.pending, code);
+        }
 
         public TokenRequest createTokenExchangeRequest(IDictionary additionalExchangeParameters) =>
-            new TokenRequest(request.clientId, authorizationCode);
+            new TokenRequest(request.configuration, request.clientId, request.redirectUri, authorizationCode);
     }
 
     public sealed class TokenRequest
     {
+        internal readonly AuthorizationServiceConfiguration configuration;
         internal readonly string clientId;
+        internal readonly string redirectUri;
         internal readonly string authorizationCode;
 
-        internal TokenRequest(string clientId, string authorizationCode)
+        internal TokenRequest(AuthorizationServiceConfiguration configuration, string clientId, string redirectUri, string authorizationCode)
         {
+            this.configuration = configuration;
             this.clientId = clientId;
+            this.redirectUri = redirectUri;
             this.authorizationCode = authorizationCode;
         }
     }
@@ -220,16 +256,18 @@ namespace net.openid.appauth
         public readonly string accessToken;
         public readonly string refreshToken;
         public readonly string scope;
-        public readonly string tokenType = "Bearer";
+        public readonly string tokenType;
         public readonly Java.Lang.Long accessTokenExpirationTime;
 
-        internal TokenResponse(string idToken, string accessToken, string refreshToken, string scope, long accessTokenExpirationTime)
+        /// <summary>The token endpoint's answer; the access token expires expires_in seconds from now.</summary>
+        internal TokenResponse(JsonNode json)
         {
-            this.idToken = idToken;
-            this.accessToken = accessToken;
-            this.refreshToken = refreshToken;
-            this.scope = scope;
-            this.accessTokenExpirationTime = new Java.Lang.Long(accessTokenExpirationTime);
+            idToken = (string)json["id_token"];
+            accessToken = (string)json["access_token"];
+            refreshToken = (string)json["refresh_token"];
+            scope = (string)json["scope"];
+            tokenType = (string)json["token_type"];
+            accessTokenExpirationTime = new Java.Lang.Long(DateTimeOffset.UtcNow.AddSeconds((int)json["expires_in"]).ToUnixTimeMilliseconds());
         }
     }
 
@@ -261,6 +299,11 @@ namespace net.openid.appauth
     {
         const string Completed = "(Lnet/openid/appauth/TokenResponse;Lnet/openid/appauth/AuthorizationException;)V";
 
+        internal static readonly HttpClient http = new HttpClient();
+
+        /// <summary>The sign-in waiting in the browser, whose redirect comes back to the app.</summary>
+        internal static AuthorizationRequest pending;
+
         public AuthorizationService(Android.Content.Context context)
         {
         }
@@ -269,24 +312,47 @@ namespace net.openid.appauth
         {
         }
 
-        /// <summary>The intent that opens the sign-in page in the browser; the authority holds the request until the person answers.</summary>
-        public Android.Content.Intent getAuthorizationRequestIntent(AuthorizationRequest request) => SignInAuthority.BeginAuthorization(request);
+        /// <summary>The intent that opens the provider's sign-in page in the browser; the request waits for the browser's redirect.</summary>
+        public Android.Content.Intent getAuthorizationRequestIntent(AuthorizationRequest request)
+        {
+            pending = request;
+            return Browse(request.configuration.authorizationEndpoint, ("response_type", ResponseTypeValues.CODE), ("client_id", request.clientId), ("redirect_uri", request.redirectUri), ("scope", request.scope));
+        }
 
-        public Android.Content.Intent getEndSessionRequestIntent(EndSessionRequest request) => SignInAuthority.BeginEndSession(request);
+        public Android.Content.Intent getEndSessionRequestIntent(EndSessionRequest request) =>
+            Browse(request.configuration.endSessionEndpoint, ("id_token_hint", request.idTokenHint), ("post_logout_redirect_uri", request.postLogoutRedirectUri));
 
+        /// <summary>Posts the code to the provider's token endpoint, with the client's authentication headers, and completes with its answer.</summary>
         public void performTokenRequest(TokenRequest request, ClientAuthentication clientAuthentication, object callback)
         {
+            var form = new Dictionary<string, string> { ["grant_type"] = "authorization_code", ["code"] = request.authorizationCode, ["redirect_uri"] = request.redirectUri, ["client_id"] = request.clientId };
+            var post = new HttpRequestMessage(HttpMethod.Post, request.configuration.tokenEndpoint) { Content = new FormUrlEncodedContent(form) };
+            foreach (DictionaryEntry header in clientAuthentication.getRequestHeaders(request.clientId) ?? new Hashtable())
+                post.Headers.TryAddWithoutValidation((string)header.Key, (string)header.Value);
             TokenResponse response = null;
             AuthorizationException error = null;
             try
             {
-                response = SignInAuthority.Exchange(request);
+                var answer = http.Send(post);
+                var json = JsonNode.Parse(answer.Content.ReadAsStream());
+                if (answer.IsSuccessStatusCode)
+                    response = new TokenResponse(json);
+                else
+                    error = new AuthorizationException(AuthorizationException.TYPE_OAUTH_TOKEN_ERROR, 2002, (string)json["error"], (string)json["error_description"]);
             }
-            catch (AuthorizationException e)
+            catch (HttpRequestException e)
             {
-                error = e;
+                error = new AuthorizationException(AuthorizationException.TYPE_GENERAL_ERROR, 3, "network_error", e.Message);
             }
             JavaVM.Call(callback, "onTokenRequestCompleted", Completed, response, error);
         }
+
+        static Android.Content.Intent Browse(string page, params (string Name, string Value)[] query) =>
+            new Android.Content.Intent(Android.Content.Intent.ActionView, Android.Net.Uri.Parse(page + "?"
+                + string.Join("&", query.Where(q => q.Value != null).Select(q => q.Name + "=" + Uri.EscapeDataString(q.Value)))));
+
+        /// <summary>The query of the redirect that the browser returned in the result intent.</summary>
+        internal static System.Collections.Specialized.NameValueCollection Query(Android.Content.Intent data) =>
+            HttpUtility.ParseQueryString(data.Data == null ? string.Empty : new Uri(data.Data.ToString()).Query);
     }
 }

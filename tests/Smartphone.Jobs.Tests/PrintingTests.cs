@@ -5,6 +5,7 @@ using Smartphone.Core.Framework;
 using Smartphone.Provisioning.Tests;
 using UglyToad.PdfPig;
 using Xunit;
+using BitmapFactory = Android.Graphics.BitmapFactory;
 
 namespace Smartphone.Jobs.Tests
 {
@@ -70,9 +71,11 @@ namespace Smartphone.Jobs.Tests
         [Fact]
         public void AMobilePrintReachesThePrinterOfTheUsersConfiguration()
         {
-            var zebra = Run("zoe", "tap Mobile print", Zebra, "tap Set printer", "tap Mobile print");
+            var zebra = Run("zoe", "tap Mobile print", "sign Signature", Zebra, "tap Set printer", "tap Mobile print");
             Assert.Contains("toast: Bluetooth printer is not connected.", zebra[0]);
-            Assert.EndsWith(".png", Printed("zebra-AC3FA4000001-*"));
+            // the signature, last on the note, in its block at the foot of the page
+            var page = BitmapFactory.DecodeFile(Printed("zebra-AC3FA4000001-*.png"), null);
+            Assert.Contains(Enumerable.Range(0, page.Width * 100), i => (page.GetPixel(i % page.Width, page.Height - 100 + i / page.Width) & 0xFF) < 128);
 
             Run("bruno", "bluetooth RJ-4250WB 00:80:77:00:00:03 bonded", "printer 00:80:77:00:00:03", "tap Mobile print");
             Assert.True(new FileInfo(Printed("brother-008077000003-1.png")).Length > 0);

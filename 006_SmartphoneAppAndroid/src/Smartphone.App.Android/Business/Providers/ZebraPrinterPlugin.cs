@@ -473,7 +473,7 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
 
             return new ControlRender((canvas, yOffset) =>
             {
-                var path = RenderExistingPoints(signature, PrinterHelper.MarginLeft, PrinterHelper.CurrentOffsetY, scale);
+                var path = RenderExistingPoints(signature, PrinterHelper.MarginLeft, yOffset - height, scale);
 
                 var paint = new Paint()
                 {

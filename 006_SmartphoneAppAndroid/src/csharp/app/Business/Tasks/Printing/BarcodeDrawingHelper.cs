@@ -28,7 +28,8 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
                 }
             };
 
-            using (var bitmap = writer.Write(barcode))
+            // "^FNC3" stands for Code 128's FNC3 function character, written as ZXing's escape character for it
+            using (var bitmap = writer.Write(barcode.Replace("^FNC3", "\u00f3")))
             {
                 canvas.DrawBitmap(bitmap, null, new Rect(position.X, position.Y, position.X + width, position.Y + height), null);
             }

@@ -227,7 +227,7 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
             var height = (int)(155 * scale) + DefaultFontSize; //Point height * scale
             return new ControlRender((canvas, yOffset) =>
             {
-                var path = RenderExistingPoints(signature, MarginLeft, CurrentOffsetY, scale);
+                var path = RenderExistingPoints(signature, MarginLeft, yOffset - (int)height, scale);
 
                 var paint = new Paint
                 {

@@ -46,6 +46,15 @@ namespace Smartphone.Jobs.Tests
         }
 
         [Fact]
+        public void AZXingScanOfAWrongCheckDigitIsRefused()
+        {
+            var screens = _server.Run("zxing", "tap EAN with check digit", "tap Scan EAN", "scan ean13 7612345678901");
+            Assert.StartsWith("== ZxingActivity:", screens[1]);
+            Assert.StartsWith("== MainActivity: EAN WITH CHECK DIGIT ==", screens[2]);
+            Assert.DoesNotContain("7612345678901", screens[2]);
+        }
+
+        [Fact]
         public void TheHoneywellReaderScansOnAPageWithScanningEnabledOnly()
         {
             var screens = _server.Run("scan", "reader", "home", "resume", "tap Hardware scan", "trigger ITEM-1", "back", "trigger MENU-1");

@@ -182,6 +182,7 @@ namespace Smartphone.App.Android.Business.Tasks.Scanning
                         if (barcodes.Count == maxBatchSize)
                         {
                             taskCompletion.TrySetResult(barcodes);
+                            scanner.UnhookScannerActivity();
 
                             return false;
                         }

@@ -140,6 +140,7 @@ namespace Smartphone.App.Android.UI.Activities.ScanActivity
 
         public void Open()
         {
+            InitializeScanner();
         }
 
         public void SoftTrigger()

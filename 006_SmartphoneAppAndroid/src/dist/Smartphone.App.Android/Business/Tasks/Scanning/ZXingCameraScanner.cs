@@ -311,7 +311,7 @@ namespace Smartphone.App.Android.Business.Tasks.Scanning
                         }
                     }
 					_lastBarcode = barcode;
-					return barcode;
+					return null;
 				}
 				else
 				{

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -9,6 +10,7 @@ using Smartphone.Core.DAL;
 using Smartphone.Core.Device;
 using Smartphone.Core.Device.Helpers;
 using Smartphone.Core.Framework;
+using Smartphone.Core.SAL;
 
 namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
 {
@@ -26,7 +28,9 @@ namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
 			{
 				IStorageProvider storageProvider = ServiceRegistry.RequestService<IStorageProvider>();
 				string urlFilename = ImageConfig.FileName.GetUniqueFileName(false) + ".url";
-				if (storageProvider != null && storageProvider.FileExists(urlFilename, false) && string.Compare(storageProvider.ReadFile(urlFilename), ImageConfig.Url, true) == 0)
+				// ImageHelpers saves the URL it fetched, on the server's base URL where the image uses it
+				string url = ImageConfig.UseDefaultBaseUrl ? ServiceRegistry.RequestService<IServerApi>().BaseUrl + ImageConfig.Url : ImageConfig.Url;
+				if (storageProvider != null && storageProvider.FileExists(urlFilename, false) && string.Compare(storageProvider.ReadFile(urlFilename), url, true) == 0)
 				{
 					return true;
 				}
@@ -45,7 +49,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
 			}
 
 			if (data != null && !string.IsNullOrEmpty(ResultProperty))
-				context.UpdateBag(this.UpdateSource, ResultProperty, data);
+				context.UpdateBag(this.UpdateSource, ResultProperty, Convert.ToBase64String(data));
 
 			return true;
 		}

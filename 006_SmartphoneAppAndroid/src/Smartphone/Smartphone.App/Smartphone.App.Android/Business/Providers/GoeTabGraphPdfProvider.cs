@@ -124,7 +124,7 @@ namespace Smartphone.App.Android.Business.Providers
                     var lastCommaIndex = addressDetail.LastIndexOf(',');
                     if (lastCommaIndex > 0)
                     {
-                        addressDetail = addressDetail.Substring(0, lastCommaIndex - 1);
+                        addressDetail = addressDetail.Substring(0, lastCommaIndex);
                     }
                 }
                 page.Canvas.DrawText(status.Value<string>("status"), 80, topY, textPaint);

@@ -12,7 +12,7 @@ namespace AndroidHost
 {
     public sealed partial class Host
     {
-        private const string Usage = "commands: screen | tap <id, text or label> [n] | type <id, hint or label> <text> | choose <id or label> <item> | set <id, label or type> <value> | menu | pick <option> | back | home | resume | wait [seconds] | quit\n"
+        private const string Usage = "commands: screen | tap <id, text or label> [n] | press <field> | type <id, hint or label> <text> | choose <id or label> <item> | set <id, label or type> <value> | menu | pick <option> | back | home | resume | wait [seconds] | quit\n"
             + "  scan [symbology] <text> | reader [name] | trigger <barcode> | bluetooth <name> <address> [bonded] | connect <address> | card <number> <MM/YY> <cvv> [name] | save <view> <file>\n"
             + "  printer <address>\n"
             + "  photo <image file> | file <file> | draw <view> <x,y ...> | sign <id or description>\n"
@@ -59,6 +59,9 @@ namespace AndroidHost
                         break;
                     case "tap":
                         refused = Ui.Invoke(() => Tap(rest));
+                        break;
+                    case "press":
+                        refused = Ui.Invoke(() => Press(Unquote(rest)));
                         break;
                     case "type":
                         var field = Split(rest, out string text);
@@ -301,14 +304,7 @@ namespace AndroidHost
         /// <summary>Types into a text field found by its id, its hint, or the label before it: the field takes the focus and its text is replaced.</summary>
         private string Type(string name, string text)
         {
-            var views = Reachable();
-            int at = views.FindIndex(v => Screen.IdName(v) == name || (v is EditText e && e.Hint == name) || Screen.Shown(v)?.Trim() == name);
-            if (at < 0)
-            {
-                at = views.FindIndex(v => string.Equals(Screen.Shown(v)?.Trim(), name, StringComparison.OrdinalIgnoreCase)
-                    || (v is EditText e && string.Equals(e.Hint, name, StringComparison.OrdinalIgnoreCase)));
-            }
-            var field = at < 0 ? null : views.Skip(at).OfType<EditText>().FirstOrDefault();
+            var field = Field(name);
             if (field == null)
             {
                 return $"no text field on screen is \"{name}\"";
@@ -320,6 +316,47 @@ namespace AndroidHost
             field.RequestFocus();
             field.Text = text;
             field.SetSelection(field.Text.Length);
+            return null;
+        }
+
+        /// <summary>The text field named by its id, its hint, or the label before it; null when none is on screen.</summary>
+        private EditText Field(string name)
+        {
+            var views = Reachable();
+            int at = views.FindIndex(v => Screen.IdName(v) == name || (v is EditText e && e.Hint == name) || Screen.Shown(v)?.Trim() == name);
+            if (at < 0)
+            {
+                at = views.FindIndex(v => string.Equals(Screen.Shown(v)?.Trim(), name, StringComparison.OrdinalIgnoreCase)
+                    || (v is EditText e && string.Equals(e.Hint, name, StringComparison.OrdinalIgnoreCase)));
+            }
+            return at < 0 ? null : views.Skip(at).OfType<EditText>().FirstOrDefault();
+        }
+
+        /// <summary>
+        /// A finger on the button a text field draws at its end (its end compound drawable, as a text box with a button has),
+        /// named as type names the field. The app reads where on the screen the finger is (RawX), so the touch carries that too.
+        /// </summary>
+        private string Press(string name)
+        {
+            var field = Field(name);
+            var button = field?.GetCompoundDrawables()[2];
+            if (button == null)
+            {
+                return field == null ? $"no text field on screen is \"{name}\"" : $"the field \"{name}\" has no button";
+            }
+            float left = 0, top = 0;
+            for (View view = field; view != null; view = view.Parent as View)
+            {
+                left += view.Left;
+                top += view.Top;
+            }
+            float x = field.Width - field.PaddingRight - button.Bounds.Width() / 2f, y = field.Height / 2f;
+            foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Up })
+            {
+                var touch = MotionEvent.Obtain(0, (long)action, action, left + x, top + y, 0);
+                touch.OffsetLocation(-left, -top);
+                field.DispatchTouchEvent(touch);
+            }
             return null;
         }
 

@@ -142,6 +142,10 @@ namespace AndroidHost
             {
                 line.Append(" hint \"").Append(field.Hint).Append('"');
             }
+            if (view is EditText edit && edit.GetCompoundDrawables()[2] != null)
+            {
+                line.Append(" button");
+            }
             if (view is Google.Android.Material.TextField.TextInputLayout layout && !string.IsNullOrEmpty(layout.Error))
             {
                 line.Append(" error \"").Append(layout.Error).Append('"');

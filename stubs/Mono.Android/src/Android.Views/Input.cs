@@ -15,9 +15,9 @@ namespace Android.Views
     /// <summary>One touch: an action at a point (one pointer, id 0). The runner makes them with <see cref="Obtain"/>.</summary>
     public sealed partial class MotionEvent : Java.Lang.Object
     {
-        private readonly float _x;
+        private float _x;
 
-        private readonly float _y;
+        private float _y;
 
         private MotionEvent(long downTime, long eventTime, MotionEventActions action, float x, float y, float rawX, float rawY)
         {
@@ -52,6 +52,13 @@ namespace Android.Views
         public int GetPointerId(int pointerIndex) => 0;
 
         public int FindPointerIndex(int pointerId) => pointerId == 0 ? 0 : -1;
+
+        /// <summary>Moves the touch by (deltaX, deltaY) in the view's coordinates; where it is on the screen (RawX, RawY) stays.</summary>
+        public void OffsetLocation(float deltaX, float deltaY)
+        {
+            _x += deltaX;
+            _y += deltaY;
+        }
 
         /// <summary>The same touch, moved by (dx, dy): what a child view sees.</summary>
         internal MotionEvent Offset(float dx, float dy) => new MotionEvent(DownTime, EventTime, Action, _x + dx, _y + dy, RawX, RawY);

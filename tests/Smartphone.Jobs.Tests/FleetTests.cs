@@ -52,6 +52,26 @@ namespace Smartphone.Jobs.Tests
         }
 
         [Fact]
+        public void TheLogPdfHoldsTheDriverAndTodaysStatuses()
+        {
+            using (var server = Server())
+            {
+                var data = Path.Combine(_folder, "data");
+                Programs.StartApp(new[] { "--data", data, "--geotab", server.Url },
+                    "menu", "pick Configure", $"scan {{\"CompanyName\":\"Acme\",\"UserName\":\"dave\",\"MCSAgentURL\":\"{server.Url}\"}}",
+                    "type Driver dave", "type Password truck", "type \"Vehicle serial\" G9000012", "tap Sign in", "sign Signature", "tap Log PDF");
+
+                using (var pdf = UglyToad.PdfPig.PdfDocument.Open(Path.Combine(data, "external", "Documents", "driver-log.pdf")))
+                {
+                    var text = string.Join(" ", pdf.GetPages().SelectMany(p => p.GetWords()).Select(w => w.Text));
+                    Assert.Contains("Dave Driver", text);
+                    // the day's first status: OFF, carried over from midnight to 06:00
+                    Assert.Contains("OFF 00:00 06:00", text);
+                }
+            }
+        }
+
+        [Fact]
         public void TheStartedAppsPaymentProviderGetsATokenForAValidCardAndStripesErrorForAnExpiredOne()
         {
             using (var server = Server())

@@ -53,19 +53,33 @@ namespace Smartphone.Jobs.Tests
         }
 
         [Fact]
+        public void TheMorePageShowsTheServersPictureAndTheListsRowsAndTheTextBoxsButtonRunsItsAction()
+        {
+            var screens = Start(
+                "type Name Al", "type Quantity 3", "type Weight 2.5", "type EAN 4006381333931", "type Email a@b.co", "type Driver Dee", "type Vehicle AB12",
+                "tap Next", "tap Next", "type Reference DN-7", "press Reference");
+
+            Assert.Contains("DisposableImageView \"Logo\" image 160x60", screens[9]);
+            Assert.Contains("DragDropListView\n              TextView \"Ann\"\n              TextView \"Ben\"", screens[9].Replace(Environment.NewLine, "\n"));
+            Assert.Contains("EditTextWithIcon \"DN-7\" hint \"Reference\" button", screens[9]);
+            Assert.DoesNotContain("toast:", screens[9]);
+            Assert.Contains("toast: Looking up DN-7", screens[10]);
+        }
+
+        [Fact]
         public void TheLogicPageChainsItsHandlersIntoTheLabelsAndClearsOnlyAfterYes()
         {
             var screens = Start(
                 "tap Logic", "type Item Box", "type Qty 3", "type Price 20", "tap Add line",
-                "type Item Crate", "type Qty 2", "type Price 40", "tap Add line", "tap Add line", "tap Clear", "tap No", "tap OK", "tap Clear", "tap Yes");
+                "type Item Crate", "type Qty 2", "type Price 40.25", "tap Add line", "tap Add line", "tap Clear", "tap No", "tap OK", "tap Clear", "tap Yes");
 
             string Label(int screen, string label) =>
                 screens[screen].Replace(Environment.NewLine, "\n").Split($"TextView \"{label}\"\n")[1].Split('\n')[0].Trim();
 
             Assert.Equal(("TextView \"1\"", "TextView \"3\"", "TextView \"60\"", "TextView \"Small order\""), (Label(4, "Lines"), Label(4, "Units"), Label(4, "Total"), Label(4, "Verdict")));
-            Assert.Equal(("TextView \"2\"", "TextView \"140\"", "TextView \"Large order\"", "TextView"), (Label(8, "Lines"), Label(8, "Total"), Label(8, "Verdict"), Label(8, "Note")));
-            Assert.Equal(("TextView \"7\"", "TextView \"220\"", "TextView \"3\"", "TextView \"Three lines or more\""), (Label(9, "Units"), Label(9, "Total"), Label(9, "Added"), Label(9, "Note")));
-            Assert.Contains("toast: 3 lines, total 220", screens[9]);
+            Assert.Equal(("TextView \"2\"", "TextView \"140.5\"", "TextView \"Large order\"", "TextView"), (Label(8, "Lines"), Label(8, "Total"), Label(8, "Verdict"), Label(8, "Note")));
+            Assert.Equal(("TextView \"7\"", "TextView \"221\"", "TextView \"3\"", "TextView \"Three lines or more\""), (Label(9, "Units"), Label(9, "Total"), Label(9, "Added"), Label(9, "Note")));
+            Assert.Contains("toast: 3 lines, total 221", screens[9]);
             Assert.Contains("TextView #dialogMessage \"Clear all 3 lines?\"", screens[10]);
             Assert.Contains("TextView #dialogMessage \"The 3 lines stay\"", screens[11]);
             Assert.Equal(("TextView \"0\"", "TextView \"0\"", "TextView \"3\""), (Label(14, "Lines"), Label(14, "Total"), Label(14, "Added")));

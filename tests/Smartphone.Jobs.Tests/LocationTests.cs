@@ -21,6 +21,13 @@ namespace Smartphone.Jobs.Tests
         }
 
         [Fact]
+        public void TwoFixesWhileTrackingArePostedAsOneBatch()
+        {
+            _server.Run("lena", "tap Start GPS", "type Username lena", "type Password lena-pw", "tap Track", "gps 51.5034 -0.1276", "wait 2", "gps 51.5155 -0.0922", "wait 1");
+            Assert.Contains(_server.Server.Output, l => l.Contains("kept api/gpspositions/") && l.Contains("\"Latitude\":51.5034,") && l.Contains("\"Latitude\":51.5155,"));
+        }
+
+        [Fact]
         public void ATagWrittenIsReadBack()
         {
             var screens = _server.Run("lena", "tap NFC", "type \"Text for the tag\" Gate 4", "tap Write tag", "nfc", "tap Read tag", "nfc");

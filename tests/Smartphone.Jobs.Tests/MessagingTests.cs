@@ -1,5 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Smartphone.Provisioning.Tests;
 using Xunit;
 
 namespace Smartphone.Jobs.Tests
@@ -81,6 +87,43 @@ namespace Smartphone.Jobs.Tests
             Assert.Contains("TextView \"Logged off\"", screens[3]);
             Assert.StartsWith("== MainActivity: MESSAGING ==", screens[4]);
             Assert.StartsWith("== MainActivity: SERVER MESSAGING ==", screens[5]);
+        }
+
+        [Fact]
+        public void ASurveySentBeforeLoggingOnIsRefusedAndOneSentAfterIsKeptByTheServer()
+        {
+            var screens = _server.Run("carol", new[] { "tap Survey", "tap Send survey", "tap OK" }.Concat(LogOn)
+                .Concat(new[] { "back", "tap Survey", "type \"Was the site safe?\" yes", "type Comments fine", "tap Send survey", "wait 3" }).ToArray());
+
+            Assert.Contains("TextView #dialogHeader \"Logon failed\"", screens[1]);
+            Assert.StartsWith("== MainActivity: MESSAGING ==", screens[2]);
+            Assert.Equal("TextView \"Survey queued\"", Label(screens[12], "Status"));
+            Assert.Contains(_server.Server.Output, l => l.Contains("kept api/surveycompletion/") && l.Contains("\"Responses\":[{\"QuestionId\":1,\"Answer\":\"yes\""));
+        }
+
+        [Fact]
+        public void ThePinsRightResponseIsAcceptedAndAnotherRefused()
+        {
+            var data = Directory.CreateTempSubdirectory("smartphone-job-").FullName;
+            using (var host = Programs.Launch("AndroidHost.dll", "--data", data))
+            using (new Timer(_ => host.Kill(true), null, TimeSpan.FromMinutes(3), Timeout.InfiniteTimeSpan))
+            {
+                _ = host.StandardError.ReadToEndAsync();
+                host.StandardInput.WriteLine($"menu\npick Configure\nscan {{\"CompanyName\":\"Acme\",\"UserName\":\"carol\",\"MCSAgentURL\":\"{_server.Server.Url}\"}}\ntap Sign-in");
+                host.StandardInput.Flush();
+                string line;
+                while ((line = host.StandardOutput.ReadLine()) != null && line.Trim() != "TextView \"Challenge\"")
+                {
+                }
+                // the supervisor's side: the first four bytes of the challenge's SHA-256, little-endian, modulo 10000
+                var challenge = host.StandardOutput.ReadLine().Trim().Split('"')[1];
+                int right = (int)(BitConverter.ToUInt32(SHA256.HashData(Encoding.UTF8.GetBytes(challenge)), 0) % 10000);
+                host.StandardInput.WriteLine($"type Response {right:D4}\ntap Check PIN\ntype Response {(right + 1) % 10000:D4}\ntap Check PIN\nquit");
+                var screens = Regex.Split(host.StandardOutput.ReadToEnd(), "^> .*\n", RegexOptions.Multiline);
+
+                Assert.Equal("TextView \"PIN accepted\"", Label(screens[2], "PIN"));
+                Assert.Equal("TextView \"PIN refused\"", Label(screens[4], "PIN"));
+            }
         }
 
         [Fact]

@@ -64,12 +64,7 @@ namespace Server
                     return Response.Ok(tokens.Issue(code.Account, client, string.Empty, request.BaseUrl + "identity"));
 
                 case "refresh_token":
-                    var grant = tokens.Redeem(form.GetValueOrDefault("refresh_token"), client);
-                    if (grant == null)
-                    {
-                        return Response.Error(400, "invalid_grant", "The refresh token is unknown or was used.");
-                    }
-                    return Response.Ok(tokens.Issue(grant.Account, client, grant.Location, grant.Issuer));
+                    return SignInEndpoints.Refresh(tokens, form.GetValueOrDefault("refresh_token"), client);
 
                 default:
                     return Response.Error(400, "unsupported_grant_type", "Only the authorization_code and refresh_token grants are granted");

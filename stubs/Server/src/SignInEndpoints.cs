@@ -44,16 +44,22 @@ namespace Server
                     return Response.Ok(tokens.Issue(account, client, form.GetValueOrDefault("deliveryconnectlocation") ?? string.Empty, request.BaseUrl));
 
                 case "refresh_token":
-                    var grant = tokens.Redeem(form.GetValueOrDefault("refresh_token"), client);
-                    if (grant == null)
-                    {
-                        return Response.Error(400, "invalid_grant", "The refresh token is unknown or was used.");
-                    }
-                    return Response.Ok(tokens.Issue(grant.Account, client, grant.Location, grant.Issuer));
+                    return Refresh(tokens, form.GetValueOrDefault("refresh_token"), client);
 
                 default:
                     return Response.Error(400, "unsupported_grant_type", "Only the password and refresh_token grants are granted");
             }
+        }
+
+        /// <summary>A refresh token (good once, for its client) for new tokens of the same grant.</summary>
+        internal static Response Refresh(Tokens tokens, string refreshToken, string client)
+        {
+            var grant = tokens.Redeem(refreshToken, client);
+            if (grant == null)
+            {
+                return Response.Error(400, "invalid_grant", "The refresh token is unknown or was used.");
+            }
+            return Response.Ok(tokens.Issue(grant.Account, client, grant.Location, grant.Issuer));
         }
 
         private static Response Exit(Request request, Accounts accounts, Tokens tokens)

@@ -70,19 +70,22 @@ namespace Smartphone.Jobs.Tests
         public void TheLogicPageChainsItsHandlersIntoTheLabelsAndClearsOnlyAfterYes()
         {
             var screens = Start(
-                "tap Logic", "type Item Box", "type Qty 3", "type Price 20", "tap Add line",
+                "tap Logic", "type Item Box", "type Qty 3", "type Price 20", "tap Add line", "type Qty \"\"", "tap Add line", "tap OK",
                 "type Item Crate", "type Qty 2", "type Price 40.25", "tap Add line", "tap Add line", "tap Clear", "tap No", "tap OK", "tap Clear", "tap Yes");
 
             string Label(int screen, string label) =>
                 screens[screen].Replace(Environment.NewLine, "\n").Split($"TextView \"{label}\"\n")[1].Split('\n')[0].Trim();
 
             Assert.Equal(("TextView \"1\"", "TextView \"3\"", "TextView \"60\"", "TextView \"Small order\""), (Label(4, "Lines"), Label(4, "Units"), Label(4, "Total"), Label(4, "Verdict")));
-            Assert.Equal(("TextView \"2\"", "TextView \"140.5\"", "TextView \"Large order\"", "TextView"), (Label(8, "Lines"), Label(8, "Total"), Label(8, "Verdict"), Label(8, "Note")));
-            Assert.Equal(("TextView \"7\"", "TextView \"221\"", "TextView \"3\"", "TextView \"Three lines or more\""), (Label(9, "Units"), Label(9, "Total"), Label(9, "Added"), Label(9, "Note")));
-            Assert.Contains("toast: 3 lines, total 221", screens[9]);
-            Assert.Contains("TextView #dialogMessage \"Clear all 3 lines?\"", screens[10]);
-            Assert.Contains("TextView #dialogMessage \"The 3 lines stay\"", screens[11]);
-            Assert.Equal(("TextView \"0\"", "TextView \"0\"", "TextView \"3\""), (Label(14, "Lines"), Label(14, "Total"), Label(14, "Added")));
+            // an emptied Qty is refused by its validator before the line is added
+            Assert.Contains("TextView #dialogMessage \"The value for Qty must be between 1 and 1000\"", screens[6]);
+            Assert.Equal(("TextView \"1\"", "TextView \"60\""), (Label(7, "Lines"), Label(7, "Total")));
+            Assert.Equal(("TextView \"2\"", "TextView \"140.5\"", "TextView \"Large order\"", "TextView"), (Label(11, "Lines"), Label(11, "Total"), Label(11, "Verdict"), Label(11, "Note")));
+            Assert.Equal(("TextView \"7\"", "TextView \"221\"", "TextView \"3\"", "TextView \"Three lines or more\""), (Label(12, "Units"), Label(12, "Total"), Label(12, "Added"), Label(12, "Note")));
+            Assert.Contains("toast: 3 lines, total 221", screens[12]);
+            Assert.Contains("TextView #dialogMessage \"Clear all 3 lines?\"", screens[13]);
+            Assert.Contains("TextView #dialogMessage \"The 3 lines stay\"", screens[14]);
+            Assert.Equal(("TextView \"0\"", "TextView \"0\"", "TextView \"3\""), (Label(17, "Lines"), Label(17, "Total"), Label(17, "Added")));
         }
     }
 }

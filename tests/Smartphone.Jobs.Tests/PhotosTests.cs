@@ -74,5 +74,22 @@ namespace Smartphone.Jobs.Tests
             Assert.DoesNotContain("KeyName", screens[10]);
             Assert.Equal(File.ReadAllBytes(PhotosServer.Image("site.jpg")), File.ReadAllBytes(Path.Combine(_server.S3, "acme-photos", "site.jpg")));
         }
+
+        [Fact]
+        public void APhotoQueuedBeforeARestartIsStoredAfterTheNextLogOn()
+        {
+            var stored = Path.Combine(_server.S3, "acme-photos", "site.jpg");
+            if (File.Exists(stored))
+            {
+                // stored by the test before
+                File.Delete(stored);
+            }
+            _server.Run("petra", out string data, "tap Photos and documents", "tap Take photo", $"photo {PhotosServer.Image("site.jpg")}", "back", "tap Upload", "tap Upload photo");
+            Assert.False(File.Exists(stored));
+
+            var screens = Programs.StartApp(data, "tap Upload", "type User petra", "type Password petra-pw", "tap Log on", "tap Show queue");
+            Assert.DoesNotContain("KeyName", screens[5]);
+            Assert.Equal(File.ReadAllBytes(PhotosServer.Image("site.jpg")), File.ReadAllBytes(stored));
+        }
     }
 }

@@ -3,12 +3,13 @@ using Android.Graphics;
 using LinkOS.Plugin.Abstractions;
 using Smartphone.App.Android.Business.Providers;
 using Smartphone.App.Android.Business.Tasks.Printing;
+using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.Printing;
 using Xunit;
 
 namespace Smartphone.App.Tests.Printing
 {
-    /// <summary>What the printers' renders draw: a barcode's function characters and a signature within its block.</summary>
+    /// <summary>What the printers' renders draw: a barcode's function characters and a signature within its block, each part of a built PDF within its own, a centred line in the middle.</summary>
     public class PrintDrawingTests
     {
         [Fact]
@@ -44,6 +45,43 @@ namespace Smartphone.App.Tests.Printing
                 render.Render(canvas, render.Height);
                 Assert.Contains(Enumerable.Range(0, 400 * render.Height), i => (bitmap.GetPixel(i % 400, i / 400) & 0xFF) < 128);
             }
+        }
+
+        [Fact]
+        public void ABuiltPdfsBarcodeLiesClearOfTheTextBeforeAndAfterIt()
+        {
+            var options = new PageOptions { Width = 580, Height = 750 };
+            var pdf = new GenericPdfProvider();
+            var operations = new IPrintOperation[] { new PrintStringOperation { Text = "Quayside Chandlery", FontSize = 18 }, new PrintBarcodeOperation { Barcode = "QC-40918", MaxHeight = 60, PercentageWidth = 60 }, new PrintStringOperation { Text = "QC-40918", Center = true, FontSize = 18 } };
+            // laid out as CreatePdf lays them out: each part rendered at the top of its block, the next one below it
+            // (18 high: a bitmap's hinted letters of 12 are 13 pixels high, the PDF's are not)
+            var top = 20;
+            foreach (var render in operations.SelectMany(o => pdf.DrawOperation(o, options)))
+            {
+                var bitmap = Bitmap.CreateBitmap(580, 200, Bitmap.Config.Argb8888);
+                var canvas = new Canvas(bitmap);
+                canvas.DrawColor(Color.White);
+                render.Render(canvas, top);
+                var rows = Enumerable.Range(0, 580 * 200).Where(i => (bitmap.GetPixel(i % 580, i / 580) & 0xFF) < 128).Select(i => i / 580).ToArray();
+                Assert.NotEmpty(rows);
+                Assert.InRange(rows.Min(), top, top + render.Height - 1);
+                Assert.InRange(rows.Max(), top, top + render.Height - 1);
+                top += render.Height;
+            }
+        }
+
+        [Fact]
+        public void ACentredLineOnAZebraOrBrotherPrintIsAsFarFromBothEdges()
+        {
+            PrinterHelper.PageWidth = 600;
+            PrinterHelper.MarginLeft = 0;
+            var render = PrinterHelper.DrawOp(new PrintStringOperation { Text = "Delivery note", Center = true }).Single();
+            var bitmap = Bitmap.CreateBitmap(600, render.Height, Bitmap.Config.Argb8888);
+            var canvas = new Canvas(bitmap);
+            canvas.DrawColor(Color.White);
+            render.Render(canvas, render.Height);
+            var columns = Enumerable.Range(0, 600 * render.Height).Where(i => (bitmap.GetPixel(i % 600, i / 600) & 0xFF) < 128).Select(i => i % 600).ToArray();
+            Assert.InRange(columns.Min() - (599 - columns.Max()), -2, 2);
         }
     }
 }

@@ -500,7 +500,7 @@ namespace Smartphone.App.Android.Business.Providers
 
             return new ControlRender((Action<Canvas, int> )((Canvas canvas, int y) =>
                 {
-                    BarcodeDrawingHelper.DrawBarcode(canvas, entity.Barcode, width, height, new Point(startPos, y - height));
+                    BarcodeDrawingHelper.DrawBarcode(canvas, entity.Barcode, width, height, new Point(startPos, y));
             }), height, false);
         }
 
@@ -836,7 +836,7 @@ namespace Smartphone.App.Android.Business.Providers
                                 }
                             }
                             yield return new ControlRender((Action<Canvas, int>)((Canvas canvas, int yoffset) => {
-                                canvas.DrawText(part, xPos, yoffset, textPaint);
+                                canvas.DrawText(part, xPos, yoffset + currentFontSize - textPaint.Descent(), textPaint);
 
                             }), (int)currentFontSize, false);
 
@@ -851,7 +851,7 @@ namespace Smartphone.App.Android.Business.Providers
                     if (!string.IsNullOrEmpty(newString))
                     {
                         yield return new ControlRender((Action<Canvas, int>)((Canvas canvas, int yoffset) => {
-                            canvas.DrawText(newString, xPos, yoffset, textPaint);
+                            canvas.DrawText(newString, xPos, yoffset + currentFontSize - textPaint.Descent(), textPaint);
 
                         }), (int)currentFontSize, false);
                     }
@@ -860,7 +860,7 @@ namespace Smartphone.App.Android.Business.Providers
             else
             {
                 yield return new ControlRender((Action<Canvas, int>)((Canvas canvas, int yoffset) => {
-                    canvas.DrawText(printString, xPos, yoffset, textPaint);
+                    canvas.DrawText(printString, xPos, yoffset + currentFontSize - textPaint.Descent(), textPaint);
 
                 }), (int)currentFontSize, false);
             }

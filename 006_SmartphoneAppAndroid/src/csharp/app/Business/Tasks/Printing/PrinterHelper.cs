@@ -151,12 +151,12 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
             else if (entity.Center)
             {
                 textPaint.TextAlign = Paint.Align.Center;
-                xPos = (PageWidth / 2) - (int)(actualTextlength / 2);
+                xPos = PageWidth / 2;
             }
             else if (entity.Right)
             {
                 textPaint.TextAlign = Paint.Align.Right;
-                xPos = maxString - (int)actualTextlength;
+                xPos = maxString;
             }
 
             EndOfPreviousXpos = xPos + (int)actualTextlength;

@@ -39,15 +39,13 @@ namespace Smartphone.Jobs.Tests
                 Assert.StartsWith("== MainActivity: TODAY ==", today);
                 Assert.Contains("TextView \"Dave\"", today);
                 Assert.Contains("TextView \"Truck 12\"", today);
-                // yesterday's last status (OFF) carries over from midnight to today's first, ON at 06:00
-                Assert.Contains("TextView \"OFF\"\n                TextView \"6 h 00 m\"\n                TextView \"Truck stop, Riverton\"", today);
-                Assert.Contains("TextView \"ON\"\n                TextView \"0 h 15 m\"", today);
+                // yesterday's last status (OFF) carries over from midnight to today's first, ON, then D until now (lengths by the hour)
+                Assert.Matches(@"DragDropListView\n +LinearLayout\n +TextView ""OFF""\n +TextView ""\d+ h \d\d m""\n +TextView ""Truck stop, Riverton""[\s\S]*""ON""[\s\S]*""D""", today);
                 Assert.Contains("TextView \"11 hours of driving exceeded\"", today);
                 Assert.Contains("TextView \"312\"", today);
                 Assert.DoesNotContain("TextView \"SB\"", today);
 
-                Assert.Contains("TextView \"SB\"", screens[12]);
-                Assert.Contains("TextView \"Lunch\"", screens[12]);
+                Assert.Matches(@"TextView ""D""[\s\S]*TextView ""SB""[\s\S]*TextView ""Lunch""", screens[12]);
             }
         }
 
@@ -65,8 +63,8 @@ namespace Smartphone.Jobs.Tests
                 {
                     var text = string.Join(" ", pdf.GetPages().SelectMany(p => p.GetWords()).Select(w => w.Text));
                     Assert.Contains("Dave Driver", text);
-                    // the day's first status: OFF, carried over from midnight to 06:00
-                    Assert.Contains("OFF 00:00 06:00", text);
+                    // the day's first status: OFF, carried over from midnight
+                    Assert.Contains("OFF 00:00", text);
                 }
             }
         }

@@ -15,11 +15,14 @@ namespace Server
     /// {"database": "name", "&lt;TypeName&gt;": [entities…], …, "addresses": [{"x": longitude, "y": latitude, "formattedAddress": "…"}]}.
     /// The type names are MyGeotab's (User, Device, DutyStatusLog, DutyStatusViolation, AnnotationLog, StatusData…); an entity
     /// refers to another by {"id": …}. A User signs in with its "name" and "password" (never sent back). A "dateTime" may be
-    /// written "today", "today-1 22:00" or "today 06:30": that local time on the day the server starts.
+    /// written "today", "today-1 22:00" or "today 06:30": that local time on the day the server starts; or "today 60%": that share
+    /// of the part of the day that had passed when the server started (loaded this file), a time passed at any hour.
     /// </summary>
     public sealed class GeotabDatabase
     {
-        private static readonly Regex Relative = new Regex(@"^today([+-]\d+)?(?: (\d{1,2}):(\d\d))?$");
+        private static readonly Regex Relative = new Regex(@"^today([+-]\d+)?(?: (\d{1,2}):(\d\d)| (\d{1,3})%)?$");
+
+        private static DateTime _loaded;
 
         private readonly Dictionary<string, List<JsonObject>> _entities = new Dictionary<string, List<JsonObject>>();
 
@@ -34,6 +37,7 @@ namespace Server
 
         public static GeotabDatabase Load(string file)
         {
+            _loaded = DateTime.Now;
             var json = JsonNode.Parse(File.ReadAllText(file)).AsObject();
             var database = new GeotabDatabase { Name = (string)json["database"] };
             foreach (var (type, list) in json.Where(p => p.Value is JsonArray))
@@ -163,15 +167,16 @@ namespace Server
 
         private static double Number(JsonNode node) => double.Parse(node.ToString(), CultureInfo.InvariantCulture);
 
-        /// <summary>An ISO date (UTC unless it says otherwise) or the data file's "today[±days][ HH:mm]" in local time.</summary>
+        /// <summary>An ISO date (UTC unless it says otherwise) or the data file's "today[±days][ HH:mm| NN%]" in local time.</summary>
         private static DateTimeOffset Time(JsonNode node)
         {
             var text = node.ToString();
             var relative = Relative.Match(text);
             if (relative.Success)
             {
-                var day = DateTime.Today.AddDays(relative.Groups[1].Success ? int.Parse(relative.Groups[1].Value, CultureInfo.InvariantCulture) : 0);
-                var time = relative.Groups[2].Success ? new TimeSpan(int.Parse(relative.Groups[2].Value), int.Parse(relative.Groups[3].Value), 0) : TimeSpan.Zero;
+                var day = _loaded.Date.AddDays(relative.Groups[1].Success ? int.Parse(relative.Groups[1].Value, CultureInfo.InvariantCulture) : 0);
+                var time = relative.Groups[2].Success ? new TimeSpan(int.Parse(relative.Groups[2].Value), int.Parse(relative.Groups[3].Value), 0)
+                    : relative.Groups[4].Success ? TimeSpan.FromTicks(_loaded.TimeOfDay.Ticks * int.Parse(relative.Groups[4].Value) / 100) : TimeSpan.Zero;
                 return new DateTimeOffset(day + time);
             }
             return DateTimeOffset.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal);

@@ -41,6 +41,8 @@ namespace Smartphone.Jobs.Tests
                 Assert.Contains("TextView \"Truck 12\"", today);
                 // yesterday's last status (OFF) carries over from midnight to today's first, ON, then D until now (lengths by the hour)
                 Assert.Matches(@"DragDropListView\n +LinearLayout\n +TextView ""OFF""\n +TextView ""\d+ h \d\d m""\n +TextView ""Truck stop, Riverton""[\s\S]*""ON""[\s\S]*""D""", today);
+                // no status of a time to come, whose length would read "-4 h -59 m"
+                Assert.DoesNotContain("TextView \"-", today);
                 Assert.Contains("TextView \"11 hours of driving exceeded\"", today);
                 Assert.Contains("TextView \"312\"", today);
                 Assert.DoesNotContain("TextView \"SB\"", today);

@@ -155,6 +155,9 @@ namespace Java.Interop
 
         public JniObjectReference InvokeObjectMethod(string encodedMember, JniArgs parameters) =>
             new JniObjectReference(JavaVM.ToLocalHandle(JavaVM.CallStatic(members.JniPeerTypeName, encodedMember, parameters)));
+
+        public void InvokeVoidMethod(string encodedMember, JniArgs parameters) =>
+            JavaVM.CallStatic(members.JniPeerTypeName, encodedMember, parameters);
     }
 
     public sealed class JniInstanceFields

@@ -55,7 +55,7 @@ namespace OpenId.AppAuth {
 				JniArgumentValue* __args = stackalloc JniArgumentValue [2];
 				__args [0] = new JniArgumentValue ((openIdConnectDiscoveryUri == null) ? IntPtr.Zero : ((global::Java.Lang.Object) openIdConnectDiscoveryUri).Handle);
 				__args [1] = new JniArgumentValue ((callback == null) ? IntPtr.Zero : ((global::Java.Lang.Object) callback).Handle);
-				_members.StaticMethods.InvokeObjectMethod (__id, __args);
+				_members.StaticMethods.InvokeVoidMethod (__id, __args);
 			} finally {
 				GC.KeepAlive (openIdConnectDiscoveryUri);
 				GC.KeepAlive (callback);

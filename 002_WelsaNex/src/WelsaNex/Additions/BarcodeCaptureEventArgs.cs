@@ -10,6 +10,10 @@ namespace Evsanix.DataCapture.Barcode.Capture
     private readonly BarcodeCaptureSession session;
     private readonly IFrameData frameData;
 
+    public BarcodeCapture BarcodeCapture => this.barcodeCapture;
+    public BarcodeCaptureSession Session => this.session;
+    public IFrameData FrameData => this.frameData;
+
     public BarcodeCaptureEventArgs(BarcodeCapture barcodeCapture, BarcodeCaptureSession session, IFrameData frameData)
     {
       this.barcodeCapture = barcodeCapture;

@@ -8,6 +8,10 @@ namespace Evsanix.DataCapture.Barcode.Capture {
 		private BarcodeCaptureSession session;
 		private IFrameData frameData;
 
+		public BarcodeCapture BarcodeCapture { get { return this.barcodeCapture; } }
+		public BarcodeCaptureSession Session { get { return this.session; } }
+		public IFrameData FrameData { get { return this.frameData; } }
+
 		public BarcodeScannedEventArgs(BarcodeCapture barcodeCapture, BarcodeCaptureSession session, IFrameData frameData)
 		{
 			this.barcodeCapture = barcodeCapture;
@@ -18,6 +22,8 @@ namespace Evsanix.DataCapture.Barcode.Capture {
 
 	public class ObservationStartedEventArgs : EventArgs {
 		private BarcodeCapture barcodeCapture;
+
+		public BarcodeCapture BarcodeCapture { get { return this.barcodeCapture; } }
 	
 		public ObservationStartedEventArgs(BarcodeCapture barcodeCapture)
 		{
@@ -27,6 +33,8 @@ namespace Evsanix.DataCapture.Barcode.Capture {
 
 	public class ObservationStoppedEventArgs : EventArgs {
 		private BarcodeCapture barcodeCapture;
+
+		public BarcodeCapture BarcodeCapture { get { return this.barcodeCapture; } }
 	
 		public ObservationStoppedEventArgs(BarcodeCapture barcodeCapture)
 		{
@@ -38,6 +46,10 @@ namespace Evsanix.DataCapture.Barcode.Capture {
 		private BarcodeCapture barcodeCapture;
 		private BarcodeCaptureSession session;
 		private IFrameData frameData;
+
+		public BarcodeCapture BarcodeCapture { get { return this.barcodeCapture; } }
+		public BarcodeCaptureSession Session { get { return this.session; } }
+		public IFrameData FrameData { get { return this.frameData; } }
 
 		public SessionUpdatedEventArgs(BarcodeCapture barcodeCapture, BarcodeCaptureSession session, IFrameData frameData)
 		{

@@ -89,7 +89,7 @@ namespace Evsanix.DataCapture.Barcode.Capture
                     ref weak_implementor_BarcodeCaptureListener,
                     CreateBarcodeCaptureListenerImplementor,
                     AddListener,
-                    __h => __h.OnBarcodeScannedHandler += value);
+                    __h => __h.OnSessionUpdatedHandler += value);
             }
 
             remove
@@ -98,7 +98,7 @@ namespace Evsanix.DataCapture.Barcode.Capture
                     ref weak_implementor_BarcodeCaptureListener,
                     BarcodeCaptureListenerImplementor.IsEmpty,
                     __v => RemoveListener(__v),
-                    __h => __h.OnBarcodeScannedHandler -= value);
+                    __h => __h.OnSessionUpdatedHandler -= value);
             }
         }
 

@@ -98,6 +98,7 @@ namespace PoisonIvy.Client
                 catch (Exception pEx)
                 {
                     Logger.Error(pEx, "Error sending poison message.");
+                    throw;
                 }
                 
                 poisonResponse.EnsureSuccessStatusCodeEx();

@@ -101,8 +101,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                 _dotindicatorLayout = cachedViews.DotIndicatorLayout;
                 _itemTouchHelper = cachedViews.ItemTouchHelper;
 
-                (viewPager2.Parent as ViewGroup)?.RemoveView(viewPager2);
-                (_dotindicatorLayout.Parent as ViewGroup)?.RemoveView(_dotindicatorLayout);
+                (layoutMain.Parent as ViewGroup)?.RemoveView(layoutMain);
             }
 
             // update the cache of existing views.

@@ -132,6 +132,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
             else
             {
                 button = cachedViews.Button;
+                this._layout = button.Parent as LinearLayout;
 
                 if (this._parentButtonId != null)
                 {
@@ -245,7 +246,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
 			DynamicFormViewModelShared viewModel = this.ViewModel;
 			if (btn == null)
 			{
-				this._imageButton.SetImageDrawable(null);
+				this._imageButton?.SetImageDrawable(null);
 				return;
 			}
 
@@ -259,6 +260,10 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
 			UpdateBaseControlDefinition(btn);
 						
 			this._layout.Tag = btn.ControlName;
+			if (this._layout.GetChildAt(0) is Button textButton)
+			{
+				textButton.Text = label;
+			}
         }
 
 		public override void Hook()

@@ -113,7 +113,6 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                 Tag = ctl?.ControlName
             };
             _layout.SetGravity(GravityFlags.Center);
-            var borderColor = Color.ParseColor(ctl.BorderColor);
             var drawable = new GradientDrawable();
             drawable.SetShape(ShapeType.Rectangle);
             if (!string.IsNullOrEmpty(ctl.BackgroundColor))
@@ -122,7 +121,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                 drawable.SetColor(color);
             }
             if (!string.IsNullOrEmpty(ctl.BorderColor))
-                drawable.SetStroke(ctl.BorderWidth, borderColor);
+                drawable.SetStroke(ctl.BorderWidth, Color.ParseColor(ctl.BorderColor));
             drawable.SetCornerRadius(10);
             _layout.Background = drawable;
 

@@ -197,6 +197,10 @@ namespace Android.Bluetooth
             socket.Connect();
             return socket;
         }
+
+        public void Close()
+        {
+        }
     }
 
     /// <summary>One direction of an RFCOMM link: bytes written wait until read.</summary>

@@ -52,8 +52,8 @@ namespace Smartphone.App.Android.Business.Providers {
 
                         bthSocket = bt.CreateRfcommSocketToServiceRecord(UUID.FromString("00001101-0000-1000-8000-00805f9b34fb"));
 
-                        _bluetoothSockets[deviceType] = bthSocket;
                         bthSocket.Connect();
+                        _bluetoothSockets[deviceType] = bthSocket;
                     }
 
                     return new CombindedStream(bthSocket.InputStream, bthSocket.OutputStream);
@@ -110,7 +110,10 @@ namespace Smartphone.App.Android.Business.Providers {
                     filter.AddAction(BluetoothAdapter.ActionDiscoveryFinished);
                     currentActivity.RegisterReceiver(discoveryReceiver, filter);
 
-                    btAdapter.StartDiscovery();
+                    if (!btAdapter.StartDiscovery()) {
+                        currentActivity.UnregisterReceiver(discoveryReceiver);
+                        completion.TrySetResult(devices.ToArray());
+                    }
 
                     return completion.Task;
                 }
@@ -165,10 +168,15 @@ namespace Smartphone.App.Android.Business.Providers {
         }
 
         public void Listen() {
-            var socket = BluetoothAdapter.DefaultAdapter?
+            var serverSocket = BluetoothAdapter.DefaultAdapter?
                 .ListenUsingInsecureRfcommWithServiceRecord("bluetooth", 
-                    UUID.FromString("00001101-0000-1000-8000-00805f9b34fb"))
-                .Accept(10000);
+                    UUID.FromString("00001101-0000-1000-8000-00805f9b34fb"));
+            BluetoothSocket socket;
+            try {
+                socket = serverSocket?.Accept(10000);
+            } finally {
+                serverSocket?.Close();
+            }
 
             if (socket != null) {
                 var device = new BluetoothDevice(socket.RemoteDevice.Name, socket.RemoteDevice.Address);

@@ -104,6 +104,11 @@ namespace Smartphone.App.Android.Business.Providers {
                 if ((int)Build.VERSION.SdkInt < 26)
                     return Build.Serial;
 
+                var permissionProvider = ServiceRegistry.RequestService<IPermissionProvider>();
+                var tsk = permissionProvider?.AssertPermission(PermissionCode.ReadPhoneState);
+                if (tsk == null || tsk.Result == false)
+                    return string.Empty;
+
                 return Build.GetSerial();
             }
         }

@@ -194,6 +194,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
                 var selectedValue = innerControl.DataSource.GetValue(adapterSelectedItem);
                 innerViewModel.PropertyBag.UpdateBag(ControlName, innerControl.MetadataProperty, selectedValue, PropertyBagUpdateType.CoerceValue);
 
+                var actionSource = _spinnerLoading ? ActionSource.System : ActionSource.User;
                 ThreadPool.QueueUserWorkItem(obj =>
                 {
                     var queuedControl = Control;
@@ -205,7 +206,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
 
                     var action = new DynamicFormAction(ActionType.Select)
                     {
-                        ActionSource = _spinnerLoading ? ActionSource.System : ActionSource.User,
+                        ActionSource = actionSource,
                         Data = queuedControl.DataSource.GetObject(adapterSelectedItem),
                         Identifier = ControlName
                     };

@@ -190,6 +190,7 @@ namespace Smartphone.App.Android.UI.Activities.ScanActivity
                 var openResult = await barcodeReader.OpenAsync();
 
                 // Set up an event handler to process when a barcode is read
+                barcodeReader.BarcodeDataReady -= MBarcodeReader_BarcodeDataReady;
                 barcodeReader.BarcodeDataReady += MBarcodeReader_BarcodeDataReady;
 
                 //If opening the reader is successful

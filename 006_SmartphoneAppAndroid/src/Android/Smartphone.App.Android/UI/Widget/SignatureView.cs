@@ -153,8 +153,8 @@ namespace Smartphone.App.Android.UI.Widget
             {
                 if (point.X != -1 && point.Y != -1)
                 {
-                    x = (byte)(point.X / xFactor);
-                    y = (byte)(point.Y / yFactor);
+                    x = (byte)Math.Max(0f, Math.Min(ScaledWidth, point.X / xFactor));
+                    y = (byte)Math.Max(0f, Math.Min(ScaledHeight, point.Y / yFactor));
                     result.Append($"{x},{y};");
                     pointCount++;
                 }

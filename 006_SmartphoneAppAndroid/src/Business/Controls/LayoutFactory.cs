@@ -126,6 +126,7 @@ namespace Smartphone.App.Android.Business.Controls
      JToken data = null,
      bool ignoreGrow = false)
     {
+      var previousGravity = _parentGravity;
       var currentView = current.CreateInstance(parent, context, viewHolder, model, data, ignoreGrow);
       var stack = current as Container;
 
@@ -139,6 +140,9 @@ namespace Smartphone.App.Android.Business.Controls
             subControl.CreateLayoutStacks(currentLayout, context, viewHolder, model, data, ignoreGrow);
           }
         }
+
+        _parentGravity = previousGravity;
+        _containers.RemoveAt(_containers.Count - 1);
       }
 
       if (parent is LinearLayout viewParentLayout)

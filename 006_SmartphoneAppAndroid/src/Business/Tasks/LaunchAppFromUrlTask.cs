@@ -74,11 +74,19 @@ namespace Smartphone.App.Android.Business.Tasks
                     else
                     {
                         ma?.LoadingApplication(this, new LoadingEventArgs() { IsLoading = true });
-                        Task.Run(() =>
+                        Task.Run(async () =>
                         {
-                            cm.FindAndStartApplication(appType.Item2);
-                            ma?.LoadingApplication(this, new LoadingEventArgs() { IsLoading = false });
-                            NotifyURLOpen(parameters);
+                            try
+                            {
+                                await cm.FindAndStartApplication(appType.Item2);
+                                ma?.LoadingApplication(this, new LoadingEventArgs() { IsLoading = false });
+                                NotifyURLOpen(parameters);
+                            }
+                            catch (Exception ex)
+                            {
+                                ma?.LoadingApplication(this, new LoadingEventArgs() { IsLoading = false });
+                                System.Diagnostics.Debug.WriteLine(ex);
+                            }
                         });
                     }
                 }

@@ -156,7 +156,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
 
             if (propValue is DateTimeOffset)
             {
-                value = ((DateTimeOffset)propValue).Date;
+                value = ((DateTimeOffset)propValue).DateTime;
             }
             else if (propValue is DateTime dt)
             {

@@ -208,6 +208,8 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                     button.Text = buttonLabel;
                 if (_layout.Parent is ViewGroup parent)
                     parent.RemoveView(_layout);
+                if (_outer?.Parent is ViewGroup outerParent)
+                    outerParent.RemoveView(_outer);
             }
 
             if (_clickAction != null && _clickActionAapplyLongPress)
@@ -247,7 +249,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
 
             ThemeLayoutImageButton(viewModel, ctl);
 
-            if (_equalDistribution)
+            if (_equalDistribution && _outer != null)
             {
                 _outer.AddView(_layout);
                 return _outer;

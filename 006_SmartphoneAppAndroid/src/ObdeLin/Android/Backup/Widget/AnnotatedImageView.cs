@@ -868,10 +868,10 @@ namespace Smartphone.App.Android.UI.Widget
 
         private bool IsOnCanvas(int x, int y)
         {
-            return _textBounds != null && !_textBounds.Contains(x, y) &&
-                _numberBounds != null && !_numberBounds.Contains(x, y) &&
-                _circleBounds != null && !_circleBounds.Contains(x, y) &&
-                _lineBounds != null && !_lineBounds.Contains(x, y) &&
+            return (_textBounds == null || !_textBounds.Contains(x, y)) &&
+                (_numberBounds == null || !_numberBounds.Contains(x, y)) &&
+                (_circleBounds == null || !_circleBounds.Contains(x, y)) &&
+                (_lineBounds == null || !_lineBounds.Contains(x, y)) &&
                 _undoBounds != null && !_undoBounds.Contains(x, y) &&
                 _redoBounds != null && !_redoBounds.Contains(x, y) &&
                 _clearBounds != null && !_clearBounds.Contains(x, y) &&
@@ -930,13 +930,14 @@ namespace Smartphone.App.Android.UI.Widget
         public override bool OnKeyPreIme(Keycode keyCode, KeyEvent e)
         {
             // On back button pressed on keyboard
-            if (keyCode == Keycode.Back)
+            if (keyCode == Keycode.Back && _startTyping)
             {
-                _imageAnnotations.Add(new TextAnnotation
-                {
-                    Value = _editText.Text,
-                    Point = new PointF(_currentPosition.X, _currentPosition.Y)
-                });
+                if (!string.IsNullOrEmpty(_editText.Text))
+                    _imageAnnotations.Add(new TextAnnotation
+                    {
+                        Value = _editText.Text,
+                        Point = new PointF(_currentPosition.X, _currentPosition.Y)
+                    });
                 _startTyping = false;
 
                 SetDrawingModeEnabled(true);

@@ -768,8 +768,14 @@ namespace Smartphone.App.Android.UI.Activities
                 return;
             }
 
+            var vm = ViewModel;
+            if (vm == null)
+            {
+                return;
+            }
+
             _movingBack = true;
-            ViewModel?.MoveBack(true).ContinueWith(vp =>
+            vm.MoveBack(true).ContinueWith(vp =>
             {
                 _movingBack = false;
                 if (vp.IsFaulted)

@@ -125,7 +125,7 @@ namespace Smartphone.App.Android.UI.Widget
                 for (int h = 0; h < points.Count; h++)
                     canvas.DrawText(hours[h], points[h] - 10, rect.Top - 5, textPaint);
 
-                if (_phases == null || states == null)
+                if (_phases == null || !_phases.Any() || states == null)
                     return;
 
                 lightPaint.Color = Color.Red;
@@ -184,6 +184,8 @@ namespace Smartphone.App.Android.UI.Widget
         public void SetData(object data)
         {
             _states = null;
+            _phases = null;
+            _selectedPhase = null;
 
             if (data != null)
             {

@@ -183,7 +183,7 @@ namespace Smartphone.App.Android.UI.Activities.ScanActivity
         public void ReceiveDetections(Detector.Detections detections)
         {
             SparseArray barcodes = detections.DetectedItems;
-            if (barcodes.Size() > 0 && OnScanCompleted != null)
+            if (!_finishingActivity && barcodes.Size() > 0 && OnScanCompleted != null)
             {
                 var code = (Barcode) barcodes.ValueAt(barcodes.Size() - 1);
                 if (!OnScanCompleted(code.RawValue, code.Format))

@@ -59,12 +59,13 @@ namespace Smartphone.App.Android.UI.Adapters
         public void SetView(int position, RecyclerView.ViewHolder viewHolder)
         {
             CheckItemViewHolder itemView;
-            View linearLayout = new LinearLayout(_context);
+            View linearLayout = (View)((CheckItemViewHolder) viewHolder).Container;
             if (((CheckItemViewHolder) viewHolder).Container == null)
             {
                 itemView = NewItemView((CheckItemViewHolder) viewHolder);
                 linearLayout = itemView.Container;
                 linearLayout.Tag = itemView;
+                ((ViewGroup)viewHolder.ItemView).AddView(linearLayout);
             }
             else
             {
@@ -76,7 +77,6 @@ namespace Smartphone.App.Android.UI.Adapters
                 survey.TranslationY = linearLayout.TranslationY;
             }
             survey.Visibility = position == MobileCellPosition ? ViewStates.Invisible : ViewStates.Visible;
-            ((ViewGroup)viewHolder.ItemView).AddView(linearLayout);
         }
 
         public CheckItemViewHolder NewItemView(CheckItemViewHolder itemView)

@@ -115,6 +115,7 @@ namespace Android.App
     public enum PendingIntentFlags
     {
         UpdateCurrent = 134217728,
+        Immutable = 67108864,
     }
 
     /// <summary>An intent to be sent later, by an alarm, a notification or a location client.</summary>

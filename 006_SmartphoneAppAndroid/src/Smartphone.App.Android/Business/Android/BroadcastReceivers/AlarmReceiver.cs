@@ -51,7 +51,7 @@ namespace Smartphone.App.Android.Business.Android.BroadcastReceivers
             var am = (AlarmManager)context.GetSystemService(Context.AlarmService);
             var intent = new Intent(context, typeof(AlarmReceiver));
             intent.PutExtra("repeatTimer", repeatTimer);
-            var pendingIntent = PendingIntent.GetBroadcast(context, 0, intent, 0);
+            var pendingIntent = PendingIntent.GetBroadcast(context, 0, intent, PendingIntentFlags.Immutable);
 
             if ((int)Build.VERSION.SdkInt >= 23)
             {

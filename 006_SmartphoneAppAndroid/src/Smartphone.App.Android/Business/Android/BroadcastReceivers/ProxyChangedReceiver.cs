@@ -20,7 +20,7 @@ namespace Smartphone.App.Android.Business.Android.BroadcastReceivers
 
         public static void SetDefaultProxy()
         {
-            if ((int) Build.VERSION.SdkInt > 21)
+            if ((int) Build.VERSION.SdkInt > 22)
             {
                 var cm = (ConnectivityManager) Application.Context.GetSystemService(Context.ConnectivityService);
                 if (cm.DefaultProxy != null)

@@ -170,6 +170,7 @@ namespace Smartphone.App.Android.Business.Android.Services
         {
             _transitionsReceiver.EventDetected += EventDetected;
             ApplicationState.Instance.CurrentActivity.RegisterReceiver(_transitionsReceiver, new global::Android.Content.IntentFilter(_transitionsReceiverAction));
+            _receiverRegistered = true;
             var request = new ActivityTransitionRequest(_activityTransitions);
             ActivityRecognition.GetClient(ApplicationState.Instance.CurrentActivity)
                 .RequestActivityTransitionUpdates(request, _acitivityTransitionPendingIntent);
@@ -182,6 +183,9 @@ namespace Smartphone.App.Android.Business.Android.Services
                 _serviceStarted = false;
                 CurrentMotionType = MotionType.Unknown;
             }
+            if (!_receiverRegistered)
+                return;
+            _receiverRegistered = false;
             ActivityRecognition.GetClient(ApplicationState.Instance.CurrentActivity)
                 .RemoveActivityTransitionUpdates(_acitivityTransitionPendingIntent);
             _transitionsReceiver.EventDetected -= EventDetected;
@@ -193,5 +197,6 @@ namespace Smartphone.App.Android.Business.Android.Services
         readonly string _transitionsReceiverAction = TransitionsReceiver.MotionTransitionIntent;
         readonly IList<ActivityTransition> _activityTransitions;
         bool _serviceStarted;
+        bool _receiverRegistered;
     }
 }

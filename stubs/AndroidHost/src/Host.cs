@@ -256,6 +256,20 @@ namespace AndroidHost
             });
         }
 
+        public override bool StopService(Context from, Intent intent)
+        {
+            var type = intent.Component?.Type;
+            Ui.Enqueue(() =>
+            {
+                if (type != null && _services.TryGetValue(type, out var running))
+                {
+                    _services.Remove(type);
+                    running.OnDestroy();
+                }
+            });
+            return type != null;
+        }
+
         /// <summary>
         /// A broadcast reaches, on the UI thread, its explicit component, or else the receivers registered in code and those the app
         /// declares ([BroadcastReceiver] with an [IntentFilter] that takes the action), a new one for each broadcast as on Android.

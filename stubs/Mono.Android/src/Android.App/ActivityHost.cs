@@ -89,6 +89,9 @@ namespace Android.App
         {
         }
 
+        /// <summary>StopService(Intent): the runner destroys the running service of the intent's component.</summary>
+        public virtual bool StopService(Context from, Intent intent) => false;
+
         /// <summary>The activity that would take <paramref name="intent"/>: its own component here; the runner also resolves implicit intents.</summary>
         public virtual ComponentName ResolveActivity(Intent intent) => intent.Component;
 

@@ -135,6 +135,8 @@ namespace Android.Content
 
         public virtual ComponentName StartForegroundService(Intent service) => StartService(service);
 
+        public virtual bool StopService(Intent name) => ActivityHost.Current.StopService(this, name);
+
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
         {
             ActivityHost.Current.RegisterReceiver(receiver, filter);

@@ -119,7 +119,7 @@ namespace Smartphone.App.Android.Business.Android.Services
                 if ((int) Build.VERSION.SdkInt >= 26)
                 {
                     global::Android.Util.Log.Debug("Fluid_alarm", "stopping alarm foreground service.");
-                    Application.Context.StartForegroundService(_alarmIntent);
+                    Application.Context.StopService(_alarmIntent);
                 }
                 else
                 {

@@ -131,7 +131,7 @@ namespace Smartphone.App.Android.Business.Controls
                         {
                             float scale = activity.Resources.DisplayMetrics.Density;
 
-                            float aspect = (float)bitmap.Height / bitmap.Width;
+                            float aspect = (float)bitmap.Width / bitmap.Height;
                             float desiredHeight = id.Config.MaxHeight * scale;
                             float desiredWidth = desiredHeight * aspect;
 

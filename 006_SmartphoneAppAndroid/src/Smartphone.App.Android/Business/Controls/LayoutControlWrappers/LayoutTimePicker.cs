@@ -199,7 +199,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
             {
                 var val = this.ParseValue(e.PropertyValue);
 
-                this.SetValue(val);
+                this._view.Text = val.ToString("HH:mm");
             });
         }
         private void DateUpdate(object sender, TimePickerDialog.TimeSetEventArgs args)
@@ -216,7 +216,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
 
             if (propValue is DateTimeOffset dtv)
             {
-                dt = dtv.Date;
+                dt = dtv.DateTime;
             }
             else if (propValue is DateTime dtd)
             {

@@ -21,6 +21,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
     public class LayoutCheckbox : SimpleLayoutWrapper<LayoutCheckboxDefinition, View>
     {
         private CompoundButton _button;
+        private bool _isUpdatingFromBag;
 
         public LayoutCheckbox(LayoutCheckboxDefinition control, GravityFlags parentGravity, int spacing) : base(control, parentGravity, spacing)
         {
@@ -79,7 +80,17 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                 if (e.PropertyValue != null && bool.TryParse(e.PropertyValue.ToString(), out var isChecked))
                 {
                     if (_button != null && _button.Checked != isChecked)
-                        _button.Checked = isChecked;
+                    {
+                        _isUpdatingFromBag = true;
+                        try
+                        {
+                            _button.Checked = isChecked;
+                        }
+                        finally
+                        {
+                            _isUpdatingFromBag = false;
+                        }
+                    }
                 }
             });
         }
@@ -102,6 +113,8 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
 
         private void OnCheckedChange(object? sender, CompoundButton.CheckedChangeEventArgs args)
         {
+            if (_isUpdatingFromBag) return;
+
             // Perform the data processing on a worker thread
             ThreadPool.QueueUserWorkItem(ob =>
             {

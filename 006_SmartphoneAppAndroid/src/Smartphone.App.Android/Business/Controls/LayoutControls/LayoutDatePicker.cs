@@ -188,7 +188,10 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
 				{
 					if (!DateTime.TryParse(strDate, CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out eval))
 					{
-						DateTime.TryParse(strDate, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out eval);
+						if (!DateTime.TryParse(strDate, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out eval))
+						{
+							eval = DateTime.Now;
+						}
 					}
 				}
 			}

@@ -106,6 +106,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                 if (layout != null)
                 {
                     (layout.Parent as ViewGroup)?.RemoveView(layout);
+                    (_labelMain.Parent as ViewGroup)?.RemoveView(_labelMain);
                 }
                 else
                 {

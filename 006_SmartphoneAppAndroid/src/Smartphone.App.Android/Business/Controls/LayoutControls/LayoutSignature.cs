@@ -75,7 +75,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
 			{
 				if (item.Item1 != null && !item.Item1.Evaluate(bag))
 				{
-					return null;
+					continue;
 				}
 
 				var image = item.Item2;

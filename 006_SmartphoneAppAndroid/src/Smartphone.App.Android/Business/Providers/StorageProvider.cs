@@ -90,14 +90,14 @@ namespace Smartphone.App.Android.Business.Providers
 
         public override byte[] LoadFile(string fileName, bool useDocumentFolder = false, bool isPrivate = true)
         {
-            string logfile = GetPath(fileName, useDocumentFolder);
+            string logfile = GetPath(fileName, useDocumentFolder, isPrivate);
 
             byte[] bytes = null;
             if (File.Exists(logfile))
             {
                 lock (_lock)
                 {
-                    using (var fs = File.OpenRead(GetPath(fileName, useDocumentFolder)))
+                    using (var fs = File.OpenRead(GetPath(fileName, useDocumentFolder, isPrivate)))
                     using (var reader = new BinaryReader(fs))
                     {
                         bytes = reader.ReadBytes((int)fs.Length);

@@ -459,10 +459,10 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
 
                 return new ControlRender((canvas, yOffset) =>
                 {
-                    canvas.DrawBitmap(img, xPos, yOffset, paint);
+                    canvas.DrawBitmap(img, xPos, yOffset - (int)height, paint);
                 }, (int)height);
             }
-            return null;
+            return new ControlRender(0);
         }
 
         private ControlRender DrawSignature(string signature)

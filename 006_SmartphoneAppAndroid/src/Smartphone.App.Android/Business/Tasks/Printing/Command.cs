@@ -36,7 +36,7 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
                 var nHeightFrag = (byte)(image.Height - 0xFF * nImage > 0xFF ? 0xFF : image.Height - 0xFF * nImage);
                 if (nHeightFrag < 0xFF)
                 {
-                    command = new byte[] { 0x1B, 0x57, 0x00, 0x00, 0x00, 0x00, (byte)nLowCount, (byte)nHighCount, nHeightFrag };
+                    command = new byte[] { 0x1B, 0x57, 0x00, 0x00, 0x00, 0x00, (byte)nLowCount, (byte)nHighCount, nHeightFrag, 0x00 };
                     _buffer.AddRange(command);
                 }
                 _buffer.AddRange(new byte[] { 0x1B, 0x58, 0x34, nHeightByte, nHeightFrag });

@@ -155,8 +155,8 @@ namespace Bumptech.Glide.Load.Resource.Bitmap
 
     public sealed partial class TransformationUtils : Java.Lang.Object
     {
-        /// <summary>The bitmap turned clockwise by the given degrees (as the callers pass them); itself when no turn is needed.</summary>
-        public static AndroidBitmap RotateImageExif(IBitmapPool pool, AndroidBitmap inBitmap, int degrees)
+        /// <summary>The bitmap turned clockwise by the given degrees; itself when no turn is needed.</summary>
+        public static AndroidBitmap RotateImage(AndroidBitmap inBitmap, int degrees)
         {
             var turn = ((degrees % 360) + 360) % 360;
             if (turn == 0)

@@ -20,7 +20,7 @@ public class RotateTransformation : BitmapTransformation
 
     protected override Bitmap Transform(IBitmapPool pool, Bitmap bitmap, int p2, int p3)
     {
-        return TransformationUtils.RotateImageExif(pool, bitmap, _degrees);
+        return TransformationUtils.RotateImage(bitmap, _degrees);
     }
 
 
@@ -30,10 +30,11 @@ public class RotateTransformation : BitmapTransformation
     public override void UpdateDiskCacheKey(MessageDigest p0)
     {
         p0.Update(IdBytes);
+        p0.Update(BitConverter.GetBytes(_degrees));
     }
 
     public override int GetHashCode()
     {
-        return Id.GetHashCode();
+        return Id.GetHashCode() * 31 + _degrees;
     }
 }

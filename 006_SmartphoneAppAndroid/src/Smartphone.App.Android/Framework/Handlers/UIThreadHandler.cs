@@ -40,7 +40,10 @@ namespace Smartphone.App.Android.Framework.Handlers
         public bool SendMessage(System.Action action)
         {
             ActionKey key = new ActionKey();
-            _actionLookup.Add(key, action);
+            lock (_actionLookup)
+            {
+                _actionLookup.Add(key, action);
+            }
             return this.SendMessage(new Message {Obj = key});
         }
 
@@ -53,10 +56,18 @@ namespace Smartphone.App.Android.Framework.Handlers
         {
             ActionKey callback = msg.Obj.JavaCast<ActionKey>();
             System.Action action = null;
-            if(callback !=null && _actionLookup.TryGetValue(callback, out action))
+            bool found;
+            lock (_actionLookup)
+            {
+                found = callback != null && _actionLookup.TryGetValue(callback, out action);
+                if (found)
+                {
+                    _actionLookup.Remove(callback);
+                }
+            }
+            if(found)
             {
                 action.Invoke();
-                _actionLookup.Remove(callback);
             }
         }
     }

@@ -24,6 +24,7 @@ namespace Smartphone.App.Android.Framework
         public SafeToastContext(Context @base)
             : base(@base)
         {
+            ApplicationContext = new ApplicationContextWrapper(BaseContext.ApplicationContext);
         }
 
         public SafeToastContext(Context @base, Toast toast)

@@ -25,8 +25,8 @@ namespace Smartphone.App.Android.UI.Activities
       var fileTarget = applicationInfo.DataDir + "/files/";
       
       var client = Application.Context.ContentResolver.AcquireContentProviderClient(FileTransferContract.ContentBaseUri);
-      var doMigrationResult = client.Call("cannotbenull", null, null);
-      if (doMigrationResult.ContainsKey("FileList"))
+      var doMigrationResult = client?.Call("cannotbenull", null, null);
+      if (doMigrationResult != null && doMigrationResult.ContainsKey("FileList"))
       {
         var fileList = doMigrationResult.GetStringArrayList("FileList").ToList();
         if (fileList.Any())

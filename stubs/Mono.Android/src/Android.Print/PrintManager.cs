@@ -115,6 +115,8 @@ namespace Android.Print
             public bool Failed { get; private set; }
 
             public virtual void OnWriteFinished(PageRange[] pages) => WrittenPages = pages;
+
+            public virtual void OnWriteFailed(string error) => Failed = true;
         }
     }
 

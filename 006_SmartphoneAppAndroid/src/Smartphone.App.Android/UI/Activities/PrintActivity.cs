@@ -119,6 +119,7 @@ public class MyPrintAdapter : PrintDocumentAdapter {
     }
     catch (Exception ex) {
       ServiceRegistry.RequestService<ILoggingHandler>()?.LogMessage(LoggingLevel.Critical, $"Exception printing pdf: {ex.Message}, {ex.StackTrace}");
+      callback.OnWriteFailed(ex.Message);
     }
     finally {
       try {

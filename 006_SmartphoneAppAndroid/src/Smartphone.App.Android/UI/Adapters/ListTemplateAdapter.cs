@@ -308,7 +308,8 @@ namespace Smartphone.App.Android.UI.Adapters
                                         {
                                             if (cell.LoadImageFromValueProperty && !string.IsNullOrEmpty(cell.ValueProperty))
                                             {
-                                                imageView.SetImageBitmap(GetDisplayBitmap(Tuple.Create(obj[cell.ValueProperty].ToString(), cell.ImagePercentageScale)));
+                                                string imageValue = obj[cell.ValueProperty]?.ToString();
+                                                imageView.SetImageBitmap(imageValue == null ? null : GetDisplayBitmap(Tuple.Create(imageValue, cell.ImagePercentageScale)));
                                             }
                                             else
                                             {

@@ -48,7 +48,7 @@ namespace Smartphone.App.Android.UI.Adapters
             return vHolder;
         }
 
-        public override int ItemCount => _dataSource.Count;
+        public override int ItemCount => _dataSource?.Count ?? 0;
 
         public void SetView(RecyclerView.ViewHolder viewHolder, int position)
         {
@@ -65,7 +65,7 @@ namespace Smartphone.App.Android.UI.Adapters
 
         public void FireDataSourceChange()
         {
-            OnDataSourceChanged?.Invoke(this, new SwipePagerEventArgs() { SelectedIndex = _selectedIndex, TotalCount = _dataSource.Count});
+            OnDataSourceChanged?.Invoke(this, new SwipePagerEventArgs() { SelectedIndex = _selectedIndex, TotalCount = _dataSource?.Count ?? 0});
         }
 
         private void BindControls()

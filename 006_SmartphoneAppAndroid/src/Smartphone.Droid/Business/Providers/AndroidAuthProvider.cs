@@ -95,7 +95,7 @@ namespace Smartphone.App.Android.Business.Providers
                 var intent = new AuthorizationService(ma).GetEndSessionRequestIntent(endSessionRequest);
                 ma.StartActivityForResult(intent, 6);
 
-                var result = _tokenEndSessionSource.Task.Result;
+                var result = await _tokenEndSessionSource.Task;
 
                 return result;
             }
@@ -148,7 +148,7 @@ namespace Smartphone.App.Android.Business.Providers
                 {
                     access_token = tr.AccessToken,
                     refresh_token = tr.RefreshToken,
-                    expires_in = tr.AccessTokenExpirationTime.IntValue(),
+                    expires_in = tr.AccessTokenExpirationTime == null ? 0 : (int)((tr.AccessTokenExpirationTime.LongValue() - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) / 1000),
                     scope = tr.Scope,
                     token_type = tr.TokenType
                 };

@@ -139,6 +139,7 @@ namespace Android.Text
     {
         ClassText = 1,
         ClassNumber = 2,
+        MaskVariation = 4080,
         NumberFlagDecimal = 8192,
         NumberVariationPassword = 16,
         TextVariationEmailAddress = 32,

@@ -202,7 +202,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                         _inputTypes |= InputTypes.ClassNumber;
                         break;
                     case MetadataSubType.AlphaNumeric:
-                        _inputTypes |= InputTypes.ClassNumber | InputTypes.NumberFlagDecimal;
+                        _inputTypes |= InputTypes.ClassText;
                         break;
                 }
 
@@ -315,13 +315,13 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                 //disables access to soft keyboard suggestions
                 if (metadata != null)
                 {
-                    if (metadata.SubType == MetadataSubType.Numeric || metadata.SubType == MetadataSubType.AlphaNumeric)
+                    if (metadata.SubType == MetadataSubType.Numeric)
                     {
                         _inputTypes |= InputTypes.NumberVariationPassword;
                     }
                     else
                     {
-                        _inputTypes |= InputTypes.TextVariationPassword;
+                        _inputTypes = (_inputTypes & ~InputTypes.MaskVariation) | InputTypes.ClassText | InputTypes.TextVariationPassword;
                     }
                 }
                 else

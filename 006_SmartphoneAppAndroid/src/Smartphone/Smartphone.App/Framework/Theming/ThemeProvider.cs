@@ -80,9 +80,9 @@ namespace Smartphone.App.Android.Framework.Theming
             //set default theme
             SetColors(_currentTheme);
 
-            WedgeWood500 = new Color(254, 127, 23, 255);
+            WedgeWood500 = new Color(65, 127, 144, 255);
             WedgeWood500String = "#417F90";
-            WedgeWood600 = new Color(254, 127, 23, 255);
+            WedgeWood600 = new Color(44, 105, 122, 255);
             WedgeWood600String = "#2C697A";
             WedgeWood700 = new Color(24, 83, 99, 255);
             WedgeWood700String = "#185363";

@@ -162,7 +162,7 @@ namespace Smartphone.App.Android.Business.Providers
             var hoursWidth = phases[0].Length.TotalMinutes / 60;
 
             var remainder = (int)((hoursWidth % 60) / 15);
-            float width = (float)((float)hoursWidth * minuteWidth) + (float)(remainder * (minuteWidth / 4));
+            float width = (float)((float)hoursWidth * minuteWidth);
             x = x + width;
             path.LineTo(x, y);
             foreach (var phaseInfo in phases.Skip(1))
@@ -175,7 +175,7 @@ namespace Smartphone.App.Android.Business.Providers
 
                 hoursWidth = minutes / 60;
                 remainder = (int)((hoursWidth % 60) / 15);
-                width = (float)((float)hoursWidth * minuteWidth) + (float)(remainder * (minuteWidth / 4));
+                width = (float)((float)hoursWidth * minuteWidth);
                 x = x + width;
 
                 path.LineTo(x, y);
@@ -216,7 +216,7 @@ namespace Smartphone.App.Android.Business.Providers
             statuses2.Reverse();
             foreach (var total in totalsList)
             {
-                var text = total.Total.ToString("hh\\:mm");
+                var text = $"{(int)total.Total.TotalHours:00}:{total.Total.Minutes:00}";
                 page.Canvas.DrawText(text, 1020, statusTopY, paint);
                 statusTopY += 36;
             }

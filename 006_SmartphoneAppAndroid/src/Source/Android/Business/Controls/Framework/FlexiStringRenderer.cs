@@ -31,7 +31,7 @@ namespace Smartphone.App.Android.Business.Controls.Framework
 
         public virtual ControlRender Render(PageOptions pageOptions, IDynamicFormViewModelShared vm)
         {
-            return new ControlRender((int)pageOptions.FontSize);
+            return new ControlRender((int)(pageOptions.FontSize ?? DefaultFontSize));
         }
 
         public double MeasureHeight(PageOptions pageOptions, IDynamicFormViewModelShared vm)

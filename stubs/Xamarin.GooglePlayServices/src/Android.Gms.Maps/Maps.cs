@@ -42,6 +42,8 @@ namespace Android.Gms.Maps
             return marker;
         }
 
+        public void Clear() => _markers.Clear();
+
         public void MoveCamera(CameraUpdate update) => Camera = update;
 
         public void SetOnInfoWindowClickListener(IOnInfoWindowClickListener listener) => _infoWindowClickListener = listener;

@@ -72,6 +72,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
             if (Latitude != 0 && Longitude != 0)
             {
                 LatLng location = new LatLng(Latitude, Longitude);
+                MapCurrent.Clear();
                 MapCurrent.AddMarker(new MarkerOptions().SetPosition(location));
 
                 var cameraPosition = CameraUpdateFactory.NewLatLngZoom(new LatLng(Latitude, Longitude), 16);
@@ -169,6 +170,11 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
             {
                 _mapView.Latitude = latitude;
                 _mapView.Longitude = longitude;
+            }
+            if (_mapView?.MapCurrent != null)
+            {
+                _mapView.OnMapReady(_mapView.MapCurrent);
+                return;
             }
             InitialiseMap();
         }

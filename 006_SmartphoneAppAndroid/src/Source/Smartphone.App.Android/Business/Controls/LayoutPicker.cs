@@ -339,6 +339,14 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                     if (value != null)
                     {
                         selectedPosition = adapter.IndexOf(value);
+                        if (selectedPosition == -1)
+                        {
+                            var match = control.DataSource.GetValue(value) ?? control.DataSource.GetByValue(value) ?? control.DataSource.GetByDescription(value.ToString());
+                            if (match != null)
+                            {
+                                selectedPosition = adapter.IndexOf(match.ToString());
+                            }
+                        }
                     }
                 }
 

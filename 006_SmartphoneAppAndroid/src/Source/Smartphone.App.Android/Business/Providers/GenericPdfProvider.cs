@@ -338,6 +338,7 @@ namespace Smartphone.App.Android.Business.Providers
 
                                         page = document.StartPage(pageInfo);
                                         this._currentOffsetY = topMargin;
+                                        currentYPositionOfRecord = 0;
                                     }
 
                                     _currentOffsetY += detail.Height;
@@ -361,6 +362,7 @@ namespace Smartphone.App.Android.Business.Providers
                         }
 
                         totalPageNumberCount += pageCountHelper;
+                        pageInfoIndex++;
                     }
 
                     document.WriteTo(stream);
@@ -813,6 +815,7 @@ namespace Smartphone.App.Android.Business.Providers
                             float fSize = textPaint.MeasureText(part);
                             while (fSize < maxString && sepIndex != -1)
                             {
+                                int tmp = sepIndex;
                                 sepIndex = newString.IndexOf(" ", sepIndex + 1);
                                 if (sepIndex == -1)
                                 {
@@ -823,6 +826,7 @@ namespace Smartphone.App.Android.Business.Providers
                                 float tmpSize = textPaint.MeasureText(tmpPart);
                                 if (tmpSize > maxString)
                                 {
+                                    sepIndex = tmp;
                                     break;
                                 }
                                 else
@@ -923,7 +927,7 @@ namespace Smartphone.App.Android.Business.Providers
                     var invScale = bmpHeight / bmpWidth;
 
                     bmpHeight = bitmap.Height * scale;
-                    bmpWidth = bmpHeight * invScale;
+                    bmpWidth = bmpHeight / invScale;
                 }
 
                 var xPos = (options.Width - (int)bmpWidth) / 2;

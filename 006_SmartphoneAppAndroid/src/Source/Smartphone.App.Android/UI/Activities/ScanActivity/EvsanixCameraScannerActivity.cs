@@ -182,11 +182,13 @@ namespace Smartphone.App.Android.UI.Activities.ScanActivity
         {
             base.OnResume();
             _capture.Enabled = true;
-            _camera.SwitchToDesiredState(FrameSourceState.On);
+            _camera?.SwitchToDesiredState(FrameSourceState.On);
         }
 
         protected override void OnPause()
         {
+            _capture.Enabled = false;
+            _camera?.SwitchToDesiredStateAsync(FrameSourceState.Off);
             System.GC.Collect();
             base.OnPause();
         }
@@ -244,7 +246,7 @@ namespace Smartphone.App.Android.UI.Activities.ScanActivity
         private void CleanUpEvsanix()
         {
             _capture.Enabled = false;
-            _camera.SwitchToDesiredStateAsync(FrameSourceState.Off);
+            _camera?.SwitchToDesiredStateAsync(FrameSourceState.Off);
             if (_dataCaptureContext != null)
             {
                 _dataCaptureContext.RemoveListener(this);

@@ -102,6 +102,7 @@ namespace Smartphone.App.Android.Business.Tasks
                     catch (Java.Lang.Exception ex)
                     {
                         ExceptionHandler.ProcessException(ex);
+                        SetRecordResult(null);
                     }
                 }
                 else

@@ -96,7 +96,7 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
         /// <returns>Pixels in integer.</returns>
         public static int ConvertToPixels(int milmeters)
         {
-            return (int)(milmeters / 10 * 96 / 2.54);
+            return (int)(milmeters / 10.0 * 96 / 2.54);
         }
 
         public static int ConvertToPixels(float milmeters)

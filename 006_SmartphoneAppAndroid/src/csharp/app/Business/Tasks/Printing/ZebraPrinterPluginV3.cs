@@ -68,7 +68,14 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
                     {
                         variables.Add(i + 1, formatVariables[i]);
                     }
-                    PrintFormat(fileName, variables);
+                    try
+                    {
+                        PrintFormat(fileName, variables);
+                    }
+                    catch (Exception)
+                    {
+                        return false;
+                    }
                 }
                 else
                 {
@@ -83,6 +90,7 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
                                     Message= $"Passed variables count does not match place holder count"
                                 }
                             }, null));
+                        return false;
                     }
                     else
                     {
@@ -119,6 +127,7 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
             catch (Exception e)
             {
                 ServiceRegistry.RequestInstance<ILoggingHandler>()?.LogMessage(LoggingLevel.Info, e.Message);
+                throw;
             }
         }
 
@@ -147,10 +156,12 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
 
         private string AddValueToFormat(string fileContent, string[] formatVariables)
         {
+            var searchStart = 0;
             for (int i = 1; i < formatVariables.Length + 1; i++)
             {
-                var posOfPlaceFolder = fileContent.IndexOf(PlaceHolder, StringComparison.OrdinalIgnoreCase);
+                var posOfPlaceFolder = fileContent.IndexOf(PlaceHolder, searchStart, StringComparison.OrdinalIgnoreCase);
                 fileContent = fileContent.Insert(posOfPlaceFolder + 3, formatVariables[i-1]);
+                searchStart = posOfPlaceFolder + PlaceHolder.Length + formatVariables[i-1].Length;
             }
             return fileContent;
         }

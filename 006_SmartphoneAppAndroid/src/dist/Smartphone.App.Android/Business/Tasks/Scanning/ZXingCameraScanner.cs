@@ -281,7 +281,16 @@ namespace Smartphone.App.Android.Business.Tasks.Scanning
 				{
 					ApplicationState.Instance.VisibleWaitEvent.WaitOne();
 					if (t.IsCompleted && !t.IsFaulted && t.Result != null && !string.IsNullOrEmpty(t.Result.Text))
-						return JToken.Parse(t.Result.Text);
+					{
+						try
+						{
+							return JToken.Parse(t.Result.Text);
+						}
+						catch (Newtonsoft.Json.JsonReaderException)
+						{
+							return null;
+						}
+					}
 					else
 						return null;
 				});

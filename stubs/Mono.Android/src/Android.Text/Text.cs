@@ -139,6 +139,8 @@ namespace Android.Text
     {
         ClassText = 1,
         ClassNumber = 2,
+        ClassDatetime = 4,
+        DatetimeVariationNormal = 0,
         MaskVariation = 4080,
         NumberFlagDecimal = 8192,
         NumberVariationPassword = 16,

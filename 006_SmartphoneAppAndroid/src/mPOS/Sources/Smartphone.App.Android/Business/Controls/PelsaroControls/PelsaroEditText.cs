@@ -155,7 +155,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
                         this._inputTypes |= InputTypes.ClassText;
                         break;
                     case MetadataSubType.DateTime:
-                        this._inputTypes |= InputTypes.TextVariationEmailAddress;
+                        this._inputTypes |= InputTypes.ClassDatetime | InputTypes.DatetimeVariationNormal;
                         break;
                     case MetadataSubType.Int:
                         this._inputTypes |= InputTypes.ClassNumber;

@@ -28,7 +28,11 @@ namespace Smartphone.Core.Business.Configuration.Handlers.DataAccess {
                             if (filterPair.Item2 != null && !context.Evaluate(filterPair.Item2, collectionResult)) { continue; }
 
                             if (!string.IsNullOrEmpty(IdPropertyName)) {
-                                ((JObject)collectionResult)[IdPropertyName] = dataResult.Value<string>(IdPropertyName);
+                                if (!string.IsNullOrEmpty(ParentIdPropertyName)) {
+                                    ((JObject)collectionResult)[ParentIdPropertyName] = dataResult.Value<string>(IdPropertyName);
+                                } else {
+                                    ((JObject)collectionResult)[IdPropertyName] = dataResult.Value<string>(IdPropertyName);
+                                }
                             }
 
                             results.Add(collectionResult);

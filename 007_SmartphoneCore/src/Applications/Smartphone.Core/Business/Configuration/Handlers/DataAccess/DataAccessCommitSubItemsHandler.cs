@@ -32,7 +32,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.DataAccess {
                     JObject parentResult = db.GetJson(new PersistenceInfo { EntityName = PersistenceInfo.EntityName, IdProperty = PersistenceInfo.IdProperty }, groupKey);
                     if (parentResult != null) {
                         List<JToken> parentCollection = parentResult.SelectTokens(SubCollectionProperty).ToList();
-                        if (parentCollection.Any()) {
+                        if (parentCollection != null) {
                             bool wasAdded = false;
                             foreach (JToken newItem in grouping) {
                                 //Support Upsert

@@ -120,6 +120,7 @@ namespace Smartphone.Core.Business.Configuration.LayoutControls
             var props = new HashSet<string>(StringComparer.CurrentCultureIgnoreCase);
             LabelColorConditions?.ForEach(c => props.UnionWith(c.Item1?.GetDependencyProperties() ?? Array.Empty<string>()));
             FontWeightConditions?.ForEach(c => props.UnionWith(c.Item1?.GetDependencyProperties() ?? Array.Empty<string>()));
+            ButtonColorConditions?.ForEach(c => props.UnionWith(c.Item1?.GetDependencyProperties() ?? Array.Empty<string>()));
             _dependencyProperties = props;
         }
     }

@@ -66,7 +66,8 @@ namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
                         else
                         {
                             attachments = attachObject.Select(
-                                c => c.SelectToken(AttachmentValuePath).Value<string>()).ToList();
+                                c => c.SelectToken(AttachmentValuePath)?.Value<string>())
+                                .Where(a => a != null).ToList();
                         }                        
                     }
                 }

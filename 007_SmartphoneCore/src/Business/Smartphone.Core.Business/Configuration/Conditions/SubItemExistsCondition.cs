@@ -26,7 +26,7 @@ namespace Smartphone.Core.Business.Configuration.Conditions
 
                 if (list != null)
                 {
-                    var existing = list.FirstOrDefault(t => t.Value<string>(this.LookupFieldName) == value.ToString());
+                    var existing = list.FirstOrDefault(t => value != null && t.Value<string>(this.LookupFieldName) == value.ToString());
 
                     if (existing != null)
                     {

@@ -18,7 +18,7 @@ namespace Smartphone.Core.Business.Configuration.Conditions
             if (!string.IsNullOrEmpty(this.PropertyBagComparisonValue))
             {
                 string comparisonValue = this.GetComparisonValue(context);
-                string comparisonValueStr = comparisonValue ?? comparisonValue.ToString();
+                string comparisonValueStr = comparisonValue;
 
                 if (!DateTime.TryParse(comparisonValueStr, CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out comparisonTime)
                     && !DateTime.TryParse(comparisonValueStr, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out comparisonTime))

@@ -14,8 +14,8 @@ namespace Smartphone.Core.Business.Configuration.Json.Selectors
             JContainer initial, 
             EvaluationContext context)
         {
-            return ((JToken)initial)
-                .SelectToken(Path)
+            return (((JToken)initial)
+                .SelectToken(Path) ?? new JArray())
                 .Where(x => context.Evaluate(Condition, x))
                 .ToList();
         }

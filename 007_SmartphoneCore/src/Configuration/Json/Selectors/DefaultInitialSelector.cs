@@ -15,7 +15,7 @@ namespace Smartphone.Core.Business.Configuration.Json.Selectors
         {
             return ((JToken)initial)
                 .SelectToken(Path)
-                .ToList();
+                ?.ToList() ?? new List<JToken>();
         }
     }
 }

@@ -50,14 +50,14 @@ namespace Smartphone.Core.Business.Configuration.Handlers.NavigationHandlers
                 var distToken = await RetrieveOdometerReadings(geotab, deviceId, date, "DiagnosticOdometerId").ConfigureAwait(false);
                 var distOBDToken = await RetrieveOdometerReadings(geotab, deviceId, date, "DiagnosticOBDOdometerReaderId").ConfigureAwait(false);
 
-                var tokens = distToken.Concat(distOBDToken);
+                var tokens = distToken.Any() ? distToken : distOBDToken;
                 var distJ1939Token = await RetrieveOdometerReadings(geotab, deviceId, date, "DiagnosticJ1939TotalVehicleDistanceId").ConfigureAwait(false);
-                tokens = tokens.Concat(distJ1939Token);
+                tokens = tokens.Any() ? tokens : distJ1939Token;
                 var distJ1708Token = await RetrieveOdometerReadings(geotab, deviceId, date, "DiagnosticJ1708TotalVehicleDistanceId").ConfigureAwait(false);
-                tokens = tokens.Concat(distJ1708Token);
+                tokens = tokens.Any() ? tokens : distJ1708Token;
 
                 var distAdjToken = await RetrieveOdometerReadings(geotab, deviceId, date, "DiagnosticOdometerAdjustmentId").ConfigureAwait(false);
-                tokens = tokens.Concat(distAdjToken);
+                tokens = tokens.Any() ? tokens : distAdjToken;
 
                 if (tokens.Any())
                 {
@@ -83,6 +83,8 @@ namespace Smartphone.Core.Business.Configuration.Handlers.NavigationHandlers
                     new Tuple<string,string,object>("deviceSearch", "id", deviceId),
                     new Tuple<string,string,object>("diagnosticSearch", "id", type)
                 }).ConfigureAwait(false);
+
+            if (distToken == null) return new Newtonsoft.Json.Linq.JArray();
 
             return new Newtonsoft.Json.Linq.JArray(distToken.SelectTokens("result[*]"));
         }

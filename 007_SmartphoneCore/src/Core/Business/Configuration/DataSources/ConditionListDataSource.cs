@@ -105,7 +105,7 @@ namespace Smartphone.Core.Business.Configuration.DataSources
             var selectedDescription = Entries.FirstOrDefault(t => t.Label == description);
             if (selectedDescription != null)
             {
-                return Entries.ToList().IndexOf(selectedDescription);
+                return List.ToList().IndexOf(selectedDescription);
             }
 
             return -1;

@@ -313,7 +313,7 @@ namespace Smartphone.Core.Business.Configuration
                             arr = PropertyBag[s.DynamicSourcePropertyName] as JArray;
                         prevSetControl = s;
                         sourceInfos.Add(new SetInfo() { SetConfig = s,
-                            Source = arr
+                            Source = arr ?? new JArray()
                             } );
                     }
 
@@ -712,6 +712,7 @@ namespace Smartphone.Core.Business.Configuration
                 var timedHandlers = GetTimedHandlers()?.ToList();
                 if (timedHandlers != null && timedHandlers.Any())
                 {
+                    CancelTimedHandlers();
                     _timedHandlerCancellationTokenSource = new CancellationTokenSource();
                     foreach (var handler in timedHandlers)
                     {
@@ -918,6 +919,12 @@ namespace Smartphone.Core.Business.Configuration
                         page = FindNextPageToDisplay();
                 }
 
+                if (page == null)
+                {
+                    _currentPageIndex = Config.Pages.IndexOf(CurrentPage);
+                    return;
+                }
+
                 // See if we're "jumping" back to a previous page
                 var targetElement = _navigationStack.FirstOrDefault(p => p == page);
 
@@ -952,7 +959,8 @@ namespace Smartphone.Core.Business.Configuration
             if (process == null)
                 return null;
 
-            var proc = new Process(this.Config, this.Object, process, null);
+            var proc = new Process(_nextConfigChunk ?? this.Config, this.Object, process, null);
+            _nextConfigChunk = null;
             await proc.ProcessEvent(new ProcessAction(ProcessActionType.ProcessLoading), this, ParentViewModel?.TaskQueueCancellationToken.Token ?? new CancellationToken());
             if (ParentViewModel != null)
                 return await this.ParentViewModel.ReplaceProcess(proc);

@@ -502,8 +502,8 @@ namespace Smartphone.Core.Business.DynamicForms
                         return ScopedBag.GetPropertyAsync(propertyName);
                     }
                 case EvaluationContextSource.ActionData:
-                    var jValueSelector = new JObjectConditionValueSelector(ActionData);
-                    return Task.FromResult(jValueSelector.GetProperty(propertyName));
+                    var actionItem = ActionData ?? CurrentItem;
+                    return Task.FromResult(actionItem != null ? new JObjectConditionValueSelector(actionItem).GetProperty(propertyName) : null);
                 case EvaluationContextSource.CurrentToken:
                     {
                         var currentItem = CurrentItem;
@@ -546,7 +546,7 @@ namespace Smartphone.Core.Business.DynamicForms
             {
                 case EvaluationContextSource.Default:
                 case EvaluationContextSource.PropertyBag:
-                    PropertyBag?.UpdatePropertyAsync(propertyName, value, updateType: PropertyBag.PropertyBagUpdateType.Default);
+                    PropertyBag?.UpdatePropertyAsync(propertyName, value, updateType: updateType);
                     break;
                 case EvaluationContextSource.ParentPropertyBag:
                     ParentProcess?.PropertyBag?.UpdatePropertyAsync(propertyName, value, updateType: updateType);

@@ -116,7 +116,13 @@ namespace Smartphone.Core.Business.Configuration
                 var selector = new JObjectConditionValueSelector(c);
 
                 var generators = config.HeaderTemplates
-                    .Where(t => t.Item1 == null || context.Evaluate(t.Item1, source: EvaluationContextSource.CurrentToken))
+                    .Where(t =>
+                    {
+                        using (context.WithCurrentItem(c))
+                        {
+                            return t.Item1 == null || context.Evaluate(t.Item1, source: EvaluationContextSource.CurrentToken);
+                        }
+                    })
                     .FirstOrDefault()?.Item2;
                 if (generators != null)
                 {

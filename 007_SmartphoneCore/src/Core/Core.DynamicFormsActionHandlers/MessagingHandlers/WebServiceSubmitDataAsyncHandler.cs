@@ -105,7 +105,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
             {
                 var element = context.GetProperty(Property, ContextSource);
 
-                msg = JToken.FromObject(element);
+                msg = element != null ? JToken.FromObject(element) : null;
             }
             else if (MessageBuilder != null)
             {
@@ -241,12 +241,13 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
 
                 if (response.Content != null && response.Content.Contains("ValidationErrors")) // Let's get rid of some of the clutter
                 {
-                    var validationResult = JObject.Parse(response.Content);
+                    var validationResult = JToken.Parse(response.Content);
 
                     var converted = validationResult.SelectToken("$.ValidationErrors");
-                    if (converted.First()?.First()?.First() != null)
+                    var firstError = converted?.FirstOrDefault()?.FirstOrDefault()?.FirstOrDefault();
+                    if (firstError != null)
                     {
-                        msgToAdd = converted.First().First().First().Value<string>();
+                        msgToAdd = firstError.Value<string>();
                     }
 
                 }

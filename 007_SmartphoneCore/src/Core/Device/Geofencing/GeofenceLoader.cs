@@ -28,7 +28,7 @@ namespace Smartphone.Core.Device.Geofencing
                 {
                     var value = pairs.Item2.GetProperty(source, context);
 
-                    o.Add(pairs.Item1, JToken.FromObject(value));
+                    o.Add(pairs.Item1, value == null ? JValue.CreateNull() : JToken.FromObject(value));
                 }
 
                 geofence.Association = o;
@@ -59,11 +59,11 @@ namespace Smartphone.Core.Device.Geofencing
                 {
                     try
                     {
-                        return double.Parse((string)value);
+                        return double.Parse((string)value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     catch (Exception)
                     {
-                        return 0;
+                        return double.TryParse((string)value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out var d) ? d : 0;
                     }
                 }
             }

@@ -111,6 +111,7 @@ namespace Smartphone.Core.Framework
         {
             var dal = ServiceRegistry.RequestService<IDatabase>();
             dal.ClearItems<LastModifiedInfo>();
+            _operationLastModifiedLookup.Clear();
         }
 
         public void Flush()

@@ -25,7 +25,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers
                         if (value is JObject)
                         {
                             value = ((JObject) value).SelectToken(property.Item2);
-                            if ((value as JObject) == null && value != null)
+                            if (value is JValue)
                             {
                                 value = ((JToken) value).Value<string>();
                             }

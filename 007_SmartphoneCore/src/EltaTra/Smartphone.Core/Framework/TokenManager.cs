@@ -27,12 +27,12 @@ namespace Smartphone.Core.Framework {
             lock (syncObject) {
                 _tokenSources.TryGetValue(baseUrl, out source);
                 _events.TryGetValue(baseUrl, out waitHandle);
+
+                if (source != null && waitHandle != null && !source.IsCancellationRequested)
+                    source.Cancel();
             }
 
             if (source != null && waitHandle != null) {
-                if (!source.IsCancellationRequested)
-                    source.Cancel();
-
                 waitHandle.WaitOne();
             }
 
@@ -67,9 +67,8 @@ namespace Smartphone.Core.Framework {
                 _events.TryGetValue(baseUrl, out waitHandle);
             }
 
-            source?.Dispose();
-
             lock (syncObject) {
+                source?.Dispose();
                 _tokenSources.Remove(baseUrl);
                 if (waitHandle != null) {
                     _events.Remove(baseUrl);

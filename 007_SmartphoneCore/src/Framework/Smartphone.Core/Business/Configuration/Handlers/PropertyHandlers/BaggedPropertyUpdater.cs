@@ -23,6 +23,10 @@ namespace Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers
             if(prop is JObject && !String.IsNullOrEmpty(Path))
             {
                 prop = ((JObject) prop).SelectToken(Path);
+                if (prop == null)
+                {
+                    return;
+                }
             }
 
 			jo[DestinationPropertyName] = JToken.FromObject(prop);

@@ -98,7 +98,10 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ProvisioningHandlers
 					action = ActionType.ProvisioningCurrentApplicationRemoved;
 					break;
 				}
-                action = ActionType.ProvisioningApplicationSetChanged;
+                if (action != ActionType.ProvisioningCurrentApplicationChanged)
+                {
+                    action = ActionType.ProvisioningApplicationSetChanged;
+                }
 			}
 
             if (action.HasValue)

@@ -45,22 +45,23 @@ namespace Smartphone.Core.Business.Configuration.Tasks
                     }
 
                     var context = EvaluationContext.Default();
+                    bool? notify = null;
                     foreach (var handler in Handlers)
                     {
                         handler.SetProfilerRun(run);
                         var result = await handler.CallHandler(action, context);
                         if (RunNotificationsOnResult.HasValue)
                         {
-                            return RunNotificationsOnResult.Value == result.Result;
+                            notify = RunNotificationsOnResult.Value == result.Result;
                         }
 
                         if (result.Result == HandlerResults.Halt || result.Result == HandlerResults.ProcessCanceled)
                         {
-                            return false;
+                            return notify ?? false;
                         }
                     }
 
-                    return true;
+                    return notify ?? true;
                 }
                 catch (Exception)
                 {

@@ -175,6 +175,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
                     var logger = ServiceRegistry.RequestInstance<ILoggingHandler>();
                     if (logger != null)
                         logger.LogMessage(LoggingLevel.Information, ex.Message);
+                    return true;
                 }
             }
         }

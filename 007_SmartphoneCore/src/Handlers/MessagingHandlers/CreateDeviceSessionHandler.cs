@@ -119,7 +119,13 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
                         context.UpdateBag(UpdateSource, ErrorResultProperty, info);
                     }
 
-                    await ProcessHandlers(FailedHandlers, ActionInfo, context);
+                    var failedResult = await ProcessHandlers(FailedHandlers, ActionInfo, context);
+                    if (failedResult != HandlerResults.Continue)
+                    {
+                        // Bail completely and exit the overall DynamicFormActionProcessor
+                        SpecificResult = failedResult;
+                        return false;
+                    }
                 } 
                 else
                 {

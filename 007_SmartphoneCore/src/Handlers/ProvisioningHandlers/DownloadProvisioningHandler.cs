@@ -133,8 +133,9 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ProvisioningHandlers
 
                     db.SaveApp(dataApp);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    ilh?.LogMessage(LoggingLevel.Information, "Provisioning: Configuration failed " + app.Name + ": " + ex.Message, null);
                     // continue with other applications if an error has occurred with one
                 }
             }

@@ -21,6 +21,10 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ProvisioningHandlers
             var cm = ServiceRegistry.RequireService<IConfigurationManager>();
 
             var pc = cm.StartApplication();
+            if (pc == null)
+            {
+                return Task.FromResult(new HandlerResult(HandlerResults.Halt));
+            }
 
             process.ReplaceProcess(pc.ProcessConfigId);
 

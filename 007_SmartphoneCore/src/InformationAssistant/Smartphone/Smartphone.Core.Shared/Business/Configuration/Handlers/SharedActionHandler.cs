@@ -135,6 +135,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers
         public async Task<HandlerResult> Handle(DynamicFormAction action, EvaluationContext context)
         {
             DynamicFormAction original = ActionInfo;
+            System.Action restore = null;
 
             if (ActionInfo == null)
             {
@@ -142,6 +143,20 @@ namespace Smartphone.Core.Business.Configuration.Handlers
             }
             else
             {
+                var savedType = original.ActionType;
+                var savedSource = original.ActionSource;
+                var savedData = original.Data;
+                var savedCustomName = original.CustomActionName;
+                var savedIdentifier = original.Identifier;
+                restore = () =>
+                {
+                    original.ActionType = savedType;
+                    original.ActionSource = savedSource;
+                    original.Data = savedData;
+                    original.CustomActionName = savedCustomName;
+                    original.Identifier = savedIdentifier;
+                };
+
                 ActionInfo.ActionType = action.ActionType;
                 ActionInfo.ActionSource = action.ActionSource;
                 ActionInfo.Data = action.Data;
@@ -152,6 +167,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers
             // Overload for use as a dynamic form action handler
             bool result = await SharedHandlerImpl(context);
 
+            restore?.Invoke();
             ActionInfo = original;
 
             if (!result)       // Failed, so return whatever response is expected, whether it halts or continues

@@ -33,7 +33,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
                 string key = NotificationName;
                 if (!string.IsNullOrEmpty(NotificationNameProperty))
                 {
-                    object val = context.GetProperty(NotificationName, ContextSource);
+                    object val = context.GetProperty(NotificationNameProperty, ContextSource);
                     if (val != null)
                     {
                         key = val.ToString();

@@ -34,7 +34,8 @@ namespace Smartphone.Core.Business.Configuration.Json.Operations
                 { // matching condition
                     if (!string.IsNullOrEmpty(item.Item2))
                     { // select property
-                        return obj.SelectToken(item.Item2).Value<string>();
+                        var token = obj.SelectToken(item.Item2);
+                        return token == null ? string.Empty : token.Value<string>();
                     }
                     else
                     { // set property

@@ -132,24 +132,24 @@ namespace Smartphone.Core.Business.Configuration.Json.Operations
                     }
                     else if (val is JObject sourceObj)
                     {
-                        propertyValue = sourceObj.SelectToken(item.Item2).Value<string>();
+                        propertyValue = sourceObj.SelectToken(item.Item2)?.Value<string>();
                     }
 
-                    newItem.Add(item.Item3, new JValue(propertyValue));
+                    newItem[item.Item3] = new JValue(propertyValue);
                 }
             }
 
             foreach (var item in this.DefaultProperties)
             {
-                newItem.Add(item.Item1, new JValue(item.Item2));
+                newItem[item.Item1] = new JValue(item.Item2);
             }
 
             foreach (var item in this.GeneratedProperties)
             {
-                newItem.Add(item.Item1, new JValue(context.GetValue(new GeneratedMessagePropertyGenerator { PropertyType = item.Item2 })));
+                newItem[item.Item1] = new JValue(context.GetValue(new GeneratedMessagePropertyGenerator { PropertyType = item.Item2 }));
             }
 
-            newItem.Add(this.ListKeyPropertyName, new JValue(data));
+            newItem[this.ListKeyPropertyName] = new JValue(data);
 
             if (currentItem != null)
             {
@@ -168,7 +168,8 @@ namespace Smartphone.Core.Business.Configuration.Json.Operations
             {
                 foreach (var condProp in this.ConditionalProperties)
                 {
-                    newItem[condProp.PropertyName] = context.Evaluate(condProp.Condition, null, EvaluationContextSource.CurrentToken) ? JToken.FromObject(context.GetValue(condProp.TrueGenerator, source: source ?? EvaluationContextSource.CurrentToken)) : (condProp.FalseGenerator != null ? JToken.FromObject(context.GetValue(condProp.FalseGenerator, source: source ?? EvaluationContextSource.CurrentToken)) : null);
+                    object condVal = context.Evaluate(condProp.Condition, null, EvaluationContextSource.CurrentToken) ? context.GetValue(condProp.TrueGenerator, source: source ?? EvaluationContextSource.CurrentToken) : (condProp.FalseGenerator != null ? context.GetValue(condProp.FalseGenerator, source: source ?? EvaluationContextSource.CurrentToken) : null);
+                    newItem[condProp.PropertyName] = condVal == null ? null : JToken.FromObject(condVal);
                 }
             }
 

@@ -437,7 +437,7 @@ namespace Smartphone.Core.SAL
         private Task<MessagingObjects.OAuth2Token> RefreshToken()
         {
             if (_token == null)
-                return null;
+                return Task.FromResult<MessagingObjects.OAuth2Token>(null);
 
             lock (_refreshTokenLock)
             {

@@ -132,7 +132,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ProcessHandlers
             }
             catch (Exception)
             {
-                return Task.FromResult(true);
+                return Task.FromResult(false);
             }
             return Task.FromResult(true);
         }

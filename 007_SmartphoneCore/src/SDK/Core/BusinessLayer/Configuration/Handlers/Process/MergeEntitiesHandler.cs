@@ -142,7 +142,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ProcessHandlers
                 var items = temp.Where(c => FilterCondition == null || context.Evaluate(FilterCondition, c));
                 foreach (var item in items)
                 {
-                    var tempKey = string.IsNullOrEmpty(this.ChildKeyPath) ? item.Value<string>(this.KeyName) : item.SelectToken(this.ChildKeyPath).Value<string>();
+                    var tempKey = string.IsNullOrEmpty(this.ChildKeyPath) ? item.Value<string>(this.KeyName) : item.SelectToken(this.ChildKeyPath)?.Value<string>();
                     var info = original.FirstOrDefault(d => (string.IsNullOrEmpty(this.ParentKeyPath) ? d.Value<string>(this.KeyName) : d.SelectToken(this.ParentKeyPath).Value<string>()) == tempKey);
                     if (!string.IsNullOrEmpty(this.ParentSubCollectionPath) && !string.IsNullOrEmpty(this.ParentSubCollectionKey) && !string.IsNullOrEmpty(this.TempSubCollectionKey))
                     {

@@ -521,7 +521,7 @@ namespace Smartphone.Core.SAL
             req.DetectPoisonMessage(pmh == PoisonMessageHandlingOptions.UseQueue);
             Log(() => $"Sending message to {req.Url}");
             var result = ExecuteAuthenticatedRequest<JArray>(req, environmentName);
-            Log(() => $"Sending message to {req.Url} returned {result.Result.StatusCode}");
+            result.ContinueWith(t => Log(() => $"Sending message to {req.Url} returned {t.Result.StatusCode}"), TaskContinuationOptions.OnlyOnRanToCompletion);
             return result;
         }
 
@@ -533,7 +533,7 @@ namespace Smartphone.Core.SAL
             req.DetectPoisonMessage(pmh == PoisonMessageHandlingOptions.UseQueue);
             Log(() => $"Sending message to {req.Url}");
             var result = ExecuteAuthenticatedRequest<JArray>(req, environmentName);
-            Log(() => $"Sending message to {req.Url} returned {result.Result.StatusCode}");
+            result.ContinueWith(t => Log(() => $"Sending message to {req.Url} returned {t.Result.StatusCode}"), TaskContinuationOptions.OnlyOnRanToCompletion);
             return result;
         }
 
@@ -545,7 +545,7 @@ namespace Smartphone.Core.SAL
             req.DetectPoisonMessage(pmh == PoisonMessageHandlingOptions.UseQueue);
             Log(() => $"Sending message to {req.Url}");
             var result = ExecuteAuthenticatedRequest<JArray>(req, environmentName);
-            Log(() => $"Sending message to {req.Url} returned {result.Result.StatusCode}");
+            result.ContinueWith(t => Log(() => $"Sending message to {req.Url} returned {t.Result.StatusCode}"), TaskContinuationOptions.OnlyOnRanToCompletion);
             return result;
         }
 
@@ -558,7 +558,7 @@ namespace Smartphone.Core.SAL
             req.SetLastModified(lastModifiedEntity);
             Log(() => $"Sending message to {req.Url}");
             var result = ExecuteAuthenticatedRequest<JArray>(req, environmentName, ignoreAuth);
-            Log(() => $"Sending message to {req.Url} returned {result.Result.StatusCode}");
+            result.ContinueWith(t => Log(() => $"Sending message to {req.Url} returned {t.Result.StatusCode}"), TaskContinuationOptions.OnlyOnRanToCompletion);
             return result;
         }
 
@@ -570,7 +570,7 @@ namespace Smartphone.Core.SAL
             req.SetLastModified(lastModifiedEntity);
             Log(() => $"Sending message to {req.Url}");
             var result = ExecuteAuthenticatedRequest<JArray>(req, environmentName, ignoreAuth);
-            Log(() => $"Sending message to {req.Url} returned {result.Result.StatusCode}");
+            result.ContinueWith(t => Log(() => $"Sending message to {req.Url} returned {t.Result.StatusCode}"), TaskContinuationOptions.OnlyOnRanToCompletion);
             return result;
         }
 
@@ -641,7 +641,7 @@ namespace Smartphone.Core.SAL
             req.SetLastModified(lastModifiedEntity);
             Log(() => $"Sending message to {req.Url}");
             var result = ExecuteAuthenticatedRequest<JObject>(req, environmentName, ignoreAuth);
-            Log(() => $"Sending message to {req.Url} returned {result.Result.StatusCode}");
+            result.ContinueWith(t => Log(() => $"Sending message to {req.Url} returned {t.Result.StatusCode}"), TaskContinuationOptions.OnlyOnRanToCompletion);
             return result;
         }
 

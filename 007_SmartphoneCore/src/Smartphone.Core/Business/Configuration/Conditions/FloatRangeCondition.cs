@@ -16,18 +16,20 @@ namespace Smartphone.Core.Business.Configuration.Conditions
 		{
 			try
 			{
+				double low = LowValue;
+				double high = HighValue;
 				if (!string.IsNullOrEmpty(PropertyBagComparisonValue))
 				{
 					double comp = 0;
 					if (UseHighValueFromPropertyBag)
 					{
 						if (Double.TryParse(GetComparisonValue(context), out comp))
-							HighValue = comp;
+							high = comp;
 					}
 					else
 					{
 						if (Double.TryParse(GetComparisonValue(context), out comp))
-							LowValue = comp;
+							low = comp;
 					}
 				}
 
@@ -49,7 +51,7 @@ namespace Smartphone.Core.Business.Configuration.Conditions
 
 				double val = Convert.ToDouble(value);
 			
-				bool isInRange = val.CompareTo(LowValue) >= 0 && val.CompareTo(HighValue) <= 0;
+				bool isInRange = val.CompareTo(low) >= 0 && val.CompareTo(high) <= 0;
 			
 				if (Outside)
 					return !isInRange;	

@@ -75,7 +75,7 @@ namespace Smartphone.Core.Business.Configuration.Conditions
 
                 foreach (var existingItem in existingItems)
                 {
-                    foreach (var comparer in Comparers)
+                    foreach (var comparer in Comparers ?? Enumerable.Empty<ICondition>())
                     {
                         using (context.WithComparisonItem(existingItem.Current))
                         {

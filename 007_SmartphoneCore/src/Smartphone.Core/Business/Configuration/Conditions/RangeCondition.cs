@@ -23,18 +23,20 @@ namespace Smartphone.Core.Business.Configuration.Conditions
 
             try
             {
+                var lowValue = LowValue;
+                var highValue = HighValue;
                 if (!string.IsNullOrEmpty(PropertyBagComparisonValue))
                 {
                     int tempValue;
                     if (UseHighValueFromPropertyBag)
                     {                        
                        if (Int32.TryParse(GetComparisonValue(context), out tempValue))
-						  HighValue = tempValue;
+						  highValue = tempValue;
                     }
                     else
                     {                        
                         if(Int32.TryParse(GetComparisonValue(context), out tempValue))
-							LowValue = tempValue;                        
+							lowValue = tempValue;                        
                     }
                 }
 
@@ -56,7 +58,7 @@ namespace Smartphone.Core.Business.Configuration.Conditions
 
                 var intValue = Convert.ToInt32(value);
 
-                var result = intValue >= LowValue && intValue <= HighValue;
+                var result = intValue >= lowValue && intValue <= highValue;
                 return Outside ? !result : result;
             }
             catch (Exception)

@@ -108,7 +108,8 @@ namespace Smartphone.Core.Business.Configuration.DataSources
                     newObject.Add(this.ValueProperty, 0);
                 }
                 newObject.Add(this.DescriptionProperty, DefaultValue);
-                Entries.Insert(0, newObject);
+                entries = new JArray(Entries);
+                entries.Insert(0, newObject);
             }
         }
 

@@ -64,7 +64,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.DataAccess {
                 var existingTag =
                     resultCollection.FirstOrDefault(t =>
                         t.Value<string>(KeyPropertyName) == itemKey);
-                if (c.Value<String>(ParentKeyPropertyName) == null)
+                if (((JObject) c).Property(ParentKeyPropertyName) == null)
                     ((JObject) c).Add(ParentKeyPropertyName,
                         JToken.FromObject(parentKey));
                 else

@@ -91,7 +91,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.DataAccess {
                                                         TimestampProperty = TimestampPropertyName
                                                     },
                                                     entity);
-                                            return true;
+                                            goto nextGroup;
                                         }
                                         propertyToDelete.Remove();
                                     }
@@ -118,6 +118,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.DataAccess {
                                         entity);
                         }
                     }
+                    nextGroup: ;
                 }
             }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -43,7 +44,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.GpsHandlers
 				var apiKey = cmgr.GoogleApiKey;
 				var channel = cmgr.GoogleApiChannel;
 				// Query google 
-				var request = $"{cmgr.GoogleApiUrl.TrimEnd('/')}/maps/api/directions/json?origin={oLat},{oLong}&destination={dLat},{dLong}";
+				var request = $"{cmgr.GoogleApiUrl.TrimEnd('/')}/maps/api/directions/json?origin={oLat.ToString(CultureInfo.InvariantCulture)},{oLong.ToString(CultureInfo.InvariantCulture)}&destination={dLat.ToString(CultureInfo.InvariantCulture)},{dLong.ToString(CultureInfo.InvariantCulture)}";
 				request = AddParameter(request, TravelModeProperty, "mode", context);
 				request = AddParameter(request, TransitModeProperty, "transit_mode", context);
 				request = AddParameter(request, TransitPreferenceProperty, "transit_routing_preference", context);

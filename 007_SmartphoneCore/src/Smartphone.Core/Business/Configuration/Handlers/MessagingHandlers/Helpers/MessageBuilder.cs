@@ -51,7 +51,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Help
                 && string.IsNullOrEmpty(HeaderProperties[0].MessagePropertyName))
 			{
                 var value = context.GetValue(HeaderProperties[0], source: usedSource);
-                jsonBody = value is JToken ? value as JToken : value == null ? null : JObject.FromObject(value);
+                jsonBody = value is JToken ? value as JToken : value == null ? null : JToken.FromObject(value);
             }
             else
             {

@@ -111,13 +111,15 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Help
             {
                 if (context.Evaluate(switchOption.Item1, context.OverrideItem, source))
                 {
-                    return JToken.FromObject(context.GetValue(switchOption.Item2, null));
+                    var optionValue = context.GetValue(switchOption.Item2, null);
+                    return optionValue == null ? null : JToken.FromObject(optionValue);
                 }
             }
 
             if (DefaultGenerator != null)
             {
-                return JToken.FromObject(context.GetValue(DefaultGenerator, null));
+                var defaultValue = context.GetValue(DefaultGenerator, null);
+                return defaultValue == null ? null : JToken.FromObject(defaultValue);
             }
 
             return null;

@@ -53,9 +53,9 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Help
                         case CalculationOperation.Multiply:
                             return firstDecimal * secondDecimal;
                         case CalculationOperation.Divide:
-                            return firstDecimal / secondDecimal;
+                            return secondDecimal == 0 ? (object)null : firstDecimal / secondDecimal;
                         case CalculationOperation.Modulus:
-                            return firstDecimal % secondDecimal;
+                            return secondDecimal == 0 ? (object)null : firstDecimal % secondDecimal;
                     }
                 }
             }
@@ -107,7 +107,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Help
                 var secondProp = operation.SecondPropertyConst ?? context.GetProperty(operation.SecondProperty, secondSource);
 
                 int intSecondProp;
-                if (!int.TryParse(secondProp.ToString(), out intSecondProp))
+                if (secondProp == null || !int.TryParse(secondProp.ToString(), out intSecondProp))
                 {
                     continue;
                 }
@@ -124,10 +124,16 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers.Help
                         intFirstProp *= intSecondProp;
                         break;
                     case CalculatedPropertyGenerator.CalculationOperation.Divide:
-                        intFirstProp /= intSecondProp;
+                        if (intSecondProp != 0)
+                        {
+                            intFirstProp /= intSecondProp;
+                        }
                         break;
                     case CalculatedPropertyGenerator.CalculationOperation.Modulus:
-                        intFirstProp %= intSecondProp;
+                        if (intSecondProp != 0)
+                        {
+                            intFirstProp %= intSecondProp;
+                        }
                         break;
 
                 }

@@ -150,12 +150,13 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
                 url = sb.ToString().TrimEnd('&');
             }
 
+            string environmentName = EnvironmentName;
             if (!string.IsNullOrEmpty(EnvironmentPropertyName))
             {
                 var val = context.GetProperty(EnvironmentPropertyName, ContextSource);
                 if (val != null)
                 {
-                    EnvironmentName = val.ToString();
+                    environmentName = val.ToString();
                 }
             }
 
@@ -163,6 +164,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
             this.success = false;
 
             string lastModifiedEntity = null;
+            Action commitLastModified = null;
             if(this.UseIfModifiedSince)
             {
                 if(!string.IsNullOrEmpty(this.PersistenceInfo?.EntityName))
@@ -178,8 +180,8 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
                 {
                     try
                     {
-                        response_list = await api.GetList(url, this.NoAuthorization, this.PoisonMessageHandling, this.EnvironmentName, this.MessageVersion);
-                        this.CommitLastModified(response_list, lastModifiedEntity);
+                        response_list = await api.GetList(url, this.NoAuthorization, this.PoisonMessageHandling, environmentName, this.MessageVersion);
+                        commitLastModified = () => this.CommitLastModified(response_list, lastModifiedEntity);
                         this.success = response_list.IsSuccess();
                         if(!string.IsNullOrEmpty(this.StatusCodeProperty))
                         {
@@ -204,14 +206,14 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
                     mb.Objects = this.Objects;
                     mb.MessageType = CommsMessageType.Post;
                     mb.PoisonMessageHandling = this.PoisonMessageHandling;
-                    mb.EnvironmentName = this.EnvironmentName;
+                    mb.EnvironmentName = environmentName;
 
                     JObject message = await mb.BuildMessage(context, null, this.MessageName);
 
                     try
                     {
-                        response_list = await api.LookupList(message, url, this.NoAuthorization, this.PoisonMessageHandling, this.EnvironmentName, this.MessageVersion);
-                        this.CommitLastModified(response_list, lastModifiedEntity);
+                        response_list = await api.LookupList(message, url, this.NoAuthorization, this.PoisonMessageHandling, environmentName, this.MessageVersion);
+                        commitLastModified = () => this.CommitLastModified(response_list, lastModifiedEntity);
                         this.success = response_list.IsSuccess();
                         if (!string.IsNullOrEmpty(this.StatusCodeProperty))
                         {
@@ -231,7 +233,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
                 }
 
 
-                if (api.IsEnvironmentUnauthorized(this.EnvironmentName))
+                if (api.IsEnvironmentUnauthorized(environmentName))
                 {
                     // Stop processing - if the server is not authorizing us, then we cannot move forward
                     this.HaltOnFail = true;
@@ -306,8 +308,8 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
             {
                 try
                 {
-                    var response = await api.GetObject(url, this.NoAuthorization, this.PoisonMessageHandling, this.EnvironmentName, this.MessageVersion, null, this.ContentTypes);
-                    this.CommitLastModified(response, lastModifiedEntity);
+                    var response = await api.GetObject(url, this.NoAuthorization, this.PoisonMessageHandling, environmentName, this.MessageVersion, null, this.ContentTypes);
+                    commitLastModified = () => this.CommitLastModified(response, lastModifiedEntity);
                     success = response.IsSuccess();
                     if (!string.IsNullOrEmpty(this.StatusCodeProperty))
                     {
@@ -448,10 +450,12 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
                         {
                             await store.SaveJson(this.PersistenceInfo, result);
                         }
+                        commitLastModified?.Invoke();
                     }
                     catch (Exception)
                     {
-                        // nop
+                        // handled by the outer failure path
+                        throw;
                     }
                 }
 
@@ -481,11 +485,11 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
 
                             if(PostToAckUrl)
                             {
-                                await api.PostData(null, fullAckUrl, PoisonMessageHandlingOptions.Ignore, this.EnvironmentName, this.AckMessageVersion);
+                                await api.PostData(null, fullAckUrl, PoisonMessageHandlingOptions.Ignore, environmentName, this.AckMessageVersion);
                             }
                             else
                             {
-                                await api.SendDelete(null, fullAckUrl, PoisonMessageHandlingOptions.Ignore, this.EnvironmentName, this.AckMessageVersion);
+                                await api.SendDelete(null, fullAckUrl, PoisonMessageHandlingOptions.Ignore, environmentName, this.AckMessageVersion);
                             }
                         }
                     }
@@ -509,6 +513,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
             catch (Exception)
             {
                 // Swallow
+                this.ProcessList = originalProcessListValue;
                 var response = await ProcessHandlers(FailureHandlers, this.ActionInfo, context);
                 SpecificResult = response;
                 return SpecificResult == HandlerResults.Continue;

@@ -72,7 +72,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.PeripheralHandlers
             if (controls != null)
             {
                 var jarray = process.PropertyBag[controls.MetadataProperty] as JArray;
-                var item = jarray.Values<JObject>().ToList().FirstOrDefault(entry => entry.Value<string>(PropertyName) == barcodeData.Barcode);
+                var item = jarray?.Values<JObject>().ToList().FirstOrDefault(entry => entry.Value<string>(PropertyName) == barcodeData.Barcode);
 
                 if (item != null)
                 {

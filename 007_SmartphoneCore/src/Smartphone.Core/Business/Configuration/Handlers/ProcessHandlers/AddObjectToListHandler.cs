@@ -256,7 +256,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ProcessHandlers
                                 ComparisonValue = name.ToString()
                             }
                         }
-                    }, new List<Controls.DynamicListSort>(new[] { new Controls.DynamicListSort("PageId", true, Controls.SortFieldType.String) }));
+                    }, new List<Controls.DynamicListSort>(new[] { new Controls.DynamicListSort("PageId", true, Controls.SortFieldType.Numeric) }));
                 }
             }
             else

@@ -16,7 +16,7 @@ namespace Smartphone.Core.Business.Configuration.Json.Calculations
             var tokens = record.SelectTokens(ListPath);
             if (tokens != null)
             {
-                return Distinct ? tokens.Distinct().Count() : tokens.Count();
+                return Distinct ? tokens.Distinct(new JTokenEqualityComparer()).Count() : tokens.Count();
             }
             return null;
         }

@@ -13,7 +13,7 @@ namespace Smartphone.Core.Business.Configuration.Json.Calculations
 
         public override JToken Calculate(JToken record, EvaluationContext context)
         {
-            JArray initialArray = record.Value<JArray>(ListNames.First());
+            JArray initialArray = record.Value<JArray>(ListNames.First()) ?? new JArray();
 
             if (InitialCondition != null)
             {
@@ -24,7 +24,7 @@ namespace Smartphone.Core.Business.Configuration.Json.Calculations
 
             foreach (var ln in ListNames.Skip(1))
             {
-                results = results.SelectMany(t => t.SelectToken(ln));
+                results = results.SelectMany(t => t.SelectToken(ln) ?? new JArray());
             }
 
             return results.Count();

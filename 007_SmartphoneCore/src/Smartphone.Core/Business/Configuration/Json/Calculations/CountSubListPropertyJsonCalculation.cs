@@ -13,11 +13,11 @@ namespace Smartphone.Core.Business.Configuration.Json.Calculations
 
         public override JToken Calculate(JToken record, EvaluationContext context)
         {
-            var results = new List<JToken>(record.Value<JArray>(ListNames.First())) as IEnumerable<JToken>;
+            var results = new List<JToken>(record.Value<JArray>(ListNames.First()) ?? new JArray()) as IEnumerable<JToken>;
 
             foreach (var ln in ListNames.Skip(1))
             {
-                results = results.SelectMany(t => t.SelectToken(ln));
+                results = results.SelectMany(t => t.SelectToken(ln) ?? new JArray());
             }
 
             return results.Sum(s => s.Value<int>(QuantityField));

@@ -20,7 +20,7 @@ namespace Smartphone.Core.Business.Configuration.Json.ListOperations
             foreach (var d in items)
             {
                 var item = d.DeepClone() as JObject;
-                string propertyValue = item.Value<object>(SourcePropertyName).ToString();
+                string propertyValue = item.Value<object>(SourcePropertyName)?.ToString() ?? string.Empty;
 
                 if (Regex.Evaluate(propertyValue) && Regex.RegexMatch != null && Regex.RegexMatch.Groups.Count > 0 && RegexGroups != null)
                 {

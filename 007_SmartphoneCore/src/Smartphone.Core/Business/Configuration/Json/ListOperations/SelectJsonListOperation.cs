@@ -16,7 +16,7 @@ namespace Smartphone.Core.Business.Configuration.Json.ListOperations
                 return data.SelectMany(t => t.SelectTokens(Path));
             }
 
-            return data.SelectMany(t => t.SelectToken(Path));
+            return data.SelectMany(t => t.SelectToken(Path) ?? Enumerable.Empty<JToken>());
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Smartphone.Core.Business.Configuration.Json.ListOperations
 
             if (!string.IsNullOrEmpty(Path))
             {
-                items = items.SelectMany(t => t.SelectToken(Path)).ToList();
+                items = items.SelectMany(t => (IEnumerable<JToken>)t.SelectToken(Path) ?? Enumerable.Empty<JToken>()).ToList();
             }
 
             return items.Where(c => ConditionEvaluates(c, context));

@@ -54,10 +54,10 @@ namespace Smartphone.Core.Business.Configuration
                     if (value is string)
                     {
                         DateTime dtt;
-                        if (!DateTime.TryParse((string)value, CultureInfo.CurrentCulture, DateTimeStyles.AssumeUniversal,
+                        if (!DateTime.TryParse((string)value, CultureInfo.CurrentCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal,
                             out dtt))
                         {
-                            DateTime.TryParse((string)value, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal,
+                            DateTime.TryParse((string)value, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal,
                                 out dtt);
                         }
                         return dtt.ToString("HH:mm");
@@ -121,7 +121,7 @@ namespace Smartphone.Core.Business.Configuration
                 return value;
             }
 
-            if (md.PropertyType == MetadataType.List) value = value as JArray ?? JArray.Parse((string)value);
+            if (md.PropertyType == MetadataType.List) value = value as JArray ?? JArray.Parse(value.ToString());
             else
             {
                 if (value is JToken)

@@ -1085,7 +1085,7 @@ namespace Smartphone.Core.Business.DynamicForms
             }
 
             // Task management
-            var t = new Task(async arg =>
+            Func<object, Task> work = async arg =>
             {
                 try
                 {
@@ -1142,7 +1142,9 @@ namespace Smartphone.Core.Business.DynamicForms
                         _isProcessingUI = false;
                     }
                 }
-            }, _taskQueueCancellationToken.Token);
+            };
+
+            var t = new Task(arg => work(arg).Wait(), _taskQueueCancellationToken.Token);
 
             EnqueueTask(t);
         }

@@ -448,7 +448,7 @@ namespace Smartphone.Core.DAL
 
         private void DeleteItem(EvaluationContext context, PersistenceInfo pi, JToken obj, UpdateLogic updateLogic = null)
         {
-            var id = obj.Value<string>(pi.IdProperty);
+            var id = !string.IsNullOrEmpty(pi.IdSelectorPath) && obj.SelectToken(pi.IdSelectorPath) != null ? obj.SelectToken(pi.IdSelectorPath).Value<string>() : obj.Value<string>(pi.IdProperty);
             if (_db.Exists(pi, id))
             {
                 if (updateLogic != null && updateLogic.ValidateDelete)
@@ -493,7 +493,7 @@ namespace Smartphone.Core.DAL
 
                 bool useCache = this.ConfigurationManager.CachedEntities.Contains(entity);
 
-                if (useCache && _cache.IsCached(entity))
+                if (useCache && _cache.IsCached(entity) && string.IsNullOrEmpty(filterName))
                 {
                     JArray results;
                     if (condition == null)
@@ -563,7 +563,7 @@ namespace Smartphone.Core.DAL
 
                     _db.EndGetFiltered(stmt);
 
-                    if (useCache && toCache.Any())
+                    if (useCache && string.IsNullOrEmpty(filterName) && toCache.Any())
                     {
                         _cache.Cache(entity, toCache);
                     }
@@ -883,6 +883,7 @@ namespace Smartphone.Core.DAL
     {
         return false;
     }
+    _cache.Expire(pi.EntityName);
     _db.DeleteAll(pi);
     return true;
 }

@@ -488,6 +488,8 @@ namespace Smartphone.Core.DAL
                 }
                 catch (Exception)
                 {
+                    Rollback();
+                    throw;
                 }
             }
         }
@@ -516,6 +518,8 @@ namespace Smartphone.Core.DAL
                 }
                 catch (Exception)
                 {
+                    Rollback();
+                    throw;
                 }
             }
         }
@@ -608,6 +612,8 @@ namespace Smartphone.Core.DAL
                 }
                 catch (Exception)
                 {
+                    Rollback();
+                    throw;
                 }
             }
         }

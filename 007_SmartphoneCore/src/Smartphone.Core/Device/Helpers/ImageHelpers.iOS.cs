@@ -104,7 +104,7 @@ namespace Smartphone.Core.Device.Helpers
                         }
                         httpClient.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", "Mozilla/5.0 (Windows NT 6.2; WOW64; rv:19.0) Gecko/20100101 Firefox/19.0");
                         var result = await httpClient.GetAsync(new Uri(imageUrl, UriKind.Absolute));
-                        if (!result.IsSuccessStatusCode)
+                        if (!result.IsSuccessStatusCode && result.StatusCode != System.Net.HttpStatusCode.NotModified)
                         {
                             var logger = ServiceRegistry.RequestService<ILoggingHandler>();
                             logger?.LogMessage(LoggingLevel.Information, "Image was not retrieved. Url: " + imageUrl + ", StatusCode:" + result.StatusCode, null);
@@ -127,7 +127,7 @@ namespace Smartphone.Core.Device.Helpers
 				        }
 				    }
                     else if (!String.IsNullOrEmpty(fileName))
-                        imageData = isp != null ? isp.LoadImage(fileName) : null;
+                        imageData = isp != null ? isp.LoadImage(IsolatedStorageHelpers.GetUniqueFileName(fileName)) : null;
 				}
 				else
 				{

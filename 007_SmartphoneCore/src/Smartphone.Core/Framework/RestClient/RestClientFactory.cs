@@ -22,12 +22,15 @@ namespace Smartphone.Core.Framework.RestClient
         {
             var connection = new Connection(baseUrl, noPoisonMessageQueue, cookieContainer);
 
-            if (!_cache.ContainsKey(connection))
+            lock (_cache)
             {
-                _cache[connection] = CreateRestClientInstance(baseUrl, noPoisonMessageQueue, cookieContainer, poisonMessageQueueUrl);
-            }
+                if (!_cache.ContainsKey(connection))
+                {
+                    _cache[connection] = CreateRestClientInstance(baseUrl, noPoisonMessageQueue, cookieContainer, poisonMessageQueueUrl);
+                }
 
-            return _cache[connection];
+                return _cache[connection];
+            }
         }
 
         protected virtual IRestClient CreateRestClientInstance(string baseUrl, bool noPoisonMessageQueue = false, CookieContainer cookieContainer = null, string poisonMessageQueueUrl = null)
@@ -37,7 +40,10 @@ namespace Smartphone.Core.Framework.RestClient
 
         public void RefreshCache()
         {
-            _cache.Clear();
+            lock (_cache)
+            {
+                _cache.Clear();
+            }
         }
 
         class Connection : IEquatable<Connection>

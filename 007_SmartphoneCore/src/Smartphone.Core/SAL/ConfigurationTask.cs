@@ -54,7 +54,7 @@ namespace Smartphone.Core.SAL
             if (pd == null)
                 return true;
 
-            await pd.DownloadProcesses(vm.CurrentProcess, cm, cm.CurrentApplication.Id, lastModified.HasValue ? lastModified.Value : DateTimeOffset.MinValue, false);
+            await pd.DownloadProcesses(vm?.CurrentProcess, cm, cm.CurrentApplication.Id, lastModified.HasValue ? lastModified.Value : DateTimeOffset.MinValue, false);
 
             if(cm.LastModified is var lastModified2)
             {

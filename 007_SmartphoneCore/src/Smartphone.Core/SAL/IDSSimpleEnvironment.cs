@@ -127,6 +127,7 @@ namespace Smartphone.Core.SAL
 
                 request.Content = data.ToString();
                 var logoffResponse = await ExecuteRequest<OAuth2Token>(request, _token);
+                System.Threading.Interlocked.Exchange(ref _token, null);
 
                 var authProvider = ServiceRegistry.RequestService<IAuthProvider>();
                 if (authProvider != null)
@@ -225,6 +226,7 @@ namespace Smartphone.Core.SAL
             System.Threading.Interlocked.Exchange(ref _token, null);
 
             var result = await ServiceRegistry.RequestService<IAuthProvider>().LoginAsync(this);
+            _logonInProcess = false;
             UpdateAuthToken(result.Token);
             if (_deviceInfoService == null)
             {
@@ -340,14 +342,14 @@ namespace Smartphone.Core.SAL
                     var task = ExecuteRequest<OAuth2Token>(request)
                         .ContinueWith(r =>
                         {
-                            if (r.Result != null)
-                            {
-                                UpdateAuthToken(r.Result.Data);
-                            }
-
                             lock (_refreshTokenLock)
                             {
                                 _refreshTokenTask = null;
+                            }
+
+                            if (r.Result != null)
+                            {
+                                UpdateAuthToken(r.Result.Data);
                             }
 
                             return _token;

@@ -106,6 +106,7 @@ namespace Smartphone.Core.SAL
                     {
                         logHandler.LogMessage(DiagnosticsHandlers.LoggingLevel.Information, e.Message);
                     }
+                    return false;
                 }
             }
 

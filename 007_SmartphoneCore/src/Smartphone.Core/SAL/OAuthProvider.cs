@@ -292,7 +292,6 @@ namespace Smartphone.Core.SAL
             }
             request.AddParameter("refresh_token", _token.refresh_token);
             request.AddParameter("grant_type", "refresh_token");
-            request.AddParameter("scope", "http://localhost/demo");
             request.DetectPoisonMessage(false);
 
             var response = await ExecuteRequest<OAuth2Token>(request);

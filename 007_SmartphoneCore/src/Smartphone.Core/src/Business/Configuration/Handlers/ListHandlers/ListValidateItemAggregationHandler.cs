@@ -118,7 +118,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ListHandlers
                                         var v = opAsync.Item2.GetProperty(foundItemAsync, context);
                                         if (!string.IsNullOrEmpty(v?.ToString()))
                                         {
-                                            if (foundItemAsync.Value<string>(opAsync.Item1) == null)
+                                            if (foundItemAsync[opAsync.Item1] == null)
                                             {
                                                 ((JObject)foundItemAsync).Add(opAsync.Item1, JToken.FromObject(v));
                                             }
@@ -282,7 +282,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ListHandlers
                                         var v = op.Item2.GetProperty(foundItem, context);
                                         if (!string.IsNullOrEmpty(v?.ToString()))
                                         {
-                                            if (foundItem.Value<string>(op.Item1) == null)
+                                            if (foundItem[op.Item1] == null)
                                             {
                                                 ((JObject)foundItem).Add(op.Item1, JToken.FromObject(v));
                                             }

@@ -71,6 +71,7 @@ namespace Smartphone.Core.Business.Configuration.LayoutControls
             var props = new HashSet<string>(System.StringComparer.CurrentCultureIgnoreCase);
             LabelColorConditions?.ForEach(c => props.UnionWith(c.Item1?.GetDependencyProperties() ?? System.Array.Empty<string>()));
             FontWeightConditions?.ForEach(c => props.UnionWith(c.Item1?.GetDependencyProperties() ?? System.Array.Empty<string>()));
+            ButtonColorConditions?.ForEach(c => props.UnionWith(c.Item1?.GetDependencyProperties() ?? System.Array.Empty<string>()));
             _dependencyProperties = props;
         }
     }

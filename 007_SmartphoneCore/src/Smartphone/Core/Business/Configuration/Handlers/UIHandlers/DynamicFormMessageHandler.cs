@@ -33,7 +33,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
                 if (Params != null) message.Message = message.Message.FormatParameterMessage(Params, context, ContextSource);
                 else message.Message = message.Message.FormatMessage(action.Data);
 
-                ServiceRegistry.RequestService<ISoundManager>().NotifyMessageBox(NotificationType.Ok, SoundType, PlayOnRemoteDevice);
+                ServiceRegistry.RequestService<ISoundManager>()?.NotifyMessageBox(NotificationType.Ok, SoundType, PlayOnRemoteDevice);
                 SetProfilerState(false);
                 var result = notification.ShowMessage(message, NotificationType.Ok, VectorTitle, DisableBackButton).Result;
                 SetProfilerState(true);

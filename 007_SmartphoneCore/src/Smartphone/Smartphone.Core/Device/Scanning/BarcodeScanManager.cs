@@ -15,6 +15,7 @@ namespace Smartphone.Core.Device.Scanning
     {
         public static readonly object syncObject = new object();
         private Queue<BarcodeData> Scans { get; set; }
+        private bool isSending;
 
         /// <inheritdoc />
         public BarcodeScanManager()
@@ -44,8 +45,16 @@ namespace Smartphone.Core.Device.Scanning
         {
             // do this within a task instead. if the response from the sending of the action comes before the 
             // task completion, we could see the deadlock.
+            lock (syncObject)
+            {
+                if (isSending)
+                    return;
+                isSending = true;
+            }
             Task.Run(() =>
             {
+                try
+                {
                 var dfManager = ServiceRegistry.RequestService<IDynamicFormViewModelShared>();
                 BarcodeData scan = null;
                 lock (syncObject)
@@ -58,6 +67,14 @@ namespace Smartphone.Core.Device.Scanning
                 if (scan != null)
                 {
                     dfManager.ProcessEvent(new DynamicFormAction(ActionType.BarcodeScanned) {Data = scan});
+                }
+                }
+                finally
+                {
+                    lock (syncObject)
+                    {
+                        isSending = false;
+                    }
                 }
 
                 // if there are more scans, repeat

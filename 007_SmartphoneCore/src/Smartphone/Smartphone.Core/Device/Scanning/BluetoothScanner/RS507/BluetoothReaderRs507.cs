@@ -111,7 +111,7 @@ namespace Smartphone.Core.Device.BluetoothScanner.RS507
                 {
                     var receivedBytes = new byte[4096];
                     var bytesRead = await _serialStream.ReadAsync(receivedBytes, 0, receivedBytes.Length, token);
-                    if (bytesRead <= 0) { continue; }
+                    if (bytesRead <= 0) { ReestablishConnection(); break; }
 
                     var index = 0;
                     while (index < bytesRead)
@@ -226,11 +226,11 @@ namespace Smartphone.Core.Device.BluetoothScanner.RS507
             {
                 try
                 {
-                    command = _sendQueue.Peek(_cancellationTokenSource.Token);
+                    command = _sendQueue.Peek(token);
 
                     Tracing.Write(TraceLevel.Info, SourceOperation.Bluetooth, null, null, "Sending message: {0}, Resend: {1}",
                         (new object[] { (Rs507Opcode)command.Opcode, _sendQueue.IsCurrentMessageResend }));
-                    Task.Delay(50, token).Wait(_cancellationTokenSource.Token); //give it time to recieve any reply to previous command
+                    Task.Delay(50, token).Wait(token); //give it time to recieve any reply to previous command
                     var buf = command.GetSendCommandBytes(_sendQueue.IsCurrentMessageResend);
                     lock (_writeLock)
                         _serialStream.Write(buf, 0, buf.Length);

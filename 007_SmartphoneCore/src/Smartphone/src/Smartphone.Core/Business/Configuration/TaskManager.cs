@@ -56,6 +56,7 @@ namespace Smartphone.Core.Business.Configuration
                     if (existingTask != null)   
                     {
                         StopTasks(t => t == existingTask);
+                        _scheduledTasks.Remove(existingTask);
                     }           
                 }
                 CreateTimerForTask(task, t => string.IsNullOrEmpty(t.TaskFlag) 
@@ -254,7 +255,10 @@ namespace Smartphone.Core.Business.Configuration
                     _reconnecter = null;
                 }
                 foreach (var t in _scheduledTasks.Keys.ToList().Where(t => t.Paused))
+                {
+                    t.Paused = false;
                     CreateTimerForTask(t, t => true, true);
+                }
             }
         }
         
@@ -317,6 +321,8 @@ namespace Smartphone.Core.Business.Configuration
             {
                 if ((_started || forceStart) && predicate(task))
                 {
+                    if (_scheduledTasks.TryGetValue(task, out var runningSource) && runningSource != null)
+                        runningSource.Cancel(false);
                     var tokenSource = new CancellationTokenSource();
                     _scheduledTasks[task] = tokenSource;
                     SetTask(tokenSource, task, true);
@@ -328,10 +334,16 @@ namespace Smartphone.Core.Business.Configuration
 
         public DynamicFormViewModelShared? ViewModel { get; set; }
 
+        private bool TryGetTaskToken(IScheduledTask task, out CancellationTokenSource? tokenSource)
+        {
+            lock (_lockObject)
+                return _scheduledTasks.TryGetValue(task, out tokenSource);
+        }
+
         private async void CompleteTask(object? state)
         {
             var task = state as IScheduledTask;
-            if (task != null && _scheduledTasks.TryGetValue(task, out CancellationTokenSource? cancellationTokenSource))
+            if (task != null && TryGetTaskToken(task, out CancellationTokenSource? cancellationTokenSource))
                 if (cancellationTokenSource != null)
                 {
                     // first do what we have to

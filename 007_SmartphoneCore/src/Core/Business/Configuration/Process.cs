@@ -1016,7 +1016,7 @@ namespace Smartphone.Core.Business.Configuration
 
                     if (arr != null)
                     {
-                        if (arr.Count > 0)
+                        if (arr.OfType<JObject>().Any())
                         {
                             await ((LoopProcess)newProcess).SetItems(arr);
                         }

@@ -28,6 +28,7 @@ namespace Smartphone.Core.Business.Configuration
         private List<IProcessActionHandler> _finalizingHandlers;
         private PropertyBag _propertyBag; 
         private IEnumerable<Tuple<string, object>> _generatedProperties;
+        private bool _startedSinceReload;
 
         #region Properties 
 
@@ -357,7 +358,10 @@ namespace Smartphone.Core.Business.Configuration
         public async Task<bool> SetItems(JArray items)
         {
             _items = items.OfType<JObject>().ToList();
-            await CreateNewProcess(LoopProcessNavigationMode.Start); 
+            if (_items.Count > 0)
+            {
+                await CreateNewProcess(LoopProcessNavigationMode.Start); 
+            }
 
             return true; 
         }
@@ -462,9 +466,10 @@ namespace Smartphone.Core.Business.Configuration
                     // processing the current list
                     var newItems = db.GetAllJson(loopProcessConfig.EntityName, loopProcessConfig.DataLoadCondition);
 
-                    // if new items are present, then move to the first item in the loop
-                    if (newItems.Any())
+                    // if new items are present and an item started since the last refresh, then move to the first item in the loop
+                    if (newItems.Any() && _startedSinceReload)
                     {
+                        _startedSinceReload = false;
                         _items = newItems.OfType<JObject>().ToList();
                         _index = -1;
                     }
@@ -515,6 +520,9 @@ namespace Smartphone.Core.Business.Configuration
                 _currentProcess.OnFormChange -= ChildFormChange;
                 _currentProcess.OnPropertyChange -= ChildPropertyChange;
                 _currentProcess.OnFormStateChange -= ChildFormStateChange;
+                _currentProcess.OnRequestDataUpdate -= ChildRequestDataUpdate;
+                _currentProcess.OnPickerContentChange -= ChildPickerContentChange;
+                _currentProcess.OnFocusChange -= ChildFocusChange;
             }
 
             // preserve the view model so the next iteration has a reference 
@@ -526,12 +534,20 @@ namespace Smartphone.Core.Business.Configuration
             _currentProcess.OnFormChange += ChildFormChange;
             _currentProcess.OnPropertyChange += ChildPropertyChange;
             _currentProcess.OnFormStateChange += ChildFormStateChange;
+            _currentProcess.OnRequestDataUpdate += ChildRequestDataUpdate;
+            _currentProcess.OnPickerContentChange += ChildPickerContentChange;
+            _currentProcess.OnFocusChange += ChildFocusChange;
 
             // assign the view model to get relative contexts 
             _currentProcess.ParentViewModel = vm; 
 
             // start process 
             var result = await _currentProcess.ProcessEvent(new ProcessAction(ProcessActionType.ProcessStarted), _parentProcess, ParentViewModel?.TaskQueueCancellationToken.Token ?? new CancellationToken(false));
+
+            if (result)
+            {
+                _startedSinceReload = true;
+            }
 
             if (result == false)
             {
@@ -559,6 +575,21 @@ namespace Smartphone.Core.Business.Configuration
             {
                 OnPropertyChange.Invoke(sender, args);
             }
+        }
+
+        private void ChildRequestDataUpdate(object sender, RequestDataUpdateEventArgs args)
+        {
+            OnRequestDataUpdate?.Invoke(sender, args);
+        }
+
+        private void ChildPickerContentChange(object sender, PickerContentChangeEventArgs args)
+        {
+            OnPickerContentChange?.Invoke(sender, args);
+        }
+
+        private void ChildFocusChange(object sender, FocusEventArgs args)
+        {
+            OnFocusChange?.Invoke(sender, args);
         }
 
         private void ChildFormStateChange(object sender, FormStateChangeEventArgs args)

@@ -35,7 +35,8 @@ namespace Smartphone.Core.SAL
                         break;
 
                     case AuthFieldType.UrlParameter:
-                        req.Url = req.Url.Replace(curP.Key, Uri.EscapeDataString(curP.Value.Item2.ToString()));
+                        if (curP.Value.Item2 != null)
+                            req.Url = req.Url.Replace(curP.Key, Uri.EscapeDataString(curP.Value.Item2.ToString()));
                         break;
                 }
             }

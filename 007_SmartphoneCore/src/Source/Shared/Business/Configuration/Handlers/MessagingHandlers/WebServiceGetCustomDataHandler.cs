@@ -249,7 +249,10 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
             {
                 foreach (var p in ResultParams)
                 {
-                    var prop = Uri.UnescapeDataString(res.Value<string>(p.Item1));
+                    var value = res.Value<string>(p.Item1);
+                    if (value == null)
+                        return false;
+                    var prop = Uri.UnescapeDataString(value);
                     process.PropertyBag.UpdateBag(p.Item2, prop);
                 }                
             }

@@ -253,7 +253,7 @@ namespace Smartphone.Core.Business.DynamicForms
                 {
                     if (metadata.NotifyPropertyChanged)
                     {
-                        notifiers.Add(metadata.PropertyName, true);
+                        notifiers[metadata.PropertyName] = true;
                     }
 
                     // Add validators.
@@ -319,7 +319,7 @@ namespace Smartphone.Core.Business.DynamicForms
             {
                 if (!string.IsNullOrEmpty(ctr.MetadataProperty) && _validators.TryGetValue(ctr.MetadataProperty, out var validator))
                 {
-                    var value = this._bag[ctr.MetadataProperty];
+                    var value = this._bag[ctr.MetadataProperty] ?? string.Empty;
 
                     if (value != null && !validator.Evaluate(value) && !ctr.Metadata.IgnoreValidationOnSubmission)
                     {

@@ -30,7 +30,7 @@ namespace Smartphone.Core.Business.DataObjects
 
             set
             {
-                UtcTimestampTicks = value.Ticks;
+                UtcTimestampTicks = (value.Kind == DateTimeKind.Local ? value.ToUniversalTime() : value).Ticks;
             }
         }
 

@@ -176,11 +176,14 @@ namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
 			JObjectConditionValueSelector selector = new JObjectConditionValueSelector(token);
 
 			OptimisationJobRequest job = new OptimisationJobRequest();
-			if (IDSelector != null)
-				job.WorkOrderId = IDSelector.ValueAsString(context, ContextSource);
+			using (context.WithCurrentItem(token))
+			{
+				if (IDSelector != null)
+					job.WorkOrderId = IDSelector.ValueAsString(context, ContextSource);
 
-			job.Address = GetAddress(token, context);
-			job.TimeWindow = GetTimeWindow(token, context);
+				job.Address = GetAddress(token, context);
+				job.TimeWindow = GetTimeWindow(token, context);
+			}
 
 			return job;
 		}

@@ -148,14 +148,19 @@ namespace Smartphone.Core.Business.Configuration
 
 		public void UnlockValue(string value)
 		{
+			object objValue;
+			bool found;
 			lock (syncObject)
 			{	
-				object objValue;
-				if (_lockedObjects.TryGetValue(value, out objValue))
+				found = _lockedObjects.TryGetValue(value, out objValue);
+				if (found)
 				{
 					_lockedObjects.Remove(value);
-					UpdateBag(value, objValue);
 				}
+			}
+			if (found)
+			{
+				UpdateBag(value, objValue);
 			}
 		}
 
@@ -340,13 +345,13 @@ namespace Smartphone.Core.Business.Configuration
 				var jsonObject = new JObject
 				{
 					{ propertyIdName, propertyId },
-					{ "Value", JToken.FromObject(value) }
+					{ "Value", value == null ? JValue.CreateNull() : JToken.FromObject(value) }
 				};
 				jsonArray.Add(jsonObject);
 			}
 			else
 			{
-				entry["Value"] = JToken.FromObject(value);
+				entry["Value"] = value == null ? JValue.CreateNull() : JToken.FromObject(value);
 			}
 
 			this[propertyName] = jsonArray;
@@ -529,10 +534,13 @@ namespace Smartphone.Core.Business.Configuration
 			if (obj == null)
 			{
 				//just empty all the values we already have.
-				var keys = _propertyBag.Keys.ToList();
-				foreach (var key in keys)
+				lock (syncObject)
 				{
-					_propertyBag[key] = string.Empty;
+					var keys = _propertyBag.Keys.ToList();
+					foreach (var key in keys)
+					{
+						_propertyBag[key] = string.Empty;
+					}
 				}
 			}
 			else
@@ -544,17 +552,20 @@ namespace Smartphone.Core.Business.Configuration
 					{
 						var propertyValue = property.ValueGenerator != null ? context.GetValue(property.ValueGenerator) : PropertyMetadataHelpers.ConvertValue(property, pair.Value);
 						
-						if (!_propertyBag.ContainsKey(property.PropertyName))
+						lock (syncObject)
 						{
-							_propertyBag.Add(property.PropertyName, propertyValue);
-							if (!_originalValues.ContainsKey(property.PropertyName))
+							if (!_propertyBag.ContainsKey(property.PropertyName))
 							{
-								_originalValues.Add(property.PropertyName, propertyValue);
+								_propertyBag.Add(property.PropertyName, propertyValue);
+								if (!_originalValues.ContainsKey(property.PropertyName))
+								{
+									_originalValues.Add(property.PropertyName, propertyValue);
+								}
 							}
-						}
-						else
-						{
-							_propertyBag[property.PropertyName] = propertyValue;
+							else
+							{
+								_propertyBag[property.PropertyName] = propertyValue;
+							}
 						}
 
 						LoadMetadata(property.PropertyName, property);
@@ -638,7 +649,7 @@ namespace Smartphone.Core.Business.Configuration
 						// our turn in the promise chain by calling getProperty
 						promise = promises.Dequeue();    
 					}
-					if (promises.Count == 0)
+					else
 					{
 						_lockedValues.Remove(propertyName);
 					}

@@ -46,8 +46,8 @@ namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
             if (LatitudeName == null || LongitudeName == null)
                 return null;
 
-            var latitude = context.GetProperty(LatitudeName, ContextSource, false).ToString();
-            var longitude = context.GetProperty(LongitudeName, ContextSource, false).ToString();
+            var latitude = context.GetProperty(LatitudeName, ContextSource, false)?.ToString();
+            var longitude = context.GetProperty(LongitudeName, ContextSource, false)?.ToString();
             if (!double.TryParse(latitude, out double lat) || !double.TryParse(longitude, out double lon))
                 return null;
 

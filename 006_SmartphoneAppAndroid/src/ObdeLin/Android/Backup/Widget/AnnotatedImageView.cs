@@ -707,8 +707,8 @@ namespace Smartphone.App.Android.UI.Widget
             {
                 if (point.X != -1 && point.Y != -1)
                 {
-                    x = (byte)(point.X / ratioWidth);
-                    y = (byte)(point.Y / ratioHeight);
+                    x = (byte)Math.Max(0f, Math.Min(ScaledWidth, point.X / ratioWidth));
+                    y = (byte)Math.Max(0f, Math.Min(ScaledHeight, point.Y / ratioHeight));
                     sb.Append(string.Format("{0},{1};", x, y));
                     leftoverPath++;
                 }
@@ -911,11 +911,12 @@ namespace Smartphone.App.Android.UI.Widget
             // On Done clicked( return pressed) on keyboard
             if (actionId == ImeAction.Done)
             {
-                _imageAnnotations.Add(new TextAnnotation
-                {
-                    Value = _editText.Text,
-                    Point = new PointF(_currentPosition.X, _currentPosition.Y)
-                });
+                if (!string.IsNullOrEmpty(_editText.Text))
+                    _imageAnnotations.Add(new TextAnnotation
+                    {
+                        Value = _editText.Text,
+                        Point = new PointF(_currentPosition.X, _currentPosition.Y)
+                    });
                 _startTyping = false;
 
                 SetDrawingModeEnabled(true);

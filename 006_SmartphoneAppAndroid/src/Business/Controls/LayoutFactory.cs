@@ -158,7 +158,7 @@ namespace Smartphone.App.Android.Business.Controls
       if (current is Container container && !string.IsNullOrEmpty(container.BackgroundColor))
       {
         Color backgroundColor = Color.ParseColor(container.BackgroundColor);
-        Color borderColor = Color.ParseColor(container.BorderColor);
+        Color borderColor = string.IsNullOrEmpty(container.BorderColor) ? Color.Transparent : Color.ParseColor(container.BorderColor);
 
         GradientDrawable gradientDrawable = new GradientDrawable();
         gradientDrawable.SetShape(ShapeType.Rectangle);

@@ -2150,7 +2150,7 @@ namespace Smartphone.App.Android.UI.Activities
             {
                 // Convert background and border colors to android color object
                 var backgroundColor = Color.ParseColor(sp2.BackgroundColor);
-                var borderColor = Color.ParseColor(sp2.BorderColor);
+                var borderColor = string.IsNullOrEmpty(sp2.BorderColor) ? Color.Transparent : Color.ParseColor(sp2.BorderColor);
 
                 // Create a new instance of drawable to add border and round corners
                 var shape = new GradientDrawable();

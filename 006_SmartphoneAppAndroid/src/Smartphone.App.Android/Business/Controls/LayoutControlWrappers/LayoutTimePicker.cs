@@ -231,7 +231,10 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                     if (!DateTime.TryParse(strVal, CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal,
                         out dt))
                     {
-                        DateTime.TryParse(strVal, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out dt);
+                        if (!DateTime.TryParse(strVal, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out dt))
+                        {
+                            dt = DateTime.Now;
+                        }
                     }
                 }
             }

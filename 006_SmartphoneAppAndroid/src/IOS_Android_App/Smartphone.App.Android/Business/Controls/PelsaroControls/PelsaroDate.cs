@@ -148,7 +148,8 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
                 if (!string.IsNullOrEmpty(propertyValueStr))
                 {
                     if (!DateTime.TryParse(propertyValueStr, CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out value))
-                        DateTime.TryParse(propertyValueStr, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out value);
+                        if (!DateTime.TryParse(propertyValueStr, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out value))
+                            value = DateTime.Now;
                 }
             }
 

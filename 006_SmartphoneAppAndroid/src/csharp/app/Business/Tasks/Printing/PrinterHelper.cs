@@ -319,10 +319,10 @@ namespace Smartphone.App.Android.Business.Tasks.Printing
                 int xPos = (PageWidth - (int)width) / 2;
 
                 Bitmap img = Bitmap.CreateScaledBitmap(bitmap, (int)width, (int)height, false);
-                return new ControlRender((canvas, yOffset) => canvas.DrawBitmap(img, xPos, yOffset, paint), (int)height);
+                return new ControlRender((canvas, yOffset) => canvas.DrawBitmap(img, xPos, yOffset - (int)height, paint), (int)height);
             }
 
-            return null;
+            return new ControlRender(0);
         }
 
         #endregion

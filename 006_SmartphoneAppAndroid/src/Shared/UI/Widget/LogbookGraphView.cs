@@ -111,7 +111,7 @@ namespace Smartphone.App.Android.UI.Widget
                 foreach (var item in totals)
                 {
                     canvas.DrawText(item.Status, 15, top + 20, textPaint);
-                    canvas.DrawText(item.Total.Total.ToString("hh\\:mm"), rect.Right + 5, top + 20, textPaint);
+                    canvas.DrawText($"{(int)item.Total.Total.TotalHours:00}:{item.Total.Total.Minutes:00}", rect.Right + 5, top + 20, textPaint);
                     canvas.DrawLine(
                         rect.Left,
                         top + rowHeight,

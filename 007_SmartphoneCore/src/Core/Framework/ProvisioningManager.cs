@@ -22,7 +22,7 @@ namespace Smartphone.Core.Framework
 
         public void Set(JToken provisioningInfo)
         {
-            var info = provisioningInfo.ToObject(typeof(ProvisioningInfo)) as ProvisioningInfo;
+            var info = provisioningInfo?.ToObject(typeof(ProvisioningInfo)) as ProvisioningInfo;
             if (info != null && info.IsValid())
             {
                 ResetData();

@@ -90,7 +90,14 @@ namespace Smartphone.App.Android.Business.Tasks.Scanning
 
             if (result != null && result.Any())
             {
-                return JToken.Parse(result.First());
+                try
+                {
+                    return JToken.Parse(result.First());
+                }
+                catch (Newtonsoft.Json.JsonReaderException)
+                {
+                    return null;
+                }
             }
 
             return null;

@@ -279,7 +279,14 @@ namespace Smartphone.App.Android.Business.Tasks.Scanning
 
                 if (t.IsCompleted && !t.IsFaulted && !string.IsNullOrEmpty(t.Result))
                 {
-                    return Newtonsoft.Json.Linq.JToken.Parse(t.Result);
+                    try
+                    {
+                        return Newtonsoft.Json.Linq.JToken.Parse(t.Result);
+                    }
+                    catch (Newtonsoft.Json.JsonReaderException)
+                    {
+                        return null;
+                    }
                 }
 
                 return null;

@@ -196,7 +196,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                         _inputTypes |= InputTypes.ClassText;
                         break;
                     case MetadataSubType.Data:
-                        _inputTypes |= InputTypes.TextVariationEmailAddress;
+                        _inputTypes |= InputTypes.ClassText | InputTypes.TextVariationEmailAddress;
                         break;
                     case MetadataSubType.Numeric:
                         _inputTypes |= InputTypes.ClassNumber;

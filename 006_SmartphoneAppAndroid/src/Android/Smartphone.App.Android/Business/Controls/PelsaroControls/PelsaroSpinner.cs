@@ -350,6 +350,14 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
                     if (term != null)
                     {
                         adapterPosition = adapter.IndexOf(term);
+                        if (adapterPosition == -1)
+                        {
+                            var match = control.DataSource.GetValue(term) ?? control.DataSource.GetByValue(term) ?? control.DataSource.GetByDescription(term.ToString());
+                            if (match != null)
+                            {
+                                adapterPosition = adapter.IndexOf(match.ToString());
+                            }
+                        }
                     }
                 }
 

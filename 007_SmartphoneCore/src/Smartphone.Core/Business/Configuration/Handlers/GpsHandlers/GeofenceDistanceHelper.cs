@@ -25,9 +25,13 @@ namespace Smartphone.Core.Business.Configuration.Handlers.GpsHandlers
                 {
                     try
                     {
-                        return double.Parse((string) val);
+                        return double.Parse((string) val, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture);
                     }
-                    catch (Exception) { }
+                    catch (Exception)
+                    {
+                        if (double.TryParse((string) val, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out var d))
+                            return d;
+                    }
                 }
 		    }
             return 0;

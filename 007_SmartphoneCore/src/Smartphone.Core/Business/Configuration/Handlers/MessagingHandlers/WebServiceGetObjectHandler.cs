@@ -530,17 +530,18 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
             string responseMessage = result.Content;
 
             // Handle ValidationErrors from webservice
-            if(result.Content.Contains("ValidationErrors"))
+            if(result.Content != null && result.Content.Contains("ValidationErrors"))
             {
-                var retJO = JObject.Parse(result.Content);
+                var retJO = JToken.Parse(result.Content);
                 var errorList = retJO.SelectToken("$.ValidationErrors");
-                if (errorList.FirstOrDefault()?.FirstOrDefault()?.FirstOrDefault() != null)
+                var firstError = errorList?.FirstOrDefault()?.FirstOrDefault()?.FirstOrDefault();
+                if (firstError != null)
                 {
-                    responseMessage = errorList.FirstOrDefault().FirstOrDefault().FirstOrDefault().Value<string>();
+                    responseMessage = firstError.Value<string>();
                 }
             }
 
-            jobj["ResponseMessage"] = JToken.FromObject(responseMessage);
+            jobj["ResponseMessage"] = responseMessage != null ? JToken.FromObject(responseMessage) : JValue.CreateNull();
             if (this.ActionInfo != null)
             {
                 this.ActionInfo.Data = jobj;

@@ -143,7 +143,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ProcessHandlers
                 foreach (var item in items)
                 {
                     var tempKey = string.IsNullOrEmpty(this.ChildKeyPath) ? item.Value<string>(this.KeyName) : item.SelectToken(this.ChildKeyPath)?.Value<string>();
-                    var info = original.FirstOrDefault(d => (string.IsNullOrEmpty(this.ParentKeyPath) ? d.Value<string>(this.KeyName) : d.SelectToken(this.ParentKeyPath).Value<string>()) == tempKey);
+                    var info = original.FirstOrDefault(d => (string.IsNullOrEmpty(this.ParentKeyPath) ? d.Value<string>(this.KeyName) : d.SelectToken(this.ParentKeyPath)?.Value<string>()) == tempKey);
                     if (!string.IsNullOrEmpty(this.ParentSubCollectionPath) && !string.IsNullOrEmpty(this.ParentSubCollectionKey) && !string.IsNullOrEmpty(this.TempSubCollectionKey))
                     {
                         var collection = info?.SelectTokens(this.ParentSubCollectionPath).ToList();

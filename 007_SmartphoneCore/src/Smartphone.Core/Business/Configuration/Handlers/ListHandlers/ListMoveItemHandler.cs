@@ -73,7 +73,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.ListHandlers
                     {
                         // replace the item found using the list
                         var replacementItem = listProperty.FirstOrDefault(item => context.Evaluate(ReplaceAfterItem, item));
-                        if(replacementItem != null)
+                        if(replacementItem != null && !ReferenceEquals(replacementItem, itemToMove))
                         {
                             listProperty.RemoveAt(originalIndex);
 

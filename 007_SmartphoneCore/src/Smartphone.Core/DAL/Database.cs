@@ -439,7 +439,7 @@ namespace Smartphone.Core.DAL
             }
             _cache.Expire(pi.EntityName);
 
-            List<object> ids = list.Select(obj => { return obj.Value<object>(pi.IdProperty); }).ToList();
+            List<object> ids = list.Select(obj => { return !string.IsNullOrEmpty(pi.IdSelectorPath) && obj.SelectToken(pi.IdSelectorPath) != null ? obj.SelectToken(pi.IdSelectorPath).Value<object>() : obj.Value<object>(pi.IdProperty); }).ToList();
 
             _db.BulkDelete(pi, ids);
 

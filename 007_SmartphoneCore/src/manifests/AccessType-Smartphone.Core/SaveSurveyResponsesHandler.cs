@@ -33,7 +33,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.SurveyHandlers
                     {
                         var propertyValue = property.Value?.ToString() ?? string.Empty;
 
-                        if (parentResponse.Value<string>(property.Key) == null)
+                        if (parentResponse[property.Key] == null)
                             parentResponse.Add(property.Key, propertyValue);
                         else
                             parentResponse[property.Key] = propertyValue;
@@ -47,7 +47,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.SurveyHandlers
                 {
                     var propertyValue = (property.Value == null) ? string.Empty : property.Value.ToString();
 
-                    if (parentResponse.Value<string>(property.Key) == null)
+                    if (parentResponse[property.Key] == null)
                         parentResponse.Add(property.Key, propertyValue);
                     else
                         parentResponse[property.Key] = propertyValue;

@@ -56,14 +56,14 @@ namespace Smartphone.Core.Business.Configuration.Handlers.UIHandlers
 
                 if (OkButtonLabels.Any() && CancelButtonLabels.Any())
                 {
-                    soundManager.NotifyMessageBox(NotificationType.OkCancel, SoundType, PlayOnRemoteDevice);
+                    soundManager?.NotifyMessageBox(NotificationType.OkCancel, SoundType, PlayOnRemoteDevice);
                     SetProfilerState(false);
                     result = notification.ShowMessage(message, OkButtonLabels.CurrentLabel(), CancelButtonLabels.CurrentLabel(), VectorTitle, DisableBackButton).Result;
                     SetProfilerState(true);
                 }
                 else
                 {
-                    soundManager.NotifyMessageBox(UseYesNoButtons ? NotificationType.YesNo : NotificationType.OkCancel, SoundType, PlayOnRemoteDevice);
+                    soundManager?.NotifyMessageBox(UseYesNoButtons ? NotificationType.YesNo : NotificationType.OkCancel, SoundType, PlayOnRemoteDevice);
                     SetProfilerState(false);
                     result = notification.ShowMessage(message, UseYesNoButtons ? NotificationType.YesNo : NotificationType.OkCancel, VectorTitle, DisableBackButton).Result;
                     SetProfilerState(true);

@@ -523,6 +523,8 @@ namespace Smartphone.Core.Business.Configuration
                 _currentProcess.OnRequestDataUpdate -= ChildRequestDataUpdate;
                 _currentProcess.OnPickerContentChange -= ChildPickerContentChange;
                 _currentProcess.OnFocusChange -= ChildFocusChange;
+                _currentProcess.OnEndListRefresh -= ChildEndListRefresh;
+                _currentProcess.OnProcessEvent -= ChildProcessEvent;
             }
 
             // preserve the view model so the next iteration has a reference 
@@ -537,6 +539,8 @@ namespace Smartphone.Core.Business.Configuration
             _currentProcess.OnRequestDataUpdate += ChildRequestDataUpdate;
             _currentProcess.OnPickerContentChange += ChildPickerContentChange;
             _currentProcess.OnFocusChange += ChildFocusChange;
+            _currentProcess.OnEndListRefresh += ChildEndListRefresh;
+            _currentProcess.OnProcessEvent += ChildProcessEvent;
 
             // assign the view model to get relative contexts 
             _currentProcess.ParentViewModel = vm; 
@@ -590,6 +594,16 @@ namespace Smartphone.Core.Business.Configuration
         private void ChildFocusChange(object sender, FocusEventArgs args)
         {
             OnFocusChange?.Invoke(sender, args);
+        }
+
+        private void ChildEndListRefresh(object sender, EventArgs args)
+        {
+            OnEndListRefresh?.Invoke(sender, args);
+        }
+
+        private void ChildProcessEvent(object sender, ProcessEventArgs args)
+        {
+            OnProcessEvent?.Invoke(sender, args);
         }
 
         private void ChildFormStateChange(object sender, FormStateChangeEventArgs args)

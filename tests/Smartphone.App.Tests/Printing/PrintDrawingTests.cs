@@ -1,5 +1,7 @@
+using System.IO;
 using System.Linq;
 using Android.Graphics;
+using Android.Graphics.Pdf;
 using LinkOS.Plugin.Abstractions;
 using Smartphone.App.Android.Business.Providers;
 using Smartphone.App.Android.Business.Tasks.Printing;
@@ -67,6 +69,28 @@ namespace Smartphone.App.Tests.Printing
                 Assert.InRange(rows.Min(), top, top + render.Height - 1);
                 Assert.InRange(rows.Max(), top, top + render.Height - 1);
                 top += render.Height;
+            }
+        }
+
+        [Fact]
+        public void ABuiltPdfsTextWrappedOverLinesKeepsEveryWord()
+        {
+            var text = string.Join(" ", Enumerable.Range(1, 30).Select(i => "word" + i));
+            var document = new PdfDocument();
+            var page = document.StartPage(new PdfDocument.PageInfo.Builder(580, 750, 1).Create());
+            var top = 20;
+            foreach (var render in new GenericPdfProvider().DrawOperation(new PrintStringOperation { Text = text, FontSize = 18 }, new PageOptions { Width = 580, Height = 750 }))
+            {
+                render.Render(page.Canvas, top);
+                top += render.Height;
+            }
+            document.FinishPage(page);
+            var pdf = new MemoryStream();
+            document.WriteTo(pdf);
+
+            using (var read = UglyToad.PdfPig.PdfDocument.Open(pdf.ToArray()))
+            {
+                Assert.Equal(text, string.Join(" ", read.GetPage(1).GetWords().Select(w => w.Text)));
             }
         }
 

@@ -12,6 +12,7 @@ namespace Smartphone.Jobs.Tests
     /// The Fleet sample against the server stand-in playing MyGeotab (its data file stubs/Server/geotab.json) and Stripe:
     /// the driver's Geotab page from the app's start, and a card token through the payment provider the started app registers.
     /// </summary>
+    [Collection("The app in this process")]
     public sealed class FleetTests : IDisposable
     {
         private readonly string _folder = Directory.CreateTempSubdirectory("smartphone-fleet-").FullName;

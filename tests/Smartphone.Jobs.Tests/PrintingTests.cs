@@ -13,6 +13,7 @@ namespace Smartphone.Jobs.Tests
     /// The Printing sample's delivery note, as its users print it: a PDF (plain and Flexi), a mobile print to the printer of the
     /// user's configuration (Zebra, Woosim, Brother), a Zebra format print of a saved template, and Android print of the built PDF.
     /// </summary>
+    [Collection("The app in this process")]
     public sealed class PrintingTests : IClassFixture<SampleServer>, IDisposable
     {
         private const string Zebra = "bluetooth \"Zebra ZQ520\" AC:3F:A4:00:00:01 bonded";

@@ -263,8 +263,7 @@ namespace AndroidHost
             {
                 if (type != null && _services.TryGetValue(type, out var running))
                 {
-                    _services.Remove(type);
-                    running.OnDestroy();
+                    StopService(running);
                 }
             });
             return type != null;

@@ -22,6 +22,7 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
     public class LayoutSwitch : SimpleLayoutWrapper<LayoutSwitchDefinition, View>
     {
         private CompoundButton _button;
+        private bool _isUpdatingFromBag;
 
         public LayoutSwitch(LayoutSwitchDefinition definition, GravityFlags parentGravity, int spacing) : base(definition, parentGravity, spacing, false)
         {
@@ -99,6 +100,8 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
 
             EventHandler<CompoundButton.CheckedChangeEventArgs> handler = (sender, args) =>
             {
+                if (_isUpdatingFromBag) return;
+
                 ThreadPool.QueueUserWorkItem(ob =>
                 {
                     var control = this.Control;
@@ -139,7 +142,15 @@ namespace Smartphone.App.Android.Business.Controls.LayoutControls
                 {
                     if (this._button != null && this._button.Checked != val)
                     {
-                        this._button.Checked = val;
+                        _isUpdatingFromBag = true;
+                        try
+                        {
+                            this._button.Checked = val;
+                        }
+                        finally
+                        {
+                            _isUpdatingFromBag = false;
+                        }
                     }
                 }
             });

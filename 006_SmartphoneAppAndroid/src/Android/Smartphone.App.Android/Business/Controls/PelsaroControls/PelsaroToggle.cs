@@ -21,6 +21,7 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
     public class PelsaroToggle : SimpleControlWrapper<DynamicControl, View>
     {
         private CompoundButton _button;
+        private bool _isUpdatingFromBag;
 
         public PelsaroToggle(DynamicControl control) : base(control)
         {
@@ -109,26 +110,31 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
 
             _button.Checked = isChecked;
 
-            void onCheckedHandler(object sender, CompoundButton.CheckedChangeEventArgs args) => ThreadPool.QueueUserWorkItem(obj =>
+            void onCheckedHandler(object sender, CompoundButton.CheckedChangeEventArgs args)
             {
-                var innerControl = Control;
-                var innerViewModel = ViewModel;
+                if (_isUpdatingFromBag) return;
 
-                if (innerControl == null || innerViewModel == null || args == null)
+                ThreadPool.QueueUserWorkItem(obj =>
                 {
-                    return;
-                }
+                    var innerControl = Control;
+                    var innerViewModel = ViewModel;
 
-                innerViewModel.PropertyBag.UpdateBag(innerControl.ControlName, innerControl.MetadataProperty, args.IsChecked, PropertyBagUpdateType.CoerceValue);
+                    if (innerControl == null || innerViewModel == null || args == null)
+                    {
+                        return;
+                    }
 
-                var action = new DynamicFormAction((ActionType)DynamicActions.Changed)
-                {
-                    ActionSource = ActionSource.User,
-                    Identifier = innerControl.ControlName
-                };
+                    innerViewModel.PropertyBag.UpdateBag(innerControl.ControlName, innerControl.MetadataProperty, args.IsChecked, PropertyBagUpdateType.CoerceValue);
 
-                innerViewModel.ProcessEvent(action);
-            });
+                    var action = new DynamicFormAction((ActionType)DynamicActions.Changed)
+                    {
+                        ActionSource = ActionSource.User,
+                        Identifier = innerControl.ControlName
+                    };
+
+                    innerViewModel.ProcessEvent(action);
+                });
+            }
 
             _button.CheckedChange += onCheckedHandler;
             AddCleanup(() => _button.CheckedChange -= onCheckedHandler);
@@ -150,7 +156,15 @@ namespace Smartphone.App.Android.Business.Controls.PelsaroControls
                 {
                     if (_button != null && _button.Checked != isChecked)
                     {
-                        _button.Checked = isChecked;
+                        _isUpdatingFromBag = true;
+                        try
+                        {
+                            _button.Checked = isChecked;
+                        }
+                        finally
+                        {
+                            _isUpdatingFromBag = false;
+                        }
                     }
                 }
             });

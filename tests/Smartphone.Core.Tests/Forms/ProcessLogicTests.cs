@@ -1,15 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Conditions;
+using Smartphone.Core.Business.Configuration.Controls;
 using Smartphone.Core.Business.Configuration.Handlers;
 using Smartphone.Core.Business.Configuration.Handlers.NavigationHandlers;
 using Smartphone.Core.Business.Configuration.Handlers.PropertyHandlers;
 using Smartphone.Core.Business.Configuration.Validators;
 using Smartphone.Core.Business.DynamicForms;
+using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
+using Smartphone.Core.Tests.Data;
 using Xunit;
 
 namespace Smartphone.Core.Tests.Forms
@@ -76,6 +82,40 @@ namespace Smartphone.Core.Tests.Forms
             finally
             {
                 ServiceRegistry.RemoveService<IDynamicFormViewModelShared>();
+            }
+        }
+
+        [Fact]
+        public void EachSetsControlsStandWhereTheSetStandsOnThePage()
+        {
+            static DynamicSetControl Set(string list) => new DynamicSetControl
+            {
+                SetControlType = DynamicControlType.Label, DynamicSourcePropertyName = list, DynamicIdProperty = "Id", DynamicDescriptionProperty = "Name"
+            };
+            var process = NewProcess("Crew");
+            process.CurrentPage.Controls = new List<DynamicControl>
+            {
+                new DynamicLabelControl { ControlName = "Drivers" }, Set("DriverList"),
+                new DynamicLabelControl { ControlName = "Mates" }, Set("MateList"),
+                new DynamicLabelControl { ControlName = "End" }
+            };
+            process.PropertyBag.UpdateBag("DriverList", new JArray(new JObject { ["Id"] = "Ann" }, new JObject { ["Id"] = "Ben" }, new JObject { ["Id"] = "Cy" }));
+            process.PropertyBag.UpdateBag("MateList", new JArray(new JObject { ["Id"] = "Di" }, new JObject { ["Id"] = "Ed" }));
+
+            using (var storage = new AppStorage())
+            {
+                var db = new Database(() => new SQLiteDatabaseImplementation(Path.Combine(storage.Folder, "app.db3")));
+                ServiceRegistry.RegisterService<IDatabase>(db);
+                try
+                {
+                    Assert.Equal(new[] { "Drivers", "BBRES|Id|Ann", "BBRES|Id|Ben", "BBRES|Id|Cy", "Mates", "BBRES|Id|Di", "BBRES|Id|Ed", "End" },
+                        process.FullControlSet().Select(c => c.ControlName));
+                }
+                finally
+                {
+                    ServiceRegistry.RemoveService<IDatabase>();
+                    db.Close();
+                }
             }
         }
 

@@ -332,8 +332,8 @@ namespace Smartphone.Core.Business.Configuration
                             }
                             i++;
                         }
-                        var index = CurrentPage.Controls.IndexOf(setIndex.FirstOrDefault().SetConfig);
-                        _currentControls.InsertRange(index, dynamicControls);
+                        var next = CurrentPage.Controls.Skip(CurrentPage.Controls.IndexOf(setIndex.FirstOrDefault().SetConfig) + 1).FirstOrDefault(c => _currentControls.Contains(c));
+                        _currentControls.InsertRange(next == null ? _currentControls.Count : _currentControls.IndexOf(next), dynamicControls);
                     }
                 }
             }

@@ -219,6 +219,7 @@ namespace Smartphone.Core.SAL
                                 // Save other values in the body
                                 if(returnObj != null && SaveTokenBodyHandlers != null)
                                 {
+                                    context.SetActionData(returnObj);
                                     foreach(var handler in SaveTokenBodyHandlers)
                                     {
                                         handler.CallHandler(new Business.Configuration.Actions.DynamicFormAction(Business.Configuration.Actions.ActionType.AuthenticationSuccess), context);

@@ -36,6 +36,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.DataAccess {
                             }
 
                             results.Add(collectionResult);
+                            break;
                         }
                     } else {
                         if (!string.IsNullOrEmpty(IdPropertyName)) {

@@ -142,7 +142,7 @@ namespace Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers
                     }
                     else
                     {
-                        sb.Append(System.Uri.EscapeDataString(context.GetProperty(filterParam.Item3, ContextSource).ToString()));
+                        sb.Append(System.Uri.EscapeDataString(context.GetProperty(filterParam.Item3, ContextSource)?.ToString() ?? string.Empty));
                     }
 
                     sb.Append("&");

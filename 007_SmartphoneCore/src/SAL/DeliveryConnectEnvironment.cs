@@ -459,7 +459,7 @@ namespace Smartphone.Core.SAL
                     var task = ExecuteRequest<MessagingObjects.OAuth2Token>(logonReq).
                         ContinueWith<MessagingObjects.OAuth2Token>(r =>
                         {
-                            if (r.Result != null)
+                            if (r.Status == TaskStatus.RanToCompletion && r.Result != null)
                             {
                                 UpdateAuthToken(r.Result);
                             }

@@ -12,6 +12,7 @@ using Smartphone.Core.Business.Configuration.Util;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.DAL;
 using Smartphone.Core.Framework;
+using Smartphone.Core.Tests.Forms;
 using Xunit;
 
 namespace Smartphone.Core.Tests.Data
@@ -30,11 +31,7 @@ namespace Smartphone.Core.Tests.Data
                 {
                     await db.SaveJson(new PersistenceInfo { EntityName = "Job", IdProperty = "Id" },
                         new JObject { ["Id"] = "7", ["Lines"] = new JArray(new JObject { ["Sku"] = "A1" }, new JObject { ["Sku"] = "B2" }) });
-                    var process = new Process(new DynamicProcessConfig
-                    {
-                        Processes = new List<DynamicProcess> { new DynamicProcess { ProcessId = "Pick", DestinationPageId = "Page" } },
-                        Pages = new List<DynamicPage> { new DynamicPage { PageId = "Page" } }
-                    });
+                    var process = ProcessLogicTests.NewProcess("Pick");
                     var aggregate = new DataAccessAggregateSubItemsHandler
                     {
                         EntityName = "Job", IdPropertyName = "Id", ParentIdPropertyName = "JobId", CollectionPath = "Lines[*]", ResultProperty = "Picked",

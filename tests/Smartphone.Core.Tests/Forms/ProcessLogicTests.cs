@@ -23,7 +23,7 @@ namespace Smartphone.Core.Tests.Forms
     [Collection("ServiceRegistry")]
     public class ProcessLogicTests
     {
-        static Process NewProcess(string id, params IDynamicFormActionHandler[] handlers) => new Process(new DynamicProcessConfig
+        internal static Process NewProcess(string id, params IDynamicFormActionHandler[] handlers) => new Process(new DynamicProcessConfig
         {
             ProcessConfigId = id,
             Processes = new List<DynamicProcess> { new DynamicProcess { ProcessId = id, DestinationPageId = "Page" } },

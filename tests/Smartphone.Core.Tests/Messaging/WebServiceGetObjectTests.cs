@@ -1,17 +1,16 @@
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using Smartphone.Core.Business.Configuration;
 using Smartphone.Core.Business.Configuration.Actions;
 using Smartphone.Core.Business.Configuration.Handlers.MessagingHandlers;
 using Smartphone.Core.Business.DynamicForms;
 using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.RestClient;
 using Smartphone.Core.SAL;
+using Smartphone.Core.Tests.Forms;
 using Xunit;
 
 namespace Smartphone.Core.Tests.Messaging
@@ -28,11 +27,7 @@ namespace Smartphone.Core.Tests.Messaging
                 Content = new StringContent("{\"Item\":\"Bolts\",\"Id\":1}", Encoding.UTF8, "application/json")
             }, new RestRequest("api/orders", HttpMethod.Get));
             ServiceRegistry.RegisterService(Fake<IServerApi>.With(("GetObject", Task.FromResult<IRestResponse<JObject>>(response))));
-            var process = new Process(new DynamicProcessConfig
-            {
-                Processes = new List<DynamicProcess> { new DynamicProcess { ProcessId = "Orders", DestinationPageId = "Page" } },
-                Pages = new List<DynamicPage> { new DynamicPage { PageId = "Page" } }
-            });
+            var process = ProcessLogicTests.NewProcess("Orders");
             try
             {
                 var fetch = new WebServiceGetObjectHandler { Url = "api/orders", DestinationProperty = "Fetched" };

@@ -11,6 +11,7 @@ using Smartphone.Core.Framework;
 using Smartphone.Core.Framework.RestClient;
 using Smartphone.Core.SAL;
 using Smartphone.Core.Tests.Messaging;
+using Smartphone.Core.Tests.Forms;
 using Xunit;
 
 namespace Smartphone.Core.Tests.SignIn
@@ -28,12 +29,8 @@ namespace Smartphone.Core.Tests.SignIn
             }, new RestRequest("api/logon", HttpMethod.Post));
             ServiceRegistry.RegisterService(Fake<IRestClientFactory>.With(("Create", Fake<IRestClient>.With(("ExecuteAsync", Task.FromResult<IRestResponse>(response))))));
             ServiceRegistry.RegisterService(new TaskManager());
-            var process = new Process(new DynamicProcessConfig
-            {
-                Processes = new List<DynamicProcess> { new DynamicProcess { ProcessId = "Logon", DestinationPageId = "Page" } },
-                Pages = new List<DynamicPage> { new DynamicPage { PageId = "Page" } }
-            });
-            var viewModel = new DynamicFormViewModelShared(process);
+            var process = ProcessLogicTests.NewProcess("Logon");
+            new DynamicFormViewModelShared(process);
             try
             {
                 var provider = new BasicTokenAuthProvider

@@ -91,8 +91,9 @@ namespace Smartphone.App.Android.Business.Providers
 
       if (PermissionTaskList[code] == null)
       {
-        PermissionTaskList[code] = new PermissionTask() { ShowErrorMessage = showError };
+        var request = PermissionTaskList[code] = new PermissionTask() { ShowErrorMessage = showError };
         ActivityCompat.RequestPermissions(activity, permissions, 0);
+        return request.TaskSource.Task;
       }
       else if (PermissionTaskList[code].DoNotAskAgain && PermissionTaskList[code].ShowErrorMessage)
       {
